@@ -1,0 +1,20 @@
+using System.Resources;
+using Microsoft.Win32;
+using AddinExpress.MSO;
+using AddinExpress.OL;
+using System.Windows.Forms;
+using galvadex.Client.COMAddin;
+using Toolbar.Ui;
+
+namespace galvadex.Client.COMAddin.OL
+{
+	/// <summary>
+	/// Holds no members yet; constructing it has no side effects.
+	/// </summary>
+	public class COlInterface
+    {
+        public COlInterface()
+        {
+        }
+	}
+}

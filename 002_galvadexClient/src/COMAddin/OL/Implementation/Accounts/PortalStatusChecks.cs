@@ -1,0 +1,2 @@
+namespace galvadex.Client.COMAddin.OL.Implementation.Accounts {
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace galvadex.Exceptions
+{
+    public class SessionExpired : ApplicationException
+    {
+        public SessionExpired(string msg)
+            : base(msg)
+        {
+        }
+    }
+}

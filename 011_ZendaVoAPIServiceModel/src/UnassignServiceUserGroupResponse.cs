@@ -1,0 +1,17 @@
+using System.Runtime.Serialization;
+
+using ServiceStack;
+
+
+namespace ZendaVo.API.ServiceModel
+{
+    [DataContract]
+    public class UnassignServiceUserGroupResponse
+    {
+        /// <summary>
+        /// Carries its own ResponseStatus and does not derive from BaseResponse.
+        /// </summary>
+        [DataMember]
+        public virtual ResponseStatus ResponseStatus { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+namespace torvelia.Client.ToolbarUi
+{
+    /// <summary>
+    /// Steps of the registration view.
+    /// </summary>
+    public enum RegistrationState
+    {
+        ShowRegistration,
+        ActivateWithEmailPassword,
+        ActivateWithPassword,
+        AssistedActivation,
+        FullRegistration,
+        PendingRegistration
+    }
+}

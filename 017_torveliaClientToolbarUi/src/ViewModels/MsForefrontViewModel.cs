@@ -1,0 +1,35 @@
+using System.Windows.Input;
+
+namespace torvelia.Client.ToolbarUi.ViewModels {
+    /// <summary>
+    /// Holds the results of the sender, spam and malware checks for display. Every flag starts
+    /// false, so a check counts as not passed until a result is set.
+    /// </summary>
+    public class MsForefrontViewModel : ViewModelBase {
+        public bool IsSenderCleared {
+            get { return Get(false); }
+            set { Set(value); }
+        }
+        public string SenderText {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+        public bool IsSpamFree {
+            get { return Get(false); }
+            set { Set(value); }
+        }
+        public string SpamText {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+        public bool IsMalwareFree {
+            get { return Get(false); }
+            set { Set(value); }
+        }
+        public string MalwareText {
+            get { return Get<string>(); }
+            set { Set(value); }
+        }
+        public ICommand ReportSpamCommand { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace torvelia.Client.ToolbarUi.ViewModels
+{
+    /// <summary>
+    /// The body format of a new message.
+    /// </summary>
+    public enum NewMessageBodyFormat
+    {
+        Text,
+        Html
+    }
+}
