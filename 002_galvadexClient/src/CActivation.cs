@@ -6,7 +6,7 @@ using ZendaVo.Common.Serialization;
 using Newtonsoft.Json;
 using galvadex.Client.COMAddin.OL.Legacy;
 using galvadex.Client.COMAddin.OL.Legacy.Utils;
-using galvadex.Client.COMAddin.OL.Legacy.svcData;
+using static galvadex.Client.COMAddin.OL.Legacy.svcData;
 using System.Runtime.InteropServices;
 using Properties = galvadex.Client.COMAddin.OL.Properties;
 
@@ -110,7 +110,7 @@ namespace galvadex.Client
 
         // Client Settings
         public string defaultSecureMode {
-            get { return (defaultSecureModeCode.GetEnumDescription()); }
+            get { return (CEnumHelper.GetEnumDescription(defaultSecureModeCode)); }
             // Strings that match no enum value are ignored and the previous mode is kept. The
             // string forms are what gets serialized, because the code properties are excluded from
             // JSON.
@@ -118,7 +118,7 @@ namespace galvadex.Client
         }
         [JsonIgnore()] public EDefaultSecure defaultSecureModeCode { get; set; }
         public string blacklistMode {
-            get { return (blacklistModeCode.GetEnumDescription()); }
+            get { return (CEnumHelper.GetEnumDescription(blacklistModeCode)); }
             set { if (CEnumHelper.TryGetEnumValue(value, out EBlacklistMode eVal)) blacklistModeCode = eVal; }
         }
         [JsonIgnore()] public EBlacklistMode blacklistModeCode { get; set; }

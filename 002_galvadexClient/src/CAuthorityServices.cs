@@ -249,7 +249,7 @@ namespace galvadex.Client
 
                 // Reading Urls by key throws if the entry is absent; that exception is caught
                 // below and gives null rather than the Unknown state.
-                if (String.IsNullOrEmpty(publicServiceResp.Urls[ServiceUrlType.ServicePartner]))
+                if (String.IsNullOrEmpty(publicServiceResp.Urls[ServiceUrlType.ToolbarServices]))
                 {
                     logger.Info(
                         " > Warning. PEN Details doesn't have servicesUrl (PENDir doesn't know about this PEN GUID)");
@@ -259,8 +259,8 @@ namespace galvadex.Client
                 var curAuthInfo = new CAuthPenInfo(
                     publicServiceResp.ServiceGuid.ToString(),
                     publicServiceResp.ServiceName,
-                    publicServiceResp.Urls[ServiceUrlType.ServicePartner],
-                    publicServiceResp.Urls[ServiceUrlType.WebClient],
+                    publicServiceResp.Urls[ServiceUrlType.ToolbarServices],
+                    publicServiceResp.Urls[ServiceUrlType.Webmail],
                     (int)publicServiceResp.ServiceStatus,
                     CAuthPenInfo.AuthPenInfoState.Complete
                 );
@@ -311,7 +311,7 @@ namespace galvadex.Client
             }
             catch (WebException)
             {
-                throw new ZendaVoClientException(ResponseStatus.Error, HttpStatusCode.ServiceUnavailable, null, "Cannot connect to server to retrieve PEN details.");
+                throw new ZendaVoClientException(RestSharp.ResponseStatus.Error, HttpStatusCode.ServiceUnavailable, null, "Cannot connect to server to retrieve PEN details.");
             }
             catch (Exception ex)
             {

@@ -1,4 +1,3 @@
-using galvadex.Client.COMAddin.OL.Legacy.Client;
 using galvadex.Client.COMAddin.OL.Legacy.Utils;
 using Fasterflect;
 using System;

@@ -12,14 +12,12 @@ using galvadex.Client.COMAddin.OL.ViewModels;
 using galvadex.Client.COMAddin.OL.Implementation.Features;
 using galvadex.Client.COMAddin.OL.Legacy.Security;
 using galvadex.Client.COMAddin.OL.Legacy.Utils;
-using galvadex.Client.COMAddin.OL.Legacy.Logic;
 using galvadex.Client.COMAddin.OL.Implementation.ZendaVoRestClient;
 using galvadex.Client.COMAddin.OL.Legacy;
 using galvadex.Client.COMAddin.OL.Legacy.Messaging;
 using galvadex.Client.Dialogs;
 using NLog;
 using ZendaVo.Common.Serialization;
-using ZendaVo.Client;
 
 namespace galvadex.Client
 {
@@ -614,10 +612,10 @@ namespace galvadex.Client
 
             oAct = configInstance._oActivationsList.GetActivationByGUID(sActivationGUID);
 
-            // An activation that exists but is not esActivated is treated as absent, so callers
+            // An activation that exists but is not e2asAllowed is treated as absent, so callers
             // cannot tell "not found" from "not activated".
             if (oAct != null &&
-                oAct.status != EMail2ActStatus.esActivated)
+                oAct.status != EMail2ActStatus.e2asAllowed)
             {
                 return null;
             }
@@ -945,6 +943,7 @@ namespace galvadex.Client
                 NLog.LogLevel.FromString(settings.LoggingLevel));
 
             CHttpPostRequest.useSystemProxy = settings.useSystemProxy;
+            galvadex.Utils.CHttpPostRequest.useSystemProxy = settings.useSystemProxy;
 
             settings.rtOps.LoadAll();
             WpfRenderingModeSelector.SetRenderingMode();
@@ -1135,6 +1134,35 @@ namespace galvadex.Client
 
         public static void UpdateActivationStatus(CActivation oAct, EMail2ActStatus eNewStatus)
         {
+        }
+
+        /// <summary>
+        /// Stores the user data the service sent with a newer user service version (name, modes,
+        /// identities, package and features) on the activation, and saves the activations when asked.
+        /// </summary>
+        public static void UpdateActivation(CActivation oAct, int iUserServiceVersion, string sFirstName, string sLastName,
+            EDefaultSecure eDefaultSecure, EBlacklistMode eBlacklistMode, galvadex.Utils.CEncodingList identities,
+            string sJsonPackage, string sJsonFeatureSet, bool bSave)
+        {
+            if (oAct == null) return;
+            oAct.userServiceVersion = iUserServiceVersion;
+            oAct.firstName = sFirstName;
+            oAct.lastName = sLastName;
+            oAct.defaultSecureModeCode = eDefaultSecure;
+            oAct.blacklistModeCode = eBlacklistMode;
+            if (identities != null && identities.count > 0)
+            {
+                var emails = new List<string> { oAct.email };
+                for (int i = 1; i <= identities.count; i++)
+                {
+                    var sEmail = identities.GetEnc(i)?.GetValue("str-email");
+                    if (!string.IsNullOrEmpty(sEmail) && !emails.Contains(sEmail, StringComparer.OrdinalIgnoreCase))
+                        emails.Add(sEmail);
+                }
+                oAct.emailsList = emails;
+            }
+            oAct.SetJsonPackageFeatures(sJsonPackage, sJsonFeatureSet);
+            if (bSave) SaveActivations();
         }
 
         internal static bool SaveActivations()

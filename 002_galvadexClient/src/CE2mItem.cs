@@ -57,7 +57,7 @@ namespace galvadex.Client
             _encMembersInfo  = null;
             e2K              = null;
             
-            Ee2mRetrievalStatus notStartedStatus = Ee2mRetrievalStatus.rsNotStarted;
+            Ee2mRetrievalStatus notStartedStatus = Ee2mRetrievalStatus.rsUnknown;
             hiddenRetrievalStatus = notStartedStatus;
             retrievalStatus       = notStartedStatus;
             errorCode             = -1;
@@ -748,7 +748,7 @@ namespace galvadex.Client
             get
             {
                 if (options == null) return false;
-                return (options.forYourEyesOnlyType != COMAddin.OL.Legacy.CMailOptions.EForYourEyesOnlyType.None);
+                return (options.forYourEyesOnlyType != COMAddin.OL.Legacy.ZendaVo.API.DTO.EForYourEyesOnlyType.disabled);
             }
         }
 
@@ -1306,7 +1306,7 @@ namespace galvadex.Client
             if (penProfile.disableOutlookStoreExceptForPOP)
             {
                 if (this.olAccount == null) return false;
-                return ((olAccount.accType == EOlAccountType.UNDEFINED) || (olAccount.accType == EOlAccountType.HTTP) || (olAccount.accType == EOlAccountType.IMAP));
+                return ((olAccount.accType == EOlAccountType.Unknown) || (olAccount.accType == EOlAccountType.HTTP) || (olAccount.accType == EOlAccountType.IMAP));
             }
             return false;
         }   
@@ -1337,7 +1337,7 @@ namespace galvadex.Client
             {
                 if (this.olAccount == null) return !isOlStoreDisabled;
 
-                return ((olAccount.accType == EOlAccountType.UNDEFINED) || (olAccount.accType == EOlAccountType.HTTP) || (olAccount.accType == EOlAccountType.IMAP));
+                return ((olAccount.accType == EOlAccountType.Unknown) || (olAccount.accType == EOlAccountType.HTTP) || (olAccount.accType == EOlAccountType.IMAP));
             }
             return false;
         }
@@ -1550,7 +1550,7 @@ namespace galvadex.Client
                     COMAddin.OL.Legacy.CEncoding extProps = encData.GetValueAsChild("enc-extendedProperties");
                     if (extProps != null)
                     {
-                        _sRecalledReason = extProps.GetValue("freezemessage");
+                        _sRecalledReason = extProps.GetValue("freezeMessage");
                         _selretecExtraInfo.SetValue("enc-extendedProperties", extProps);
                     }
                 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using galvadex.Utils;
 using Newtonsoft.Json;
+using CEncoding = galvadex.Client.COMAddin.OL.Legacy.CEncoding;
 
 namespace galvadex.Client
 {

@@ -14,10 +14,8 @@ using System.Reflection;
 using galvadex.Client;
 using galvadex.Client.COMAddin.OL.Implementation.AddressResolution;
 using galvadex.Client.COMAddin.OL;
-using galvadex.Client.COMAddin.OL.COMAddin;
 using Redemption;
 using Newtonsoft.Json;
-using ZendaVo.Common.Compatibility;
 
 using galvadex.Client.COMAddin;
 using ZendaVo.Common.Serialization;
@@ -371,7 +369,7 @@ namespace galvadex.Client
         }
 
         /// <summary>
-        /// Writes a string named property in the magicGUID set and saves the item. True only if
+        /// Writes a string named property in the PROPERTY_GUID set and saves the item. True only if
         /// both the write and the save succeed.
         /// </summary>
         public static bool AddNamedProperty(Microsoft.Office.Interop.Outlook._MailItem oItem, String sPropertyName, String sValue)
@@ -395,10 +393,8 @@ namespace galvadex.Client
                 MAPINAMEID nameid = new MAPINAMEID();
                 iNamedPropsPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(MAPINAMEID)));
 
-                // This GUID set, magicGUID, is the same one GetXHeader and SetXHeader use.
-                // GetNamedProperty uses PROPERTY_GUID instead, so a value written here is not
-                // found there under the same name.
-                Guid magic = new Guid(magicGUID);
+                // The PROPERTY_GUID set, the one GetNamedProperty reads.
+                Guid magic = new Guid(PROPERTY_GUID);
                 iMagicPtr = Marshal.AllocHGlobal(Marshal.SizeOf(magic));
 
                 Marshal.StructureToPtr(magic, iMagicPtr, false);
@@ -1248,6 +1244,43 @@ namespace galvadex.Client
 
             return string.Empty;
         }
+
+        #region overloads that also write to a contextual log (frmSMTPAddressDetection)
+
+        public static bool GetSmtpAddressRedemption(String address, out String smtpAddress, galvadex.Utils.ContextualLog flLog)
+        {
+            bool bResult = GetSmtpAddressRedemption(address, out smtpAddress);
+            flLog?.Add("GetSmtpAddressRedemption('{0}'): {1} '{2}'", address, bResult, smtpAddress);
+            return bResult;
+        }
+
+        public static string GetSMTPAddressViaMapiProp(AddressEntry entry, galvadex.Utils.ContextualLog flLog)
+        {
+            string sResult = GetSMTPAddressViaMapiProp(entry);
+            flLog?.Add("GetSMTPAddressViaMapiProp: '{0}'", sResult);
+            return sResult;
+        }
+
+        public static string GetSMTPAddressViaOutlookObjectModel2007(AddressEntry entry, galvadex.Utils.ContextualLog flLog)
+        {
+            string sResult = GetSMTPAddressViaOutlookObjectModel2007(entry);
+            flLog?.Add("GetSMTPAddressViaOutlookObjectModel2007: '{0}'", sResult);
+            return sResult;
+        }
+
+        public static String GetSMTPAddress(String sSource, galvadex.Utils.ContextualLog flLog)
+        {
+            return GetSMTPAddress(sSource, false, flLog);
+        }
+
+        public static String GetSMTPAddress(String address, bool skipCache, galvadex.Utils.ContextualLog flLog)
+        {
+            string sResult = GetSMTPAddress(address, skipCache);
+            flLog?.Add("GetSMTPAddress('{0}', skipCache: {1}): '{2}'", address, skipCache, sResult);
+            return sResult;
+        }
+
+        #endregion
 
         /// <summary>
         /// Cached lookup first; a miss falls through to live resolution.

@@ -21,6 +21,12 @@ using Microsoft.Office.Interop.Outlook;
 using Microsoft.Win32;
 using NLog;
 using ZendaVo.Common.Serialization;
+using EMail2MsgBoxType = galvadex.Client.COMAddin.OL.Legacy.EMail2MsgBoxType;
+using EMail2ActStatus = galvadex.Client.COMAddin.OL.Legacy.EMail2ActStatus;
+using EMail2CertificationLevel = galvadex.Client.COMAddin.OL.Legacy.EMail2CertificationLevel;
+using EBlacklistMode = galvadex.Client.COMAddin.OL.Legacy.EBlacklistMode;
+using EDefaultSecure = galvadex.Client.COMAddin.OL.Legacy.EDefaultSecure;
+using EOlAccountType = galvadex.Client.COMAddin.OL.Legacy.EOlAccountType;
 
 namespace galvadex.Client
 {
@@ -112,7 +118,7 @@ namespace galvadex.Client
         /// account. Returns null on any other code, on no response, or when code 46 is returned and
         /// the webmail prompt has been handled.
         /// </summary>
-        public static CActivation PreActivate(string sEmailAddress, CAuthPenInfo authPenInfo, COlAccount olAcc, CE2mItem selretecItem, string sActionSource, ContextualLog tLog = null)
+        internal static CActivation PreActivate(string sEmailAddress, CAuthPenInfo authPenInfo, COlAccount olAcc, CE2mItem selretecItem, string sActionSource, ContextualLog tLog = null)
         {
             CActivation activation = null;
             bool tDone = ContextualLog.Begin(ref tLog, "PreActivate");
@@ -159,7 +165,7 @@ namespace galvadex.Client
                 // refresh, which stops further retries across calls for the rest of the session.
                 if (olAcc != null && iErr == 810 && !COlState.autoRefreshExAliases)
                 {
-                    if (olAcc.accType == EOlAccountType.Exchange || olAcc.accType == EOlAccountType.ExchangeGal ||
+                    if (olAcc.accType == EOlAccountType.EX ||
                         olAcc.accType == EOlAccountType.Unknown)
                     {
                         COlState.autoRefreshExAliases = true;
@@ -179,7 +185,7 @@ namespace galvadex.Client
                 // Code 46 only takes effect on a first attempt, not after the alias retry.
                 if (!retriedPreActivate && iErr == 46)
                 {
-                    if (ToolbarMessage.ShowMessage(Toolbar.CClientServices_PreActivate_WebmailRegistrationRequiredMessage, Toolbar.CClientServices_PreActivate_WebmailRegistrationRequiredTitle, EMail2MsgBoxType.YesNo) == DialogResult.Yes)
+                    if (ToolbarMessage.ShowMessage(Toolbar.CClientServices_PreActivate_WebmailRegistrationRequiredMessage, Toolbar.CClientServices_PreActivate_WebmailRegistrationRequiredTitle, EMail2MsgBoxType.selretecYesNo) == DialogResult.Yes)
                     {
                         logger.Info("Warning :: PRE-Activation attempt not allowed because CRA registration is required. Redirecting to the Webmail Client");
                         CUtils.OpenDefaultBrowser(authPenInfo.homeUrl);
@@ -209,11 +215,11 @@ namespace galvadex.Client
                     case 918:
                     case 810:
                     case 19:
-                        activation.status = EMail2ActStatus.create;
+                        activation.status = EMail2ActStatus.e2asPreActivated;
                         break;
                     default:
                         if (iErr == 0) {
-                            activation.status = EMail2ActStatus.login;
+                            activation.status = EMail2ActStatus.e2asPreActivated;
 
                             //live-5634: Retrieve the first alternative alias
                             if (response.Exists("str-alternativeAlias")) {
@@ -237,7 +243,7 @@ namespace galvadex.Client
                         }
                         break;
                 }
-                activation.preActivateInfo = response.data;
+                activation.preActivateInfo = new COMAddin.OL.Legacy.CEncoding(response.data.Encode());
 
                 // If the PEN is not known locally, a new CPEN object is created without being
                 // added to CConfig.pens.
@@ -322,7 +328,7 @@ namespace galvadex.Client
                     return null;
                 }
 
-                return new CActivation(response.GetValue("str-e2uk"), sEmailAddress, authPenInfo.penGUID, authPenInfo.servicesUrl, EMail2ActStatus.active, (EMail2CertificationLevel)authPenInfo.certLevel);
+                return new CActivation(response.GetValue("str-e2uk"), sEmailAddress, authPenInfo.penGUID, authPenInfo.servicesUrl, EMail2ActStatus.e2asAllowed, (EMail2CertificationLevel)authPenInfo.certLevel);
             }
             catch (System.Exception oException)
             {
@@ -447,7 +453,7 @@ namespace galvadex.Client
             if (smResponse == null || iErrorCode == -2)
             {
                 if (COlUtils.Show(Toolbar.servicesMsgPenNotResponding, Toolbar.servicesMsgPenNotRespondingTitle,
-                                  EMail2MsgBoxType.YesNo) == DialogResult.Yes)
+                                  EMail2MsgBoxType.selretecYesNo) == DialogResult.Yes)
                 {
                     CConfig.RegisterActivation(CreateDummyActivation(sEMailAddress, sPENGuid, sPENUrl, sPENName));
                 }
@@ -527,7 +533,7 @@ namespace galvadex.Client
                 return null;
             }
 
-            CPEN pen = new CPEN(response.data);
+            CPEN pen = new CPEN(new COMAddin.OL.Legacy.CEncoding(response.data.Encode()));
             if (pen == null)
             {
                 string sError = "Configuration error:  Service could not be updated" ;
@@ -1896,7 +1902,7 @@ namespace galvadex.Client
                         {
                             COlUtils.Show(Toolbar.CClientServices_CheckErrorCode_InvalidActionWithUserGroupProfile);
                         }
-                        else if (DialogResult.Yes == COlUtils.Show(Toolbar.serviceMsgMemeberNoAccessContactAdmin, Toolbar.serviceMsgMemeberNoAccessTitle, EMail2MsgBoxType.YesNo))
+                        else if (DialogResult.Yes == COlUtils.Show(Toolbar.serviceMsgMemeberNoAccessContactAdmin, Toolbar.serviceMsgMemeberNoAccessTitle, EMail2MsgBoxType.selretecYesNo))
                         {
                             if (!string.IsNullOrEmpty(pen.penProfile.adminName))
                             {

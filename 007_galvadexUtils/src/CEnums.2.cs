@@ -34,7 +34,7 @@ namespace galvadex.Utils
         see = 6
     }
 
-    public enum Email2RegType { e2rtNull, e2rtRegLite, e2rtRegFull }
+    public enum Email2RegType { e2rtNull, e2rtRegLite, e2rtRegFull, regTypeNormal = e2rtRegFull }
 
     public enum EMail2UserState
     {
@@ -152,7 +152,12 @@ namespace galvadex.Utils
         /// The empty description means the format is unspecified.
         /// </summary>
         [Description("")]
-        mfUnespecified
+        mfUnespecified,
+        // the names of the top-level client
+        [Description("html")]
+        html = mfHtml,
+        [Description("")]
+        notDefined = mfUnespecified
     }
 
     public enum EMail2Actions
@@ -187,7 +192,12 @@ namespace galvadex.Utils
         /// The s2 prefix on this member breaks the e2as pattern. Code that refers to it must use
         /// this exact name.
         /// </summary>
-        s2asNull
+        s2asNull,
+        // the names of the top-level client: a working activation, and one that is pre-activated
+        // and still has to create its member (create) or log in (login)
+        active = e2asAllowed,
+        create = e2asPreActivated,
+        login = e2asPreActivated
     }
 
     public enum ESystemButtonIcon
@@ -283,7 +293,9 @@ namespace galvadex.Utils
         [Description("penPass")]
         penPass = 1,
         [Description("uniquePass")]
-        uniquePass = 2
+        uniquePass = 2,
+        [Description("disabled")]
+        None = disabled
     }
 
     public enum EInitPlayerMode
@@ -296,7 +308,8 @@ namespace galvadex.Utils
     {
         isUnknown = 0,
         isActive = 1,
-        isInactive = 2
+        isInactive = 2,
+        NONE = isUnknown
     }
 
     public enum EInspectorAction
@@ -309,7 +322,17 @@ namespace galvadex.Utils
         iaReplyAllMail,
         iaForwardMail,
         iaOutbox,
-        iaEditIM
+        iaEditIM,
+        // the names of the top-level client; RESOLVE, WCI_EXECUTE_FORWARD and inspactionUpload
+        // have no earlier name
+        RESOLVE,
+        WCI_EXECUTE_FORWARD,
+        inspactionUpload,
+        NONE = iaUnknown,
+        OPEN = iaReadMail,
+        NEW_COMPOSE = iaNewSELRETEC,
+        NEW_REPLY = iaReplayMail,
+        NEW_FORWARD = iaForwardMail
     }
 
     public enum EPelleMexContainer
@@ -337,7 +360,8 @@ namespace galvadex.Utils
         fatFirstVideoCreate = 0x100,
         fatRecallMessage = 0x200,
         fatWelcome = 0x400,
-        fatNewE1m = 0x800
+        fatNewE1m = 0x800,
+        None = fatNone
     }
 
     public enum Email2NotificationType
@@ -359,6 +383,8 @@ namespace galvadex.Utils
         selretecAllowIMAPCancel,
         selretecDefaultSelretecConfirmation,
         selretecDefaultSelretecAlways,
+        YesNo = selretecYesNo,
+        MB_OK = selretecOK,
     }
 
     public enum EAttachmentPartStatus

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Web;
 using ServiceStack;
-using ZendaVo.API.ServiceModel.Exceptions;
 using ZendaVo.API.ServiceModel.Enumerations;
 using MelraRia.SS.ServiceModel.Common.Paging;
 

@@ -1,10 +1,8 @@
 using System;
 using System.Runtime.Serialization;
 using ServiceStack;
-using ZendaVo.API.ServiceModel.Exceptions;
 using ZendaVo.API.ServiceModel.Enumerations;
 using MelraRia.SS.ServiceModel.Common.Paging;
-using ServiceStack.DataAnnotations;
 using ZendaVo.API.ServiceModel;
 
 namespace ZendaVo.API.ServiceModel

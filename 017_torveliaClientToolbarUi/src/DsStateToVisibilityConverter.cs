@@ -1,4 +1,3 @@
-using torvelia.Client.Ui.Controls;
 using System.Windows;
 
 namespace torvelia.Client.ToolbarUi

@@ -8,6 +8,17 @@ namespace torvelia.Client.ToolbarUi
         NotRequired,
         Required,
         BadPassword,
-        Ok
+        Ok,
+        // members the add-in sets and compares
+        Unknown,
+        IncorrectPassword,
+        Cancelled,
+        Off,
+        OnClaimed,
+        PasswordValidated,
+        PasswordRequired,
+        None,
+        OpenInOL,
+        WasOpenInOL
     }
 }

@@ -12,6 +12,31 @@ namespace torvelia.Client.ToolbarUi
         EditingMinimized,
         EditingMaximized,
         ErrorMaximized,
-        Collapsed
+        Collapsed,
+        // members the add-in sets and compares
+        Draft,
+        Exception,
+        Undefined,
+        Override,
+        Default,
+        Previewing,
+        create,
+        NotAvailable,
+        Neutral,
+        Busy,
+        Authn,
+        Empty,
+        SecureDelivered,
+        Available,
+        Delivered,
+        Unset,
+        ERROR,
+        MinimumNonSecure,
+        MinimumSecure,
+        Minimum2Line,
+        MaximumNonSecure,
+        MaximumSecure,
+        MaximumRecipients,
+        RegistrationReady
     }
 }

@@ -1255,6 +1255,31 @@ namespace galvadex.Client.COMAddin
         }
 
         /// <summary>
+        /// The active Outlook window, as owner of dialogs.
+        /// </summary>
+        public static galvadex.Client.Utils.CWinRef olWinRef
+        {
+            get { return new galvadex.Client.Utils.CWinRef(adxModule.GetOutlookWindowHandle(adxModule.outlookApp.ActiveWindow())); }
+        }
+
+        /// <summary>
+        /// Makes the activation the default one; the setter flags menus and icon for reload.
+        /// </summary>
+        public static void ChangeDefaultActivation(string sActivationGUID)
+        {
+            logger.Info("ChangeDefaultActivation :: " + sActivationGUID);
+            CConfig.defaultActivationGUID = sActivationGUID;
+        }
+
+        /// <summary>
+        /// Remembers a registration waiting for its confirmation e-mail ("penGuid|email").
+        /// </summary>
+        public static void RegisterPendingRegistration(string sPenGuid, string sEmailAddress)
+        {
+            CConfig.settings.rtOps.pendingReg = sPenGuid + "|" + sEmailAddress;
+        }
+
+        /// <summary>
         /// Binds the session to the host module and loads, in dependency order: product code,
         /// profile name, configuration, Exchange mode, cached alias lists, the COM add-in inventory
         /// and the accounts. Returns false if any step throws; the error is logged.
@@ -1289,6 +1314,12 @@ namespace galvadex.Client.COMAddin
                     return -1;
                 }
                 return 0;
+            };
+            // The service clients (CClientServices) post through the galvadex.Utils copy; it gets the same check.
+            galvadex.Utils.CHttpPostRequest.CertificateApprovalCallback += (address, certificate, chain, sslPolicyErrors) =>
+            {
+                CHttpPostRequest.ValidateCertificate(chain, sslPolicyErrors, out bool bAddress, out bool bPeriod, out bool bChain);
+                return (bAddress && bPeriod && bChain) ? 0 : -1;
             };
 
 			try
@@ -1638,8 +1669,8 @@ namespace galvadex.Client.COMAddin
                     var selretecItem = CE2mItem.FindEmail2Item(
                         sBody,
                         sEmail,
-                        bIsSentItem: false,
-                        account: null);
+                        bIsInbox: false,
+                        olAccount: null);
 
                     if (selretecItem != null)
                     {
@@ -1655,7 +1686,7 @@ namespace galvadex.Client.COMAddin
                     }
 
                     //** Check if this e1m is an IM. If it is, replace the message body with the original content.
-                    if (selretecItem.retrievalStatus == Ee2mRetrievalStatus.rsNone)           //** Intro IM as e1m
+                    if (selretecItem.retrievalStatus == Ee2mRetrievalStatus.rsIntroMessage)           //** Intro IM as e1m
                     {
                         if (CE2mItem.FindE2K(sBody, out iE2kBegins, out iE2kEnds))
                         {
@@ -1852,8 +1883,8 @@ namespace galvadex.Client.COMAddin
                     var selretecItem = CE2mItem.FindEmail2Item(
                         sLocalBody,
                         sSenderEmail,
-                        bIsSentItem: bSentItem != true && !bisNewMail,
-                        account: account);
+                        bIsInbox: bSentItem != true && !bisNewMail,
+                        olAccount: account);
                     selretecItem.ReceivedById = e1mItem.GetReceivedByEntryId();
                     selretecItem.SenderId = e1mItem.GetSenderEntryId();
                     selretecItem.CurrentUserId = e1mItem.GetCurrentUserEntryId();
@@ -1873,7 +1904,7 @@ namespace galvadex.Client.COMAddin
                     }
 
                     //** Check if this e1m is an IM. If it is, replace the message body with the original content.
-                    if (selretecItem.retrievalStatus == Ee2mRetrievalStatus.rsNone)           //** Intro IM as e1m
+                    if (selretecItem.retrievalStatus == Ee2mRetrievalStatus.rsIntroMessage)           //** Intro IM as e1m
                     {
                         logger.Info("GetSELRETECItem :: Found intro IM. Storing original content for later use");
                         if (CE2mItem.FindE2K(sLocalBody, out iE2kBegins, out iE2kEnds))

@@ -162,6 +162,7 @@ private void LoadPreferences()
     // The stored proxy flag is pushed to CHttpPostRequest on load, so it applies even if the
     // dialog is cancelled.
     CHttpPostRequest.useSystemProxy = CConfig.settings.useSystemProxy;
+    COMAddin.OL.Legacy.CHttpPostRequest.useSystemProxy = CConfig.settings.useSystemProxy;
 
 		LoadActivations();
 
@@ -211,6 +212,7 @@ private void SavePreferences()
         cs.useSystemProxy = chkUseSystemProxy.Checked;
         cs.useQueueMonitor = chkEnableSecureQueueMonitor.Checked;
         CHttpPostRequest.useSystemProxy = cs.useSystemProxy;
+        COMAddin.OL.Legacy.CHttpPostRequest.useSystemProxy = cs.useSystemProxy;
 
         if (!originalUseNewUiValue.HasValue)
           originalUseNewUiValue = cs.useNewUI;
@@ -219,7 +221,7 @@ private void SavePreferences()
 	    // shows no notice.
 	    if ((prevUseNewUiValue ?? originalUseNewUiValue) != chkUseNewUserInterface.Checked)
         {
-          ToolbarMessage.ShowMessage(COMAddin.OL.Properties.Toolbar.restartRequiredBody, COMAddin.OL.Properties.Toolbar.restartRequiredTitle);
+          ToolbarMessage.ShowOk(COMAddin.OL.Properties.Toolbar.restartRequiredBody, COMAddin.OL.Properties.Toolbar.restartRequiredTitle);
         }
 
 	    // useNewUI is set only on this copy, so the CConfig.settings object the running session
@@ -282,7 +284,7 @@ private void btnBrowse_Click(object sender, System.EventArgs e)
 private void btnResetFirstTimeActions_Click(object sender, System.EventArgs e)
 {
   // The reset is saved here, outside SavePreferences, so Cancel does not undo it.
-  CConfig.settings.firstActionsFlags = EFirstActionTutorial.None;
+  CConfig.settings.firstActionsFlags = COMAddin.OL.Legacy.Utils.EFirstActionTutorial.fatNone;
   CConfig.SaveSettings(null);
   MessageBox.Show("Tooltips have been reset. You will now see the Tooltips when using features for the first time.", "Tooltips", MessageBoxButtons.OK, MessageBoxIcon.Information);
 }

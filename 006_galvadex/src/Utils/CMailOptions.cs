@@ -98,9 +98,9 @@ namespace galvadex.Utils
             get
             {
                 string sFYEOType = _encData.GetValue("forYourEyesOnlyType");
-                // A missing or empty value reads as Undefined instead of failing to parse.
+                // A missing or empty value reads as disabled instead of failing to parse.
                 if (string.IsNullOrEmpty(sFYEOType))
-                    return EForYourEyesOnlyType.Undefined;
+                    return EForYourEyesOnlyType.disabled;
 
                 return CEnumHelper.GetEnumValue<EForYourEyesOnlyType>(sFYEOType);
             }

@@ -10,5 +10,7 @@ namespace galvadex.Utils {
         GSYNC = 4,
         EAS = 5,
         Unknown = 6,
+        Exchange = EX,
+        ExchangeGal = EX,
     }
 }

@@ -1269,5 +1269,32 @@ namespace quariTia.Properties {
                 return ResourceManager.GetString("E4100", resourceCulture);
             }
         }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Failed to generate required http étag header, thus, client cannot be supplied with data in http RESTful manner. Check coded MIME in RESTVerb..
+        /// </summary>
+        public static string E5110 {
+            get {
+                return ResourceManager.GetString("E5110", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to http étag could not be calculated. Check coded MIME in RESTVerb..
+        /// </summary>
+        public static string E5111 {
+            get {
+                return ResourceManager.GetString("E5111", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Failed to generate required http RESTful PATH. Check coded MIME in RESTVerb..
+        /// </summary>
+        public static string E5112 {
+            get {
+                return ResourceManager.GetString("E5112", resourceCulture);
+            }
+        }
     }
 }

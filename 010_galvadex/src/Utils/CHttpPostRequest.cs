@@ -8,8 +8,6 @@ using System.Web;
 using System.Security.Cryptography.X509Certificates;
 using System.ComponentModel;
 
-using galvadex.Core;
-using galvadex.Core.Modules.Security;
 
 namespace galvadex.Utils
 {
@@ -80,6 +78,13 @@ namespace galvadex.Utils
 		/// once per process no matter how many instances are made.
 		/// </summary>
 		private static Boolean _bEventConfigured = false;
+
+		/// <summary>
+		/// A url-encoded form, the encoding of the sys-msg posts.
+		/// </summary>
+		public CHttpPostRequest() : this(EFormEncType.etUrlEncoded)
+		{
+		}
 
 		public CHttpPostRequest(EFormEncType eEncType)
 		{

@@ -1,4 +1,3 @@
-using MelraRia.Serialization;
 using System;
 using System.Xml;
 

@@ -282,6 +282,21 @@ namespace galvadex.Utils
             _dSessionTimestamp = DateTime.MinValue;
             _iUserServiceVersion = iUserServiceVersion;
         }
+        /// <summary>
+        /// A request with only the command and client GUID (no member, service or session).
+        /// </summary>
+        public CRequestServiceMessage(EMail2Service eCommand, string sCpGuid)
+            : this(eCommand, sCpGuid, "", "", 0, 0, 0, 0)
+        {
+        }
+        /// <summary>
+        /// A request of a member before a session is known: no token, no versions.
+        /// </summary>
+        public CRequestServiceMessage(EMail2Service eCommand, string sCpGuid, string sE2uk,
+            string sServiceGuid, string sClientType, string sClientVersion)
+            : this(eCommand, sCpGuid, sE2uk, sServiceGuid, sClientType, sClientVersion, "", 0, 0, 0, 0, null)
+        {
+        }
         public CRequestServiceMessage(EMail2Service eCommand, string sCpGuid, 
             string sE2uk, string sServiceGuid, string sClientType, string sClientVersion, string sSessionToken,
             int iProfileVersion, int iMediaFilesVersion, int iCaptionsVersion, int iUserServiceVersion, 

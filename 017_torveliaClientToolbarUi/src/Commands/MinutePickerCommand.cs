@@ -1,9 +1,8 @@
-using torvelia.Client.ToolbarUi.Globals;
 using torvelia.Client.ToolbarUi.Utilities;
 using torvelia.Client.ToolbarUi.ViewModels;
 using galvadex.client.OL.OutlookToolbar.Wpf;
 using System;
-using ViewModelBase = torvelia.Client.ToolbarUi.ViewModels.ViewModelBase;
+using ViewModelBase = torvelia.Client.ToolbarUi.ViewModelBase;
 
 namespace torvelia.Client.ToolbarUi.Commands
 {

@@ -1,9 +1,8 @@
-using torvelia.Client.ToolbarUi.Globals;
 using torvelia.Client.ToolbarUi.Utilities;
 using galvadex.client.OL.OutlookToolbar.Wpf;
 using System;
 using System.Linq.Expressions;
-using ViewModelBase = torvelia.Client.ToolbarUi.ViewModels.ViewModelBase;
+using ViewModelBase = torvelia.Client.ToolbarUi.ViewModelBase;
 
 namespace torvelia.Client.ToolbarUi.Commands
 {

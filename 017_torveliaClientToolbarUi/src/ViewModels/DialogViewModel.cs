@@ -1,5 +1,4 @@
 using torvelia.Client.ToolbarUi.Resources;
-using selective.tools.Utilities;
 using System.Windows;
 using System.Windows.Input;
 

@@ -5,15 +5,12 @@ using System.Linq;
 using ZendaVo.Messaging.API.ServiceModel.Entities;
 using System.Linq.Expressions;
 using torvelia.Client.ToolbarUi.Commands;
-using torvelia.Client.ToolbarUi.Helpers.SendAttachmentsAs;
 using torvelia.Client.ToolbarUi.Resources;
-using torvelia.Client.ToolbarUi.Utility;
 using torvelia.Client.ToolbarUi.Views;
 using Infralution.Localization.Wpf;
 using System.Windows;
 using System.Windows.Media;
 using torvelia.Client.ToolbarUi.Extensions;
-using torvelia.Client.ToolbarUi.Helpers;
 
 namespace torvelia.Client.ToolbarUi.ViewModels {
     /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using torvelia.Client.ToolbarUi.Commands;
 using System.Windows.Input;
-using torvelia.Client.ToolbarUi.Utility;
 using System.Linq.Expressions;
 using torvelia.Client.ToolbarUi.Resources;
 

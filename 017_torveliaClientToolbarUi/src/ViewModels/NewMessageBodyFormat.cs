@@ -6,6 +6,9 @@ namespace torvelia.Client.ToolbarUi.ViewModels
     public enum NewMessageBodyFormat
     {
         Text,
-        Html
+        Html,
+        // members the add-in uses
+        PlainText,
+        HTML
     }
 }

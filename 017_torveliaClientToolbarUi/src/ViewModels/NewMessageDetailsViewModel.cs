@@ -88,7 +88,10 @@ namespace torvelia.Client.ToolbarUi.ViewModels {
             Reply,
             ReplyAll,
             Forward,
-            NewBasic
+            NewBasic,
+            // members the add-in uses
+            ReGuarddog,
+            NoChange
         }
 
         public MessageAction Action {

@@ -7,6 +7,15 @@ namespace torvelia.Client.ToolbarUi.ViewModels
     {
         Loading,
         Active,
-        Disabled
+        Disabled,
+        // members the add-in sets and compares
+        Activated,
+        NotActivated,
+        BUSY_INFINITE,
+        HIDDEN,
+        Show,
+        Hide,
+        Default,
+        Private
     }
 }

@@ -1,6 +1,5 @@
 using System.Windows.Input;
 using torvelia.Client.ToolbarUi.Resources;
-using torvelia.Client.ToolbarUi.Utility;
 using torvelia.Client.ToolbarUi.Views;
 
 namespace torvelia.Client.ToolbarUi.ViewModels {

@@ -3,7 +3,6 @@ using galvadex.client.OL.OutlookToolbar.Wpf;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NLog;
-using smarti.client.contract;
 using System;
 
 namespace torvelia.Client.ToolbarUi.ViewModels {

@@ -707,7 +707,7 @@ namespace galvadex.Client.COMAddin.OL
             var session = Sessions.GetSessionFromBinding(binding);
             // Registration of the session broadcast runs on a worker thread so the ribbon update
             // does not wait on it.
-            Task.Run(() => CMailItemEventHandlerCollection.Instance.AddBroadcast(false, session.AsProtocolSession()));
+            Task.Run(() => CMailItemEventHandlerCollection.Instance.AddBroadcast(false, session));
 
             button.ShowCaption = true;
             button.Image = binding.ImageIndex;
@@ -792,7 +792,7 @@ namespace galvadex.Client.COMAddin.OL
             adxrbSendSecure.ScreenTip = MelraRiaResources.Instance[MelraRiaResourceKey.Compose.SEND];
             
             var session = Sessions.GetSessionFromBinding(oAct);
-            Task.Run(() => CMailItemEventHandlerCollection.Instance.AddBroadcast(false, session.AsProtocolSession()));
+            Task.Run(() => CMailItemEventHandlerCollection.Instance.AddBroadcast(false, session));
         }
     }
 }

@@ -697,7 +697,7 @@ namespace galvadex.Client.COMAddin.OL
                         // Runs whenever RetrieveMessage returns without throwing, including when
                         // it returns false.
                         message.ComposeAction = action;
-                        AddinModule.CurrentInstance.RetrievedMessages.MarkAsForwardReply(message.GetMailItem(cc), action.ToComposeAction());
+                        AddinModule.CurrentInstance.RetrievedMessages.MarkAsForwardReply(message.GetMailItem(cc), ComposeActionRegistry.ToComposeAction(action));
                     }
                 }
                 catch (MelraRia.ClientLib.ZendaVoServicesException exception)
@@ -1545,9 +1545,9 @@ namespace galvadex.Client.COMAddin.OL
                         if (secPrint)
                         {
                             // Keep track of what the new envelope should consits of
-                            AddinModule.CurrentInstance.RetrievedMessages.MarkAsForwardReply(olItem as Outlook._MailItem, iButtonId.ButtonIdToComposeAction());
+                            AddinModule.CurrentInstance.RetrievedMessages.MarkAsForwardReply(olItem as Outlook._MailItem, ComposeActionRegistry.ButtonIdToComposeAction(iButtonId));
                         }
-                        Composing.DoAction(iButtonId.Push(detachedTo));
+                        Composing.DoAction(ComposeActionRegistry.Push(iButtonId, detachedTo));
                     }
                 }
                 catch (Exception ex)

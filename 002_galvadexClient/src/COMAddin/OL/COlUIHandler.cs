@@ -30,7 +30,7 @@ using FrameworkElement = System.Windows.FrameworkElement;
 
 namespace galvadex.Client.COMAddin.OL
 {
-	public class COlUIHandler
+	public partial class COlUIHandler
 	{
 
         private static NLog.Logger logger = NLog.LogManager.GetCurrentClassLogger();

@@ -32,6 +32,18 @@ namespace galvadex.Client.COMAddin.OL
 
         public string StoreId { get { return store.Value.EntryID; } }
 
+        /// <summary>
+        /// Holds its own reference to the store and subscribes the store's message events.
+        /// </summary>
+        public StoreKeeper(RDOStore rdoStore)
+        {
+            store = RcwHolderFactory.Create<RDOStore>(rdoStore);
+            store.Value.OnMessageCreatedEx += Store_OnMessageCreatedEx;
+            store.Value.OnMessageDeleted += Store_OnMessageDeleted;
+            store.Value.OnMessageCopied += Store_OnMessageCopied;
+            store.Value.OnMessageMoved3 += Store_OnMessageMoved3;
+        }
+
         public RDOFolder2 GetFolder(rdoDefaultFolders folderType)
         {
             return store.Value.GetDefaultFolder(folderType) as RDOFolder2;
@@ -155,6 +167,10 @@ namespace galvadex.Client.COMAddin.OL
             {
                 if (disposing)
                 {
+                    store.Value.OnMessageCreatedEx -= Store_OnMessageCreatedEx;
+                    store.Value.OnMessageDeleted -= Store_OnMessageDeleted;
+                    store.Value.OnMessageCopied -= Store_OnMessageCopied;
+                    store.Value.OnMessageMoved3 -= Store_OnMessageMoved3;
                     this._comObjs.Dispose();
                     this.store.Dispose();
                     this.store = null;
@@ -182,6 +198,33 @@ namespace galvadex.Client.COMAddin.OL
     public static class StoreKeepers
     {
         static RcwHolder<RDOStores> stores;
+
+        /// <summary>
+        /// Opens a Redemption session on Outlook's MAPI session, subscribes the store list's
+        /// changes and builds the keepers. Runs once.
+        /// </summary>
+        public static void Initialize()
+        {
+            if (_initialized) return;
+            try
+            {
+                using (var comObjs = new CComContainer())
+                {
+                    var session = RedemptionLoader.NewRdoSession();
+                    session.MAPIOBJECT = comObjs.Add(AddinModule.CurrentInstance.outlookApp.Session).MAPIOBJECT;
+                    stores = RcwHolderFactory.Create<RDOStores>(session.Stores);
+                }
+                stores.Value.CollectionModified += Stores_CollectionModified;
+                stores.Value.StoreAdd += Stores_StoreAdd;
+                stores.Value.StoreRemove += Stores_StoreRemove;
+                _initialized = true;
+                Reload();
+            }
+            catch (Exception ex)
+            {
+                logger.Error(ex, "Error initializing store keepers.");
+            }
+        }
 
         static void Stores_CollectionModified()
         {

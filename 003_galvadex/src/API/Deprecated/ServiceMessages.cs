@@ -189,7 +189,7 @@ namespace galvadex.API.Deprecated
       eleTag = xmlDoc.CreateElement("timestamp");
       // Written by CUtils.ConvertFromDate and read by CUtils.ConvertToDate; the two must use the
       // same format.
-      eleText = xmlDoc.CreateTextNode(CUtils.ConvertFromDate(_dTimeStamp));
+      eleText = xmlDoc.CreateTextNode(galvadex.Utils.CUtils.ConvertFromDate(_dTimeStamp));
       eleTag.AppendChild(eleText);
       xmlHeader.AppendChild(eleTag);
 
@@ -215,7 +215,7 @@ namespace galvadex.API.Deprecated
          _eCommand = EMail2Service.e2sNull;
          }
       _iPriority = GetValueAsInt(oHeader, "priority");
-      _dTimeStamp = CUtils.ConvertToDate(GetValue(oHeader, "timestamp")); 
+      _dTimeStamp = galvadex.Utils.CUtils.ConvertToDate(GetValue(oHeader, "timestamp")); 
       }
 
       // When the message is decoded, check to make sure it is valid
@@ -554,7 +554,7 @@ namespace galvadex.API.Deprecated
          //    3) Client Type
          //    4) Client Version
 
-         if (_eCommand != EMail2Service.e2sSvcActivate && _eCommand != EMail2Service.e2sSvcNull && _eCommand != EMail2Service.e2sSvcRegister && _eCommand != EMail2Service.e2sSvcConfirmRegistration && _eCommand != EMail2Service.e2sSvcResendRegConfirmation && _eCommand != EMail2Service.e2sSvcGetCurrentService && _eCommand != EMail2Service.e2sSvcGetBasicInfo)
+         if (_eCommand != EMail2Service.e2sSvcActivate && _eCommand != EMail2Service.e2sNull && _eCommand != EMail2Service.e2sSvcRegister && _eCommand != EMail2Service.e2sSvcConfirmRegistration && _eCommand != EMail2Service.e2sSvcResendRegConfirmation && _eCommand != EMail2Service.e2sSvcGetCurrentService && _eCommand != EMail2Service.e2sSvcGetBasicInfo)
          {
             if(_sE2UK == null || _sE2UK.Length == 0)
             {

@@ -2,10 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using galvadex.Utils;
 using galvadex.Utils.Deprecated;
 using galvadex.API.Deprecated;
-using galvadex.API.apiSvc;
+using static galvadex.API.apiSvc;
 using svcData = galvadex.API.svcData;
 
 namespace galvadex.Client.API {
@@ -54,7 +53,7 @@ namespace galvadex.Client.API {
                 localFilePath = file,
                 attachProfile = new svcData.AttachProfile() {
                     fileName = Path.GetFileName(file),
-                    size = (int)CFileHelper.FileSize(file),
+                    size = (int)galvadex.Utils.CFileHelper.FileSize(file),
                     typeCode = galvadex.API.EAttachmentType.normal,
                     extensions = new Dictionary<string, string>() { { "str-displayName", Path.GetFileName(file) } }
                 }
@@ -93,10 +92,10 @@ namespace galvadex.Client.API {
         /// </summary>
         public bool UploadMultiAttachments(List<CAttachXferInfo> inputFileNames, long iChunkSize, bool bRemoveOriginal, UploadCompletedEventHandler OnCompleteNotifier, UploadProgressEventHandler OnProgressNotifier) {
             // for progress eventing we will use the data attach handler that does what we want (source files)
-            var serviceMsg = new CRequestServiceMessage(EMail2Service.e2sSvcUploadAttachmentPart, "cpguid", "e2uk", this.credentials.pen.penGUID);
+            var serviceMsg = new CRequestServiceMessage(EMail2Service.e2sSvcUploadAttachmentPart, "cpguid", "e2uk", this.credentials.pen.penGUID, 0, 0, 0, 0);
 
             // copy off attachments to temp folder
-            var sTempFolder = CFileHelper.CreateTempFolder();
+            var sTempFolder = galvadex.Utils.CFileHelper.CreateTempFolder();
 
             // package up upload attachments request
             var encAttachList = new CEncoding();

@@ -1,4 +1,4 @@
-using galvadex.API.apiSvc;
+using static galvadex.API.apiSvc;
 using galvadex.Utils;
 using System;
 

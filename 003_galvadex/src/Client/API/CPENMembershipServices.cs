@@ -1,7 +1,7 @@
 using System;
-using galvadex.API.apiSvc;
+using static galvadex.API.apiSvc;
 using galvadex.API;
-using galvadex.API.svcData;
+using static galvadex.API.svcData;
 using apiSvc = galvadex.API.apiSvc;
 
 namespace galvadex.Client.API {

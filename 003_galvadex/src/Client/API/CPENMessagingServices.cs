@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using galvadex.API.apiSvc;
+using static galvadex.API.apiSvc;
 using galvadex.API;
-using galvadex.API.svcData;
+using static galvadex.API.svcData;
 using apiSvc = galvadex.API.apiSvc;
 using svcData = galvadex.API.svcData;
 

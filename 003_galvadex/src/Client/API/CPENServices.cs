@@ -1,5 +1,5 @@
 using galvadex.API;
-using galvadex.API.apiSvc;
+using static galvadex.API.apiSvc;
 using galvadex.Utils;
 using System;
 using System.Collections.Generic;

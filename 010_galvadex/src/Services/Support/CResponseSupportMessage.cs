@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 
-using MelraRia.Serialization;
 
 namespace galvadex.Services.Support
 {

@@ -7,11 +7,7 @@ using System.Threading.Tasks;
 using NLog;
 using MelraRia.ClientLib.Extensions;
 using MelraRia.ClientLib.Utilities;
-using ZendaVo.API.Client;
-using ZendaVo.API.ServiceModel.Entities;
 using ZendaVo.API.ServiceModel.Enumerations;
-using ZendaVo.API.ServiceModel.Responses.Taxonomy;
-using ZendaVo.API.ServiceModel.Services.Taxonomy;
 using ZendaVo.Messaging.API.ServiceModel.Services;
 using ServiceStack;
 
@@ -166,9 +162,9 @@ namespace MelraRia.ClientLib
                 }
                 if (publicInfo != null && publicInfo.Item2 != null)
                 {
-                    if (publicInfo.Item2?.Urls?.ContainsKey(ServiceUrlType.CoreService) == true)
+                    if (publicInfo.Item2?.Urls?.ContainsKey(ServiceUrlType.MessagingApi) == true)
                     {
-                        binding.BaseUrl = publicInfo.Item2.Urls[ServiceUrlType.CoreService];
+                        binding.BaseUrl = publicInfo.Item2.Urls[ServiceUrlType.MessagingApi];
                     }
                 }
                 // Stores null when the lookup fails, so the next client build tries the directory
@@ -196,9 +192,9 @@ namespace MelraRia.ClientLib
                 try
                 {
                     var publicInfo = await DirectoryClient.Instance.GetPortalInformation(binding.PortalGuid, CancellationToken.None, true);
-                    if (publicInfo != null && publicInfo.Item2?.Urls?.ContainsKey(ServiceUrlType.CoreService) == true)
+                    if (publicInfo != null && publicInfo.Item2?.Urls?.ContainsKey(ServiceUrlType.MessagingApi) == true)
                     {
-                        binding.BaseUrl = publicInfo.Item2.Urls[ServiceUrlType.CoreService];
+                        binding.BaseUrl = publicInfo.Item2.Urls[ServiceUrlType.MessagingApi];
                     }
                     else
                     {

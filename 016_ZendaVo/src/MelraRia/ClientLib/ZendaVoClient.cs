@@ -21,6 +21,9 @@ using System.Net;
 using System.Runtime.Caching;
 using System.Threading;
 using System.Threading.Tasks;
+using Ping = ZendaVo.Messaging.API.ServiceModel.Services.Ping;
+using PingResponse = ZendaVo.Messaging.API.ServiceModel.Services.PingResponse;
+using GetServiceSettings = ZendaVo.Messaging.API.ServiceModel.Services.GetServiceSettings;
 
 namespace MelraRia.ClientLib
 {
@@ -443,13 +446,13 @@ namespace MelraRia.ClientLib
         #region New Code
         #region Execute
         
-        public Task<ZendaVoClientResult<T>> ExecuteTaskAsync<T>(IReturn<T> requestDto, Method method, CancellationToken token, IEnumerable<Tuple<string,string>> headers = null)
+        public Task<ZendaVoClientResult<T>> ExecuteTaskAsync<T>(IReturn<T> requestDto, Method method, CancellationToken token = default, IEnumerable<Tuple<string,string>> headers = null)
             where T : class, new()
         {
             return ExecuteTaskAsync(requestDto, method, token, false, headers);
         }
 
-        public Task<ZendaVoClientResult<T>> ExecuteTaskAsync<T>(IReturn<T> requestDto, CancellationToken token,
+        public Task<ZendaVoClientResult<T>> ExecuteTaskAsync<T>(IReturn<T> requestDto, CancellationToken token = default,
             IEnumerable<Tuple<string, string>> headers = null)
             where T : class, new()
         {
@@ -801,6 +804,8 @@ namespace MelraRia.ClientLib
 
         #endregion
         #region Raw Processing
+        public Task<byte[]> ExecuteTaskAsyncRaw<T>(IReturn<T> requestDto) => ExecuteTaskAsyncRaw(requestDto, GetMethod(requestDto), CancellationToken.None);
+
         public async Task<byte[]> ExecuteTaskAsyncRaw<T>(IReturn<T> requestDto, Method method, CancellationToken token)
         {
             var request = ToRequest(requestDto, method);

@@ -3,10 +3,8 @@ using System.Windows;
 using System.Windows.Controls;
 using torvelia.Client.ToolbarUi.Extensions;
 using torvelia.Client.ToolbarUi.Utilities;
-using galvadex.client.OL.OutlookToolbar.UI.UIResources;
 using galvadex.client.OL.OutlookToolbar.Wpf;
 using Action = System.Action;
-using static galvadex.client.OL.OutlookToolbar.Wpf.WpfHelpers;
 
 namespace torvelia.Client.ToolbarUi.Dialogs.Pages
 {

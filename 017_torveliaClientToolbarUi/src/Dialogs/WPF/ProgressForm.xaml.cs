@@ -10,7 +10,6 @@ using System.Windows.Threading;
 using Infralution.Localization.Wpf;
 using System.Drawing;
 using torvelia.Client.ToolbarUi.Extensions;
-using Fasterflect;
 using Point = System.Windows.Point;
 
 namespace torvelia.Client.ToolbarUi.Dialogs.WPF

@@ -417,7 +417,7 @@ namespace galvadex.Client.COMAddin.OL.Dialogs
         }
 
         public static DialogResult ShowMessage(string sMsg, string sTitle, EMail2MsgBoxType e2MsgBoxType,
-            string sLink, string sLinkText)
+            string sLink = null, string sLinkText = null)
         {
             // The result stays Cancel when the UI is not ready or an InvalidOperationException
             // prevents the form from showing. Callers get Cancel without any dialog having

@@ -304,7 +304,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation
             get {
                 using (var c = new CComContainer())
                 {
-                    return (IsInlineResponse) ? EAttachedTo.Inline : EAttachedTo.Explorer;
+                    return (IsInlineResponse) ? EAttachedTo.InlineResponse : EAttachedTo.Explorer;
                 }
             } 
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using galvadex.Utils;
-using galvadex.ClientUtils;
 using System.ComponentModel;
 using System.Net;
 using galvadex.Client.COMAddin.OL.Implementation.Async;

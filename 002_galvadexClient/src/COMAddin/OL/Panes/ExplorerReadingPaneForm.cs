@@ -209,6 +209,11 @@ namespace galvadex.Client.COMAddin.OL.Panes
             page = p;
         }
 
+        public void Pop()
+        {
+            PopInternal(() => this.contentViewPanel1.Pop());
+        }
+
         /// <summary>
         /// Popping an already empty stack does nothing; the pane hides once the last page is gone.
         /// </summary>

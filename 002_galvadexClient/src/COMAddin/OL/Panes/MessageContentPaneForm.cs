@@ -167,6 +167,11 @@ namespace galvadex.Client.COMAddin.OL.Panes
             page = p;
         }
 
+        public void Pop()
+        {
+            PopInternal(() => this.contentViewPanel1.Pop());
+        }
+
         private void PopInternal(System.Action popper)
         {
             if (this.contentViewPanel1.CurrentPage == null) return;

@@ -47,6 +47,24 @@ namespace galvadex.Client.COMAddin.OL.Properties {
             }
         }
         
+        internal static string AndroidAppLanguageUrl {
+            get {
+                return ResourceManager.GetString("AndroidAppLanguageUrl", resourceCulture);
+            }
+        }
+        
+        internal static string iOSAppLanguageIntl {
+            get {
+                return ResourceManager.GetString("iOSAppLanguageIntl", resourceCulture);
+            }
+        }
+        
+        internal static string iOSAppLanguageLocal {
+            get {
+                return ResourceManager.GetString("iOSAppLanguageLocal", resourceCulture);
+            }
+        }
+        
         internal static string activateTitle {
             get {
                 return ResourceManager.GetString("activateTitle", resourceCulture);

@@ -215,7 +215,7 @@ namespace galvadex.Client.COMAddin.OL.Toolbars
             this.btnNewGalvadex.BackColor = System.Drawing.Color.Transparent;
             this.btnNewGalvadex.ColorTable = DevComponents.DotNetBar.eButtonColor.OrangeWithBackground;
             this.btnNewGalvadex.FocusCuesEnabled = false;
-            this.btnNewGalvadex.Image = Properties.Resources.penIcon16x;
+            this.btnNewGalvadex.Image = Properties.Toolbar.penIcon16x;
             this.btnNewGalvadex.Location = new System.Drawing.Point(0, 0);
             this.btnNewGalvadex.Margin = new System.Windows.Forms.Padding(0, 3, 3, 3);
             this.btnNewGalvadex.Name = "btnNewGalvadex";

@@ -147,7 +147,7 @@ namespace galvadex.Client.COMAddin.OL.ViewModels
         /// for the existing attachments and for every attachment added later. A non-MailAttachment
         /// item in the collection would arrive as null here and throw.
         /// </summary>
-        internal static MailAttachment AssignAttachmentCommands(SecureMessageViewModel vm, MailAttachment attachment, CActivation act)
+        internal static MailAttachment AssignAttachmentCommands(SecureMessageViewModel vm, MailAttachment attachment, CActivation act = null)
         {
             var esig = attachment as ESignatureAttachmentViewModel;
 

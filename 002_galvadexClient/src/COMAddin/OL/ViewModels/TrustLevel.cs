@@ -8,6 +8,11 @@ namespace galvadex.Client.COMAddin.OL.ViewModels
     /// </summary>
     public static class TrustLevel
     {
+        /// <summary>
+        /// The level of a view built locally, without a certified portal behind it (not certified).
+        /// </summary>
+        public const int Local = 0;
+
         public static string GetText(int certLevel, bool isSsl)
         {
             string result = Properties.Toolbar.weak;

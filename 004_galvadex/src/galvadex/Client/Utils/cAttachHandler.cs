@@ -1,8 +1,6 @@
 using galvadex.Client;
 using System.Windows.Forms;
-using galvadex.Communicator;
 using galvadex.Utils;
-using galvadex.Contacts;
 
 namespace galvadex.Client.Utils
 {

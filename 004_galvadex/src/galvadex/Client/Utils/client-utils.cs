@@ -63,7 +63,7 @@ namespace galvadex.Client.Utils
         , int iChunkSize
         , bool bUseDefaultProgressBar
         , AttachUploadedEventHandler OnCompleteNotifier
-         , AttachUploadProgressEventHandler OnProgressNotifier)
+         , AttachUploadProgressEventHandler OnProgressNotifier = null)
         {
             UploadAttachDelegate D = new UploadAttachDelegate(UploadAttachHandler);
             D.BeginInvoke(encAttachList, smRequest, sTempFolder, iChunkSize, bUseDefaultProgressBar, OnCompleteNotifier, OnProgressNotifier, null, null);

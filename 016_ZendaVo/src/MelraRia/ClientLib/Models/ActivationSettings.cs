@@ -1,5 +1,4 @@
 using System;
-using MelraRia.ClientLib.SipmService.Entities;
 
 namespace MelraRia.ClientLib.Models
 {

@@ -4,6 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 
 namespace MelraRia.ClientLib.Utilities
 {
+#if ZENDAVO_ACTIONONDISPOSE // left out: 017's torvelia.Client.ToolbarUi.Utilities.ActionOnDispose is built
     /// <summary>
     /// Runs the given action at most once, on the first Dispose call.
     /// </summary>
@@ -25,6 +26,7 @@ namespace MelraRia.ClientLib.Utilities
             }
         }
     }
+#endif
 
     public static class SslHandler
     {

@@ -87,9 +87,6 @@ namespace torvelia.Client.ToolbarUi.Views.PelleMexViews.Modules
 
         #endregion
 
-        public void Connect(int connectionId, object target)
-        {
-        }
 
         private void UserControl_PreviewDragEnter(object sender, DragEventArgs e)
         {

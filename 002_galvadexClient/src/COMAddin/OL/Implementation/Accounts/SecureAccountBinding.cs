@@ -6,11 +6,8 @@ using NLog;
 using RestSharp;
 using galvadex.Client.COMAddin.OL.Implementation.Activations;
 using galvadex.Client.COMAddin.OL.Implementation.AddressResolution;
-using galvadex.Client.COMAddin.OL.Implementation.Caching;
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
-using galvadex.Client.COMAddin.OL.Implementation.Sessions;
 using galvadex.Client.COMAddin.OL.Legacy.Messaging;
-using galvadex.Client.COMAddin.OL.Implementation.PortalApis;
 using Redemption;
 using MelraRia.ClientLib;
 using MelraRia.ClientLib.Utilities;
@@ -370,13 +367,13 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
             CancellationTokenSource ct = new CancellationTokenSource(TimeSpan.FromSeconds(20));
             try
             {
-                client = await AddinModule.CurrentInstance.Sessions.GetSessionFromBinding(b).GetClient(autoConnect:true);
+                client = await AddinModule.CurrentInstance.Sessions.GetSessionFromBinding(b).GetClient(allowRefreshSessionToken: true);
 
                 AccountAuthentication.SetupAutoAuthenticationOnly(client, ct.Token);
 
                 try
                 {
-                    var aliasesResult = await client.ExecuteTaskAsync(new GetUserAliases(), cancelToken: ct.Token);
+                    var aliasesResult = await client.ExecuteTaskAsync(new GetUserAliases(), token: ct.Token);
                     // Aliases are replaced only when a response arrives. An empty result replaces
                     // them with an empty list.
                     var aliases = aliasesResult?.Response?.Results.Select(a => a.EmailAddress).ToList();
@@ -400,7 +397,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
                         if (b.ServiceSettings == null)
                         {
                             ct = new CancellationTokenSource(TimeSpan.FromSeconds(20));
-                            var serviceSettings = await client.ExecuteTaskAsync(new GetServiceSettings(), cancelToken: ct.Token);
+                            var serviceSettings = await client.ExecuteTaskAsync(new ZendaVo.Messaging.API.ServiceModel.Services.GetServiceSettings(), token: ct.Token);
                             b.ServiceSettings = serviceSettings.Response;
                         }
                         // This assumes the binding is a SecureAccountBinding. Branding from the
@@ -420,7 +417,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
                         if (b.UserSettings == null)
                         {
                             ct = new CancellationTokenSource(TimeSpan.FromSeconds(20));
-                            var userSettings = await client.ExecuteTaskAsync(new GetUserSettings(), cancelToken: ct.Token);
+                            var userSettings = await client.ExecuteTaskAsync(new GetUserSettings(), token: ct.Token);
                             b.UserSettings = userSettings.Response;
                         }
                     }

@@ -8,13 +8,10 @@ using System.Threading.Tasks;
 using galvadex.Client.COMAddin.OL.Legacy;
 using DialogResult = System.Windows.Forms.DialogResult;
 using torvelia.Client.ToolbarUi.Resources;
-using SMCLIENTLib;
 using Redemption;
 using galvadex.Client.COMAddin.OL.Implementation.Async;
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 
-using galvadex.Client.COMAddin.OL.Legacy.Assistants;
-using galvadex.Client.COMAddin.OL.Legacy.PeopleManager;
 
 namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
 {

@@ -70,7 +70,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
         /// </summary>
         internal static async Task AddAdditionalSettingsIfOlderVps(object oClient, AfterExecuteEventArgs args)
         {
-            var request = args.Request as GetServiceSettings;
+            var request = args.Request as ZendaVo.Messaging.API.ServiceModel.Services.GetServiceSettings;
             var response = args.Response as GetServiceSettingsResponse;
             var client = oClient as ZendaVoClient;
 

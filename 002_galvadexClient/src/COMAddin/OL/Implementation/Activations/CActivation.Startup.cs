@@ -12,27 +12,17 @@ using RestSharp;
 using ZendaVo.Messaging.API.ServiceModel.Services;
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 using MelraRia.ClientLib;
-using ZendaVo.Lib.Serialization;
 using MelraRia.ClientLib.Extensions;
 using System.Net.Http;
-using CountryData;
-using ZendaVo.Messaging.API.ServiceModel.Constants;
 using ZendaVo.Messaging.API.ServiceModel.Entities;
-using ZendaVo.Lib.Serialization.Entities;
 using System.Windows;
-using galvadex.Client.COMAddin.OL.Model;
-using SecServicesFriend;
 using Newtonsoft.Json;
-using MelraRia.Client.Extensions;
 using galvadex.Client.COMAddin.OL.Panes;
 using galvadex.Client.COMAddin.OL.Implementation.Accounts;
 using System.Windows.Threading;
-using galvadex.Client.COMAddin.OL.Implementation.Forms;
-using galvadex.Client.COMAddin.OL.Implementation.Forms.Ribbon;
 using Outlook = Microsoft.Office.Interop.Outlook;
 using galvadex.Client.COMAddin.OL.Properties;
 using galvadex.Client.COMAddin.OL.Legacy;
-using galvadex.Client.COMAddin.OL.Legacy.Toolbars;
 using torvelia.Client.ToolbarUi.Views.ContentViews.Pages;
 using torvelia.Client.ToolbarUi.ViewModels;
 using torvelia.Client.ToolbarUi.Dialogs.Pages;
@@ -155,7 +145,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
                     new ConfirmRegistration
                     {
                         RegistrationConfirmationToken = info.ConfirmationKey
-                    }, Method.PUT);
+                    }, Method.PUT, System.Threading.CancellationToken.None);
 
                 // A session token in the response means confirmation succeeded. Otherwise
                 // ThrowIfErrors turns the response status into an exception.
@@ -164,14 +154,14 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
                     binding.SessionToken = result.Response.SessionToken;
                     // The auth token is fetched right after the new session token is stored, and
                     // before the binding flags are set.
-                    await client.GetAuthToken();
+                    await client.GetAuthToken(System.Threading.CancellationToken.None);
                     binding.IsRegistered = true;
                     binding.IsActivated = true;
                     binding.IsBlocked = false;
                 }
                 else
                 {
-                    ZendaVoRestClient.ThrowIfErrors(result.Response.ResponseStatus, result.Response, null);
+                    MelraRia.ClientLib.ZendaVoRestClient.ThrowIfErrors(result.Response.ResponseStatus, result.Response, null);
                 }
             }
             return binding;
@@ -210,7 +200,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
                     {
                         EmailAddress = regInfo.PortalUser,
                         RegistrationConfirmationToken = regInfo.ConfirmationKey,
-                    }, Method.POST).Result;
+                    }, Method.POST, System.Threading.CancellationToken.None).Result;
 
                 msg.Body = MelraRiaResources.Instance["Registration.ConfirmationExpired.Body2"];
                 msg.IsConfirmVisible = false;

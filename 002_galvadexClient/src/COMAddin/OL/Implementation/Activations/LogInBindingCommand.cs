@@ -10,6 +10,7 @@ using ZendaVo.Messaging.API.ServiceModel.Services;
 using System.Windows.Media;
 using AsyncCommand = galvadex.client.OL.OutlookToolbar.Wpf.AsyncCommand;
 using galvadex.Client.COMAddin.OL.Implementation.Utilities;
+using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 using galvadex.Client.COMAddin.OL.Panes;
 
 namespace galvadex.Client.COMAddin.OL.Implementation.Activations
@@ -41,7 +42,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
 		{
 			// The password and name checks apply only to registration. On a mismatch both password
 			// fields are cleared so the user has to retype them.
-			if (registrationView.State == RegistrationState.Register)
+			if (registrationView.State == RegistrationState.FullRegistration)
 			{
 				if (registrationView.Password != registrationView.ConfirmPassword)
 				{
@@ -69,7 +70,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
 
 			try
 			{
-				if (registrationView.State == RegistrationState.Register)
+				if (registrationView.State == RegistrationState.FullRegistration)
 				{
 					ZendaVoClientResult<RegisterUserResponse> response;
 
@@ -81,7 +82,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
 						                                         	FirstName = registrationView.FirstName,
 						                                         	LastName = registrationView.LastName,
 						                                         	Password = registrationView.Password
-						                                         }, RestSharp.Method.POST);
+						                                         }, RestSharp.Method.POST, System.Threading.CancellationToken.None);
 					}
 					catch (ZendaVoServicesException ex)
 					{
@@ -128,7 +129,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
 				}
 				else
 				{
-					var success = await client.Login(registrationView.EmailAddress, registrationView.Password);
+					var success = await client.Login(registrationView.EmailAddress, registrationView.Password, System.Threading.CancellationToken.None);
 					
 					if (success)
 					{
@@ -136,7 +137,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
 						{
 							// The auth token is fetched only when a session token exists. The task
 							// result is set to true here before the binding is stored.
-							await client.GetAuthToken();
+							await client.GetAuthToken(System.Threading.CancellationToken.None);
 							taskSource.SetResult(true);
 						}
 						// The binding update and save run on the Outlook UI thread. TrySetResult
@@ -184,7 +185,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
 						registrationView.ConfirmPassword = String.Empty;
 						// Switching the state to Register makes the next execution of this command
 						// take the registration path instead of login.
-						registrationView.State = RegistrationState.Register;
+						registrationView.State = RegistrationState.FullRegistration;
 						message.Subject = torvelia.Client.ToolbarUi.Resources.MelraRiaResources.Instance["Registration.Register"];
 						message.ErrorMessage = torvelia.Client.ToolbarUi.Resources.MelraRiaResources.Instance["Registration.RegistrationInfoMessage"];
 										

@@ -8,7 +8,6 @@ using RestSharp;
 using MelraRia.ClientLib.Extensions;
 using ZendaVo.Messaging.API.ServiceModel.Entities;
 using galvadex.Client.COMAddin.OL;
-using ZendaVo.Lib.Serialization;
 using Infralution.Localization.Wpf;
 using System.Diagnostics;
 using galvadex.Client.COMAddin.OL.Properties;

@@ -8,6 +8,10 @@ namespace galvadex.Client.COMAddin.OL.Implementation.AddressResolution
     {
         private static Logger logger = LogManager.GetCurrentClassLogger();
 
+        public CacheSaver(IAddressResolverHelper helper) : this(helper, null)
+        {
+        }
+
         public CacheSaver(IAddressResolverHelper helper, AddressResolver innerResolver) : base(helper, innerResolver)
         {
         }

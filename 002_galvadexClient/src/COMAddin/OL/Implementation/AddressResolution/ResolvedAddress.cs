@@ -20,6 +20,10 @@ namespace galvadex.Client.COMAddin.OL.Implementation.AddressResolution
         /// </summary>
         public bool IsResolved => !string.IsNullOrEmpty(PrimarySmtpAddress);
 
+        public ResolvedAddress(string originalAddress) : this(originalAddress, null, null)
+        {
+        }
+
         public ResolvedAddress(string originalAddress, string primarySmtpAddress, IEnumerable<string> aliases)
         {
             OriginalAddress = originalAddress;

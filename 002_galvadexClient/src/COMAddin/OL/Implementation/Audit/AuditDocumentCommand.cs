@@ -1,7 +1,6 @@
 using System.Windows;
 using torvelia.Client.ToolbarUi.Dialogs.WPF;
 using torvelia.Client.ToolbarUi.ViewModels;
-using torvelia.Client.ToolbarUi.Views.Controls;
 using galvadex.client.OL.OutlookToolbar.Wpf;
 using galvadex.Client.COMAddin.OL.Implementation.Accounts;
 

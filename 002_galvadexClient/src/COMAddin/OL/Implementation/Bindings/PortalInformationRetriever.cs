@@ -77,7 +77,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Bindings
                         {
                             try
                             {
-                                settings = (await client.ExecuteTaskAsync(new GetServiceSettings(), Method.GET, token, false, null, true, true, false, false, false)).Response;
+                                settings = (await client.ExecuteTaskAsync(new ZendaVo.Messaging.API.ServiceModel.Services.GetServiceSettings(), Method.GET, token, false, null, true, true, false, false, false)).Response;
                             }
                             catch (OperationCanceledException)
                             {
@@ -103,7 +103,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Bindings
                 await Task.WhenAll(LoadTaskList);
                 // Turns an error carried in the directory response body into an exception, because
                 // the call itself may complete without throwing.
-                ZendaVoRestClient.ThrowIfErrors(portalInfo.ResponseStatus, portalInfo);
+                MelraRia.ClientLib.ZendaVoRestClient.ThrowIfErrors(portalInfo.ResponseStatus, portalInfo);
             }
             catch (Exception ex)
             {
@@ -254,7 +254,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Bindings
         /// </summary>
         public static async Task<Action<RegistrationViewModel>> RetrieveRegistrationViewModel(SecureAccountBinding binding, bool IsRegistration)
         {
-            var state = RegistrationState.Reauth;
+            var state = RegistrationState.ActivateWithPassword;
             var session = AddinModule.CurrentInstance.Sessions.GetSessionFromBinding(binding);
 
             PublicGetServiceResponse portalInfo = null;
@@ -327,17 +327,17 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Bindings
                 // state.
                 if (IsRegistration)
                 {
-                    state = RegistrationState.Authenticate;
+                    state = RegistrationState.ActivateWithEmailPassword;
                 }
                 else
                 {
                     if (!binding.IsActivated || binding.IsBlocked)
                     {
-                        state = RegistrationState.NoEmails;
+                        state = RegistrationState.ShowRegistration;
                     }
                     else
                     {
-                        state = RegistrationState.NoEmails;
+                        state = RegistrationState.ShowRegistration;
                     }
                 }
                 vm.State = state;

@@ -4,7 +4,6 @@ using galvadex.Client.COMAddin.OL.Implementation.Sending;
 using NLog;
 using MelraRia.ClientLib;
 using MelraRia.ClientLib.Extensions;
-using ZendaVo.ClientServices.SecurityProviders.Serialization;
 using ZendaVo.Messaging.API.ServiceModel.Entities;
 using ZendaVo.Messaging.API.ServiceModel.Enumerations;
 using ZendaVo.Messaging.API.ServiceModel.Services;
@@ -33,7 +32,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Drafts
 
             if (binding != null)
             {
-                var serviceClient = await AddinModule.CurrentInstance.Sessions.GetSessionFromBinding(binding).GetClient(onlyKownBinding: true);
+                var serviceClient = await AddinModule.CurrentInstance.Sessions.GetSessionFromBinding(binding).GetClient(canAskUserForCredentials: false);
 
                 // Body and recipients are copied from the mail item into NewMessageDetails first,
                 // because SaveMessage sends those fields; the changed flag is not used here.
@@ -60,7 +59,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Drafts
                 // this using block.
                 var m = message.GetMailItem(container);
                 MessageExtractor.ExtractBodyInto(m, message.NewMessageDetails, out bodyChanged);
-                MessageExtractor.ExtractRecipientsInto(m, message.NewMessageDetails, skipExternalRecips: false);
+                MessageExtractor.ExtractRecipientsInto(m, message.NewMessageDetails, dontSave: false);
             }
             return bodyChanged;
         }
@@ -72,7 +71,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Drafts
         /// <param name="message"></param>
         /// <param name="token"></param>
         /// <returns></returns>
-        public static async Task<SaveMessageResponse> SaveMessage(this ZendaVoClient client, SecureMessageViewModel message, CancellationToken token)
+        public static async Task<SaveMessageResponse> SaveMessage(this ZendaVoClient client, SecureMessageViewModel message, CancellationToken token = default(CancellationToken))
         {
             var messageDetails = message.NewMessageDetails;
             var messageOptions = message.Options;
@@ -129,14 +128,14 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Drafts
         /// <param name="token"></param>
         /// <returns></returns>
         /// <exception cref="ZendaVoServicesException">Message {0} was already sent.</exception>
-        public static async Task<GetMessageResponse> LoadDraft(this ZendaVoClient client, SecureMessageViewModel message, CancellationToken token)
+        public static async Task<GetMessageResponse> LoadDraft(this ZendaVoClient client, SecureMessageViewModel message, CancellationToken token = default(CancellationToken))
         {
             // The body is not fetched, since only the message status is needed.
             var response = await client.ExecuteTaskAsync<GetMessageResponse>(new GetMessage
             {
                 MessageGuid = message.NewMessageDetails.MessageGuid,
                 RetrieveBody = false
-            }, RestSharp.Method.GET, token, rspn: true, featSmask: true, expMsgCrypto: false, expAtchEntity: false, expAtchCrypto: false, expAcctDeleg: false);
+            }, RestSharp.Method.GET, token, bypassCache: true, cacheResult: true, returnCachedOnFail: false, ignoreApiErrors: false, throwAllErrors: false, skipBeforeAndErrorHandlers: false);
 
             var responseMessage = response.Response;
             // A message that was already sent cannot be loaded as a draft, so the caller gets a

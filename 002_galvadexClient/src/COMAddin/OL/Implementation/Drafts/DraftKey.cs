@@ -1,13 +1,10 @@
 using torvelia.Client.ToolbarUi;
 using galvadex.Client.COMAddin.OL.Implementation.Accounts;
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
-using MAPIApi.MAPIUtils;
 using Microsoft.Office.Interop.Outlook;
 using Newtonsoft.Json;
 using NLog;
 using MelraRia.ClientLib;
-using MelraRia.ClientLib.Datatypes;
-using MelraRia.ClientLib.Datatypes.ApiServices;
 using MelraRia.ClientLib.Extensions;
 using System;
 using System.Collections.Generic;

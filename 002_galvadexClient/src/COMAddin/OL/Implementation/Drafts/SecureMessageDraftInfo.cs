@@ -4,7 +4,6 @@ using torvelia.Client.ToolbarUi.ViewModels;
 using galvadex.Client.COMAddin.OL.Implementation.Accounts;
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 using galvadex.Client.COMAddin.OL.ViewModels;
-using galvadex.client.OL.Messages;
 using System;
 using System.Collections.Generic;
 using System.Linq;

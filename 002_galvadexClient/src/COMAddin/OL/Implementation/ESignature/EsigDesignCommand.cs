@@ -138,7 +138,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.ESignature
                 var response = await client.ExecuteTaskAsync<GetDraftESignaturesResponse>(new GetDraftESignatures
                 {
                     AttachmentGuid = attachment.AttachmentGuid
-                }, Method.GET);
+                }, Method.GET, System.Threading.CancellationToken.None);
 
                 // Replaces the local signature list with what the service stored after the design
                 // session.

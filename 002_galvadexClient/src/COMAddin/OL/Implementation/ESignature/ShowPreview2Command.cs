@@ -1,4 +1,3 @@
-using galvadex.Client.COMAddin.Extensions;
 using galvadex.client.OL.OutlookToolbar.Wpf;
 using galvadex.Client.COMAddin.OL;
 using galvadex.Client.COMAddin.OL.Implementation.Accounts;

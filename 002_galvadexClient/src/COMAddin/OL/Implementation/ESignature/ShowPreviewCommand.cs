@@ -3,7 +3,6 @@ using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using torvelia.Client.ToolbarUi;
-using torvelia.Client.ToolbarUi.Dialogs.Lib;
 using torvelia.Client.ToolbarUi.Dialogs.WPF;
 using torvelia.Client.ToolbarUi.ViewModels;
 using galvadex.Client.COMAddin.OL.Implementation.Accounts;
@@ -56,7 +55,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.ESignature
             try
 			{
                 var session = AddinModule.CurrentInstance.Sessions.GetSessionFromBinding(binding);
-                var sessionGuid = await session.GetNewSessionGuid();
+                var sessionGuid = await session.GetNewSessionGuid(System.Threading.CancellationToken.None);
 				var client = await session.GetClient();
 			    string uriStr;
 
@@ -72,7 +71,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.ESignature
 							{
 								AttachmentGuid = vm.AttachmentGuid,
 								Password = CCryptoEngine.Decrypt(msg.Options.FyeoUnlockPassword.ToString())
-							});
+							}, System.Threading.CancellationToken.None);
 						uriStr = vm.GetPreviewUri65(sessionGuid.ToString("D"), true, downloadToken.Response.DownloadToken.ToString("D"));
 					}
 					else

@@ -3,7 +3,6 @@ using Microsoft.Office.Core;
 using System.Windows.Forms;
 
 using galvadex.Client.COMAddin.OL.Legacy;
-using galvadex.Client.COMAddin.OL.Legacy.EventHandling;
 
 namespace galvadex.Client.COMAddin.OL.Implementation.EventHandling
 {

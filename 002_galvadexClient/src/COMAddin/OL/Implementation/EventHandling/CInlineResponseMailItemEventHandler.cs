@@ -1,6 +1,5 @@
 using Microsoft.Office.Interop.Outlook;
 
-using galvadex.Client.COMAddin.OL.Legacy.EventHandling;
 
 //we need to attach the already shown inline response item
 namespace galvadex.Client.COMAddin.OL.Implementation.EventHandling

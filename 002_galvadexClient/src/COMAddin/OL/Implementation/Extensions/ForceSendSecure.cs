@@ -1,11 +1,8 @@
 using galvadex.Client.COMAddin.OL.Implementation.Workflow;
-using galvadex.common;
-using torvelia.Client.Services;
 using torvelia.Client.ToolbarUi;
 using NLog;
 using System;
 using System.IO;
-using galvadex.common.Properties;
 using torvelia.Client.ToolbarUi.Resources;
 using Exception = System.Exception;
 using File = System.IO.File;

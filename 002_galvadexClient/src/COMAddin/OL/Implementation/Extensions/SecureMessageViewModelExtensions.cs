@@ -103,7 +103,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Extensions
             encoding.CreateOrModifyChild("enc-msgDetails", msgDetails =>
             {
                 msgDetails.SetValue("str-from", fromParticipant.EmailAddress);
-                msgDetails.SetValue("str-format", CEnumHelper.GetEnumDescription(message.Details.BodyFormat == ZendaVo.Messaging.API.ServiceModel.Enumerations.MessageBodyFormatEnum.Html ? EMail2Format.ef_HTML : EMail2Format.ef_Text));
+                msgDetails.SetValue("str-format", CEnumHelper.GetEnumDescription(message.Details.BodyFormat == ZendaVo.Messaging.API.ServiceModel.Enumerations.MessageBodyFormatEnum.Html ? EMail2Format.mfHtml : EMail2Format.mfText));
             });
 
             encodeStr = CCryptoEngine.EncryptBase(encoding.Encode());

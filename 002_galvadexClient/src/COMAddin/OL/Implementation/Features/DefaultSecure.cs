@@ -5,7 +5,6 @@ using galvadex.Client.COMAddin.OL.Dialogs;
 using galvadex.Client.COMAddin.OL.Implementation.Accounts;
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 using galvadex.Client.COMAddin.OL.Implementation.Messages;
-using galvadex.Client.COMAddin.OL.Implementation.Utility;
 using galvadex.Client.COMAddin.OL.Legacy;
 using galvadex.Client.COMAddin.OL.Properties;
 using Microsoft.Office.Interop.Outlook;

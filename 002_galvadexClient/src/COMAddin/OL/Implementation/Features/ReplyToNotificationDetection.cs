@@ -123,12 +123,12 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Features
                 var session = AddinModule.CurrentInstance.Sessions.GetSessionFromBinding(binding);
 
                 logger.Debug("Getting contacts from service.");
-                var contacts = TaskExtensions.Sync(() => session.GetContacts());
+                var contacts = TaskExtensions.Sync(() => session.GetContacts(System.Threading.CancellationToken.None, false));
                 // The cached contact list is tried first; only when it rejects the sender is the
                 // list downloaded again, and only a second rejection throws.
                 if (!IsSenderEmailAddressAllowed(olSender, gmr, binding, contacts))
                 {
-                    contacts = TaskExtensions.Sync(() => session.GetContacts(forceDownload: true));
+                    contacts = TaskExtensions.Sync(() => session.GetContacts(System.Threading.CancellationToken.None, bypassCache: true));
                     if (!IsSenderEmailAddressAllowed(olSender, gmr, binding, contacts))
                         throw new MessageRetrieverException(33);
                 }

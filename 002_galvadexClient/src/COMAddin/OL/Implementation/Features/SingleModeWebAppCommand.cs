@@ -1,8 +1,8 @@
 using System;
 using System.Threading.Tasks;
 using galvadex.client.OL.OutlookToolbar.Wpf;
+using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 using NLog;
-using ZendaVo.Messaging.API.ServiceModel.Enums;
 
 namespace galvadex.Client.COMAddin.OL.Implementation.Features
 {

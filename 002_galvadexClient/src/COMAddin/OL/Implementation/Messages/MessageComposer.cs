@@ -8,7 +8,6 @@ using galvadex.client.OL.OutlookToolbar.Wpf;
 using galvadex.Client.COMAddin.OL.Dialogs;
 using galvadex.Client.COMAddin.OL.Implementation.Accounts;
 using galvadex.Client.COMAddin.OL.Implementation.Async;
-using galvadex.Client.COMAddin.OL.Implementation.Attachments;
 using galvadex.Client.COMAddin.OL.Implementation.Bindings;
 using galvadex.Client.COMAddin.OL.Implementation.Drafts;
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
@@ -23,7 +22,6 @@ using galvadex.Client.COMAddin.OL.ViewModels;
 using Microsoft.Office.Interop.Outlook;
 using NLog;
 using MelraRia.ClientLib;
-using MelraRia.ClientLib.Common.LoginFeatures;
 using MelraRia.ClientLib.Extensions;
 using MelraRia.ClientLib.Utilities;
 using ZendaVo.Messaging.API.ServiceModel.Entities;
@@ -156,7 +154,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
         {
             message.AttachEventHandlers(mailItem =>
                 {
-                    mailItem.BeforeAttachmentAdd += (Attachment attachment, ref bool cancel) =>
+                    ((MailItem)mailItem).BeforeAttachmentAdd += (Microsoft.Office.Interop.Outlook.Attachment attachment, ref bool cancel) =>
                     {
                         if (message.IsSending)
                         {
@@ -607,7 +605,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                     message.TrackingState = SecureMessageModuleState.Activated;
 
                     message.TrackingInfo.DateCreated = resp.Date;
-                    if (resp.Status.EnumTryParse(out MessageStatusEnum s))
+                    if (EnumConverter.EnumTryParse(resp.Status, out MessageStatusEnum s))
                     {
                         message.TrackingInfo.StatusEnum = s;
                     }
@@ -1213,7 +1211,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                         var settings = await session.GetUserSettingsAsync(CancellationToken.None);
                         // An unknown group type falls back to Guest, which makes the options
                         // read-only.
-                        if (!settings.UserGroup.Type.EnumTryParse(out ug)) // only on message create, no one can change this from web portal.
+                        if (!EnumConverter.EnumTryParse(settings.UserGroup.Type, out ug)) // only on message create, no one can change this from web portal.
                         {
                             ug = UserGroupEnum.Guest;
                         }

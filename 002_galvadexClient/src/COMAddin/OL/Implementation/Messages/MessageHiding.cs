@@ -1,8 +1,6 @@
-using Dradevio.SM.CMI;
 using torvelia.Client.ToolbarUi;
 using torvelia.Client.ToolbarUi.Resources;
 using torvelia.Client.ToolbarUi.ViewModels;
-using galvadex.Client.COMAddin.OL.Extensions;
 using galvadex.Client.COMAddin.OL.Implementation;
 using galvadex.Client.COMAddin.OL.Implementation.Accounts;
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
@@ -104,7 +102,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                     return mailItemExists;
                 }
 
-                var e1mItem = COlState.GetSELRETECItem(currentItem, createIfNeeded: false);
+                var e1mItem = COlState.GetSELRETECItem(currentItem, bAllowExConvDialog: false);
                 if (e1mItem == null && !isSimpleTemplateMail)
                 {
                     return mailItemExists;
@@ -242,21 +240,21 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                             imBody = message.NotificationBody;
                             if (message.IsNotificationHtml.HasValue)
                             {
-                                imBodyFormat = message.IsNotificationHtml.Value ? EMail2Format.mfHTML : EMail2Format.mfTEXT;
+                                imBodyFormat = message.IsNotificationHtml.Value ? EMail2Format.mfHtml : EMail2Format.mfText;
                             }
                             else
                             {
                                 logger.Warn("message.IsNotificationHtml is not set.");
                                 // HTML or not?
-                                imBodyFormat = message.NotificationBody == null || message.NotificationBody.ToLower().Contains("<html") ? EMail2Format.mfHTML : EMail2Format.mfTEXT;
+                                imBodyFormat = message.NotificationBody == null || message.NotificationBody.ToLower().Contains("<html") ? EMail2Format.mfHtml : EMail2Format.mfText;
                             }
                         }
                         else if (session != null && session.TryGetNotificationByMessageGuid(message.MessageGuid, out cachedNotification))
                         {
                             imBody = cachedNotification.NotificationText;
                             imBodyFormat = cachedNotification.NotificationFormat == ReadingMessageFormat.fmHTML
-                                ? EMail2Format.mfHTML
-                                : EMail2Format.mfTEXT;
+                                ? EMail2Format.mfHtml
+                                : EMail2Format.mfText;
                             mailItemExists = true;
                         }
 
@@ -300,7 +298,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
 
                                 imBody = replacement;
                             }
-                            else if (imBodyFormat == EMail2Format.mfHTML) // sneak SELRETEC into the HTML body: insert as a comment at the end
+                            else if (imBodyFormat == EMail2Format.mfHtml) // sneak SELRETEC into the HTML body: insert as a comment at the end
                             {
                                 // Only the first characters of "</body" are matched, so closing
                                 // tags with trailing attributes or whitespace still match. A body
@@ -380,7 +378,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
 
                 // The mail format is set before the body, so the body goes into the property that
                 // matches that format.
-                if (imBodyFormat == EMail2Format.mfHTML)
+                if (imBodyFormat == EMail2Format.mfHtml)
                 {
                     COlUtils.SetMailFormat(e1mItem, OlBodyFormat.olFormatHTML);
                     e1mItem.HTMLBody = imBody;

@@ -1,5 +1,4 @@
 using MelraRia.ClientLib.Utilities;
-using galvadex.Client.COMAddin.OL.Extensions;
 using galvadex.Client.COMAddin.OL.Implementation;
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 using galvadex.Client.COMAddin.OL.Implementation.Messages;
@@ -43,7 +42,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
 
                         // A cached SELRETEC item means the message content is already available, so
                         // retrieval stops here.
-                        if (COlState.GetSELRETECItem(mailItem, createIfNeeded: false) != null)
+                        if (COlState.GetSELRETECItem(mailItem, bAllowExConvDialog: false) != null)
                         {
                             // SELRETEC cached - no need to autoretrieve
                             return;

@@ -1,4 +1,3 @@
-using ZendaVo.Common.ErrorCodes;
 using System;
 
 namespace galvadex.Client.COMAddin.OL.Implementation.Messages

@@ -52,7 +52,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                 {
                     MessageGuid = message.MessageGuid,
                     RecallReason = sReason
-                }, Method.POST);
+                }, Method.POST, System.Threading.CancellationToken.None);
                 // Local state is marked recalled only after the recall request has been awaited,
                 // so an exception from it leaves the view model unchanged.
                 message.IsRecalled = true;

@@ -7,8 +7,6 @@ using RestSharp;
 using MelraRia.ClientLib;
 using MelraRia.ClientLib.Extensions;
 using MelraRia.ClientLib.Utilities;
-using ZendaVo.API.Common;
-using ZendaVo.Common.ErrorCodes;
 using ZendaVo.Messaging.API.ServiceModel.Enumerations;
 using ZendaVo.Messaging.API.ServiceModel.Services;
 using System;

@@ -1,7 +1,6 @@
 using torvelia.Client.ToolbarUi;
 using torvelia.Client.ToolbarUi.Extensions;
 using galvadex.client.OL.OutlookToolbar.Wpf;
-using galvadex.Client.COMAccess;
 using galvadex.Client.COMAddin.OL.Implementation.Accounts;
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 using galvadex.Client.COMAddin.OL.Implementation.Features;

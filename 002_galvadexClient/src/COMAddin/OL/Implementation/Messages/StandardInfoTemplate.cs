@@ -20,7 +20,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
     {
         public static bool HasIcon(_MailItem mailItem, string iconName)
         {
-            return mailItem.GetXHeader("X-MelraRia-StandardTemplate") == iconName;
+            return mailItem.GetXHeader("X-Secure-Message-Standard-Template") == iconName;
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using torvelia.Client.ToolbarUi;
 using torvelia.Client.ToolbarUi.ViewModels;
-using galvadex.Client.COMAddin.OL.Implementation.OutlookObjectModels;
 using galvadex.Utils;
 using NLog;
 using ZendaVo.API.ServiceModel;

@@ -24,7 +24,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Registration
 			// registration is recorded either way.
 			CActivation a = this.vm.Activation as CActivation;
 			if (a != null)
-				a.status = galvadex.Utils.EMail2ActStatus.REGISTER_PENDING;
+				a.status = galvadex.Client.COMAddin.OL.Legacy.EMail2ActStatus.e2asPendingRegistration;
 
 			COlState.RegisterPendingRegistration(vm.PenInfo.PenGuid, vm.EmailAddress);
 			RaiseCloseRequested(true);

@@ -24,7 +24,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Registration
 
 		public override void OnExecute(object parameter)
 		{
-			if (vm.State == RegistrationState.REGISTER)
+			if (vm.State == RegistrationState.FullRegistration)
 			{
 				if (vm.Password != vm.ConfirmPassword)
 				{
@@ -45,11 +45,11 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Registration
 			{
 				// In the CONFIRM state the dialog stays open, so the user can still enter the
 				// confirmation.
-				if (vm.State == RegistrationState.CONFIRM)
+				if (vm.State == RegistrationState.PendingRegistration)
 				{
 					CActivation a = this.vm.Activation as CActivation;
 					if (a != null)
-						a.status = galvadex.Utils.EMail2ActStatus.REGISTER_PENDING;
+						a.status = galvadex.Client.COMAddin.OL.Legacy.EMail2ActStatus.e2asPendingRegistration;
 					return;
 				}
 

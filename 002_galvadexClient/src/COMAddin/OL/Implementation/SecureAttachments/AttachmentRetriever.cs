@@ -6,20 +6,15 @@ using System.Threading.Tasks;
 using torvelia.Client.ToolbarUi;
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 using galvadex.Client.COMAddin.OL.Implementation.Utilities;
-using ZendaVo.Messaging.API.ServiceModel.Entities.Messages;
 using ZendaVo.Messaging.API.ServiceModel.Services;
 using NLog;
 using RestSharp;
 using ZendaVo.Messaging.API.ServiceModel.Enumerations;
 using MelraRia.ClientLib.Attachments.Queue;
 using ZendaVo.Messaging.API.ServiceModel.Entities;
-using ZendaVo.Messaging.API.ServiceModel.Services.Sync;
 using AddinExpress.MSO;
 using MelraRia.ClientLib;
 using ServiceStack;
-using MelraRia.ClientLib.Helpers;
-using MelraRia.ClientLib.Parsers;
-using torvelia.Client.ToolbarUi.Messaging;
 using torvelia.Client.ToolbarUi.Extensions;
 
 namespace galvadex.Client.COMAddin.OL.Implementation.SecureAttachments
@@ -51,7 +46,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SecureAttachments
                 var getAttResult = await client.ExecuteTaskAsync(new GetAttachment()
                 {
                     AttachmentGuid = attachmentGuid,
-                },  headers: headers);
+                }, System.Threading.CancellationToken.None, headers: headers);
                 
                 var downloaded = (long)0;
 
@@ -108,7 +103,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SecureAttachments
                                             ChunkNumber = i,
                                             DownloadFileType = AttachmentDownloadFileType.Pdf.ToString(),
                                             DownloadType = downloadType.ToString(),
-                                        });
+                                        }, RestSharp.Method.GET, System.Threading.CancellationToken.None);
                                     }
                                     else
                                     {
@@ -117,7 +112,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SecureAttachments
                                             AttachmentGuid = attachmentGuid,
                                             ChunkNumber = i,
                                             DownloadType = downloadType.ToString(),
-                                        });
+                                        }, RestSharp.Method.GET, System.Threading.CancellationToken.None);
                                     }
                                 }
                                 catch (ZendaVoServicesException e)

@@ -4,7 +4,7 @@ using torvelia.Client.ToolbarUi;
 using ZendaVo.Messaging.API.ServiceModel.Enumerations;
 using galvadex.Client.COMAddin.OL.Implementation.Utilities;
 using NLog;
-using AddinModule = galvadex.Client.COMAddin.OL.Implementation.AddinModule;
+using AddinModule = galvadex.Client.COMAddin.OL.AddinModule;
 using CUtils = galvadex.Client.COMAddin.OL.Legacy.CUtils;
 using CfsHelper = galvadex.Client.COMAddin.OL.Legacy.Utils.CfsHelper;
 using System.Runtime.InteropServices;
@@ -15,11 +15,8 @@ using galvadex.Client.COMAddin.OL.Implementation.Messages;
 using System.Threading.Tasks;
 using torvelia.Client.ToolbarUi.ViewModels;
 using torvelia.Client.ToolbarUi.Views.PelleMexViews.Modules.ReadingMessageAttachments;
-using torvelia.Client.ToolbarUi.Messaging;
-using ZendaVo.Messaging.API.ServiceModel.Enumerations.DistributionUnits;
 using ZendaVo.Messaging.API.ServiceModel.Entities;
 using System.IO.Compression;
-using ZendaVo.Messaging.API.ServiceModel.Services.SecureFax;
 
 namespace galvadex.Client.COMAddin.OL.Implementation.SecureAttachments
 {

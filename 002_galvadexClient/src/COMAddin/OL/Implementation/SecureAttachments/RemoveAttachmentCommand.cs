@@ -3,11 +3,10 @@ using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 using galvadex.Client.COMAddin.OL.Implementation.Utilities;
 using RestSharp;
 using MelraRia.ClientLib.Attachments.Queue;
-using ZendaVo.Messaging.API.ServiceModel.Messaging;
 using ZendaVo.Messaging.API.ServiceModel.Services;
 using System;
 using System.Threading.Tasks;
-using AddinModule = galvadex.Client.COMAddin.OL.Implementation.AddinModule;
+using AddinModule = galvadex.Client.COMAddin.OL.AddinModule;
 
 namespace galvadex.Client.COMAddin.OL.Implementation.SecureAttachments
 {
@@ -67,7 +66,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SecureAttachments
                     {
                         MessageGuid = messageGuid,
                         AttachmentGuid = attachment.AttachmentGuid,
-                    }, Method.DELETE);
+                    }, Method.DELETE, System.Threading.CancellationToken.None);
                     
                     // The queue handler is started before the delete command is queued, so the
                     // command has a consumer that can cancel or remove any pending upload of this
@@ -80,7 +79,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SecureAttachments
                             AttachmentGuid = attachment.AttachmentGuid,
                             Command = MelraRia.ClientLib.Attachments.Queue.AttachmentQueueCommand.DeleteAttachment
                         }
-                    });
+                    }, true);
                 }
                 catch (Exception e)
                 {

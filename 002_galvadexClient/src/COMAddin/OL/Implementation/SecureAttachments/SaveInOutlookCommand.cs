@@ -76,7 +76,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SecureAttachments
 
                     var client = await message.GetClient();
 
-				    var result = await client.ExecuteTaskAsync( new GetAttachment() { AttachmentGuid = attachment.AttachmentGuid } );
+				    var result = await client.ExecuteTaskAsync( new GetAttachment() { AttachmentGuid = attachment.AttachmentGuid }, System.Threading.CancellationToken.None );
 					var getAttResp = result.Response;
 					long downloaded = 0;
 					using( var f = new FileStream( outpath, FileMode.Create ) )
@@ -87,7 +87,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SecureAttachments
 						// Chunk numbers are 1-based and run up to ChunkCount inclusive.
 						for( int i = 1; i <= getAttResp.ChunkCount; i++ )
 						{
-							byte[] bytes = await client.ExecuteTaskAsyncRaw( new DownloadAttachmentChunk { AttachmentGuid = attachment.AttachmentGuid, ChunkNumber = i } );
+							byte[] bytes = await client.ExecuteTaskAsyncRaw( new DownloadAttachmentChunk { AttachmentGuid = attachment.AttachmentGuid, ChunkNumber = i }, RestSharp.Method.GET, System.Threading.CancellationToken.None );
 							await Task.Factory.FromAsync( f.BeginWrite, f.EndWrite, bytes, 0, bytes.Length, null );
 
 							offset += bytes.Length;

@@ -62,7 +62,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Sending
 						var session = AddinModule.CurrentInstance.Sessions.GetSessionFromBinding(accountBinding);
 						// Asks for a persistent client without forcing renewal, so a still-valid
 						// session is reused rather than replaced.
-						var client = await session.GetClient(persistent:true, forceRenew:false);
+						var client = await session.GetClient(allowRefreshSessionToken: true, canAskUserForCredentials: false);
 
 						String sessionToken = client.SessionToken;
 						logger.Debug("Changed session token from {0} to {1}.", item.UploadFile.SessionToken, sessionToken);

@@ -1,10 +1,6 @@
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 using galvadex.Client.COMAddin.OL.Implementation.Utilities;
 using galvadex.Client.COMAddin.OL.Legacy;
-using galvadex.common;
-using galvadex.common.Properties;
-using torvelia.Client.Services;
-using torvelia.Client.Services.Utilities;
 using torvelia.Client.ToolbarUi;
 using torvelia.Client.ToolbarUi.Dialogs.Pages;
 using torvelia.Client.ToolbarUi.Resources;
@@ -19,7 +15,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Forms;
-using COlUtils = galvadex.Client.COMAddin.OL.Implementation.Utilities.Common;
+using COlUtils = galvadex.Client.COMAddin.OL.COlUtils;
 using Path = System.IO.Path;
 
 namespace galvadex.Client.COMAddin.OL.Implementation.Sending

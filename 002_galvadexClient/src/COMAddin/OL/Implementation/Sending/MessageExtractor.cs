@@ -8,7 +8,6 @@ using torvelia.Client.ToolbarUi.Resources;
 using Microsoft.Office.Interop.Outlook;
 using galvadex.Client.COMAddin.OL.Dialogs;
 using galvadex.Client.COMAddin.OL.Legacy;
-using galvadex.Client.COMAddin.OL.Extensions;
 using galvadex.Client.COMAddin.OL.Implementation;
 using galvadex.Client.COMAddin.OL.Properties;
 

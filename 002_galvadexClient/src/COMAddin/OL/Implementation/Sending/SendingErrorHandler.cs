@@ -6,7 +6,6 @@ using torvelia.Client.ToolbarUi.Views.ContentViews.Pages;
 using galvadex.Client.COMAddin.OL.Dialogs;
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 using galvadex.Client.COMAddin.OL.Implementation.Utilities;
-using MelraRia.Client.NetClient;
 using MelraRia.ClientLib;
 using MelraRia.Common.ErrorCodes;
 using galvadex.Client.COMAddin.OL.Properties;

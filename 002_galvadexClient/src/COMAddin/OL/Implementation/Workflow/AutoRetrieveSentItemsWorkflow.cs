@@ -10,11 +10,9 @@ using galvadex.Client.COMAddin.OL.Implementation.Drafts;
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 using galvadex.Client.COMAddin.OL.Implementation.Messages;
 using galvadex.Client.COMAddin.OL.Implementation.Sending;
-using galvadex.Client.COMAddin.OL.Implementation.Serialization;
 using galvadex.Client.COMAddin.OL.Legacy;
 using galvadex.Client.COMAddin.OL.Legacy.Utils;
 using Microsoft.Office.Interop.Outlook;
-using OutlookToolbar.Wpf.Utility;
 using MelraRia.ClientLib;
 using AttachmentNames = System.Collections.Generic.Dictionary<string, string>;
 

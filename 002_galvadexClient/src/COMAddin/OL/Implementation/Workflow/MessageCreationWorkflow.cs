@@ -1,6 +1,5 @@
 using System.Linq;
 using torvelia.Client.ToolbarUi;
-using torvelia.Client.ToolbarUi.Utility;
 using galvadex.Client.COMAddin.OL.Implementation.Accounts;
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 using galvadex.Client.COMAddin.OL.Legacy;

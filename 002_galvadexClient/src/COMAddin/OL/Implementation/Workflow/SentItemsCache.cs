@@ -4,7 +4,6 @@ using System.Linq;
 using torvelia.Client.ToolbarUi;
 using galvadex.Client.COMAddin.OL.Implementation.Drafts;
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
-using galvadex.Client.COMAddin.OL.Implementation.Serialization;
 using galvadex.Client.COMAddin.OL.Legacy;
 using galvadex.Client.COMAddin.OL.Legacy.Security;
 using galvadex.Client.COMAddin.OL.Legacy.Utils;

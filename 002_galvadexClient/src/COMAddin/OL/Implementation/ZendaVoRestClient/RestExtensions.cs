@@ -35,7 +35,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.ZendaVoRestClient
         
         private static NLog.Logger logger = NLog.LogManager.GetCurrentClassLogger();
 
-        private static Task<string> GetSessionToken(galvadex.Client.COMAddin.OL.Legacy.CActivation activation)
+        private static Task<string> GetSessionToken(galvadex.Client.CActivation activation)
         {
             // Runs the synchronous lookup on a pool thread so callers can await it.
             return Task.Factory.StartNew(() => GetSessionTokenSync(activation));
@@ -46,7 +46,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.ZendaVoRestClient
         /// </summary>
         /// <param name="activation">activation to get the token for</param>
         /// <returns>the session token</returns>
-        private static string GetSessionTokenSync(galvadex.Client.COMAddin.OL.Legacy.CActivation activation)
+        private static string GetSessionTokenSync(galvadex.Client.CActivation activation)
         {
             if (!activation.hasValidSession)
             {

@@ -1,9 +1,7 @@
 using System.IO;
 using System.Linq;
-using galvadex.client.OL.Legacy.Communication.WebClient;
 using Fasterflect;
 using NLog;
-using ZendaVo.Messaging.API.ServiceModel.Messages;
 using ZendaVo.Messaging.API.ServiceModel.Services;
 using MelraRia.ClientLib;
 using MelraRia.Common.ErrorCodes;

@@ -31,22 +31,22 @@ namespace galvadex.Client.COMAddin.OL.Legacy.Security
 
         public static ECryptoMethod CryptoMethod
         {
-            set { PortalContext.Settings.CryptoMethodStr = value.GetEnumDescription(); }
+            set { PortalContext.Settings.CryptoMethodStr = CEnumHelper.GetEnumDescription(value); }
             protected get
             {
                 if (!String.IsNullOrWhiteSpace(PortalContext.Settings.CryptoMethodStr))
-                    return PortalContext.Settings.CryptoMethodStr.GetEnumValue<ECryptoMethod>();
+                    return CEnumHelper.GetEnumValue<ECryptoMethod>(PortalContext.Settings.CryptoMethodStr);
                 return ECryptoMethod.Method1;
             }
         }
 
         public static EHashMethod HashMethod
         {
-            set { PortalContext.Settings.HashMethodStr = value.GetEnumDescription(); }
+            set { PortalContext.Settings.HashMethodStr = CEnumHelper.GetEnumDescription(value); }
             protected get
             {
                 if (!String.IsNullOrWhiteSpace(PortalContext.Settings.HashMethodStr))
-                    return PortalContext.Settings.HashMethodStr.GetEnumValue<EHashMethod>();
+                    return CEnumHelper.GetEnumValue<EHashMethod>(PortalContext.Settings.HashMethodStr);
                 return EHashMethod.Method1;
             }
         }

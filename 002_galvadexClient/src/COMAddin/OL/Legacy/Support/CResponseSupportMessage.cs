@@ -1,4 +1,3 @@
-using galvadex.Client.COMAddin.OL.Legacy.OMP;
 using galvadex.Client.COMAddin.OL.Legacy.Support;
 using System;
 using System.Xml;

@@ -1,4 +1,3 @@
-using galvadex.Properties;
 using System;
 namespace galvadex.Client.COMAddin.OL.Legacy.Utils
 {

@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using torvelia.Client.ToolbarUi;
-using torvelia.Converters;
 using NLog;
 
 namespace torvelia.Views.PelleMexViews.Controls

@@ -1,7 +1,6 @@
 using ServiceStack;
 using System.Runtime.Serialization;
 using ZendaVo.Messaging.API.ServiceModel.Entities;
-using ZendaVo.API.ServiceModel.Request;
 
 namespace ZendaVo.Messaging.API.ServiceModel.Services
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ServiceStack;
 using System.Runtime.Serialization;
 using ZendaVo.Messaging.API.ServiceModel.Entities;
-using ZendaVo.API.ServiceModel.Request;
 
 namespace ZendaVo.Messaging.API.ServiceModel.Services
 {

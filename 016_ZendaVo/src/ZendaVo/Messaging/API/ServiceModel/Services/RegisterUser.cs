@@ -2,7 +2,6 @@ using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
 using NLog;
 using ServiceStack;
-using ServiceStack.Logging;
 using ZendaVo.Messaging.API.ServiceModel;
 using MelraRia.ClientLib;
 

@@ -1,0 +1,20 @@
+using System;
+
+namespace galvadex.client.OL.OutlookToolbar.Wpf
+{
+    /// <summary>A command that runs the action it was made with.</summary>
+    public class ActionCommand : BasicCommand
+    {
+        private readonly Action action;
+
+        public ActionCommand(Action action)
+        {
+            this.action = action;
+        }
+
+        public override void OnExecute(object parameter)
+        {
+            action();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for Fasterflect: Flags, the binding flags the extension methods take.
+using System.Reflection;
+
+namespace Fasterflect
+{
+    [System.Flags]
+    public enum Flags
+    {
+        None = 0,
+        Instance = BindingFlags.Instance,
+        Static = BindingFlags.Static,
+        Public = BindingFlags.Public,
+        NonPublic = BindingFlags.NonPublic,
+        InstancePublic = Instance | Public,
+        InstanceAnyVisibility = Instance | Public | NonPublic,
+    }
+}

@@ -1,0 +1,31 @@
+// Stand-in for Microsoft.Office.Interop.Outlook: the Ol* enums the add-in uses (values as Outlook's).
+namespace Microsoft.Office.Interop.Outlook
+{
+    public enum OlBodyFormat { olFormatUnspecified = 0, olFormatPlain = 1, olFormatHTML = 2, olFormatRichText = 3 }
+    public enum OlItemType { olMailItem = 0, olAppointmentItem = 1, olContactItem = 2, olTaskItem = 3, olJournalItem = 4, olNoteItem = 5, olPostItem = 6, olDistributionListItem = 7 }
+    public enum OlMailRecipientType { olOriginator = 0, olTo = 1, olCC = 2, olBCC = 3 }
+    public enum OlDefaultFolders
+    {
+        olFolderDeletedItems = 3, olFolderOutbox = 4, olFolderSentMail = 5, olFolderInbox = 6, olFolderCalendar = 9,
+        olFolderContacts = 10, olFolderJournal = 11, olFolderNotes = 12, olFolderTasks = 13, olFolderDrafts = 16, olFolderJunk = 23
+    }
+    public enum OlInspectorClose { olSave = 0, olDiscard = 1, olPromptForSave = 2 }
+    public enum OlWindowState { olMaximized = 0, olMinimized = 1, olNormalWindow = 2 }
+    public enum OlCategoryColor { olCategoryColorNone = -1, olCategoryColorRed = 0, olCategoryColorOrange = 1, olCategoryColorPeach = 2, olCategoryColorYellow = 3, olCategoryColorGreen = 4, olCategoryColorTeal = 5, olCategoryColorOlive = 6, olCategoryColorBlue = 7, olCategoryColorPurple = 8, olCategoryColorMaroon = 9, olCategoryColorSteel = 10, olCategoryColorDarkSteel = 11, olCategoryColorGray = 12, olCategoryColorDarkGray = 13, olCategoryColorBlack = 14, olCategoryColorDarkRed = 15, olCategoryColorDarkOrange = 16, olCategoryColorDarkPeach = 17, olCategoryColorDarkYellow = 18, olCategoryColorDarkGreen = 19, olCategoryColorDarkTeal = 20, olCategoryColorDarkOlive = 21, olCategoryColorDarkBlue = 22 }
+    public enum OlExchangeConnectionMode
+    {
+        olNoExchange = 0, olOffline = 100, olCachedOffline = 200, olDisconnected = 300, olCachedDisconnected = 400,
+        olCachedConnectedHeaders = 500, olCachedConnectedDrizzle = 600, olCachedConnectedFull = 700, olOnline = 800
+    }
+    public enum OlObjectClass { olApplication = 0, olNamespace = 1, olFolder = 2, olRecipient = 4, olAttachment = 5, olAddressEntry = 8, olItems = 16, olExplorer = 34, olInspector = 35, olMail = 43, olSelection = 74 }
+    public enum OlAttachmentType { olByValue = 1, olByReference = 4, olEmbeddeditem = 5, olOLE = 6 }
+    public enum OlUserPropertyType { olOutlookInternal = 0, olText = 1, olNumber = 3, olDateTime = 5, olYesNo = 6 }
+    public enum OlPane { olOutlookBar = 1, olFolderList = 2, olPreview = 3, olNavigationPane = 4 }
+    public enum OlSaveAsType { olTXT = 0, olRTF = 1, olMSG = 3, olHTML = 5, olMSGUnicode = 9 }
+    public enum OlImportance { olImportanceLow = 0, olImportanceNormal = 1, olImportanceHigh = 2 }
+    public enum OlSensitivity { olNormal = 0, olPersonal = 1, olPrivate = 2, olConfidential = 3 }
+    public enum OlAddressEntryUserType { olExchangeUserAddressEntry = 0, olExchangeDistributionListAddressEntry = 1, olSmtpAddressEntry = 30 }
+    public enum OlAccountType { olExchange = 0, olImap = 1, olPop3 = 2, olHttp = 3, olEas = 4, olOtherAccount = 5 }
+    public enum OlEditorType { olEditorText = 1, olEditorHTML = 2, olEditorRTF = 3, olEditorWord = 4 }
+    public enum OlDisplayType { olUser = 0, olDistList = 1 }
+}

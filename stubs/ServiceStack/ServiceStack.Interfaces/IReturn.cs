@@ -1,0 +1,9 @@
+// Stand-in for ServiceStack.Interfaces: the request DTO markers IReturn / IReturn<T> / IReturnVoid.
+namespace ServiceStack
+{
+    public interface IReturn { }
+
+    public interface IReturn<T> : IReturn { }
+
+    public interface IReturnVoid : IReturn { }
+}
