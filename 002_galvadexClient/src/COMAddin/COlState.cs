@@ -1457,6 +1457,8 @@ namespace galvadex.Client.COMAddin
 				// Uses the session obtained above and the Exchange mode just read. Accounts must
 				// load after CConfig.Init, because the loader reads CConfig.settings.
 				ReLoadSessionOlAccounts(exchangeMode, mapiSession);
+                // PENs and activations of this profile (the upgrade to bindings reads them).
+                CConfig.LoadEmail2Accounts(accounts);
                 if (olAccountsCount == 0)
                 {
                     try
@@ -1469,6 +1471,17 @@ namespace galvadex.Client.COMAddin
                     {
                         logger.Info(ex);
                     }
+                }
+
+                try
+                {
+                    isInternetAvailable = NetworkInterface.GetIsNetworkAvailable();
+                    NetworkChange.NetworkAvailabilityChanged -= NetworkChange_NetworkAvailabilityChanged;
+                    NetworkChange.NetworkAvailabilityChanged += NetworkChange_NetworkAvailabilityChanged;
+                }
+                catch (Exception ex)
+                {
+                    logger.Info(ex, "NetworkChange");
                 }
 
                 string sInitialSettings = ToolbarDiagnostics.GenerateInitialSettingsText();

@@ -17,10 +17,10 @@ namespace torvelia.Client.ToolbarUi.ViewModels {
             HourPickerCmd = new HourPickerCommand(this);
             MinutePickerCmd = new MinutePickerCommand(this);
 
-            IncHourCmd = new IncrementCommand<int>(() => Hour, this, min: 1, max: 12, inc: 1, wrap: true);
-            DecHourCmd = new IncrementCommand<int>(() => Hour, this, min: 1, max: 12, inc: -1, wrap: true);
-            IncMinuteCmd = new IncrementCommand<int>(() => Minute, this, min: 0, max: 59, inc: 1, wrap: true);
-            DecMinuteCmd = new IncrementCommand<int>(() => Minute, this, min: 0, max: 59, inc: -1, wrap: true);
+            IncHourCmd = new IncrementCommand<int>(() => Hour, this, min: 1, max: 12, increment: 1, circular: true);
+            DecHourCmd = new IncrementCommand<int>(() => Hour, this, min: 1, max: 12, increment: -1, circular: true);
+            IncMinuteCmd = new IncrementCommand<int>(() => Minute, this, min: 0, max: 59, increment: 1, circular: true);
+            DecMinuteCmd = new IncrementCommand<int>(() => Minute, this, min: 0, max: 59, increment: -1, circular: true);
 
             OpenHourPickerCmd = new ToggleBoolCommand(() => ShowHourPickers, this);
             OpenMinutePickerCmd = new ToggleBoolCommand(() => ShowMinutePickers, this);

@@ -39,7 +39,7 @@ using Exception = System.Exception;
 using galvadex.Client.COMAddin.OL.Implementation.SecureBox;
 using galvadex.Client.COMAddin.OL.Implementation.Branding;
 using galvadex.Client.COMAddin.OL.Utils;
-using galvadex.Client.COMAddin.OL.Legacy.svcData;
+using static galvadex.Client.COMAddin.OL.Legacy.svcData;
 using Infralution.Localization.Wpf;
 
 namespace galvadex.Client.COMAddin.OL

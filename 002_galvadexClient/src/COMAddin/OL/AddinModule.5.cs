@@ -650,29 +650,24 @@ namespace galvadex.Client.COMAddin.OL
         // Activation buttons are created daynamically at design time to insure placement
         // after the customer. We can create as many as needed and hide if not used.
         // Currently we have room for up to 10 activations
-        // The buttons have names like adxRibbonButton_galvadex_new_Act1
+        // The buttons have names like adxRibbonButton_galvadex_web_Act1
         private bool LoadActivationRibbonButtons()
         {
             try
             {
-                // Each activation fills the new-message, tab and webmail buttons of the same
-                // number. Tag 0 marks a new-secure button and tag 1 a webmail button, which is how
-                // DynamicRibbonButton_OnClick routes the click.
+                // Each activation fills the webmail button of the same number. Tag 1 marks a
+                // webmail button, which is how DynamicRibbonButton_OnClick routes the click.
                 var activations = SecureAccountBinding.Activated.ToList();
                 var i = 0;
                 for (; i < activations.Count; i++)
                 {
                     var oAct = (SecureAccountBinding)activations[i];
-                    EnableRibbonButton("adxRibbonButton_galvadex_new_Act" + (i + 1), oAct, true);
-                    EnableRibbonButton("adxRibbonButton_galvadex_new_tab_Act" + (i + 1), oAct, true);
                     EnableRibbonButton("adxRibbonButton_galvadex_web_Act" + (i + 1), oAct, false);
                 }
 
                 // Hide up to 10
                 for (; i + 1 <= 10; i++)
                 {
-                    DisableRibbonButton("adxRibbonButton_galvadex_new_Act" + (i + 1));
-                    DisableRibbonButton("adxRibbonButton_galvadex_new_tab_Act" + (i + 1));
                     DisableRibbonButton("adxRibbonButton_galvadex_web_Act" + (i + 1));
                 }
                 return true;

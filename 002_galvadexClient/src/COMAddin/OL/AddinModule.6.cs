@@ -341,7 +341,7 @@ namespace galvadex.Client.COMAddin.OL
             // invoke false and returns at once.
             if (invoke)
             {
-                InvokeInMainThread(ms: 100, obj: this, method: (MethodInfo)MethodBase.GetCurrentMethod(), arguments: new object[] { false });
+                InvokeInMainThread(delay: 100, obj: this, mi: (MethodInfo)MethodBase.GetCurrentMethod(), arguments: new object[] { false });
                 return;
             }
             logger.Info(@"ReturnToReadingMode :: called.");
@@ -357,7 +357,7 @@ namespace galvadex.Client.COMAddin.OL
             }
             else
             {
-                InvokeInMainThread(ms: 100, obj: this, method: (MethodInfo)MethodBase.GetCurrentMethod(), arguments: new object[] { false });
+                InvokeInMainThread(delay: 100, obj: this, mi: (MethodInfo)MethodBase.GetCurrentMethod(), arguments: new object[] { false });
             }
         }
 

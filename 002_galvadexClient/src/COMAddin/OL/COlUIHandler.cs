@@ -1261,7 +1261,7 @@ namespace galvadex.Client.COMAddin.OL
 			if (eFormat == 0) return;
 
 			// IT-1939
-			if (selretecItem.imBodyFormat == COMEngineAdapterLib.EMail2Format.fmtAT_HTML)
+			if (selretecItem.imBodyFormat == Legacy.Messaging.EMail2Format.mfHtml)
 			{
 				COlUtils.SetMailFormat(e1mItem, OlBodyFormat.olFormatHTML);
 				e1mItem.HTMLBody = sContent;
@@ -1393,13 +1393,13 @@ namespace galvadex.Client.COMAddin.OL
 
 					// Will use the basic e2K (with no filename specification AND with delete_and_build action)
 					int iPosBody;
-					if (selretecItem.imBodyFormat == COMEngineAdapterLib.EMail2Format.fmtAT_HTML && (iPosBody = sTemplate.LastIndexOf("</body")) > 0)
+					if (selretecItem.imBodyFormat == Legacy.Messaging.EMail2Format.mfHtml && (iPosBody = sTemplate.LastIndexOf("</body")) > 0)
 					{
 						sTemplate = sTemplate.Insert(iPosBody, "\r\n<!--\r\n" + selretecItem.GenerateSignature() + "\r\n-->");
 					}
 					else
 					{
-						if (selretecItem.imBodyFormat == COMEngineAdapterLib.EMail2Format.fmtAT_HTML)
+						if (selretecItem.imBodyFormat == Legacy.Messaging.EMail2Format.mfHtml)
 							sTemplate = sTemplate + "\r\n<!--\r\n" + selretecItem.GenerateSignature() + "\r\n-->";
 						else
 							sTemplate = sTemplate + "\r\n\r\n" + selretecItem.GenerateSignature();
@@ -1414,7 +1414,7 @@ namespace galvadex.Client.COMAddin.OL
 					}
 
 					// IT-1939
-					if (selretecItem.imBodyFormat == COMEngineAdapterLib.EMail2Format.fmtAT_HTML)
+					if (selretecItem.imBodyFormat == Legacy.Messaging.EMail2Format.mfHtml)
 					{
 						COlUtils.SetMailFormat(e1mItem, OlBodyFormat.olFormatHTML);
 						e1mItem.HTMLBody = sTemplate;

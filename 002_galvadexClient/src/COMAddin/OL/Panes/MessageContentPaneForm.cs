@@ -109,7 +109,7 @@ namespace galvadex.Client.COMAddin.OL.Panes
         /// </summary>
         private void SetTorveliaId()
         {
-            using (var firewall = new Implementation.Utilities.CComContainer())
+            using (var firewall = new CComContainer())
             {
                 Explorer explorer = this.ExplorerObj as Explorer;
                 Inspector inspector = this.InspectorObj as Inspector;
@@ -216,7 +216,7 @@ namespace galvadex.Client.COMAddin.OL.Panes
 
         public static MessageContentPaneForm ActiveExplorerContentPane()
         {
-            using (var firewall = new Implementation.Utilities.CComContainer())
+            using (var firewall = new CComContainer())
             {
                 var active = firewall.Add(AddinModule.CurrentInstance.outlookApp.ActiveExplorer(), "ActiveExplorerContentPane");
                 if (active == null)
@@ -230,7 +230,7 @@ namespace galvadex.Client.COMAddin.OL.Panes
 
         public static MessageContentPaneForm ActiveInspectorPane()
         {
-            using (var firewall = new Implementation.Utilities.CComContainer())
+            using (var firewall = new CComContainer())
             {
                 var active = firewall.Add(AddinModule.CurrentInstance.outlookApp.ActiveInspector(), "ActiveInspectorPane");
                 if (active == null)
@@ -250,7 +250,7 @@ namespace galvadex.Client.COMAddin.OL.Panes
         /// </summary>
         public static MessageContentPaneForm ActiveContentPane()
         {
-            using (var firewall = new Implementation.Utilities.CComContainer())
+            using (var firewall = new CComContainer())
             {
                 var window = firewall.Add(AddinModule.CurrentInstance.outlookApp.ActiveWindow(), "ActiveContentPane");
 

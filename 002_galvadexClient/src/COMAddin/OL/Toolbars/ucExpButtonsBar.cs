@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 using DevComponents.DotNetBar;
 
 using galvadex.Client.COMAddin.OL.Legacy;
-using galvadex.Client.COMAddin.OL.Legacy.svcData;
+using static galvadex.Client.COMAddin.OL.Legacy.svcData;
 using galvadex.Client.COMAddin.OL.Properties;
 using galvadex.Client.COMAddin.OL.Implementation.Messages;
 using galvadex.Client.COMAddin.OL.Dialogs;

@@ -5,6 +5,7 @@ using System.Threading;
 using torvelia.Client.ToolbarUi.Views.ContentViews.Pages;
 using torvelia.Client.ToolbarUi.ViewModels;
 using torvelia.Client.ToolbarUi.Extensions;
+using galvadex.client.OL.OutlookToolbar.Wpf;
 using MelraRia.ClientLib.Extensions;
 using NLog;
 

@@ -42,7 +42,16 @@ namespace galvadex.client.OL.OutlookToolbar.Wpf
         /// </summary>
         public static bool ShowDialog(this Microsoft.Win32.CommonDialog dialog, int ownerHandle)
         {
-            if (ownerHandle == 0)
+            return dialog.ShowDialog(new IntPtr(ownerHandle));
+        }
+
+        /// <summary>
+        /// Shows the file dialog owned by the native window <paramref name="ownerHandle"/>
+        /// (IntPtr.Zero: no owner); true when the user confirmed.
+        /// </summary>
+        public static bool ShowDialog(this Microsoft.Win32.CommonDialog dialog, IntPtr ownerHandle)
+        {
+            if (ownerHandle == IntPtr.Zero)
             {
                 return dialog.ShowDialog() == true;
             }
@@ -56,7 +65,7 @@ namespace galvadex.client.OL.OutlookToolbar.Wpf
                 ShowInTaskbar = false,
                 ShowActivated = false
             };
-            new WindowInteropHelper(owner).Owner = new IntPtr(ownerHandle);
+            new WindowInteropHelper(owner).Owner = ownerHandle;
             owner.Show();
             try
             {

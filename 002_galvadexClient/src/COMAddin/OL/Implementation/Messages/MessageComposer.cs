@@ -605,7 +605,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                     message.TrackingState = SecureMessageModuleState.Activated;
 
                     message.TrackingInfo.DateCreated = resp.Date;
-                    if (EnumConverter.EnumTryParse(resp.Status, out MessageStatusEnum s))
+                    if (MelraRia.ClientLib.Extensions.EnumConverter.EnumTryParse(resp.Status, out MessageStatusEnum s))
                     {
                         message.TrackingInfo.StatusEnum = s;
                     }
@@ -1211,7 +1211,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                         var settings = await session.GetUserSettingsAsync(CancellationToken.None);
                         // An unknown group type falls back to Guest, which makes the options
                         // read-only.
-                        if (!EnumConverter.EnumTryParse(settings.UserGroup.Type, out ug)) // only on message create, no one can change this from web portal.
+                        if (!MelraRia.ClientLib.Extensions.EnumConverter.EnumTryParse(settings.UserGroup.Type, out ug)) // only on message create, no one can change this from web portal.
                         {
                             ug = UserGroupEnum.Guest;
                         }

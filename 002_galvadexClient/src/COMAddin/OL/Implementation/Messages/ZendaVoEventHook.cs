@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Threading;
 using System.Threading.Tasks;
 using torvelia.Client.ToolbarUi.Extensions;
+using galvadex.client.OL.OutlookToolbar.Wpf;
 
 namespace galvadex.Client.COMAddin.OL.Implementation.Messages
 {

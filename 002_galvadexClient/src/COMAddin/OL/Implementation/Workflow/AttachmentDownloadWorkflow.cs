@@ -14,6 +14,7 @@ using galvadex.Client.Utils;
 using galvadex.Utils;
 using torvelia.Client.ToolbarUi.Dialogs.WPF;
 using torvelia.Client.ToolbarUi.Extensions;
+using galvadex.client.OL.OutlookToolbar.Wpf;
 
 namespace galvadex.Client.COMAddin.OL.Implementation.Workflow
 {

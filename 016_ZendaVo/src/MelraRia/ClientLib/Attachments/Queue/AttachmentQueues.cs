@@ -131,6 +131,11 @@ namespace MelraRia.ClientLib.Attachments.Queue
             return tcs.Task;
         }
 
+        /// <summary>
+        /// Persisted, like the upload commands, so the command outlives a restart.
+        /// </summary>
+        public void WriteObject(ClientServiceCommand o) => WriteObject(o, true);
+
         public new BasicMessage<ClientServiceCommand> ReadObject(CancellationToken token)
         {
             while (true)
