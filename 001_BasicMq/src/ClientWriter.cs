@@ -32,16 +32,17 @@ namespace BasicMq
                     var writer = new StreamWriter(client);
                     writer.AutoFlush = true;
 
+                    var me = Thread.CurrentThread;
                     t.Register(() =>
                     {
                         writer.Dispose();
-                        Thread.CurrentThread.Abort();
+                        me.Abort();
                     });
 
                     // The server discards lines until it sees HELLO, so it must be the first line
                     // sent.
                     writer.WriteLine("HELLO");
-                    client.WaitForPipeDrain();
+                    client.WaitForDrain();
                     logger.Info("Established connection with Server.");
 
                     while (!t.IsCancellationRequested)
@@ -51,9 +52,9 @@ namespace BasicMq
                         logger.Info("Sending...");
                         writer.WriteLine(s);
                         logger.Info($"Sent {s}");
-                        // Blocks until the server has read the line, so at most one line is ever
-                        // in flight.
-                        client.WaitForPipeDrain();
+                        // Where the platform can wait for a drain, blocks until the server has read
+                        // the line, so at most one line is in flight; elsewhere the pipe buffers.
+                        client.WaitForDrain();
                     }
                 }
                 catch (OperationCanceledException)

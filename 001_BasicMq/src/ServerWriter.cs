@@ -55,9 +55,9 @@ namespace BasicMq
                                 {
                                     var a = queue.Take(token);
                                     sw.WriteLine(a);
-                                    // Waits until the child has read each line before taking the
-                                    // next one.
-                                    server.WaitForPipeDrain();
+                                    // Where the platform can, waits until the child has read each
+                                    // line before taking the next one.
+                                    server.WaitForDrain();
                                 }
                                 catch (ObjectDisposedException)
                                 {

@@ -991,7 +991,7 @@ namespace galvadex.Client
 
                 try
                 {
-                    sRegKey = COMAddin.OL.Legacy.Security.CCryptoEngine.Decrypt(sRegBlob);
+                    sRegKey = COMAddin.OL.Legacy.Security.CCryptoEngine.DecryptBase(sRegBlob);
                 }
                 catch (Exception ex)
                 {
@@ -1057,7 +1057,7 @@ namespace galvadex.Client
 
                 try
                 {
-                    sAssistedKey = COMAddin.OL.Legacy.Security.CCryptoEngine.Decrypt(sRegBlob);
+                    sAssistedKey = COMAddin.OL.Legacy.Security.CCryptoEngine.DecryptBase(sRegBlob);
                 }
                 catch (Exception ex)
                 {

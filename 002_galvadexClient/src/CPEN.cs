@@ -14,6 +14,7 @@ using galvadex.Client.COMAddin.OL.Properties;
 
 namespace galvadex.Client
 {
+    using Toolbar = galvadex.Client.COMAddin.OL.Properties.Toolbar;
 	/// <summary>
 	/// Class containing information about a PEN (PrivateEmail Network)
 	/// </summary>

@@ -30,6 +30,7 @@ using EOlAccountType = galvadex.Client.COMAddin.OL.Legacy.EOlAccountType;
 
 namespace galvadex.Client
 {
+    using Toolbar = galvadex.Client.COMAddin.OL.Properties.Toolbar;
     //*** CLASS.: CClientServices
     public class CClientServices : CWebServices
     {

@@ -78,7 +78,7 @@ namespace torvelia.Client.ToolbarUi
         /// </summary>
         public string ConfirmPassword {
             get {
-                return Get<string>(null);
+                return Get<string>((string)null);
             }
             set {
                 Set(value);
@@ -87,13 +87,13 @@ namespace torvelia.Client.ToolbarUi
         }
 
         public ICommand ConfirmCommand {
-            get { return Get<ICommand>(null); }
+            get { return Get<ICommand>((ICommand)null); }
             set { Set(value); }
         }
 
         public ICommand CancelCommand {
             get {
-                return Get<ICommand>(null);
+                return Get<ICommand>((ICommand)null);
             }
             set {
                 Set(value);

@@ -83,29 +83,29 @@ namespace torvelia.Client.ToolbarUi
         public ICommand ShowPreviewCommand { get; set; }
 
         [JsonIgnore]
-        public ICommand DownloadCommand { get { return Get<ICommand>(null); } set { Set(value); } }
+        public ICommand DownloadCommand { get { return Get<ICommand>((ICommand)null); } set { Set(value); } }
 
         [JsonIgnore]
-        public ICommand CannotDownloadCommand { get { return Get<ICommand>(null); } set { Set(value); } }
+        public ICommand CannotDownloadCommand { get { return Get<ICommand>((ICommand)null); } set { Set(value); } }
         [JsonIgnore]
-        public ICommand DownloadOriginalCommand { get { return Get<ICommand>(null); } set { Set(value); } }
+        public ICommand DownloadOriginalCommand { get { return Get<ICommand>((ICommand)null); } set { Set(value); } }
         
         [JsonIgnore]
-        public ICommand EsigDesignCommand { get { return Get<ICommand>(null); } set { Set(value); } }
+        public ICommand EsigDesignCommand { get { return Get<ICommand>((ICommand)null); } set { Set(value); } }
         [JsonIgnore]
-        public ICommand DeadlineCommand { get { return Get<ICommand>(null); } set { Set(value); } }
+        public ICommand DeadlineCommand { get { return Get<ICommand>((ICommand)null); } set { Set(value); } }
         [JsonIgnore]
-        public ICommand RemoveCommand { get { return Get<ICommand>(null); } set { Set(value); } }
+        public ICommand RemoveCommand { get { return Get<ICommand>((ICommand)null); } set { Set(value); } }
         [JsonIgnore]
-        public ICommand SaveInOutlookCommand { get { return Get<ICommand>(null); } set { Set(value); } }
+        public ICommand SaveInOutlookCommand { get { return Get<ICommand>((ICommand)null); } set { Set(value); } }
         [JsonIgnore]
-        public ICommand OpenLocationCommand { get { return Get<ICommand>(null); } set { Set(value); } }
+        public ICommand OpenLocationCommand { get { return Get<ICommand>((ICommand)null); } set { Set(value); } }
         [JsonIgnore]
-        public ICommand OpenAttachmentCommand { get { return Get<ICommand>(null); } set { Set(value); } }
+        public ICommand OpenAttachmentCommand { get { return Get<ICommand>((ICommand)null); } set { Set(value); } }
         [JsonIgnore]
-        public ICommand ShowDetailsCommand { get { return Get<ICommand>(null); } set { Set(value); } }
+        public ICommand ShowDetailsCommand { get { return Get<ICommand>((ICommand)null); } set { Set(value); } }
         public bool ShowDetails { get { return Get(false); } set { Set(value); } }
-        public ProgressViewModel DownloadProgress { get { return Get<ProgressViewModel>(null); } set { Set(value); } }
+        public ProgressViewModel DownloadProgress { get { return Get<ProgressViewModel>((ProgressViewModel)null); } set { Set(value); } }
         public bool IsActive {
             get { return Get(() => IsActive, false); }
             set { Set(value); }
@@ -176,7 +176,7 @@ namespace torvelia.Client.ToolbarUi
 
         public virtual Brush BackgroundColour {
             get {
-                return Get(() => {
+                return Get<Brush>(() => {
                     if (IsDeleted) return DeletedBackground;
                     if (IsRecalled) return RecalledBackground;
                     if (IsExpired) return ExpiredBackground;
@@ -235,7 +235,7 @@ namespace torvelia.Client.ToolbarUi
                 AttachmentStatusEnum attachmentStatus;
                 // Null when Status is not a name of AttachmentStatusEnum; the switches below treat
                 // null as their default case.
-                return Status.EnumTryParse<AttachmentStatusEnum>(out attachmentStatus) ? (AttachmentStatusEnum?)attachmentStatus : null;
+                return EnumConverter.EnumTryParse<AttachmentStatusEnum>(Status, out attachmentStatus) ? (AttachmentStatusEnum?)attachmentStatus : null;
             }
             // Writing this goes through the Status setter, so the same change notifications fire;
             // a null value gives an empty Status.
@@ -308,7 +308,7 @@ namespace torvelia.Client.ToolbarUi
             set { Set(value); }
         }
         public string BindingKey {
-            get { return Get<string>(null); }
+            get { return Get<string>((string)null); }
             set { Set(value); }
         }
         public Guid MessageGuid {
@@ -317,13 +317,13 @@ namespace torvelia.Client.ToolbarUi
         }
 
         public object Encoding {
-            get { return Get<object>(null); }
+            get { return Get<object>((object)null); }
             set { Set(value); 
             }
         }
 
         public string OutlookMailItemId {
-            get { return Get<string>(null); }
+            get { return Get<string>((string)null); }
             set { Set(value); }
         }
 
@@ -338,7 +338,7 @@ namespace torvelia.Client.ToolbarUi
         /// false.
         /// </summary>
         public PelleMexAttachmentInformation AttachmentInfo {
-            get { return Get<PelleMexAttachmentInformation>(null); }
+            get { return Get<PelleMexAttachmentInformation>((PelleMexAttachmentInformation)null); }
             set {
                 Set(value);
                 if (value != null)
@@ -434,10 +434,10 @@ namespace torvelia.Client.ToolbarUi
 
         public string ServiceUrl
         {
-            get { return Get<string>(null); }
+            get { return Get<string>((string)null); }
             // Can be set once only; a second set throws once a non-empty value is stored, but
             // setting it again while it is still empty is allowed.
-            set { if (string.IsNullOrEmpty(Get<string>(null))) { Set(value); } else { throw new InvalidOperationException("Service URL already set."); } }
+            set { if (string.IsNullOrEmpty(Get<string>((string)null))) { Set(value); } else { throw new InvalidOperationException("Service URL already set."); } }
         }
 
         public string GetPreviewUri(string session)
@@ -495,7 +495,7 @@ namespace torvelia.Client.ToolbarUi
         }
 
         public DateTime? Deadline {
-            get { return Get<DateTime?>(null); }
+            get { return Get<DateTime?>((DateTime?)null); }
             // IsDeadline is true exactly when a deadline is set; it has no other setter.
             set { Set(value); IsDeadline = value.HasValue; }
         }
@@ -506,7 +506,7 @@ namespace torvelia.Client.ToolbarUi
         }
 
         public List<SignatureDraft> InPlaceSignatures {
-            get { return Get<List<SignatureDraft>>(null); }
+            get { return Get<List<SignatureDraft>>((List<SignatureDraft>)null); }
             set { Set(value); }
         }
     }

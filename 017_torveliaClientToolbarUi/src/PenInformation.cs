@@ -61,6 +61,17 @@ namespace torvelia.Client.ToolbarUi
         [JsonIgnore]
         public ImageSource SmallIcon { get => Get<ImageSource>(); set => Set(value); }
 
+        public string TrustLevel { get => Get<string>(); set => Set(value); }
+
+        [JsonIgnore]
+        public Brush TrustLevelColor { get => Get<Brush>(); set => Set(value); }
+
+        /// <summary>A description of the connection to the portal.</summary>
+        public string Connection { get => Get<string>(); set => Set(value); }
+
+        /// <summary>A description of the portal's access control.</summary>
+        public string AccessControl { get => Get<string>(); set => Set(value); }
+
         public bool IsBasic { get => Get(false); set => Set(value); }
 
         public bool IsDefault { get => Get(false); set => Set(value); }

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Text;
 using System.Windows.Data;
 using NLog;
+using torvelia.Client.ToolbarUi.Resources;
 
 
 namespace torvelia.Client.ToolbarUi

@@ -345,6 +345,16 @@ namespace torvelia.Client.ToolbarUi {
             return calculation();
         }
 
+        // The calculated getter as its callers write it: the dependencies listed one by one (up to eight).
+        protected T Get<T>(Func<T> calculation, Expression<Func<object>> d1, [CallerMemberName] string memberName = null) => Get(calculation, new[] { d1 }, memberName);
+        protected T Get<T>(Func<T> calculation, Expression<Func<object>> d1, Expression<Func<object>> d2, [CallerMemberName] string memberName = null) => Get(calculation, new[] { d1, d2 }, memberName);
+        protected T Get<T>(Func<T> calculation, Expression<Func<object>> d1, Expression<Func<object>> d2, Expression<Func<object>> d3, [CallerMemberName] string memberName = null) => Get(calculation, new[] { d1, d2, d3 }, memberName);
+        protected T Get<T>(Func<T> calculation, Expression<Func<object>> d1, Expression<Func<object>> d2, Expression<Func<object>> d3, Expression<Func<object>> d4, [CallerMemberName] string memberName = null) => Get(calculation, new[] { d1, d2, d3, d4 }, memberName);
+        protected T Get<T>(Func<T> calculation, Expression<Func<object>> d1, Expression<Func<object>> d2, Expression<Func<object>> d3, Expression<Func<object>> d4, Expression<Func<object>> d5, [CallerMemberName] string memberName = null) => Get(calculation, new[] { d1, d2, d3, d4, d5 }, memberName);
+        protected T Get<T>(Func<T> calculation, Expression<Func<object>> d1, Expression<Func<object>> d2, Expression<Func<object>> d3, Expression<Func<object>> d4, Expression<Func<object>> d5, Expression<Func<object>> d6, [CallerMemberName] string memberName = null) => Get(calculation, new[] { d1, d2, d3, d4, d5, d6 }, memberName);
+        protected T Get<T>(Func<T> calculation, Expression<Func<object>> d1, Expression<Func<object>> d2, Expression<Func<object>> d3, Expression<Func<object>> d4, Expression<Func<object>> d5, Expression<Func<object>> d6, Expression<Func<object>> d7, [CallerMemberName] string memberName = null) => Get(calculation, new[] { d1, d2, d3, d4, d5, d6, d7 }, memberName);
+        protected T Get<T>(Func<T> calculation, Expression<Func<object>> d1, Expression<Func<object>> d2, Expression<Func<object>> d3, Expression<Func<object>> d4, Expression<Func<object>> d5, Expression<Func<object>> d6, Expression<Func<object>> d7, Expression<Func<object>> d8, [CallerMemberName] string memberName = null) => Get(calculation, new[] { d1, d2, d3, d4, d5, d6, d7, d8 }, memberName);
+
         /// <summary>
         /// Steps run in this order: read-only check, preview veto, store, detach the replaced
         /// model, raise, then update the children map. The read-only throw applies only while the
@@ -398,6 +408,11 @@ namespace torvelia.Client.ToolbarUi {
                     }
                 }
             }
+        }
+
+        /// <summary>Set with the member first, as PelleMexParticipant writes it.</summary>
+        public void Set<T>(Expression<Func<T>> expr, T value) {
+            Set(value, expr);
         }
 
         /// <summary>

@@ -44,6 +44,8 @@ namespace AddinExpress.OL
     {
         public ReadingPaneShowEventArgs(object explorer) { ExplorerObj = explorer; }
         public object ExplorerObj { get; }
+        /// <summary>Where the reading pane shows; the stand-in's explorer has it on the right.</summary>
+        public ADXOlExplorerLayout ReadingPaneLayout { get; set; } = ADXOlExplorerLayout.RightReadingPane;
     }
     public class ErrorEventArgs : EventArgs
     {
@@ -95,7 +97,6 @@ namespace AddinExpress.OL
         public IntPtr CurrentOutlookWindowHandle { get; internal set; }
         public ADXOlFormsCollectionItem Item { get; internal set; }
         public ADXOlFormsManager FormsManager => Item?.Manager;
-        public object AddinModule => FormsManager?.Owner;
 
         internal void RaiseBeforeFormShow() => ADXBeforeFormShow?.Invoke();
         internal void RaiseAfterFormShow() => ADXAfterFormShow?.Invoke();
@@ -149,6 +150,9 @@ namespace AddinExpress.OL
             return (state & current) != 0;
         }
 
+        /// <summary>The instance in a given window (explorer or inspector), or null.</summary>
+        public ADXOlForm GetForm(object window) => instances.FirstOrDefault(f => f.ExplorerObj == window || f.InspectorObj == window);
+
         /// <summary>Shows the form in the given window (explorer or inspector) now.</summary>
         public void ApplyTo(object window) => Manager?.EnsureForm(this, window);
     }
@@ -185,8 +189,6 @@ namespace AddinExpress.OL
             var app = module.HostApplication as Outlook.Application;
             if (app == null)
                 return;
-            foreach (Outlook.Explorer e in app.Explorers)
-                HookExplorer(e);
             app.Explorers.NewExplorer += e =>
             {
                 HookExplorer(e);
@@ -201,8 +203,19 @@ namespace AddinExpress.OL
             };
         }
 
+        /// <summary>Shows the forms in the explorers open at start-up (new explorers get theirs when they open).</summary>
+        public void ShowExplorerForms()
+        {
+            foreach (Outlook.Explorer e in Application?.Explorers ?? Enumerable.Empty<Outlook.Explorer>())
+                HookExplorer(e);
+        }
+
+        readonly HashSet<object> hookedExplorers = new HashSet<object>();
+
         void HookExplorer(Outlook.Explorer e)
         {
+            if (!hookedExplorers.Add(e))
+                return;
             foreach (var item in Items.Where(x => x.Enabled && x.ExplorerItemTypes != ADXOlExplorerItemTypes.olNone && x.ExplorerLayout != ADXOlExplorerLayout.Unknown && x.ExplorerLayout != ADXOlExplorerLayout.InspectorPane))
                 EnsureForm(item, e);
             var folder = e.CurrentFolder;

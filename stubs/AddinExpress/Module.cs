@@ -101,7 +101,6 @@ namespace AddinExpress.MSO
         public OutlookShutdownBehavior OutlookShutdownBehavior { get; set; }
         public bool RegisterForAllUsers { get; set; }
         public bool LoadBehavior { get; set; }
-        public bool IsNetworkDeployed { get; set; }
 
         public event ADXEvents_EventHandler AddinInitialize;
         public event ADXEvents_EventHandler AddinStartupComplete;
@@ -163,7 +162,14 @@ namespace AddinExpress.MSO
         }
 
         public bool RaiseAddinInitialize() => Guard(() => AddinInitialize?.Invoke(this, EventArgs.Empty));
-        public bool RaiseAddinStartupComplete() => Guard(() => AddinStartupComplete?.Invoke(this, EventArgs.Empty));
+        /// <summary>AddinStartupComplete, then the module's forms are shown in the open explorers.</summary>
+        public bool RaiseAddinStartupComplete()
+        {
+            var ok = Guard(() => AddinStartupComplete?.Invoke(this, EventArgs.Empty));
+            foreach (var forms in ModuleComponents().OfType<AddinExpress.OL.ADXOlFormsManager>())
+                forms.ShowExplorerForms();
+            return ok;
+        }
         public bool RaiseAddinBeginShutdown() => Guard(() => AddinBeginShutdown?.Invoke(this, EventArgs.Empty));
         public bool RaiseAddinFinalize() => Guard(() => AddinFinalize?.Invoke(this, EventArgs.Empty));
 
@@ -231,16 +237,19 @@ namespace AddinExpress.MSO
 
         public IntPtr GetOutlookWindowHandle(object window) => IntPtr.Zero;
 
-        public object GetContainer() => Container;
+        public virtual IContainer GetContainer() => Container;
 
-        public void UninstallControls() { }
+        public virtual void UninstallControls() { }
 
         /// <summary>ClickOnce update check: this stand-in is not deployed through ClickOnce, so there is nothing to update.</summary>
         public void CheckForUpdates()
         {
-            if (!IsNetworkDeployed)
+            if (!IsNetworkDeployed())
                 throw new InvalidOperationException("The add-in is not deployed through ClickOnce.");
         }
+
+        /// <summary>True when the add-in was installed through ClickOnce (never, for this stand-in).</summary>
+        public bool IsNetworkDeployed() => false;
 
         public bool IsMSINetworkDeployed() => false;
         public bool IsMSIAutoUpdateEnabled() => false;

@@ -99,7 +99,7 @@ namespace AddinExpress.MSO
         public string InsertAfterIdMso { get; set; }
         public string InsertBeforeId { get; set; }
         public string InsertAfterId { get; set; }
-        public object Tag { get; set; }
+        public int Tag { get; set; }
         public ADXRibbonControl Parent { get; internal set; }
         public ADXRibbonControlCollection Controls { get; }
 
@@ -119,7 +119,7 @@ namespace AddinExpress.MSO
                 case ADXRibbonControlPropertyType.rcptDescription: value = Description; break;
                 default: value = null; break;
             }
-            var args = new ADXRibbonPropertyChangingEventArgs(type, value, new ADXRibbonControlContext(Id, context, Tag?.ToString()));
+            var args = new ADXRibbonPropertyChangingEventArgs(type, value, new ADXRibbonControlContext(Id, context, Tag.ToString()));
             var module = ADXAddinModule.CurrentInstance;
             if (PropertyChanging != null)
             {
@@ -193,7 +193,7 @@ namespace AddinExpress.MSO
         /// <summary>Clicks the control in a window (explorer or inspector), as Office's onAction callback does.</summary>
         public bool RaiseClick(object context = null)
         {
-            var control = new ADXRibbonControlContext(Id, context, Tag?.ToString());
+            var control = new ADXRibbonControlContext(Id, context, Tag.ToString());
             var handlers = OnClick;
             if (handlers == null)
                 return true;

@@ -24,7 +24,7 @@ namespace Fasterflect
         public static bool HasAttribute<T>(this ICustomAttributeProvider provider) where T : Attribute =>
             provider.IsDefined(typeof(T), true);
 
-        public static bool HasAnyAttribute(this ICustomAttributeProvider provider, params Type[] attributeTypes) =>
+        internal static bool HasAnyAttribute(this ICustomAttributeProvider provider, params Type[] attributeTypes) =>
             provider.Attributes(attributeTypes).Count > 0;
     }
 }

@@ -6,9 +6,7 @@ namespace Fasterflect
     [System.Flags]
     public enum Flags
     {
-        None = 0,
         Instance = BindingFlags.Instance,
-        Static = BindingFlags.Static,
         Public = BindingFlags.Public,
         NonPublic = BindingFlags.NonPublic,
         InstancePublic = Instance | Public,

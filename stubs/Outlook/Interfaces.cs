@@ -10,7 +10,7 @@ namespace Microsoft.Office.Interop.Outlook
         _Application Application { get; }
         OlObjectClass Class { get; }
         NameSpace Session { get; }
-        object Parent { get; }
+        dynamic Parent { get; }
         string Name { get; }
         string Version { get; }
         Explorers Explorers { get; }
@@ -20,8 +20,8 @@ namespace Microsoft.Office.Interop.Outlook
         string ProductCode { get; }
         Explorer ActiveExplorer();
         Inspector ActiveInspector();
-        object ActiveWindow();
-        object CreateItem(OlItemType ItemType);
+        dynamic ActiveWindow();
+        dynamic CreateItem(OlItemType ItemType);
         NameSpace GetNamespace(string Type);
         void Quit();
     }
@@ -46,7 +46,7 @@ namespace Microsoft.Office.Interop.Outlook
         Application Application { get; }
         OlObjectClass Class { get; }
         NameSpace Session { get; }
-        object Parent { get; }
+        dynamic Parent { get; }
         string Type { get; }
         string CurrentProfileName { get; }
         Recipient CurrentUser { get; }
@@ -59,11 +59,13 @@ namespace Microsoft.Office.Interop.Outlook
         OlExchangeConnectionMode ExchangeConnectionMode { get; }
         string ExchangeMailboxServerName { get; }
         string ExchangeMailboxServerVersion { get; }
-        object MAPIOBJECT { get; }
+        dynamic MAPIOBJECT { get; }
         MAPIFolder GetDefaultFolder(OlDefaultFolders FolderType);
-        object GetItemFromID(string EntryIDItem, object EntryIDStore = null);
+        dynamic GetItemFromID(string EntryIDItem, object EntryIDStore = null);
         MAPIFolder GetFolderFromID(string EntryIDFolder, object EntryIDStore = null);
         Recipient CreateRecipient(string RecipientName);
+        Recipient GetRecipientFromID(string EntryID);
+        void SendAndReceive(bool showProgressDialog);
         AddressEntry GetAddressEntryFromID(string ID);
         void Logon(object Profile = null, object Password = null, object ShowDialog = null, object NewSession = null);
     }
@@ -76,7 +78,7 @@ namespace Microsoft.Office.Interop.Outlook
         Application Application { get; }
         OlObjectClass Class { get; }
         NameSpace Session { get; }
-        object Parent { get; }
+        dynamic Parent { get; }
         string Name { get; set; }
         string EntryID { get; }
         string StoreID { get; }
@@ -90,7 +92,7 @@ namespace Microsoft.Office.Interop.Outlook
         Store Store { get; }
         int UnReadItemCount { get; }
         bool ShowItemCount { get; }
-        object MAPIOBJECT { get; }
+        dynamic MAPIOBJECT { get; }
         Explorer GetExplorer(object DisplayMode = null);
         void Display();
         void Delete();
@@ -99,10 +101,10 @@ namespace Microsoft.Office.Interop.Outlook
     }
     public interface Folder : MAPIFolder { }
 
-    public interface _Folders : System.Collections.IEnumerable
+    public interface _Folders : System.Collections.Generic.IEnumerable<MAPIFolder>
     {
         int Count { get; }
-        object Parent { get; }
+        dynamic Parent { get; }
         [System.Runtime.CompilerServices.IndexerName("_Default")] MAPIFolder this[object Index] { get; }
         MAPIFolder Item(object Index);
         MAPIFolder Add(string Name, object Type = null);
@@ -115,21 +117,21 @@ namespace Microsoft.Office.Interop.Outlook
     public delegate void ItemsEvents_ItemChangeEventHandler(object Item);
     public delegate void ItemsEvents_ItemRemoveEventHandler();
 
-    public interface _Items : System.Collections.IEnumerable
+    public interface _Items : System.Collections.Generic.IEnumerable<object>
     {
         Application Application { get; }
         OlObjectClass Class { get; }
         NameSpace Session { get; }
-        object Parent { get; }
+        dynamic Parent { get; }
         int Count { get; }
-        [System.Runtime.CompilerServices.IndexerName("_Default")] object this[object Index] { get; }
-        object Item(object Index);
-        object Add(object Type = null);
-        object GetFirst();
-        object GetNext();
-        object GetLast();
-        object Find(string Filter);
-        object FindNext();
+        [System.Runtime.CompilerServices.IndexerName("_Default")] dynamic this[object Index] { get; }
+        dynamic Item(object Index);
+        dynamic Add(object Type = null);
+        dynamic GetFirst();
+        dynamic GetNext();
+        dynamic GetLast();
+        dynamic Find(string Filter);
+        dynamic FindNext();
         Items Restrict(string Filter);
         void Sort(string Property, object Descending = null);
         void Remove(int Index);
@@ -148,7 +150,7 @@ namespace Microsoft.Office.Interop.Outlook
         Application Application { get; }
         OlObjectClass Class { get; }
         NameSpace Session { get; }
-        object Parent { get; }
+        dynamic Parent { get; }
         string EntryID { get; }
         string MessageClass { get; set; }
         string Subject { get; set; }
@@ -161,16 +163,17 @@ namespace Microsoft.Office.Interop.Outlook
         Attachments Attachments { get; }
         UserProperties UserProperties { get; }
         ItemProperties ItemProperties { get; }
+        string Categories { get; set; }
         PropertyAccessor PropertyAccessor { get; }
         Inspector GetInspector { get; }
-        object MAPIOBJECT { get; }
+        dynamic MAPIOBJECT { get; }
         void Save();
         void SaveAs(string Path, object Type = null);
         void Close(OlInspectorClose SaveMode);
         void Display(object Modal = null);
         void Delete();
-        object Copy();
-        object Move(MAPIFolder DestFldr);
+        dynamic Copy();
+        dynamic Move(MAPIFolder DestFldr);
     }
 
     public interface _MailItem : _DocumentItem
@@ -194,10 +197,10 @@ namespace Microsoft.Office.Interop.Outlook
         DateTime SentOn { get; }
         DateTime ReceivedTime { get; }
         string ReceivedByName { get; }
+        string ReceivedByEntryID { get; }
         string ConversationID { get; }
         string ConversationTopic { get; }
         string ConversationIndex { get; }
-        string Categories { get; set; }
         OlImportance Importance { get; set; }
         OlSensitivity Sensitivity { get; set; }
         bool UnRead { get; set; }
@@ -252,10 +255,10 @@ namespace Microsoft.Office.Interop.Outlook
     }
     public interface MailItem : _MailItem, ItemEvents_10_Event { }
 
-    public interface Recipients : System.Collections.IEnumerable
+    public interface Recipients : System.Collections.Generic.IEnumerable<Recipient>
     {
         Application Application { get; }
-        object Parent { get; }
+        dynamic Parent { get; }
         int Count { get; }
         [System.Runtime.CompilerServices.IndexerName("_Default")] Recipient this[object Index] { get; }
         Recipient Item(object Index);
@@ -266,7 +269,7 @@ namespace Microsoft.Office.Interop.Outlook
     public interface Recipient
     {
         Application Application { get; }
-        object Parent { get; }
+        dynamic Parent { get; }
         string Name { get; }
         string Address { get; }
         AddressEntry AddressEntry { get; set; }
@@ -284,7 +287,7 @@ namespace Microsoft.Office.Interop.Outlook
         Application Application { get; }
         OlObjectClass Class { get; }
         NameSpace Session { get; }
-        object Parent { get; }
+        dynamic Parent { get; }
         string Address { get; set; }
         string Name { get; set; }
         string Type { get; set; }
@@ -292,7 +295,7 @@ namespace Microsoft.Office.Interop.Outlook
         int DisplayType { get; }
         OlAddressEntryUserType AddressEntryUserType { get; }
         PropertyAccessor PropertyAccessor { get; }
-        object MAPIOBJECT { get; }
+        dynamic MAPIOBJECT { get; }
         ExchangeUser GetExchangeUser();
         ExchangeDistributionList GetExchangeDistributionList();
     }
@@ -305,10 +308,10 @@ namespace Microsoft.Office.Interop.Outlook
         string PrimarySmtpAddress { get; }
     }
 
-    public interface Attachments : System.Collections.IEnumerable
+    public interface Attachments : System.Collections.Generic.IEnumerable<Attachment>
     {
         Application Application { get; }
-        object Parent { get; }
+        dynamic Parent { get; }
         int Count { get; }
         [System.Runtime.CompilerServices.IndexerName("_Default")] Attachment this[object Index] { get; }
         Attachment Item(object Index);
@@ -319,7 +322,7 @@ namespace Microsoft.Office.Interop.Outlook
     {
         Application Application { get; }
         OlObjectClass Class { get; }
-        object Parent { get; }
+        dynamic Parent { get; }
         string DisplayName { get; set; }
         string FileName { get; }
         string PathName { get; }
@@ -328,15 +331,15 @@ namespace Microsoft.Office.Interop.Outlook
         int Size { get; }
         OlAttachmentType Type { get; }
         PropertyAccessor PropertyAccessor { get; }
-        object MAPIOBJECT { get; }
+        dynamic MAPIOBJECT { get; }
         void SaveAsFile(string Path);
         void Delete();
         string GetTemporaryFilePath();
     }
 
-    public interface UserProperties : System.Collections.IEnumerable
+    public interface UserProperties : System.Collections.Generic.IEnumerable<UserProperty>
     {
-        object Parent { get; }
+        dynamic Parent { get; }
         int Count { get; }
         [System.Runtime.CompilerServices.IndexerName("_Default")] UserProperty this[object Index] { get; }
         UserProperty Item(object Index);
@@ -346,13 +349,13 @@ namespace Microsoft.Office.Interop.Outlook
     }
     public interface UserProperty
     {
-        object Parent { get; }
+        dynamic Parent { get; }
         string Name { get; }
         OlUserPropertyType Type { get; }
-        object Value { get; set; }
+        dynamic Value { get; set; }
         void Delete();
     }
-    public interface ItemProperties : System.Collections.IEnumerable
+    public interface ItemProperties : System.Collections.Generic.IEnumerable<ItemProperty>
     {
         int Count { get; }
         [System.Runtime.CompilerServices.IndexerName("_Default")] ItemProperty this[object Index] { get; }
@@ -361,13 +364,13 @@ namespace Microsoft.Office.Interop.Outlook
     public interface ItemProperty
     {
         string Name { get; }
-        object Value { get; set; }
+        dynamic Value { get; set; }
     }
 
     public interface _PropertyAccessor
     {
-        object Parent { get; }
-        object GetProperty(string SchemaName);
+        dynamic Parent { get; }
+        dynamic GetProperty(string SchemaName);
         void SetProperty(string SchemaName, object Value);
         void DeleteProperty(string SchemaName);
         object GetProperties(object SchemaNames);
@@ -389,7 +392,7 @@ namespace Microsoft.Office.Interop.Outlook
         Application Application { get; }
         OlObjectClass Class { get; }
         NameSpace Session { get; }
-        object Parent { get; }
+        dynamic Parent { get; }
         MAPIFolder CurrentFolder { get; set; }
         Selection Selection { get; }
         string Caption { get; }
@@ -399,7 +402,7 @@ namespace Microsoft.Office.Interop.Outlook
         int Width { get; set; }
         int Height { get; set; }
         Microsoft.Office.Core.CommandBars CommandBars { get; }
-        object ActiveInlineResponse { get; }
+        dynamic ActiveInlineResponse { get; }
         object ActiveInlineResponseWordEditor { get; }
         void Activate();
         void Close();
@@ -421,10 +424,10 @@ namespace Microsoft.Office.Interop.Outlook
     public interface Explorer : _Explorer, ExplorerEvents_10_Event { }
 
     public delegate void ExplorersEvents_NewExplorerEventHandler(Explorer Explorer);
-    public interface _Explorers : System.Collections.IEnumerable
+    public interface _Explorers : System.Collections.Generic.IEnumerable<Explorer>
     {
         Application Application { get; }
-        object Parent { get; }
+        dynamic Parent { get; }
         int Count { get; }
         [System.Runtime.CompilerServices.IndexerName("_Default")] Explorer this[object Index] { get; }
         Explorer Item(object Index);
@@ -441,8 +444,8 @@ namespace Microsoft.Office.Interop.Outlook
         Application Application { get; }
         OlObjectClass Class { get; }
         NameSpace Session { get; }
-        object Parent { get; }
-        object CurrentItem { get; }
+        dynamic Parent { get; }
+        dynamic CurrentItem { get; }
         string Caption { get; }
         OlEditorType EditorType { get; }
         object WordEditor { get; }
@@ -464,10 +467,10 @@ namespace Microsoft.Office.Interop.Outlook
     public interface Inspector : _Inspector, InspectorEvents_10_Event { }
 
     public delegate void InspectorsEvents_NewInspectorEventHandler(Inspector Inspector);
-    public interface _Inspectors : System.Collections.IEnumerable
+    public interface _Inspectors : System.Collections.Generic.IEnumerable<Inspector>
     {
         Application Application { get; }
-        object Parent { get; }
+        dynamic Parent { get; }
         int Count { get; }
         [System.Runtime.CompilerServices.IndexerName("_Default")] Inspector this[object Index] { get; }
         Inspector Item(object Index);
@@ -476,20 +479,20 @@ namespace Microsoft.Office.Interop.Outlook
     public interface InspectorsEvents_Event { event InspectorsEvents_NewInspectorEventHandler NewInspector; }
     public interface Inspectors : _Inspectors, InspectorsEvents_Event { }
 
-    public interface Selection : System.Collections.IEnumerable
+    public interface Selection : System.Collections.Generic.IEnumerable<object>
     {
         Application Application { get; }
-        object Parent { get; }
+        dynamic Parent { get; }
         int Count { get; }
-        [System.Runtime.CompilerServices.IndexerName("_Default")] object this[object Index] { get; }
-        object Item(object Index);
+        [System.Runtime.CompilerServices.IndexerName("_Default")] dynamic this[object Index] { get; }
+        dynamic Item(object Index);
     }
 
     public interface _Account
     {
         Application Application { get; }
         NameSpace Session { get; }
-        object Parent { get; }
+        dynamic Parent { get; }
         string DisplayName { get; }
         string UserName { get; }
         string SmtpAddress { get; }
@@ -499,7 +502,7 @@ namespace Microsoft.Office.Interop.Outlook
         OlExchangeConnectionMode ExchangeConnectionMode { get; }
     }
     public interface Account : _Account { }
-    public interface _Accounts : System.Collections.IEnumerable
+    public interface _Accounts : System.Collections.Generic.IEnumerable<Account>
     {
         int Count { get; }
         [System.Runtime.CompilerServices.IndexerName("_Default")] Account this[object Index] { get; }
@@ -511,7 +514,7 @@ namespace Microsoft.Office.Interop.Outlook
     {
         Application Application { get; }
         NameSpace Session { get; }
-        object Parent { get; }
+        dynamic Parent { get; }
         string DisplayName { get; }
         string StoreID { get; }
         string FilePath { get; }
@@ -521,7 +524,7 @@ namespace Microsoft.Office.Interop.Outlook
         MAPIFolder GetDefaultFolder(OlDefaultFolders FolderType);
     }
     public interface Store : _Store { }
-    public interface _Stores : System.Collections.IEnumerable
+    public interface _Stores : System.Collections.Generic.IEnumerable<Store>
     {
         int Count { get; }
         [System.Runtime.CompilerServices.IndexerName("_Default")] Store this[object Index] { get; }
@@ -529,7 +532,7 @@ namespace Microsoft.Office.Interop.Outlook
     }
     public interface Stores : _Stores { }
 
-    public interface _Categories : System.Collections.IEnumerable
+    public interface _Categories : System.Collections.Generic.IEnumerable<Category>
     {
         int Count { get; }
         [System.Runtime.CompilerServices.IndexerName("_Default")] Category this[object Index] { get; }
@@ -560,8 +563,9 @@ namespace Microsoft.Office.Interop.Outlook
         event SyncObjectEvents_SyncEndEventHandler SyncEnd;
     }
     public interface SyncObject : _SyncObject, SyncObjectEvents_Event { }
-    public interface SyncObjects : System.Collections.IEnumerable
+    public interface SyncObjects : System.Collections.Generic.IEnumerable<SyncObject>
     {
+        SyncObject AppFolders { get; }
         int Count { get; }
         [System.Runtime.CompilerServices.IndexerName("_Default")] SyncObject this[object Index] { get; }
         SyncObject Item(object Index);

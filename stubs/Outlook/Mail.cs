@@ -39,6 +39,8 @@ namespace Microsoft.Office.Interop.Outlook
 
         public MapiProps Props { get; }
         public bool IsInFolder => folder != null && folder.items.List.Contains(this);
+        /// <summary>True while the item is open in a window.</summary>
+        public bool IsOpen => inspector != null;
 
         void Check()
         {
@@ -134,9 +136,10 @@ namespace Microsoft.Office.Interop.Outlook
         public DateTime SentOn { get; internal set; } = new DateTime(4501, 1, 1);
         public DateTime ReceivedTime { get; internal set; } = new DateTime(4501, 1, 1);
         public string ReceivedByName => received ? app.Session.CurrentUser.Name : "";
+        public string ReceivedByEntryID => received ? app.Session.CurrentUser.EntryID : null;
         public string ConversationID { get; internal set; } = Ids.New();
         public string ConversationTopic { get; internal set; }
-        public string ConversationIndex { get; internal set; } = Ids.New().Substring(0, 44);
+        public string ConversationIndex { get; internal set; } = (Ids.New() + Ids.New()).Substring(0, 44);
         public string Categories { get; set; }
         public OlImportance Importance { get; set; } = OlImportance.olImportanceNormal;
         public OlSensitivity Sensitivity { get; set; }
@@ -454,9 +457,10 @@ namespace Microsoft.Office.Interop.Outlook
             return r;
         }
         public void Remove(int Index) => RemoveAt(Index - 1);
-        public bool ResolveAll() => this.All(r => r.Resolve());
+        public bool ResolveAll() => ConvertAll(r => r.Resolve()).TrueForAll(ok => ok);
         public int IndexOf(Recipient r) => base.IndexOf((RecipientClass)r) + 1;
-        IEnumerator IEnumerable.GetEnumerator() => new List<object>(this).GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => ToArray().GetEnumerator();
+        IEnumerator<Recipient> IEnumerable<Recipient>.GetEnumerator() => ((IEnumerable<Recipient>)ToArray()).GetEnumerator();
     }
 
     /// <summary>A recipient: "Name &lt;address&gt;" or a plain address; it resolves when it has an address.</summary>
@@ -597,7 +601,8 @@ namespace Microsoft.Office.Interop.Outlook
             RemoveAt(Index - 1);
             item.AttachmentRemove?.Invoke(a);
         }
-        IEnumerator IEnumerable.GetEnumerator() => new List<object>(this).GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => ToArray().GetEnumerator();
+        IEnumerator<Attachment> IEnumerable<Attachment>.GetEnumerator() => ((IEnumerable<Attachment>)ToArray()).GetEnumerator();
     }
 
     public class AttachmentClass : Attachment
@@ -662,7 +667,8 @@ namespace Microsoft.Office.Interop.Outlook
         }
         public UserProperty Find(string Name, object Custom = null) => Find(p => string.Equals(p.Name, Name, StringComparison.OrdinalIgnoreCase));
         public void Remove(int Index) => RemoveAt(Index - 1);
-        IEnumerator IEnumerable.GetEnumerator() => new List<object>(this).GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => ToArray().GetEnumerator();
+        IEnumerator<UserProperty> IEnumerable<UserProperty>.GetEnumerator() => ((IEnumerable<UserProperty>)ToArray()).GetEnumerator();
     }
 
     public class UserPropertyClass : UserProperty
@@ -698,7 +704,8 @@ namespace Microsoft.Office.Interop.Outlook
         public int Count => list.Count;
         [System.Runtime.CompilerServices.IndexerName("_Default")] public ItemProperty this[object Index] => Item(Index);
         public ItemProperty Item(object Index) => Index is int i ? list[i] : list.FirstOrDefault(p => p.Name == (string)Index);
-        public IEnumerator GetEnumerator() => list.GetEnumerator();
+        public IEnumerator<ItemProperty> GetEnumerator() => list.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class ItemPropertyClass : ItemProperty

@@ -149,6 +149,15 @@ namespace Microsoft.Office.Interop.Outlook
             return new AddressEntryClass(app, this, address.Item1, address.Item2);
         }
 
+        public Recipient GetRecipientFromID(string EntryID)
+        {
+            var e = GetAddressEntryFromID(EntryID);
+            return new RecipientClass(app, this, e.Name, e.Address, OlMailRecipientType.olTo) { resolved = true };
+        }
+
+        /// <summary>Nothing waits to be sent or received in this Outlook: the sync objects run at once.</summary>
+        public void SendAndReceive(bool showProgressDialog) => SyncObjects.AppFolders.Start();
+
         public void Logon(object Profile = null, object Password = null, object ShowDialog = null, object NewSession = null) { }
     }
 
@@ -514,7 +523,8 @@ namespace Microsoft.Office.Interop.Outlook
 
         public void Remove(int Index) => List[Index - 1].Delete();
 
-        public IEnumerator GetEnumerator() => List.ToList().GetEnumerator();
+        public IEnumerator<object> GetEnumerator() => List.Cast<object>().ToList().GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         public event ItemsEvents_ItemAddEventHandler ItemAdd;
         public event ItemsEvents_ItemChangeEventHandler ItemChange;

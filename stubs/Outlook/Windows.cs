@@ -121,7 +121,8 @@ namespace Microsoft.Office.Interop.Outlook
         public int Count => items.Count;
         [System.Runtime.CompilerServices.IndexerName("_Default")] public object this[object Index] => Item(Index);
         public object Item(object Index) => items[(int)Index - 1];
-        public IEnumerator GetEnumerator() => items.GetEnumerator();
+        public IEnumerator<object> GetEnumerator() => items.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class ExplorersClass : Explorers
@@ -142,7 +143,8 @@ namespace Microsoft.Office.Interop.Outlook
             return e;
         }
         internal void Remove(ExplorerClass e) => list.Remove(e);
-        public IEnumerator GetEnumerator() => list.ToList().GetEnumerator();
+        public IEnumerator<Explorer> GetEnumerator() => list.Cast<Explorer>().ToList().GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         public event ExplorersEvents_NewExplorerEventHandler NewExplorer;
     }
 
@@ -244,7 +246,8 @@ namespace Microsoft.Office.Interop.Outlook
             return i;
         }
         internal void Remove(InspectorClass i) => list.Remove(i);
-        public IEnumerator GetEnumerator() => list.ToList().GetEnumerator();
+        public IEnumerator<Inspector> GetEnumerator() => list.Cast<Inspector>().ToList().GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         public event InspectorsEvents_NewInspectorEventHandler NewInspector;
     }
 
@@ -270,7 +273,24 @@ namespace Microsoft.Office.Interop.Outlook
 
     public class SyncObjectsClass : List<SyncObject>, SyncObjects
     {
+        public SyncObjectsClass() { AppFolders = new SyncObjectClass("Application Folders"); Add(AppFolders); }
+        public SyncObject AppFolders { get; }
         [System.Runtime.CompilerServices.IndexerName("_Default")] public SyncObject this[object Index] => Item(Index);
         public SyncObject Item(object Index) => base[(int)Index - 1];
+    }
+
+    /// <summary>A send/receive group: Start runs it (nothing to transfer here) and raises SyncStart and SyncEnd.</summary>
+    public class SyncObjectClass : SyncObject
+    {
+        public SyncObjectClass(string name) { Name = name; }
+        public string Name { get; }
+        public void Start()
+        {
+            SyncStart?.Invoke();
+            SyncEnd?.Invoke();
+        }
+        public void Stop() { }
+        public event SyncObjectEvents_SyncStartEventHandler SyncStart;
+        public event SyncObjectEvents_SyncEndEventHandler SyncEnd;
     }
 }

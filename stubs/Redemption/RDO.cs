@@ -9,6 +9,7 @@
 // `dynamic` and give the add-in's own enum value (found by name at run time), so comparisons with its constants work.
 using System;
 using System.Collections;
+using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -57,6 +58,13 @@ namespace Redemption
     {
         public static RDOSession NewRdoSession() => new RDOSession();
         public static SafeMailItem NewSafeMailItem() => new SafeMailItem();
+
+        internal static RDOSession SessionOf(MailItemClass mail)
+        {
+            var s = new RDOSession();
+            s.MAPIOBJECT = mail.Session;
+            return s;
+        }
     }
 
     /// <summary>Reads and writes MAPI properties by tag or by schema name.</summary>
@@ -64,7 +72,7 @@ namespace Redemption
     {
         internal abstract MapiProps PropsOf();
 
-        public object this[object PropTag]
+        public dynamic this[object PropTag]
         {
             get
             {
@@ -78,7 +86,7 @@ namespace Redemption
             }
         }
 
-        public object get_Fields(object PropTag) => this[PropTag];
+        public dynamic get_Fields(object PropTag) => this[PropTag];
         public void set_Fields(object PropTag, object value) => this[PropTag] = value;
 
         /// <summary>The tag of a named property (type bits clear), as MAPI's GetIDsFromNames gives it.</summary>
@@ -88,7 +96,7 @@ namespace Redemption
     public interface IRDOSession
     {
         object MAPIOBJECT { get; set; }
-        object GetRDOObjectFromOutlookObject(object OutlookObject, object OnlyFolderOrItem = null);
+        dynamic GetRDOObjectFromOutlookObject(object OutlookObject, object OnlyFolderOrItem = null);
     }
 
     public class RDOSession : IRDOSession, IDisposable
@@ -130,7 +138,7 @@ namespace Redemption
             return new RDOAddressEntry(this, e.Name, e.Address);
         }
 
-        public object GetRDOObjectFromOutlookObject(object OutlookObject, object OnlyFolderOrItem = null)
+        public dynamic GetRDOObjectFromOutlookObject(object OutlookObject, object OnlyFolderOrItem = null)
         {
             switch (OutlookObject)
             {
@@ -140,6 +148,21 @@ namespace Redemption
                 case AddressEntry a: return new RDOAddressEntry(this, a.Name, a.Address);
                 case Recipient r: return new RDORecipient(this, r);
                 default: throw new COMException("Not an Outlook object that has a Redemption counterpart.");
+            }
+        }
+
+        /// <summary>True when two entry ids name the same object (the same address for address entries).</summary>
+        public bool CompareEntryIDs(string EntryID1, string EntryID2)
+        {
+            if (string.Equals(EntryID1, EntryID2, StringComparison.OrdinalIgnoreCase))
+                return true;
+            try
+            {
+                return string.Equals(NameSpace.GetAddressEntryFromID(EntryID1).Address, NameSpace.GetAddressEntryFromID(EntryID2).Address, StringComparison.OrdinalIgnoreCase);
+            }
+            catch (COMException)
+            {
+                return false;
             }
         }
 
@@ -166,6 +189,8 @@ namespace Redemption
                 list.Add(new RDOAddressEntry(session, r.Name, r.Address));
             return list;
         }
+
+        public RDOAddressEntry GetAddressEntryFromID(string EntryID, object Flags = null) => session.GetAddressEntryFromID(EntryID);
 
         Recipient RecipientClassFor(string name)
         {
@@ -199,13 +224,14 @@ namespace Redemption
         public string Name { get; set; }
         public string Address { get; set; }
         public string SMTPAddress => Address;
+        public string Alias => Address?.Split('@')[0];
         public string Type => "SMTP";
         public string EntryID => session.NameSpace.CreateRecipient(Name + " <" + Address + ">").EntryID;
         public int DisplayType => 0;
         public override string ToString() => Name;
     }
 
-    public class RDOStores : IEnumerable
+    public class RDOStores : IEnumerable<RDOStore>
     {
         readonly RDOSession session;
         internal RDOStores(RDOSession session) { this.session = session; }
@@ -214,7 +240,8 @@ namespace Redemption
         public RDOStore Item(object Index) => Index is int i ? List[i - 1] : List.FirstOrDefault(s => s.Name == (string)Index);
         public RDOStore DefaultStore => new RDOStore(session, (StoreClass)session.NameSpace.DefaultStore);
         public RDOStore GetStoreFromID(string StoreID, object Flags = null) => List.FirstOrDefault(s => s.EntryID == StoreID) ?? throw new COMException("Store not found.");
-        public IEnumerator GetEnumerator() => List.GetEnumerator();
+        public IEnumerator<RDOStore> GetEnumerator() => List.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         public event RDOStoresEvents_StoreAddEventHandler StoreAdd;
         public event RDOStoresEvents_StoreRemoveEventHandler StoreRemove;
@@ -227,7 +254,7 @@ namespace Redemption
     public delegate void RDOStoreEvents_OnMessageCreatedExEventHandler(string EntryID, string ParentEntryID);
     public delegate void RDOStoreEvents_OnMessageDeletedEventHandler(string EntryID);
     public delegate void RDOStoreEvents_OnMessageCopiedEventHandler(string EntryID);
-    public delegate void RDOStoreEvents_OnMessageMoved3EventHandler(string EntryID, string OldParentEntryId, string NewParentEntryID);
+    public delegate void RDOStoreEvents_OnMessageMoved3EventHandler(string EntryID, string OldParentEntryId, string NewParentEntryID, string OldEntryID);
 
     public interface IRDOStore
     {
@@ -262,6 +289,9 @@ namespace Redemption
             return f == null ? throw new COMException("The default folder does not exist: " + FolderType) : new RDOFolder2(session, f);
         }
 
+        public RDOMail GetMessageFromID(string EntryID, object Flags = null) =>
+            new RDOMail(session, store.Root.SelfAndDescendants().SelectMany(f => f.ItemsList).FirstOrDefault(i => i.EntryID == EntryID) ?? throw new COMException("Message not found."));
+
         public RDOFolder GetFolderFromID(string EntryID, object Flags = null) =>
             new RDOFolder2(session, store.Root.SelfAndDescendants().FirstOrDefault(f => f.EntryID == EntryID) ?? throw new COMException("Folder not found."));
 
@@ -293,7 +323,7 @@ namespace Redemption
                     if (from != null)
                     {
                         known[from].Remove(id);
-                        moved?.Invoke(id, from.EntryID, folder.EntryID);
+                        moved?.Invoke(id, from.EntryID, folder.EntryID, id);
                     }
                     else
                     {
@@ -314,14 +344,15 @@ namespace Redemption
         }
     }
 
-    public class RDOAccounts : IEnumerable
+    public class RDOAccounts : IEnumerable<RDOAccount>
     {
         readonly RDOSession session;
         internal RDOAccounts(RDOSession session) { this.session = session; }
         List<RDOAccount> List => session.NameSpace.Accounts.Cast<AccountClass>().Select(a => new RDOAccount(session, a)).ToList();
         public int Count => List.Count;
         public RDOAccount Item(object Index) => Index is int i ? List[i - 1] : List.FirstOrDefault(a => a.Name == (string)Index);
-        public IEnumerator GetEnumerator() => List.GetEnumerator();
+        public IEnumerator<RDOAccount> GetEnumerator() => List.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class RDOAccount
@@ -360,7 +391,7 @@ namespace Redemption
         internal RDOFolder2(RDOSession session, FolderClass folder) : base(session, folder) { }
     }
 
-    public class RDOItems : IEnumerable
+    public class RDOItems : IEnumerable<RDOMail>
     {
         readonly RDOSession session;
         readonly FolderClass folder;
@@ -369,7 +400,8 @@ namespace Redemption
         public RDOMail Item(object Index) => new RDOMail(session, (MailItemClass)folder.Items.Item(Index));
         /// <summary>A new message in the folder (saved there by Save).</summary>
         public RDOMail Add(object Type = null) => new RDOMail(session, new MailItemClass((ApplicationClass)folder.Application, folder));
-        public IEnumerator GetEnumerator() => folder.ItemsList.Select(m => new RDOMail(session, m)).ToList().GetEnumerator();
+        public IEnumerator<RDOMail> GetEnumerator() => folder.ItemsList.Select(m => new RDOMail(session, m)).ToList().GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     /// <summary>A message: a view of an Outlook stand-in mail item.</summary>
@@ -385,6 +417,7 @@ namespace Redemption
         public string Subject { get => Mail.Subject; set => Mail.Subject = value; }
         public string Body { get => Mail.Body; set => Mail.Body = value; }
         public string HTMLBody { get => Mail.HTMLBody; set => Mail.HTMLBody = value; }
+        public int BodyFormat { get => (int)Mail.BodyFormat; set => Mail.BodyFormat = (OlBodyFormat)value; }
         public string To { get => Mail.To; set => Mail.To = value; }
         public string CC { get => Mail.CC; set => Mail.CC = value; }
         public string BCC { get => Mail.BCC; set => Mail.BCC = value; }
@@ -420,17 +453,25 @@ namespace Redemption
         }
     }
 
-    public class RDORecipients : IEnumerable
+    public class RDORecipients : IEnumerable<RDORecipient>
     {
         readonly RDOSession session;
         readonly MailItemClass mail;
         internal RDORecipients(RDOSession session, MailItemClass mail) { this.session = session; this.mail = mail; }
         public int Count => mail.Recipients.Count;
         public RDORecipient Item(object Index) => new RDORecipient(session, mail.Recipients.Item(Index));
+        public RDORecipient AddEx(string Name, string Address, string AddressType = "SMTP", object Type = null)
+        {
+            var r = mail.Recipients.Add(Name + " <" + Address + ">");
+            r.Type = Type == null ? (int)rdoRecipientType.olTo : Convert.ToInt32(Type);
+            r.Resolve();
+            return new RDORecipient(session, r);
+        }
         public RDORecipient Add(object Name) => new RDORecipient(session, mail.Recipients.Add(Convert.ToString(Name)));
         public void Remove(int Index) => mail.Recipients.Remove(Index);
         public bool ResolveAll(object ShowDialog = null, object ParentWndHandle = null) => mail.Recipients.ResolveAll();
-        public IEnumerator GetEnumerator() => mail.Recipients.Cast<Recipient>().Select(r => new RDORecipient(session, r)).ToList().GetEnumerator();
+        public IEnumerator<RDORecipient> GetEnumerator() => mail.Recipients.Cast<Recipient>().Select(r => new RDORecipient(session, r)).ToList().GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public interface IRDORecipient
@@ -440,6 +481,7 @@ namespace Redemption
         string EntryID { get; }
         int Type { get; set; }
         RDOAddressEntry AddressEntry { get; }
+        bool Resolve(object ShowDialog = null, object ParentWndHandle = null);
     }
 
     public class RDORecipient : MapiObject, IRDORecipient
@@ -450,6 +492,7 @@ namespace Redemption
         internal override MapiProps PropsOf() => new MapiProps { Computed = id => id == 0x39FE || id == 0x3003 ? recipient.Address : id == 0x3001 ? recipient.Name : null };
         public string Name => recipient.Name;
         public string Address => recipient.Address;
+        public string SMTPAddress => recipient.Address;
         public string EntryID => recipient.EntryID;
         public int Type { get => recipient.Type; set => recipient.Type = value; }
         public bool Resolved => recipient.Resolved;
@@ -458,7 +501,7 @@ namespace Redemption
         public void Delete() => recipient.Delete();
     }
 
-    public class RDOAttachments : IEnumerable
+    public class RDOAttachments : IEnumerable<RDOAttachment>
     {
         readonly MailItemClass mail;
         internal RDOAttachments(MailItemClass mail) { this.mail = mail; }
@@ -467,7 +510,8 @@ namespace Redemption
         public RDOAttachment Add(object Source, object Type = null, object Position = null, object DisplayName = null) =>
             new RDOAttachment(mail.Attachments.Add(Source, Type, Position, DisplayName));
         public void Remove(int Index) => mail.Attachments.Remove(Index);
-        public IEnumerator GetEnumerator() => mail.Attachments.Cast<Attachment>().Select(a => new RDOAttachment(a)).ToList().GetEnumerator();
+        public IEnumerator<RDOAttachment> GetEnumerator() => mail.Attachments.Cast<Attachment>().Select(a => new RDOAttachment(a)).ToList().GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class RDOAttachment
@@ -476,6 +520,16 @@ namespace Redemption
         internal RDOAttachment(Attachment attachment) { this.attachment = attachment; }
         public string FileName => attachment.FileName;
         public string DisplayName { get => attachment.DisplayName; set => attachment.DisplayName = value; }
+        PropertyAccessor Accessor => attachment.PropertyAccessor;
+        const string ContentIdSchema = "http://schemas.microsoft.com/mapi/proptag/0x3712001F";
+        const string MimeTagSchema = "http://schemas.microsoft.com/mapi/proptag/0x370E001F";
+        const string HiddenSchema = "http://schemas.microsoft.com/mapi/proptag/0x7FFE000B";
+        object Get(string schema) { try { return Accessor.GetProperty(schema); } catch (COMException) { return null; } }
+        public string ContentID { get => Get(ContentIdSchema) as string; set => Accessor.SetProperty(ContentIdSchema, value); }
+        public string MimeTag { get => Get(MimeTagSchema) as string; set => Accessor.SetProperty(MimeTagSchema, value); }
+        public bool Hidden { get => Get(HiddenSchema) is bool b && b; set => Accessor.SetProperty(HiddenSchema, value); }
+        /// <summary>Attachment properties are kept on the attachment at once; Save commits nothing more.</summary>
+        public void Save() { }
         public int Size => attachment.Size;
         public void SaveAsFile(string Path) => attachment.SaveAsFile(Path);
         public void Delete() => attachment.Delete();
@@ -495,6 +549,7 @@ namespace Redemption
         public string HTMLBody => mail.HTMLBody;
         public string SenderName => mail.SenderName;
         public string SenderEmailAddress => mail.SenderEmailAddress;
+        public RDOAddressEntry Sender => mail.SenderEmailAddress == null ? null : new RDOAddressEntry(RedemptionLoader.SessionOf(mail), mail.SenderName, mail.SenderEmailAddress);
         public Recipients Recipients => mail.Recipients;
         public void Send() => mail.Send();
     }

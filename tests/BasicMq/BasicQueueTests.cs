@@ -54,6 +54,7 @@ namespace Tests.BasicMq
 
             // The monitor end acknowledged both lines, so the add-in end deletes its stored copies.
             WaitUntil(() => !Directory.EnumerateFiles(Path.Combine(root, "addin", "out")).Any());
+            cts.Cancel();
             server.Close();
             client.Close();
         }
@@ -79,6 +80,7 @@ namespace Tests.BasicMq
             Assert.Equal("upload", again.Data.Text);
             Assert.Equal(7, again.Data.Number);
             WaitUntil(() => !Directory.EnumerateFiles(Path.Combine(addinFolder, "out")).Any());
+            cts.Cancel();
             after.Close();
             client.Close();
         }

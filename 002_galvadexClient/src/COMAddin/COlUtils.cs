@@ -198,6 +198,11 @@ namespace galvadex.Client.COMAddin.OL
             return eFormat == OlBodyFormat.olFormatHTML ? mailItem.HTMLBody : mailItem.Body;
         }
 
+        public static string GetMailItemBody(this Redemption.RDOMail mailItem)
+        {
+            return mailItem.BodyFormat == (int)OlBodyFormat.olFormatHTML ? mailItem.HTMLBody : mailItem.Body;
+        }
+
         public static OlBodyFormat Email2ToOutlookFormat(EMail2Format eFormat)
         {
             return eFormat == EMail2Format.mfText ? OlBodyFormat.olFormatPlain : OlBodyFormat.olFormatHTML;

@@ -9,6 +9,7 @@ using galvadex.Client.COMAddin.OL.Properties;
 
 namespace galvadex.Client.Dialogs
 {
+    using Toolbar = galvadex.Client.COMAddin.OL.Properties.Toolbar;
     public partial class frmFirstAction : Form
     {
 		private Logger logger = LogManager.GetCurrentClassLogger();

@@ -487,7 +487,7 @@ namespace galvadex.Client.Dialogs
         private void bgWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             lblBgStatus.Text = string.Format("Done. Recipient's email = {0}", exSmtpEmailAddress);
-            CLog.Log("DoSmtpConversion completed. email = '{0}'", exSmtpEmailAddress);
+            CLog.Log(string.Format("DoSmtpConversion completed. email = '{0}'", exSmtpEmailAddress));
 
             // Any non-empty address ends the dialog with Yes, including one found by the
             // background Redemption lookup.

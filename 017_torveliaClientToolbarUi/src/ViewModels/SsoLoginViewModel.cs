@@ -14,22 +14,22 @@ namespace torvelia.Client.ToolbarUi.ViewModels {
     public SsoLoginViewModel() {
     }
     public string IdProxyUrl {
-      get { return Get<string>(null, @"IdProxyUrl"); }
+      get { return Get<string>((string)null, @"IdProxyUrl"); }
       set { Set(value, @"IdProxyUrl"); }
     }
 
     public string SessionToken {
-      get { return Get<string>(null, @"SessionToken"); }
+      get { return Get<string>((string)null, @"SessionToken"); }
       set { Set(value, @"SessionToken"); }
     }
 
     public string AuthKey {
-      get { return Get<string>(null, @"AuthKey"); }
+      get { return Get<string>((string)null, @"AuthKey"); }
       set { Set(value, @"AuthKey"); }
     }
 
     public string EmailAddress {
-      get { return Get<string>(null, @"EmailAddress"); }
+      get { return Get<string>((string)null, @"EmailAddress"); }
       set { Set(value, @"EmailAddress"); }
     }
 

@@ -14,22 +14,22 @@ namespace torvelia.Client.ToolbarUi.ViewModels {
     /// its key too.
     /// </summary>
     public string CurrentParticipantName {
-      get { return Get<string>(null, @"CurrentParticipantName"); }
+      get { return Get<string>((string)null, @"CurrentParticipantName"); }
       set { Set(value, @"CurrentParticipantName"); }
     }
 
     public string CurrentWhen {
-      get { return Get<string>(null, @"CurrentWhen"); }
+      get { return Get<string>((string)null, @"CurrentWhen"); }
       set { Set(value, @"CurrentWhen"); }
     }
 
     public ImageSource CurrentIcon {
-      get { return Get<ImageSource>(null, @"CurrentIcon"); }
+      get { return Get<ImageSource>((ImageSource)null, @"CurrentIcon"); }
       set { Set(value, @"CurrentIcon"); }
     }
 
     public string Message {
-      get { return Get<string>(null, @"Message"); }
+      get { return Get<string>((string)null, @"Message"); }
       set { Set(value, @"Message"); }
     }
 

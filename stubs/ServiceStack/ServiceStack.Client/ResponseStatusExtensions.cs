@@ -1,5 +1,5 @@
-// Stand-in for ServiceStack.Client: GetResponseStatus(), the ResponseStatus of any response DTO (its
-// IHasResponseStatus or a property named ResponseStatus), null when it has none.
+// Stand-in for ServiceStack.Client: GetResponseStatus(), the ResponseStatus of any response DTO (its property
+// named ResponseStatus), null when it has none.
 using System.Reflection;
 
 namespace ServiceStack
@@ -10,8 +10,6 @@ namespace ServiceStack
         {
             if (response == null)
                 return null;
-            if (response is IHasResponseStatus hasStatus)
-                return hasStatus.ResponseStatus;
             var prop = response.GetType().GetProperty("ResponseStatus", BindingFlags.Public | BindingFlags.Instance);
             return prop != null && typeof(ResponseStatus).IsAssignableFrom(prop.PropertyType)
                 ? (ResponseStatus)prop.GetValue(response, null)

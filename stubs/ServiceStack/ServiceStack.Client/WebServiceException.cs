@@ -6,24 +6,14 @@ namespace ServiceStack
 {
     public class WebServiceException : Exception
     {
-        public WebServiceException() { }
-
-        public WebServiceException(string message) : base(message) { }
-
         public WebServiceException(string message, Exception innerException) : base(message, innerException) { }
 
         public int StatusCode { get; set; }
 
         public string StatusDescription { get; set; }
 
-        public string ResponseBody { get; set; }
-
         public ResponseStatus ResponseStatus { get; set; }
 
-        public string ErrorCode => ResponseStatus?.ErrorCode ?? StatusDescription;
-
-        public string ErrorMessage => ResponseStatus?.Message;
-
-        public override string Message => ErrorMessage ?? base.Message;
+        public override string Message => ResponseStatus?.Message ?? base.Message;
     }
 }

@@ -24,13 +24,7 @@ namespace ServiceStack
         public string Message { get; set; }
 
         [DataMember(Order = 3)]
-        public string StackTrace { get; set; }
-
-        [DataMember(Order = 4)]
         public List<ResponseError> Errors { get; set; }
-
-        [DataMember(Order = 5)]
-        public Dictionary<string, string> Meta { get; set; }
     }
 
     [DataContract]
@@ -44,13 +38,5 @@ namespace ServiceStack
 
         [DataMember(Order = 3)]
         public string Message { get; set; }
-
-        [DataMember(Order = 4)]
-        public Dictionary<string, string> Meta { get; set; }
-    }
-
-    public interface IHasResponseStatus
-    {
-        ResponseStatus ResponseStatus { get; set; }
     }
 }

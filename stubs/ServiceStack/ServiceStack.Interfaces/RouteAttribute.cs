@@ -26,9 +26,5 @@ namespace ServiceStack
             set => verbs = string.IsNullOrWhiteSpace(value) ? null
                 : string.Join(",", value.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(v => v.Trim().ToUpperInvariant()));
         }
-
-        public string Summary { get; set; }
-
-        public string Notes { get; set; }
     }
 }

@@ -1,28 +1,16 @@
 using torvelia.Client.ToolbarUi;
-using torvelia.Client.ToolbarUi.Localization;
 using torvelia.Client.ToolbarUi.Resources;
 using DevComponents.DotNetBar;
 using galvadex.Client.COMAddin.OL.Implementation;
 using galvadex.Client.COMAddin.OL.Implementation.Accounts;
 using galvadex.Client.COMAddin.OL.Implementation.Activations;
-using galvadex.Client.COMAddin.OL.Implementation.ActiveTemplates.Base;
-using galvadex.Client.COMAddin.OL.Implementation.ActiveTemplates.Forms;
-using galvadex.Client.COMAddin.OL.Implementation.ByPass;
 using galvadex.Client.COMAddin.OL.Implementation.ESignature;
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
-using galvadex.Client.COMAddin.OL.Implementation.K2;
-using galvadex.Client.COMAddin.OL.Implementation.K2.Shared;
-using galvadex.Client.COMAddin.OL.Implementation.Legacy.Services.SOAP;
-using galvadex.Client.COMAddin.OL.Implementation.Logging;
 using galvadex.Client.COMAddin.OL.Implementation.Messages;
-using galvadex.Client.COMAddin.OL.Implementation.MessageStore;
 using galvadex.Client.COMAddin.OL.Implementation.New;
 using galvadex.Client.COMAddin.OL.Implementation.OutlookUtilities;
-using galvadex.Client.COMAddin.OL.Implementation.Panes;
-using galvadex.Client.COMAddin.OL.Implementation.SessionClients;
 using galvadex.Client.COMAddin.OL.Implementation.Utilities;
 using galvadex.Client.COMAddin.OL.Implementation.Workflow;
-using galvadex.Client.COMAddin.OL.Legacy.Info;
 using galvadex.Client.COMAddin.OL.Legacy.Security;
 using galvadex.Client.COMAddin.OL.Legacy.Utils;
 using galvadex.Client.COMAddin.OL.Panes;
@@ -42,12 +30,10 @@ using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Office.Interop.Outlook;
 using AddinExpress.MSO;
-using galvadex.Client.COMAddin.OL.Implementation.Expand;
 using DataGridView = System.Windows.Forms.DataGridView;
 using DataObject = System.Windows.Forms.DataObject;
 using DataFormats = System.Windows.Forms.DataFormats;
 using MelraRia.ClientLib.Attachments.Queue;
-using galvadex.client.OL.OutlookToolbar.Models;
 
 namespace galvadex.Client.COMAddin.OL
 {
@@ -376,7 +362,7 @@ namespace galvadex.Client.COMAddin.OL
             // get the extra settings mapped above, such as the do-not-reply address.
             ZendaVoClient.AfterExecuteStatic = async (client, args) =>
             {
-                if (args?.Request is GetServiceSettings)
+                if (args?.Request is ZendaVo.Messaging.API.ServiceModel.Services.GetServiceSettings)
                     await TempVps6SettingsHack.AddAdditionalSettingsIfOlderVps(client, args);
             };
 

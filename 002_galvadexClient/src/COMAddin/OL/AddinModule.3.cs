@@ -32,7 +32,6 @@ using MelraRia.ClientLib.Attachments.Queue;
 
 using AddinExpress.OL;
 
-using MelraRia.Serialization;
 using torvelia.Client.ToolbarUi.Resources;
 
 using Exception = System.Exception;
@@ -759,7 +758,7 @@ namespace galvadex.Client.COMAddin.OL
                   logger.Info($"tmrLockE1mActions_Tick :: Warning: e1mItem is null");
                   return;
                }
-               COlUIHandler.UpdateHiddenMsgInfo(item, _lockingSelretecItem);
+               COlUIHandler.UpdateHiddenMsgInfo(item as _MailItem, _lockingSelretecItem);
             }
             catch (Exception ex)
             {

@@ -24,18 +24,13 @@ using galvadex.client.OL.OutlookToolbar.Wpf;
 using galvadex.Client.COMAddin.OL.Dialogs;
 using galvadex.Client.COMAddin.OL.Toolbars;
 using Microsoft.Office.Interop.Outlook;
-using OutlookToolbar.Wpf.Dialogs;
 using NLog;
-using OutlookToolbar.OL;
 using Explorer = Microsoft.Office.Interop.Outlook.Explorer;
 using Microsoft.Win32;
-using Toolbar.Ui.Dialogs;
 using MelraRia.ClientLib.Utilities;
-using MelraRia.WebServices.ServiceModel;
 using Application = Microsoft.Office.Interop.Outlook.Application;
 using MenuItem = System.Windows.Forms.MenuItem;
 using Exception = System.Exception;
-using MelraRia.WebServices.ServiceModel.LoadOrganization;
 
 namespace galvadex.Client.COMAddin.OL
 {

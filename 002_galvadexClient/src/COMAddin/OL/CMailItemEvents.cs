@@ -1,7 +1,6 @@
 using galvadex.Client.COMAddin.OL.Implementation;
 using galvadex.Client.COMAddin.OL.Implementation.Accounts;
 using galvadex.Client.COMAddin.OL.Implementation.Bindings;
-using galvadex.Client.COMAddin.OL.Implementation.EventArguments;
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 using galvadex.Client.COMAddin.OL.Implementation.Messages;
 using galvadex.Client.COMAddin.OL.Implementation.Utilities;
@@ -468,7 +467,7 @@ namespace galvadex.Client.COMAddin.OL
 
                 progressPage.DataContext = progressVm;
                 
-                var closeCommand = new CloseCommand(exitCode: true);
+                var closeCommand = new CloseCommand(closeResult: true);
                 closeCommand.CloseRequested += BasicCommand.CreateCloseHandler(progressForm);
                 progressVm.CloseCommand = closeCommand;
 
@@ -1136,7 +1135,7 @@ namespace galvadex.Client.COMAddin.OL
                                 if (msg != null)
                                 {
                                     MessageStatusEnum msgStatus;
-                                    msg.Status.EnumTryParse(out msgStatus);
+                                    EnumConverter.EnumTryParse(msg.Status, out msgStatus);
                                     parentMsg = new SecureMessageViewModel();
                                     parentMsg.TrackingInfo.StatusEnum = msgStatus;
                                     parentMsg.MessageGuid = msg.Guid;

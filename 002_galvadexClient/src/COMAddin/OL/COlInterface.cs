@@ -4,7 +4,6 @@ using AddinExpress.MSO;
 using AddinExpress.OL;
 using System.Windows.Forms;
 using galvadex.Client.COMAddin;
-using Toolbar.Ui;
 
 namespace galvadex.Client.COMAddin.OL
 {

@@ -24,7 +24,7 @@ namespace galvadex.Client.COMAddin.OL
             {
                 if (attach.errCode == 0) continue;
                 logger.Warn($"OnAllAttachUploadedComplete :: '{attach.fileName}' failed: {attach.errCode} {attach.errDesc}");
-                COlUtils.Show(attach.errDesc, Toolbar.serviceMsgErrUploadAttachPart);
+                COlUtils.Show(attach.errDesc, Properties.Toolbar.serviceMsgErrUploadAttachPart);
             }
         }
 
@@ -34,7 +34,7 @@ namespace galvadex.Client.COMAddin.OL
         /// </summary>
         public static void OnAttachCompleteSaveInOL(object sender, AttachDownloadedEventArgs e)
         {
-            string sTitle = Toolbar.COlUIHandler_OnAttachCompleteSaveInOL_ErrorDownloadingAttachmentsTitle;
+            string sTitle = Properties.Toolbar.COlUIHandler_OnAttachCompleteSaveInOL_ErrorDownloadingAttachmentsTitle;
             if (e == null || e.cancelled) return;
             if (!string.IsNullOrEmpty(e.embeddedErrorMessage))
             {
@@ -53,7 +53,7 @@ namespace galvadex.Client.COMAddin.OL
                     {
                         if (attach.errCode != 0 || !File.Exists(attach.fullPath))
                         {
-                            COlUtils.Show(string.Format(Toolbar.COlUIHandler_SaveAttachInOL_FileAttachmentDownloadError, attach.fileName), sTitle);
+                            COlUtils.Show(string.Format(Properties.Toolbar.COlUIHandler_SaveAttachInOL_FileAttachmentDownloadError, attach.fileName), sTitle);
                             continue;
                         }
                         try
@@ -63,7 +63,7 @@ namespace galvadex.Client.COMAddin.OL
                         catch (Exception ex)
                         {
                             logger.Error(ex, "OnAttachCompleteSaveInOL");
-                            COlUtils.Show(string.Format(Toolbar.COlUIHandler_SaveAttachInOL_MSOutlookAddFileAttachmentError, attach.fileName), sTitle);
+                            COlUtils.Show(string.Format(Properties.Toolbar.COlUIHandler_SaveAttachInOL_MSOutlookAddFileAttachmentError, attach.fileName), sTitle);
                         }
                     }
                     mailItem.Save();
@@ -71,7 +71,7 @@ namespace galvadex.Client.COMAddin.OL
                 catch (Exception ex)
                 {
                     logger.Error(ex, "OnAttachCompleteSaveInOL");
-                    COlUtils.Show(Toolbar.COlUIHandler_SaveAttachInOL_UnexpectedErrorAddingFileAttachment, sTitle);
+                    COlUtils.Show(Properties.Toolbar.COlUIHandler_SaveAttachInOL_UnexpectedErrorAddingFileAttachment, sTitle);
                 }
             }
         }

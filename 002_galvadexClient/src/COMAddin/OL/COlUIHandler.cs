@@ -613,6 +613,10 @@ namespace galvadex.Client.COMAddin.OL
 				{
 					CheckForUpdates(false);
 				}
+                else if (btnParam == "settings")
+				{
+					galvadex.Client.Dialogs.frmPreferences.ShowPreferences();
+				}
 				else if(btnParam == "invites")
 				{
                     COlUtils.Show(Properties.Toolbar.COlUIHandler_btnExplorerMenuItem_InviteButtonMessage, Properties.Toolbar.COlUIHandler_btnExplorerMenuItem_InviteNewUsers, galvadex.Client.COMAddin.OL.Legacy.EMail2MsgBoxType.selretecOK);

@@ -4,16 +4,13 @@ using MelraRia.ClientLib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MelraRia.Common.ErrorCodes.Log;
 using NLog;
 using Newtonsoft.Json.Linq;
 using System.Web;
-using MelraRia.Client.BusinessServices.Log;
 using galvadex.Client.COMAddin.OL.Implementation;
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 using NLog.Targets;
 using galvadex.Client.COMAddin.OL.Implementation.Reading;
-using MelraRia.Client.BusinessServices.Notification;
 using galvadex.Client.COMAddin.OL.Implementation.Utilities;
 
 
@@ -108,7 +105,7 @@ namespace galvadex.Client.COMAddin.OL
                 var notification = AddinModule.CurrentInstance.Sessions.GetNotificationByMessageGuid(keyinfo.MessageGuid);
                 if (notification == null) return;
 
-                if (notification.NotificationFormat == EmailContentFormat.HTML)
+                if (notification.NotificationFormat == NotificationFormat.Html)
                 {
                     // The body format is set before the body, so the matching body property is the
                     // one that is saved.
@@ -250,7 +247,7 @@ namespace galvadex.Client.COMAddin.OL
                     // using block, after each StoreKeeper has been built from them.
                     foreach (var store in comObjs.AddRange<RDOStore>(stores.Value))
                     {
-                        var storeKind = store.StoreKind;
+                        TxStoreKind storeKind = store.StoreKind;
                         if (ignoreKinds.Contains(storeKind))
                         {
                             logger.Info($"Excluding {storeKind} store: {store.Name}.");

@@ -1,5 +1,4 @@
 using AddinExpress.OL;
-using AddinExpress.Extensions;
 using System;
 using System.Windows.Forms;
 

@@ -1,7 +1,6 @@
 using AddinExpress.OL;
 using torvelia.Client.ToolbarUi;
 using galvadex.Client.COMAddin.OL.Implementation;
-using galvadex.Client.COMAddin.OL.Implementation.Configurations;
 using galvadex.Client.COMAddin.OL.Implementation.Drafts;
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 using galvadex.Client.COMAddin.OL.Implementation.Sending;
@@ -905,7 +904,7 @@ namespace galvadex.Client.COMAddin.OL
                                 _MailItem draftMail = vm.GetMailItem(container);
                                 // Writes the key onto the mail item before the body and recipients
                                 // are extracted from it, so the saved item carries the key.
-                                k.ToMailItem(draftMail);
+                                k.ToMailItem(draftMail, false);
                                 bool documentModified; // dummy variable
                                 MessageExtractor.ExtractBodyInto(draftMail, vm.NewMessageDetails, out documentModified);
 
@@ -968,7 +967,7 @@ namespace galvadex.Client.COMAddin.OL
                                     _MailItem draftMail = vm.GetMailItem(container);
                                     // ToMailItem returns false when the closing item can no longer
                                     // take the key. Nothing is extracted or saved in that case.
-                                    if (k.ToMailItem(draftMail))
+                                    if (k.ToMailItem(draftMail, false))
                                     {
                                         bool documentModified; // dummy variable
                                         MessageExtractor.ExtractBodyInto(draftMail, vm.NewMessageDetails, out documentModified);

@@ -15,8 +15,8 @@ namespace MelraRia.ClientLib
         /// BeforeExecute handler is awaited; on an API error ExecuteError and ExecuteErrorStatic may
         /// ask for the second attempt (RetryImmediately) or, with UseCacheOnly, for the cached
         /// answer. A timeout raises ConnectionTimeout, whose handler may ask for a retry. The answer
-        /// then goes through HandleResponse (re-authentication, settings versions, errors), is
-        /// cached when cacheResult allows it, and is handed to onData.
+        /// is handed to onData when it holds no error, then goes through HandleResponse
+        /// (re-authentication, settings versions, errors) and is cached when cacheResult allows it.
         /// </summary>
         private async Task<ZendaVoClientResult<T>> RunTask<T>(IReturn<T> requestDto, Method method, CancellationToken token,
             IEnumerable<Tuple<string, string>> headers, bool cacheResult, bool returnCachedOnFail, bool ignoreApiErrors,
@@ -26,6 +26,7 @@ namespace MelraRia.ClientLib
             T data = default(T);
             ServiceStack.ResponseStatus status = null;
             var cacheableError = false;
+            var dataHandled = false;
 
             for (var i = 0; i < 2; i++)
             {
@@ -84,6 +85,13 @@ namespace MelraRia.ClientLib
                 }
 
                 data = response.GetData<T>();
+                // A successful answer is handed on before HandleResponse, so a new session token
+                // (Login, Authenticate) is in place for the settings it may fetch.
+                if (!dataHandled && TryGetResponse<T>(response) == null)
+                {
+                    onData?.Invoke(data);
+                    dataHandled = true;
+                }
                 var done = await HandleResponse<T>(response, i < 1, token, ignoreApiErrors, throwAllErrors);
 
                 status = data != null ? data.GetResponseStatus() : null;
@@ -107,7 +115,8 @@ namespace MelraRia.ClientLib
             if (cacheableError)
                 ZendaVoRestClient.ThrowIfErrors(status, data);
 
-            onData?.Invoke(data);
+            if (!dataHandled)
+                onData?.Invoke(data);
 
             return new ZendaVoClientResult<T>(data, false, response?.Headers);
         }

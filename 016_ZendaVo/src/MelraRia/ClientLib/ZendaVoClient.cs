@@ -336,24 +336,25 @@ namespace MelraRia.ClientLib
                 return;
             }
 
-            if(requestType == typeof(Login))
+            if(requestType == typeof(LoginResponse))
             {
                 var data = response.GetData<LoginResponse>();
                 Account.SessionToken = data.SessionToken;
             }
             ZendaVoClientResult<GetServiceSettingsResponse> gss = null;
             ZendaVoClientResult<GetUserSettingsResponse> gus = null;
+            var oldStatus = Status;
 
             try
             {
                 // Both versions are compared against the old Status, and Status only changes after
                 // both fetches. A change in either one triggers only its own fetch.
-                if (Status.SettingsVersion != newStatus.SettingsVersion)
+                if (oldStatus.SettingsVersion != newStatus.SettingsVersion)
                 {
                     logger.Info($"Requesting new ServiceSettings. Old version: {Status.SettingsVersion}, new version: {newStatus.SettingsVersion}.");
                     gss = await ExecuteTaskAsync(new GetServiceSettings(), Method.GET, token, bypassCache: true, skipBeforeAndErrorHandlers: true);
                 }
-                if (Status.UserSettingsVersion != newStatus.UserSettingsVersion)
+                if (oldStatus.UserSettingsVersion != newStatus.UserSettingsVersion)
                 {
                     logger.Info($"Requesting new UserSettings. Old version: {Status.UserSettingsVersion}, new version: {newStatus.UserSettingsVersion}.");
                     gus = await ExecuteTaskAsync(new GetUserSettings(), Method.GET, token, bypassCache: true, skipBeforeAndErrorHandlers: true);
@@ -814,6 +815,8 @@ namespace MelraRia.ClientLib
             // both attempts asked for a retry.
             for (int i = 0; i < 2; i++)
             {
+                // A retry follows a re-authentication, so it carries the new session token.
+                request.Parameters.First(p => p.Name == "X-sm-session-token").Value = SessionToken;
                 response = await ExecuteTaskAsync(request, token).ConfigureAwait(false);
                 
                 if (await HandleResponse<T>(response, i < 1, token))
@@ -855,6 +858,8 @@ namespace MelraRia.ClientLib
 
             for (int i = 0; i < 2; i++)
             {
+                // A retry follows a re-authentication, so it carries the new session token.
+                reRequest.Parameters.First(p => p.Name == "X-sm-session-token").Value = SessionToken;
                 response = await ExecuteTaskAsync(reRequest, token).ConfigureAwait(false);
                 if (await HandleResponse<T>(response, i < 1, token))
                     break;

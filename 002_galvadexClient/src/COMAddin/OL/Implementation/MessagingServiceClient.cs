@@ -599,7 +599,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation
                                                            serviceMsgMemeberNoAccessContactAdmin,
                                                        Client.COMAddin.OL.Properties.Toolbar.
                                                            serviceMsgMemeberNoAccessTitle,
-                                                       EMail2MsgBoxType.YesNo);
+                                                       Legacy.EMail2MsgBoxType.selretecYesNo);
                         if (result == System.Windows.Forms.DialogResult.Yes)
                         {
                             if (!string.IsNullOrEmpty(pen.penProfile.adminName))
@@ -802,12 +802,12 @@ namespace galvadex.Client.COMAddin.OL.Implementation
             var mDefaultSecureMode = oAct.defaultSecureModeCode;
             if (response.Exists("defaultSecureMode"))
             {
-                mDefaultSecureMode = CEnumHelper.GetEnumValue<EDefaultSecure>(response.GetValue("defaultSecureMode"));
+                mDefaultSecureMode = CEnumHelper.GetEnumValue<Legacy.EDefaultSecure>(response.GetValue("defaultSecureMode"));
             }
             var mBlacklistMode = oAct.blacklistModeCode;
             if (response.Exists("blackListMode"))
             {
-                mBlacklistMode = CEnumHelper.GetEnumValue<EBlacklistMode>(response.GetValue("blackListMode"));
+                mBlacklistMode = CEnumHelper.GetEnumValue<Legacy.EBlacklistMode>(response.GetValue("blackListMode"));
             }
 
             CConfig.UpdateActivation(oAct,

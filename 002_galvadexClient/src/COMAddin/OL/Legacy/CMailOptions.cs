@@ -37,28 +37,25 @@ namespace galvadex.Client.COMAddin.OL.Legacy
 		public bool allowReply
 		{
 			get{return CUtils.ConvertToBool( _encData.GetValue("allowReply") );}
-			// The setter writes the key with a "bool-" prefix while the getter reads the
-			// unprefixed key, so a value set here is read back only if the encoding maps the two
-			// names together.
-			set {_encData.SetValue("bool-allowReply", CUtils.ConvertFromBool( value ) );}
+			set {_encData.SetValue("allowReply", CUtils.ConvertFromBool( value ) );}
 		}
 
 		public bool allowForward
 		{
 			get{return CUtils.ConvertToBool( _encData.GetValue("allowForward") );}
-			set {_encData.SetValue("bool-allowForward", CUtils.ConvertFromBool( value ) );}
+			set {_encData.SetValue("allowForward", CUtils.ConvertFromBool( value ) );}
 		}
 
 		public bool allowTracking
 		{
 			get{return CUtils.ConvertToBool( _encData.GetValue("allowTracking") );}
-			set {_encData.SetValue("bool-allowTracking", CUtils.ConvertFromBool( value ) );}
+			set {_encData.SetValue("allowTracking", CUtils.ConvertFromBool( value ) );}
 		}
 
 		public bool shareTracking
 		{
 			get{return CUtils.ConvertToBool( _encData.GetValue("shareTracking") );}
-			set {_encData.SetValue("bool-shareTracking", CUtils.ConvertFromBool( value ) );}
+			set {_encData.SetValue("shareTracking", CUtils.ConvertFromBool( value ) );}
 		}
 
 		/// <summary>

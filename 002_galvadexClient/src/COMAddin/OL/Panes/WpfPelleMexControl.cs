@@ -18,10 +18,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using torvelia.Client.SecureTideValidation;
 using torvelia.Client.ToolbarUi;
 using torvelia.Client.ToolbarUi.Commands;
-using torvelia.Client.ToolbarUi.Dialogs.Mvvm.ViewModels;
 using torvelia.Client.ToolbarUi.Dialogs.WPF;
 using torvelia.Client.ToolbarUi.Views;
 using torvelia.Client.ToolbarUi.Views.PelleMexViews;
@@ -35,19 +33,12 @@ using galvadex.Client.COMAddin.OL.Implementation.PelleMex;
 using galvadex.Client.COMAddin.OL.Implementation.Drafts;
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 using galvadex.Client.COMAddin.OL.Implementation.Features;
-using galvadex.Client.COMAddin.OL.Implementation.LocalGovRegions;
 using galvadex.Client.COMAddin.OL.Implementation.Messages;
 using galvadex.Client.COMAddin.OL.Implementation.Utilities;
-using galvadex.Client.COMAddin.OL.Implementation.Views;
 using galvadex.Client.COMAddin.OL.Legacy;
 using galvadex.Client.COMAddin.OL.Legacy.Messaging;
 using galvadex.Client.COMAddin.OL.ViewModels;
-using galvadex.Client.COMAddin.OL.WebServices;
 using galvadex.client.OL.OutlookToolbar.Wpf;
-using galvadex.Client.com.Wpf;
-using galvadex.Client.OL.Properties;
-using galvadex.Client.OL.Wrappers.Dialogs;
-using galvadex.Client.Ol.OutlookToolbar.Common.PelleMex;
 using Infralution.Localization.Wpf;
 using MAPIUtils;
 using Microsoft.Office.Interop.Outlook;
@@ -440,7 +431,7 @@ namespace galvadex.Client.COMAddin.OL.Panes
                         // The third argument is true here, while the lookup after confirmation
                         // passes useCache: false.
                         var portalInfo = DirectoryClient.Instance.GetPortalInformation(confirmationKey.PortalGuid, CancellationToken.None, true).Result;
-                        binding.BaseUrl = portalInfo.Item2.Urls[ServiceUrlType.PelleMex];
+                        binding.BaseUrl = portalInfo.Item2.Urls[ServiceUrlType.MessagingApi];
 
                         SecureAccountBinding.Add(binding);
                         // A binding created this way becomes the default only when no default
@@ -459,7 +450,7 @@ namespace galvadex.Client.COMAddin.OL.Panes
                     if (binding.BaseUrl == null)
                     {
                         var portalInfo = DirectoryClient.Instance.GetPortalInformation(confirmationKey.PortalGuid, CancellationToken.None, true).Result;
-                        binding.BaseUrl = portalInfo.Item2.Urls[ServiceUrlType.PelleMex];
+                        binding.BaseUrl = portalInfo.Item2.Urls[ServiceUrlType.MessagingApi];
                         SecureAccountBinding.Save();
                     }
 
@@ -501,7 +492,7 @@ namespace galvadex.Client.COMAddin.OL.Panes
                 logger.Trace($"ComposeAction: {ca}.");
 
                 // i.e. Not a response to our registration confirmation.
-                if (ca == ComposeAction.Unknown)
+                if (ca == ComposeAction.None)
                 {
                     // With no pending compose action, a message being composed is treated as new.
                     // A read message with no portal and no action shows the blank slip.
@@ -511,7 +502,7 @@ namespace galvadex.Client.COMAddin.OL.Panes
                     }
                 }
 
-                if (ca == ComposeAction.Unknown)
+                if (ca == ComposeAction.None)
                 {
                     logger.Info("Can't find portal.");
                     this.SetBlankMode();
@@ -655,7 +646,7 @@ namespace galvadex.Client.COMAddin.OL.Panes
                     // PendingTasks. ConfigureDS below does not wait for it.
                     this.CurrentViewModel.PendingTasks.Add(Task.Run(async () =>
                                                                     {
-                                                                        using (var client = await session.GetClient())
+                                                                        var client = await session.GetClient();
                                                                         {
                                                                             await PortalInformationRetriever.RetrievePortalInfo(CurrentViewModel.PenInfo, client, binding, session, token);
                                                                         }
@@ -834,7 +825,7 @@ namespace galvadex.Client.COMAddin.OL.Panes
                     message = PelleMexVMFactory.Create(this);
                     var item = RcwHolderFactory.Create<_MailItem>();
                     item.SetValue(mailItem);
-                    message.SetItem(item);
+                    message.SetItem<RcwHolder<_MailItem>, _MailItem>(item);
                 }
 
                 token.ThrowIfCancellationRequested();
@@ -851,6 +842,10 @@ namespace galvadex.Client.COMAddin.OL.Panes
                     this.ConfigureDSasE1M();
                     return;
                 }
+
+                // The loaded DLP read modes look at the item's headers and fill SecureTide, CiscoDlp
+                // or MsForefront when one matches.
+                Implementation.Features.DlpReadMode.CheckAndConfigure(mailItem, message);
 
                 // A message flagged by a DLP source gets only a gray-tinted Outlook icon and is
                 // marked ready. No binding lookup or retrieval happens for it.
@@ -1653,7 +1648,7 @@ namespace galvadex.Client.COMAddin.OL.Panes
                 var viewModel = CurrentViewModel;
                 this.ConfigureDS(e1mItem, viewModel, mi => this.DoInline(mi, token, shouldSave), selretecItem, eAction, token, preCreateMsgId);
 
-                var draftKey = DraftKey.FromMessage(viewModel);
+                var draftKey = DraftKey.FromMessage(viewModel, false);
                 var binding = viewModel.PenInfo?.Binding??viewModel.Binding;
                 // A draft key is created and stored only for a secure compose that has no key yet,
                 // meaning a non-basic PenInfo with new-message details.

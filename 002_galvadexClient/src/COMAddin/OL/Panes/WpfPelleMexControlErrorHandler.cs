@@ -159,7 +159,7 @@ namespace galvadex.Client.COMAddin.OL.Panes
                 // on the runner before the registration view model is built, because that step
                 // reads the binding.
                 if (binding.BaseUrl == null) {
-                    binding.BaseUrl = svcResponse.Urls[ServiceUrlType.SecureMessageServices];
+                    binding.BaseUrl = svcResponse.Urls[ServiceUrlType.MessagingApi];
                     await AddinModule.CurrentInstance.Runner.Run(() => SecureAccountBinding.Save());
                 }
 

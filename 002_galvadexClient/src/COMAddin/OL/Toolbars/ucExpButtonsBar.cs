@@ -445,6 +445,7 @@ namespace galvadex.Client.COMAddin.OL.Toolbars
 
         private void btnPreferences_Click(object sender, EventArgs e)
         {
+            galvadex.Client.Dialogs.frmPreferences.ShowPreferences();
         }
 
         private void btnAccounts_Click(object sender, EventArgs e)

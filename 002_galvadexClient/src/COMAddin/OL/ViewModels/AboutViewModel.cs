@@ -31,7 +31,7 @@ namespace galvadex.Client.COMAddin.OL.ViewModels
         /// </summary>
         public string Version
         {
-            get { return Get<string>(null); }
+            get { return Get<string>(); }
             set { Set(value); }
         }
 
@@ -40,7 +40,7 @@ namespace galvadex.Client.COMAddin.OL.ViewModels
         /// </summary>
         public string Copyright
         {
-            get { return Get<string>(null); }
+            get { return Get<string>(); }
             set { Set(value); }
         }
 

@@ -1,4 +1,3 @@
-using torvelia.Client.ToolbarUi.Views.Dialogs;
 using System;
 using System.Windows;
 using System.Windows.Input;
@@ -12,13 +11,13 @@ namespace galvadex.Client.COMAddin.OL.ViewModels
     public class AuthUiViewModel : torvelia.Client.ToolbarUi.ViewModelBase
     {
         public string IdProxyUrl
-            { get { return Get<string>(null); } set { Set(value); } }
+            { get { return Get<string>(); } set { Set(value); } }
 
         public string SessionToken
-            { get { return Get<string>(null); } set { Set(value); } }
+            { get { return Get<string>(); } set { Set(value); } }
 
         public string AuthKey
-            { get { return Get<string>(null); } set { Set(value); } }
+            { get { return Get<string>(); } set { Set(value); } }
 
         public Visibility BrowserVisibility
             { get { return Get<Visibility>(Visibility.Visible); } set { Set(value); } }
@@ -33,7 +32,7 @@ namespace galvadex.Client.COMAddin.OL.ViewModels
             { get { return Get<Visibility>(Visibility.Collapsed); } set { Set(value); } }
 
         public ICommand CloseCommand
-            { get { return Get<ICommand>(null); } set { Set(value); } }
+            { get { return Get<ICommand>(); } set { Set(value); } }
 
         /// <summary>
         /// False until something assigns it.
@@ -48,6 +47,6 @@ namespace galvadex.Client.COMAddin.OL.ViewModels
             { get {return Get<Guid>(Guid.Empty);} set { Set(value); } }
 
         public string UserName
-            { get { return Get<string>(null); } set { Set(value); } }
+            { get { return Get<string>(); } set { Set(value); } }
     }
 }

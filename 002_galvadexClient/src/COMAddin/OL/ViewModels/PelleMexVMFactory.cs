@@ -3,7 +3,6 @@ using torvelia.Client.ToolbarUi.Commands;
 using torvelia.Client.ToolbarUi.Resources;
 using torvelia.Client.ToolbarUi.ViewModels;
 using torvelia.Client.ToolbarUi.Views.PelleMexViews.Modules.ReadingMessageAttachments;
-using galvadex.Client.COMAddin.OL.Assets;
 using galvadex.Client.COMAddin.OL.Implementation.Activations;
 using galvadex.Client.COMAddin.OL.Implementation.PelleMex;
 using galvadex.Client.COMAddin.OL.Implementation.ESignature;
@@ -11,22 +10,15 @@ using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 using galvadex.Client.COMAddin.OL.Implementation.Messages;
 using galvadex.Client.COMAddin.OL.Implementation.Models;
 using galvadex.Client.COMAddin.OL.Implementation.SecureAttachments;
-using galvadex.Client.COMAddin.OL.Implementation.TrackingIntegration;
 using galvadex.client.OL.OutlookToolbar.Wpf;
 using galvadex.Client.COMAddin.OL.Panes;
-using galvadex.Client.COMAddin.OL.ViewModels.PelleMexTabs;
-using galvadex.Implementation;
-using galvadex.Implementation.TrackingIntegration;
-using galvadex.Messaging;
 using Microsoft.Office.Interop.Outlook;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using NLog;
 using MelraRia.Common.ErrorCodes;
 using ZendaVo.Messaging.API.ServiceModel;
-using ZendaVo.Messaging.API.ServiceModel.CustomAttributes;
 using ZendaVo.Messaging.API.ServiceModel.Enumerations;
-using ZendaVo.Messaging.API.ServiceModel.Interfaces;
 using ZendaVo.Messaging.API.ServiceModel.Services;
 using System;
 using System.Collections.Specialized;
@@ -124,7 +116,7 @@ namespace galvadex.Client.COMAddin.OL.ViewModels
 
                     using (var cont = new CComContainer())
                     {
-                        var item = cont.Add(COlUtils.GetItemFromEntryID(inf.attachment.OutlookMailItemId), "SaveAs");
+                        var item = cont.Add(COlUtils.GetItemFromEntryID(inf.attachment.OutlookMailItemId) as _MailItem, "SaveAs");
 
                         var pelleMexInformation = PelleMexInformation.Load(item);
 
@@ -163,8 +155,8 @@ namespace galvadex.Client.COMAddin.OL.ViewModels
             // box, so the view-once rule is enforced here and not in the commands themselves. Any
             // new command that writes the file out needs the same check.
             attachment.DownloadCommand = (esig != null)
-                ? (ICommand)(!attachment.CanDownload ? new DisplayMessageCommand(MelraRiaResources.Instance[MelraRiaResourceKey.ViewCompose.FYEO.FEATURE_UNABLE_TITLE], MelraRiaResources.Instance[$"*{MelraRiaResourceKey.ViewCompose.FYEO.FEATURE_UNABLE_TEXT}"]) : new SaveAsCommand(vm, attachment, AttachmentDownloadType.PDF, () => esig.AllSigned ? "_signed" : null))
-                : (ICommand)(!attachment.CanDownload ? new DisplayMessageCommand(MelraRiaResources.Instance[MelraRiaResourceKey.ViewCompose.FYEO.FEATURE_UNABLE_TITLE], MelraRiaResources.Instance[$"*{MelraRiaResourceKey.ViewCompose.FYEO.FEATURE_UNABLE_TEXT}"]) : new SaveAsCommand(vm, attachment, AttachmentDownloadType.PDF));
+                ? (!attachment.CanDownload ? (ICommand)new DisplayMessageCommand(MelraRiaResources.Instance[MelraRiaResourceKey.ViewCompose.FYEO.FEATURE_UNABLE_TITLE], MelraRiaResources.Instance[$"*{MelraRiaResourceKey.ViewCompose.FYEO.FEATURE_UNABLE_TEXT}"]) : new SaveAsCommand(vm, attachment, AttachmentDownloadType.PDF, () => esig.AllSigned ? "_signed" : null))
+                : (!attachment.CanDownload ? (ICommand)new DisplayMessageCommand(MelraRiaResources.Instance[MelraRiaResourceKey.ViewCompose.FYEO.FEATURE_UNABLE_TITLE], MelraRiaResources.Instance[$"*{MelraRiaResourceKey.ViewCompose.FYEO.FEATURE_UNABLE_TEXT}"]) : new SaveAsCommand(vm, attachment, AttachmentDownloadType.PDF));
 
             attachment.DownloadOriginalCommand = !attachment.CanDownload ? (ICommand)new DisplayMessageCommand(MelraRiaResources.Instance[MelraRiaResourceKey.ViewCompose.FYEO.FEATURE_UNABLE_TITLE], MelraRiaResources.Instance[$"*{MelraRiaResourceKey.ViewCompose.FYEO.FEATURE_UNABLE_TEXT}"]) : new SaveAsCommand(vm, attachment, AttachmentDownloadType.OriginalFile);
             attachment.OpenAttachmentCommand = !attachment.CanDownload ? (ICommand)new DisplayMessageCommand(MelraRiaResources.Instance[MelraRiaResourceKey.ViewCompose.FYEO.FEATURE_UNABLE_TITLE], MelraRiaResources.Instance[$"*{MelraRiaResourceKey.ViewCompose.FYEO.FEATURE_UNABLE_TEXT}"]) : new OpenAttachmentCommand(vm, attachment);

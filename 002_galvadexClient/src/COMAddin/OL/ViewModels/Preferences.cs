@@ -1,16 +1,10 @@
 using galvadex.Client.COMAddin.OL.Dialogs;
-using galvadex.Client.COMAddin.OL.Implementation.CertificateValidation;
-using galvadex.Client.COMAddin.OL.Implementation.CertificateValidation.Scheme;
-using galvadex.Client.COMAddin.OL.Implementation.Files;
 using galvadex.Client.COMAddin.OL.Implementation.Preferences;
-using galvadex.Client.COMAddin.OL.Implementation.Web;
-using galvadex.Client.COMAddin.OL.Implementation.Web.ServiceModel;
 using galvadex.Client.COMAddin.OL.Legacy;
 using torvelia.Client.ToolbarUi;
 using torvelia.Client.ToolbarUi.Resources;
 using System;
 using System.Linq;
-using SrmMessages = MelraRia.Common.ErrorCodes.SRM;
 using galvadex.Client.COMAddin.OL.Properties;
 using NLog;
 using System.Windows;
@@ -119,7 +113,7 @@ namespace galvadex.Client.COMAddin.OL.ViewModels
             get { return pelleMexWidths; }
         }
 
-        public List<Tuple<string, string>> LoggingLevels { get { return Get<List<Tuple<string, string>>>(null); } private set { Set(value); } }
+        public List<Tuple<string, string>> LoggingLevels { get { return Get<List<Tuple<string, string>>>(); } private set { Set(value); } }
         public bool ScanBasicDlpHeaders { get { return Get(() => ScanBasicDlpHeaders, false); } set { Set(value, () => ScanBasicDlpHeaders); } }
         
         public ObservableCollection<SecureAccountBinding> Activations { get; set; }
@@ -140,7 +134,7 @@ namespace galvadex.Client.COMAddin.OL.ViewModels
         {
             // With no explicit selection the entry is matched exactly on the factor, e.g. a stored
             // 1.5 selects "150%"; a value such as 1.3 finds no match and First throws.
-            get { return Get<Tuple<string, double>>(null) ?? PelleMexWidths.First(dsw => dsw.Item2 == PelleMexWidth); }
+            get { return Get<Tuple<string, double>>() ?? PelleMexWidths.First(dsw => dsw.Item2 == PelleMexWidth); }
             // Setting the tuple also updates PelleMexWidth, which is what gets saved; a null
             // value throws here.
             set { Set(value); PelleMexWidth = value.Item2; }

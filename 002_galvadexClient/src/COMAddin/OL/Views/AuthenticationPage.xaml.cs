@@ -15,10 +15,6 @@ using System.Web.Security;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using torvelia.Client.Common.Encryption;
-using torvelia.Client.Common.Encryption.Registration;
-using torvelia.Client.Common.Mvvm;
-using torvelia.Client.Messaging.Modules.LogIn.Commands;
 using torvelia.Client.ToolbarUi;
 using torvelia.Client.ToolbarUi.Resources;
 using torvelia.Client.ToolbarUi.Utilities;
@@ -33,12 +29,6 @@ using EO.Base;
 using EO.WebBrowser;
 using EO.WebBrowser.DOM;
 using galvadex.client.OL.OutlookToolbar.Wpf;
-using smclient;
-using SMCommon;
-using SMCommon.ErrorCode;
-using SMCommon.Serialization.Messages;
-using SMCommon.Serialization.Types;
-using ProtocolVersionMinor = SMCommon.Serialization.ProtocolVersionMinor;
 using Task = System.Threading.Tasks.Task;
 
 namespace galvadex.Client.COMAddin.OL.Views

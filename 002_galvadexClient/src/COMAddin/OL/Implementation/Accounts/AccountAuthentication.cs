@@ -489,8 +489,10 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
                     });
                 };
 
-            // Blocks until the window closes; tcs is normally already set by then.
+            // Blocks until the window closes; tcs is normally already set by then. Closed without
+            // a login, the result is null.
             d2.ShowDialog();
+            tcs.TrySetResult(null);
 
             await tcs.Task;
 

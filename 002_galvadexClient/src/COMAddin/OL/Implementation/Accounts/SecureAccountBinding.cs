@@ -286,7 +286,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
                 session.MAPIOBJECT = ns.MAPIOBJECT;
             }
 
-            var accounts = cc.AddRange(session.Accounts);
+            var accounts = cc.AddRange<RDOAccount>(session.Accounts);
 
             foreach (var outlookAccount in accounts)
             {
@@ -439,7 +439,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
             }
             finally
             {
-                client?.Dispose();
+                (client as IDisposable)?.Dispose();
             }
 
         }

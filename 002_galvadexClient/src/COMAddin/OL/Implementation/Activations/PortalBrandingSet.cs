@@ -256,7 +256,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
                 // The "R" format gives the RFC 1123 date form HTTP expects, such as "Mon, 01 Jan
                 // 2024 10:00:00 GMT". The value is local time, though the suffix says GMT.
                 request.AddHeader("If-Modified-Since", String.Format("{0:R}", item.LastChecked));
-                var headRet = await client.ExecuteHeadAsync(request);
+                var headRet = await client.ExecuteAsync(request, Method.HEAD);
                 // No response leaves LastChecked unchanged, so the next call past the five-minute
                 // window tries again.
                 if (headRet == null)

@@ -28,7 +28,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Bindings
         /// the portal reports a suspended status. Returns without doing anything when the view
         /// model's PenGuid is missing or not a GUID.
         /// </summary>
-        public static async Task RetrievePortalInfo(this PenInformation portalVM, ZendaVoClient client, SecureAccountBinding binding, Session session, CancellationToken token)
+        public static async Task RetrievePortalInfo(this PenInformation portalVM, ZendaVoClient client, SecureAccountBinding binding, Session session, CancellationToken token = default(CancellationToken))
         {
             Guid pg;
             if (!Guid.TryParse(portalVM?.PenGuid, out pg))

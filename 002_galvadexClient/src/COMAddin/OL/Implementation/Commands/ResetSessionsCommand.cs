@@ -7,8 +7,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Commands {
     public class ResetSessionsCommand : AsyncCommand {
         private readonly bool resetAuthKeysToo;
 
-        public ResetSessionsCommand(bool resetAuthKeysToo = false) {
-            this.resetAuthKeysToo = resetAuthKeysToo;
+        public ResetSessionsCommand(bool includeAuthKeys = false) {
+            this.resetAuthKeysToo = includeAuthKeys;
         }
 
         public override async System.Threading.Tasks.Task OnExecuteAsync(object arg) {

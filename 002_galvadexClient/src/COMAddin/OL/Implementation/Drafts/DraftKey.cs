@@ -207,7 +207,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Drafts
                 var session = AddinModule.CurrentInstance.Sessions.GetSessionFromBinding(loadedBinding);
                 // The session cache entry is removed before the user property is deleted, and the
                 // mail item is saved even if the property was already gone.
-                var removed = session.Remove<DraftKey, SecureMessageDraftInfo>(loaded.Item1);
+                session.Remove<DraftKey, SecureMessageDraftInfo>(loaded.Item1);
 
                 using (var container = new CComContainer())
                 {

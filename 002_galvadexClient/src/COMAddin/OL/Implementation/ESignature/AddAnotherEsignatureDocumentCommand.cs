@@ -178,7 +178,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.ESignature
 			{
 				await handler.UploadAttachments(client,
 												message.Binding, message.NewMessageDetails.MessageGuid,
-												newAttachments, doNotNotify: true, multipart: false);
+												newAttachments, progressPage: null, forceAsync: false);
 			}
 			catch (Exception ex)
 			{

@@ -116,7 +116,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Extensions {
                 RDOStores stores = container.Add(rdoSession.Stores);
                 RDOStore store = null;
                 // find store that has session.
-                foreach (RDOStore item in container.AddRange(stores)) {
+                foreach (RDOStore item in container.AddRange<RDOStore>(stores)) {
                     RDOAccount account = null;
                     try {
                         if (item.StoreKind == TxStoreKind.skPublicFolders) {

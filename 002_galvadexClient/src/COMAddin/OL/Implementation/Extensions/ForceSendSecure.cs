@@ -6,7 +6,6 @@ using System.IO;
 using torvelia.Client.ToolbarUi.Resources;
 using Exception = System.Exception;
 using File = System.IO.File;
-using OTV = torvelia.Client.ToolbarUi.ObjectTypeValues;
 
 namespace galvadex.Client.COMAddin.OL.Implementation.Extensions
 {

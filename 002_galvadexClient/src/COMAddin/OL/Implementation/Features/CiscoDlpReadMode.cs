@@ -50,7 +50,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Features
             }
 
             // All flags start false, so an absent header yields the "unknown" or "detected" text.
-            message.CiscoDlp = new ViewModels.CiscoDlpViewModel
+            message.CiscoDlp = new torvelia.Client.ToolbarUi.ViewModels.CiscoDlpViewModel
             {
                 IsSenderCleared = false,
                 IsSpamFree = false,
@@ -87,7 +87,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Features
                 ciscoDlp.MalwareText = (ciscoDlp.IsMalwareFree ? MelraRiaResources.Instance["PelleMex.CiscoDlp.MalwareFree"] : MelraRiaResources.Instance["PelleMex.CiscoDlp.MalwareDetected"]);
 
             }
-            message.CiscoDlpState = ViewModels.SecureMessageModuleState.Private;
+            message.CiscoDlpState = torvelia.Client.ToolbarUi.ViewModels.SecureMessageModuleState.Private;
             message.IsCiscoDlpExpanded = true;
             message.IsDetailsExpanded = true;
             message.IsSecure = false;

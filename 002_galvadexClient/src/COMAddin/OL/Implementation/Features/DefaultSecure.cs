@@ -282,12 +282,12 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Features
                 }
                 else
                 {
-                    Attachment olItemAttach = null;
+                    Microsoft.Office.Interop.Outlook.Attachment olItemAttach = null;
                     // Outlook attachment collections start at index 1, so the loop runs from 1 to
                     // Count inclusive.
                     for (var i = 1; i <= nAttach; i++)
                     {
-                        olItemAttach = container.Add<Attachment>(olAttachmentsList[i]);
+                        olItemAttach = container.Add<Microsoft.Office.Interop.Outlook.Attachment>(olAttachmentsList[i]);
                         // Any attachment that is not stored by value needs securing, whatever its
                         // file type.
                         if (olItemAttach.Type != OlAttachmentType.olByValue)

@@ -80,7 +80,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Features
                 msForefront.SpamText = (msForefront.IsSpamFree ? MelraRiaResources.Instance["PelleMex.SecureTide.SpamFree"] : MelraRiaResources.Instance["PelleMex.SecureTide.SpamDetected"]);
                 msForefront.MalwareText = (msForefront.IsMalwareFree ? MelraRiaResources.Instance["PelleMex.SecureTide.MalwareFree"] : MelraRiaResources.Instance["PelleMex.SecureTide.MalwareDetected"]);
             }
-            message.MsForefrontState = ViewModels.SecureMessageModuleState.Private;
+            message.MsForefrontState = torvelia.Client.ToolbarUi.ViewModels.SecureMessageModuleState.Private;
             message.IsMsForefrontExpanded = true;
             message.IsSecure = false;
             

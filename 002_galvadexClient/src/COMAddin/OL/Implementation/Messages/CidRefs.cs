@@ -1,5 +1,4 @@
 using torvelia.Client.ToolbarUi;
-using ImpromptuInterface.Dynamic;
 using System;
 using System.Text.RegularExpressions;
 

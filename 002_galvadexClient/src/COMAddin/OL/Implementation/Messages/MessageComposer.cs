@@ -128,7 +128,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
         /// Maps the UI action to the service action code; ReplyAll maps to S. Any other value, for
         /// example NoChange, yields null, which callers replace with N (new).
         /// </summary>
-        private MessageActionEnum? GetMsgAction(NewMessageDetailsViewModel.MessageAction action)
+        internal static MessageActionEnum? GetMsgAction(NewMessageDetailsViewModel.MessageAction action)
         {
             switch (action)
             {
@@ -1416,7 +1416,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
         /// Saves the draft on change. Property changes count only when the property is marked
         /// TriggersSave; collection changes arrive with a null name and always save. Nothing is
         /// saved once the notification has been sent. Secure messages are also stored in the
-        /// session under draftKey.
+        /// session under the mail item's draft key.
         /// </summary>
         private void MsgPropertyChanged(SecureMessageViewModel msg, string propertyName = null)
         {
@@ -1452,9 +1452,9 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                 var session = AddinModule.CurrentInstance.Sessions.GetSessionFromBinding(account);
                 var info = new SecureMessageDraftInfo(msg.NewMessageDetails.ParentMessageGuid);
                 info.Extract(msg);
-                // draftKey is never assigned in this class, so the store uses its default value.
+                // The draft is stored under the key kept on the mail item (see DraftKey.LoadDraft).
                 // For a secure pen a null session here would throw.
-                session.Store(draftKey, info);
+                session.Store(DraftKey.FromMessage(msg, false), info);
             }
         }
 

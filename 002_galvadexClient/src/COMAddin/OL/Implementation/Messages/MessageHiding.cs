@@ -252,7 +252,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                         else if (session != null && session.TryGetNotificationByMessageGuid(message.MessageGuid, out cachedNotification))
                         {
                             imBody = cachedNotification.NotificationText;
-                            imBodyFormat = cachedNotification.NotificationFormat == ReadingMessageFormat.fmHTML
+                            imBodyFormat = cachedNotification.NotificationFormat == NotificationFormat.Html
                                 ? EMail2Format.mfHtml
                                 : EMail2Format.mfText;
                             mailItemExists = true;

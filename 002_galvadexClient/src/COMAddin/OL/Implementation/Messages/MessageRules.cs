@@ -18,7 +18,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
             && (binding.ServiceSettings?.DisableOLStore?.Enabled == false
                 || (binding.ServiceSettings?.OLStoreExceptPOP3?.Enabled == true
                     && olAccount != null
-                    && (olAccount.accType == EOlAccountType.POP3 || olAccount.accType == EOlAccountType.HTTP || olAccount.accType == EOlAccountType.IMAP)));
+                    && (olAccount.accType == EOlAccountType.POP || olAccount.accType == EOlAccountType.HTTP || olAccount.accType == EOlAccountType.IMAP)));
 
         public static long StoreAttachmentsMaxSize(SecureAccountBinding binding)
         {

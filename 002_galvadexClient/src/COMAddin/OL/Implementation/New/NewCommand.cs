@@ -10,6 +10,7 @@ using galvadex.Client.COMAddin.OL.Implementation.Bindings;
 using galvadex.Client.COMAddin.OL.Implementation.ESignature;
 using galvadex.Client.COMAddin.OL.Implementation.Features;
 using galvadex.Client.COMAddin.OL.Implementation.Messages;
+using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 using galvadex.client.OL.OutlookToolbar.Wpf;
 using ZendaVo.Messaging.API.ServiceModel.Enumerations;
 using System;
@@ -136,7 +137,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.New
                 // account's real plan; the result itself is not used.
                 if (binding.ServiceSettings == null)
                 {
-                    var _ = await PortalInformationRetriever.RetrieveRegistrationViewModel(binding);
+                    var _ = await PortalInformationRetriever.RetrieveRegistrationViewModel(binding, false);
                 }
 
                 // Each account is checked against its own user group, not the default account's.

@@ -51,7 +51,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.PelleMex
         private IEnumerable<MailAttachment> Transform(CInspectorInfo info, SecureMessageViewModel msgVm, Models.PelleMexInformation dsInfo, GetServiceSettingsResponse webAppSettings)
         {
             CE2mItem selretecItem = info.selretecItem;
-            CEncoding attachments = selretecItem.attachments;
+            Legacy.CEncoding attachments = selretecItem.attachments;
             // A missing new-message info or a null local list becomes an empty list, so the second
             // loop never needs a null check.
             List<CLocalAttach> localAttachs = null;
@@ -66,7 +66,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.PelleMex
                 var esigEnabled = webAppSettings != null && webAppSettings.ESignatures.Enabled;
                 for (int i = 0; i < attachments.length; ++i)
                 {
-                    CEncoding encoding = attachments.GetChild(i);
+                    Legacy.CEncoding encoding = attachments.GetChild(i);
                     // TranslateStatus calls ToLower on the value, so a missing status entry would
                     // throw if GetValue returns null.
                     Tuple<string, bool> t = TranslateStatus(encoding.GetValue("str-status"));

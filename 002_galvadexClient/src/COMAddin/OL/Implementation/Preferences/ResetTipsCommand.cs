@@ -12,7 +12,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Preferences
         {
             // Clearing all first-action flags makes every tutorial tip eligible to show again;
             // saving persists this across restarts.
-            CConfig.settings.firstActionsFlags = Utils.EFirstActionTutorial.fatNone;
+            CConfig.settings.firstActionsFlags = Legacy.Utils.EFirstActionTutorial.fatNone;
             CConfig.SaveSettings();
 
             ToolbarMessage.ShowMessage(

@@ -10,6 +10,11 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Reading
 		public string MessageGuid { get; set; }
 		public string ActivationGuid { get; set; }
 
+		public static ReadingMessageKey New(Guid messageGuid)
+		{
+			return new ReadingMessageKey() { MessageGuid = messageGuid.ToString() };
+		}
+
 		public static ReadingMessageKey New(Guid messageGuid, Guid activationGuid)
 		{
 			return new ReadingMessageKey() { MessageGuid = messageGuid.ToString(), ActivationGuid = activationGuid.ToString() };

@@ -15,7 +15,6 @@ using ZendaVo.Messaging.API.ServiceModel.Entities;
 using AddinExpress.MSO;
 using MelraRia.ClientLib;
 using ServiceStack;
-using torvelia.Client.ToolbarUi.Extensions;
 
 namespace galvadex.Client.COMAddin.OL.Implementation.SecureAttachments
 {

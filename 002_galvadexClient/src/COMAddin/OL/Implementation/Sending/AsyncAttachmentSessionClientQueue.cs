@@ -8,6 +8,7 @@ using System.Linq;
 using NLog;
 
 using ServiceMq;
+using Message = ServiceMq.Message;
 
 using MelraRia.ClientLib.Models;
 

@@ -1664,7 +1664,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Sending
 
                 preCreateTask = client.ExecuteTaskAsync(new PreCreateMessage
                 {
-                    ActionCode = newMessageDetails.Action.ToString(),
+                    ActionCode = (MessageComposer.GetMsgAction(newMessageDetails.Action) ?? MessageActionEnum.N).ToString(),
                     ParentGuid = newMessageDetails.ParentMessageGuid == default(Guid) ? (Guid?)null : newMessageDetails.ParentMessageGuid,
                     Password = password
                 }, Method.POST, preCreateCancellationTokenSource.Token).ContinueWith(t => t.Result.Response);

@@ -122,12 +122,12 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Utilities {
         public void Dispose() {
             // Listeners are told before the release, so the factory drops this holder while its
             // value is still set.
-            EventHandlingExtension.RaiseEvent(Disposing, this, new RcwHolderDisposingEventArgs(Id));
+            Extensions.EventHandlingExtension.RaiseEvent(Disposing, this, new RcwHolderDisposingEventArgs(Id));
             SetValue(null);
         }
 
         public void DisposeFinal() {
-            EventHandlingExtension.RaiseEvent(Disposing, this, new RcwHolderDisposingEventArgs(Id));
+            Extensions.EventHandlingExtension.RaiseEvent(Disposing, this, new RcwHolderDisposingEventArgs(Id));
             // Once set, the flag stays on, so any later SetValue on this holder also does a final
             // release.
             useReleaseFinal = true;

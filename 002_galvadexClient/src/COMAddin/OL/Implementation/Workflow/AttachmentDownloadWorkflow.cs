@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 
 using galvadex.Client.COMAddin.OL.Dialogs;
 using galvadex.Client.COMAddin.OL.Properties;
+using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 using galvadex.Client.Utils;
 using galvadex.Utils;
 using torvelia.Client.ToolbarUi.Dialogs.WPF;
@@ -112,7 +113,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Workflow
                     {
                         sErrorMessage = Toolbar.CClientServices_DownloadAttachments_UnableToDownloadAttachmentsError;
                     }
-                    ToolbarMessage.ShowMessage(sErrorMessage, Toolbar.CClientServices_DownloadAttachments_UnableToDownloadAttachmentsTitle, EMail2MsgBoxType.MB_OK);
+                    ToolbarMessage.ShowMessage(sErrorMessage, Toolbar.CClientServices_DownloadAttachments_UnableToDownloadAttachmentsTitle, Legacy.EMail2MsgBoxType.selretecOK);
                 }
                 throw;
             }

@@ -1,0 +1,50 @@
+// Stand-in for the product's back-end servers: starts BackendServer on 127.0.0.1 with one portal and its users.
+//   Server.exe <port> [--portal <guid>] [--name <portal name>] [user@domain=password ...]
+// Prints the directory, messaging and support URLs, then serves until Enter (or end of input).
+using System;
+using System.Linq;
+using System.Threading;
+
+namespace Server
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            if (args.Length == 0 || !int.TryParse(args[0], out var port))
+            {
+                Console.Error.WriteLine("usage: Server.exe <port> [--portal <guid>] [--name <portal name>] [user@domain=password ...]");
+                return 2;
+            }
+            var portalGuid = Guid.NewGuid();
+            var name = "Local portal";
+            var users = new System.Collections.Generic.List<string[]>();
+            for (var i = 1; i < args.Length; i++)
+            {
+                if (args[i] == "--portal" && i + 1 < args.Length)
+                    portalGuid = Guid.Parse(args[++i]);
+                else if (args[i] == "--name" && i + 1 < args.Length)
+                    name = args[++i];
+                else if (args[i].Contains("="))
+                    users.Add(args[i].Split(new[] { '=' }, 2));
+            }
+
+            using (var server = new BackendServer(port) { Log = Console.WriteLine })
+            {
+                var portal = server.Store.AddPortal(portalGuid, name, new string(name.Where(char.IsLetterOrDigit).ToArray()).ToUpperInvariant());
+                portal.Settings.WebAppLink = server.ServiceUrl(portal.Guid).Replace("/api", "/webapp");
+                portal.Settings.WebmailLink = server.ServiceUrl(portal.Guid).Replace("/api", "/webmail");
+                foreach (var user in users)
+                    server.Store.AddUser(portal, user[0], user[1]);
+                server.Start();
+                Console.WriteLine($"directory: {server.DirectoryUrl}");
+                Console.WriteLine($"portal {portal.Name} {portal.Guid:D}: {server.ServiceUrl(portal.Guid)}");
+                Console.WriteLine($"support: {server.SupportUrl}");
+                Console.WriteLine("users: " + string.Join(", ", users.Select(u => u[0])));
+                if (Console.In.ReadLine() == null)
+                    Thread.Sleep(Timeout.Infinite);
+            }
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using galvadex.Client;
+using galvadex.Client.COMAddin.OL.Legacy.Utils;
+using Xunit;
+
+namespace Tests.Root
+{
+    public class ClientSettingsCopyTests
+    {
+        [Fact]
+        public void CopyCarriesTheValuesAndHasItsOwnStore()
+        {
+            var source = new CClientSettings { LoggingLevel = "Debug", firstActionsFlags = EFirstActionTutorial.fatSelSelretec };
+
+            var copy = new CClientSettings(source);
+            copy.firstActionsFlags |= EFirstActionTutorial.fatOpenSelretec;
+
+            Assert.Equal("Debug", copy.LoggingLevel);
+            Assert.Equal(EFirstActionTutorial.fatSelSelretec | EFirstActionTutorial.fatOpenSelretec, copy.firstActionsFlags);
+            Assert.Equal(EFirstActionTutorial.fatSelSelretec, source.firstActionsFlags);
+        }
+    }
+}
