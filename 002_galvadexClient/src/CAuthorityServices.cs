@@ -82,7 +82,7 @@ namespace galvadex.Client
 
         protected static string DirectoryUrl
         {
-            get { return _directoryUrl; }
+            get { return string.IsNullOrEmpty(CConfig.settings.rtOps.cccUrl) ? _directoryUrl : CConfig.settings.rtOps.cccUrl; }
         }
 
         #region GetSSOUser

@@ -960,6 +960,7 @@ namespace galvadex.Client
             {
                 MelraRia.ClientLib.DirectoryClient.SetDirectoryUrlKey(settings.rtOps.cccID);
             }
+            MelraRia.ClientLib.DirectoryClient.DirectoryUrl = string.IsNullOrEmpty(settings.rtOps.cccUrl) ? null : settings.rtOps.cccUrl;
             MelraRia.ClientLib.DirectoryClient.CreateInstance(COMAddin.OL.AddinModule.CurrentInstance.AddinName, COMAddin.COlState.toolbarVersionStr);
             DlpReadMode.Load(new SecureTideReadMode(), new CiscoDlpReadMode(), new MsForefrontReadMode());
         }

@@ -27,6 +27,9 @@ namespace galvadex.Client
 
         public const string ID_authID = "32C23P0XV9";
         public const string ID_cccID = "53CA6576FD";
+        public const string ID_cccUrl = "9D4C1E7A2B";       // directory URL of a directory that has no key (a local one)
+        public const string ID_supportUrl = "9D4C1E7A2C";   // support service URL in place of the fixed one
+        public const string ID_authUiUrl = "9D4C1E7A2D";    // sign-in page URL in place of the fixed production one
         
 		public const string ID_pendingReg = "4JK89OPL3K";
 
@@ -101,6 +104,9 @@ namespace galvadex.Client
 
 		public string authID				{ get { return GetRtOp(ID_authID); } }
 		public string cccID					{ get { return GetRtOp(ID_cccID); } }
+		public string cccUrl				{ get { return GetRtOp(ID_cccUrl); } }
+		public string supportUrl			{ get { return GetRtOp(ID_supportUrl); } }
+		public string authUiUrl				{ get { return GetRtOp(ID_authUiUrl); } }
 		public string pendingReg			{ get { return GetRtOp(ID_pendingReg); } set { SaveStrValue(ID_pendingReg, value); } }
 		public string needUpdateSWF			{ get { return GetRtOp(ID_needUpdateSWF); } set { SaveStrValue(ID_needUpdateSWF, value); } }
 		public string knownVersion			{ get { return GetRtOp(ID_knownVersion); } set { SaveStrValue(ID_knownVersion, value); } }

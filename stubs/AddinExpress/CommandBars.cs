@@ -11,7 +11,6 @@ namespace AddinExpress.MSO
 {
     public enum ADXMsoButtonState { adxMsoButtonUp = 0, adxMsoButtonDown = -1, adxMsoButtonMixed = 2 }
     public enum ADXMsoBarPosition { adxMsoBarLeft = 0, adxMsoBarTop = 1, adxMsoBarRight = 2, adxMsoBarBottom = 3, adxMsoBarFloating = 4, adxMsoBarPopup = 5, adxMsoBarMenuBar = 6 }
-    public enum ADXMsoButtonStyle { adxMsoButtonAutomatic = 0, adxMsoButtonIcon = 1, adxMsoButtonCaption = 2, adxMsoButtonIconAndCaption = 3 }
 
     public delegate void ADXClick_EventHandler(object sender);
     public delegate void ADXActionEx_EventHandler(object sender, ADXCancelEventArgs e);
@@ -48,7 +47,6 @@ namespace AddinExpress.MSO
         public bool UseForRibbon { get; set; }
         public ADXMsoBarPosition Position { get; set; } = ADXMsoBarPosition.adxMsoBarTop;
         public ADXCommandBarControlCollection Controls { get; }
-        public object CommandBarObj { get; set; }
     }
 
     public class ADXOlExplorerCommandBar : ADXCommandBar
@@ -56,7 +54,6 @@ namespace AddinExpress.MSO
         public ADXOlExplorerCommandBar() { }
         public ADXOlExplorerCommandBar(IContainer container) : base(container) { }
         public string FolderName { get; set; }
-        public string ItemTypes { get; set; }
     }
 
     public class ADXOlExplorerMainMenu : ADXOlExplorerCommandBar
@@ -74,7 +71,6 @@ namespace AddinExpress.MSO
         public string Tag { get; set; }
         public string Parameter { get; set; }
         public string DescriptionText { get; set; }
-        public string TooltipText { get; set; }
         public bool Temporary { get; set; }
         public int UpdateCounter { get; set; }
         public bool Visible { get; set; } = true;
@@ -93,10 +89,8 @@ namespace AddinExpress.MSO
         public int Image { get; set; } = -1;
         public ImageList ImageList { get; set; }
         public Color ImageTransparentColor { get; set; }
-        public Image Glyph { get; set; }
         public string ShortcutText { get; set; }
         public ADXMsoButtonState State { get; set; }
-        public ADXMsoButtonStyle Style { get; set; }
 
         public event ADXClick_EventHandler Click;
 
@@ -131,7 +125,6 @@ namespace AddinExpress.MSO
         public ADXCommandBarAdvancedControl() { }
         public ADXCommandBarAdvancedControl(IContainer container) : base(container) { }
         public Control Control { get; set; }
-        public object ActiveInstance { get; set; }
     }
 
     /// <summary>Connects to an Office built-in control by id; ActionEx is raised before Office runs the command.</summary>

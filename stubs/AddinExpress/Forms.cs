@@ -93,17 +93,14 @@ namespace AddinExpress.OL
         public object OutlookAppObj { get; internal set; }
         public bool Active { get; internal set; }
         public bool EnableHeader { get; set; }
-        public bool IsMinimized { get; internal set; }
         public IntPtr CurrentOutlookWindowHandle { get; internal set; }
         public ADXOlFormsCollectionItem Item { get; internal set; }
-        public ADXOlFormsManager FormsManager => Item?.Manager;
 
         internal void RaiseBeforeFormShow() => ADXBeforeFormShow?.Invoke();
         internal void RaiseAfterFormShow() => ADXAfterFormShow?.Invoke();
         internal void RaiseSelectionChange() => ADXSelectionChange?.Invoke();
         internal void RaiseFolderSwitch(object from, object to) => ADXFolderSwitch?.Invoke(this, new ADXFolderSwitchEventArgs(from, to));
         internal void RaiseAfterFormHide() => ADXAfterFormHide?.Invoke(this, new ADXAfterFormHideEventArgs());
-        public void ADXPostMessage(int msg, IntPtr wParam, IntPtr lParam) => ADXPostMessageReceived?.Invoke(this, new ADXPostMessageReceivedEventArgs(msg, wParam, lParam));
         internal void RaiseBeforeInspectorSubpaneClose() => ADXBeforeInspectorSubpaneClose?.Invoke();
     }
 
@@ -126,7 +123,6 @@ namespace AddinExpress.OL
         public ADXRegionBorderStyle RegionBorder { get; set; }
         public bool Enabled { get; set; } = true;
         public bool IsHiddenStateAllowed { get; set; } = true;
-        public bool AlwaysShowHeader { get; set; }
         public string FolderName { get; set; }
         public ADXOlFormsManager Manager { get; internal set; }
 
@@ -146,7 +142,7 @@ namespace AddinExpress.OL
 
         static bool Matches(ADXOlForm f, EmbeddedFormStates state)
         {
-            var current = f.Visible ? EmbeddedFormStates.Visible : f.IsMinimized ? EmbeddedFormStates.Minimized : EmbeddedFormStates.Hidden;
+            var current = f.Visible ? EmbeddedFormStates.Visible : EmbeddedFormStates.Hidden;
             return (state & current) != 0;
         }
 
@@ -162,14 +158,12 @@ namespace AddinExpress.OL
     {
         public delegate void BeforeFormInstanceCreate_EventHandler(object sender, BeforeFormInstanceCreateEventArgs args);
         public delegate void NewInspector_EventHandler(object inspectorObj);
-        public delegate void NewExplorer_EventHandler(object explorerObj);
         public delegate void ReadingPaneHide_EventHandler(object sender, ReadingPaneHideEventArgs args);
         public delegate void ReadingPaneShow_EventHandler(object sender, ReadingPaneShowEventArgs args);
         public delegate void Error_EventHandler(object sender, ErrorEventArgs args);
 
         public event BeforeFormInstanceCreate_EventHandler ADXBeforeFormInstanceCreate;
         public event NewInspector_EventHandler ADXNewInspector;
-        public event NewExplorer_EventHandler ADXNewExplorer;
         public event ReadingPaneHide_EventHandler ADXReadingPaneHide;
         public event ReadingPaneShow_EventHandler ADXReadingPaneShow;
         public event Error_EventHandler OnError;
@@ -189,11 +183,7 @@ namespace AddinExpress.OL
             var app = module.HostApplication as Outlook.Application;
             if (app == null)
                 return;
-            app.Explorers.NewExplorer += e =>
-            {
-                HookExplorer(e);
-                Raise(() => ADXNewExplorer?.Invoke(e));
-            };
+            app.Explorers.NewExplorer += HookExplorer;
             app.Inspectors.NewInspector += i =>
             {
                 Raise(() => ADXNewInspector?.Invoke(i));
@@ -340,6 +330,16 @@ namespace AddinExpress.OL
         {
             lock (messages)
                 messages.Add(DateTime.Now.ToString("HH:mm:ss.fff") + " " + message);
+        }
+
+        /// <summary>The messages logged so far, oldest first.</summary>
+        public static IList<string> Messages
+        {
+            get
+            {
+                lock (messages)
+                    return messages.ToList();
+            }
         }
 
         public static string GetMessages()

@@ -49,8 +49,6 @@ namespace AddinExpress.MSO
     {
         void Invalidate();
         void InvalidateControl(string ControlID);
-        void InvalidateControlMso(string ControlID);
-        void ActivateTab(string ControlID);
     }
 
     /// <summary>The control a ribbon callback is raised for, with the window (explorer or inspector) it sits in.</summary>
@@ -93,19 +91,14 @@ namespace AddinExpress.MSO
                 return major;
             }
         }
-        public string HostName => "Outlook";
-        public ADXOfficeHostApp HostType => ADXOfficeHostApp.ohaOutlook;
         public string AddinName { get; set; }
         public string Description { get; set; }
         public ADXOfficeHostApp SupportedApps { get; set; }
         public OutlookShutdownBehavior OutlookShutdownBehavior { get; set; }
-        public bool RegisterForAllUsers { get; set; }
-        public bool LoadBehavior { get; set; }
 
         public event ADXEvents_EventHandler AddinInitialize;
         public event ADXEvents_EventHandler AddinStartupComplete;
         public event ADXEvents_EventHandler AddinBeginShutdown;
-        public event ADXEvents_EventHandler AddinFinalize;
         public event ADXError_EventHandler OnError;
         public event ADXSendMessage_EventHandler OnSendMessage;
         public event ADXRibbonBeforeLoad_EventHandler OnRibbonBeforeLoad;
@@ -171,7 +164,6 @@ namespace AddinExpress.MSO
             return ok;
         }
         public bool RaiseAddinBeginShutdown() => Guard(() => AddinBeginShutdown?.Invoke(this, EventArgs.Empty));
-        public bool RaiseAddinFinalize() => Guard(() => AddinFinalize?.Invoke(this, EventArgs.Empty));
 
         /// <summary>
         /// Builds the ribbon XML of one ribbon id from the module's ribbon tabs (and context menus), lets
@@ -184,6 +176,9 @@ namespace AddinExpress.MSO
             var args = new ADXRibbonBeforeLoadEventArgs(ribbonId, xml);
             Guard(() => OnRibbonBeforeLoad?.Invoke(this, args));
             var ui = new ADXRibbonUI(this, ribbonId, args.Xml);
+            // Office loads only well-formed ribbon XML.
+            if (!Guard(() => XDocument.Parse(ui.Xml)))
+                return null;
             loadedRibbons.Add(ui);
             Guard(() => OnRibbonLoaded?.Invoke(this, ui));
             return ui;
@@ -223,16 +218,6 @@ namespace AddinExpress.MSO
                 Guard(() => OnSendMessage?.Invoke(this, args));
             else
                 mainContext.Send(_ => Guard(() => OnSendMessage?.Invoke(this, args)), null);
-        }
-
-        /// <summary>Posts a message to the module's hidden window: OnSendMessage runs later on the main thread.</summary>
-        public void PostMessage(int message, IntPtr wParam, IntPtr lParam)
-        {
-            var args = new ADXSendMessageEventArgs(message, wParam, lParam);
-            if (mainContext == null)
-                Guard(() => OnSendMessage?.Invoke(this, args));
-            else
-                mainContext.Post(_ => Guard(() => OnSendMessage?.Invoke(this, args)), null);
         }
 
         public IntPtr GetOutlookWindowHandle(object window) => IntPtr.Zero;
@@ -281,10 +266,8 @@ namespace AddinExpress.MSO
         }
         public string RibbonId { get; }
         public string Xml { get; }
-        public int InvalidateCount { get; private set; }
-        public void Invalidate() { InvalidateCount++; }
-        public void InvalidateControl(string ControlID) { InvalidateCount++; }
-        public void InvalidateControlMso(string ControlID) { InvalidateCount++; }
-        public void ActivateTab(string ControlID) { }
+        /// <summary>Office asks the controls' properties again when it next draws them; the host asks them when it lists them.</summary>
+        public void Invalidate() { }
+        public void InvalidateControl(string ControlID) { }
     }
 }

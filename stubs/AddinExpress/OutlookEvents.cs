@@ -21,7 +21,6 @@ namespace AddinExpress.MSO
     public delegate void ADXOlContextMenu_EventHandler(object sender, object commandBar, object target);
     public delegate void ADXOlExplorerInlineResponseEx_EventHandler(object sender, object itemObject, object explorerObject);
     public delegate void ADXOlExplorerInlineResponseCloseEx_EventHandler(object sender, object explorerObject);
-    public delegate void ADXOlNewMailEx_EventHandler(object sender, string entryIDCollection);
     public delegate void ADXOlNewInspector_EventHandler(object sender, object inspector, string folderName);
 
     /// <summary>Outlook application-level events, raised through the module (errors go to OnError).</summary>
@@ -37,14 +36,10 @@ namespace AddinExpress.MSO
         public event EventHandler Quit;
         public event EventHandler Startup;
         public event EventHandler CommandBarsUpdate;
-        public event ADXOlNewMailEx_EventHandler NewMailEx;
-        public event ADXOlExplorer_EventHandler ExplorerActivate;
         public event ADXOlExplorer_EventHandler ExplorerFolderSwitch;
         public event ADXOlExplorer_EventHandler ExplorerSelectionChange;
-        public event ADXOlExplorer_EventHandler ExplorerClose;
         public event ADXOlExplorer_EventHandler NewExplorer;
         public event ADXOlNewInspector_EventHandler NewInspector;
-        public event ADXOlInspector_EventHandler InspectorActivate;
         public event ADXOlInspector_EventHandler InspectorClose;
         public event ADXOlContextMenu_EventHandler ItemContextMenuDisplay;
         public event ADXOlExplorerInlineResponseEx_EventHandler ExplorerInlineResponseEx;
@@ -66,7 +61,6 @@ namespace AddinExpress.MSO
                 Raise(() => ItemSend?.Invoke(this, args));
                 cancel = args.Cancel;
             };
-            app.NewMailEx += ids => Raise(() => NewMailEx?.Invoke(this, ids));
             ((Outlook.ApplicationEvents_11_Event)app).Quit += () => Raise(() => Quit?.Invoke(this, EventArgs.Empty));
             foreach (Outlook.Explorer e in app.Explorers)
                 Hook(e);
@@ -79,7 +73,6 @@ namespace AddinExpress.MSO
             {
                 var folder = FolderNameOf(i.CurrentItem);
                 Raise(() => NewInspector?.Invoke(this, i, folder));
-                ((Outlook.InspectorEvents_10_Event)i).Activate += () => Raise(() => InspectorActivate?.Invoke(this, i, folder));
                 ((Outlook.InspectorEvents_10_Event)i).Close += () => Raise(() => InspectorClose?.Invoke(this, i, FolderNameOf(i.CurrentItem)));
             };
         }
@@ -90,8 +83,6 @@ namespace AddinExpress.MSO
                 return;
             e.FolderSwitch += () => Raise(() => ExplorerFolderSwitch?.Invoke(this, e));
             e.SelectionChange += () => Raise(() => ExplorerSelectionChange?.Invoke(this, e));
-            ((Outlook.ExplorerEvents_10_Event)e).Activate += () => Raise(() => ExplorerActivate?.Invoke(this, e));
-            ((Outlook.ExplorerEvents_10_Event)e).Close += () => Raise(() => ExplorerClose?.Invoke(this, e));
             e.InlineResponse += item => Raise(() => ExplorerInlineResponseEx?.Invoke(this, item, e));
             e.InlineResponseClose += () => Raise(() => ExplorerInlineResponseCloseEx?.Invoke(this, e));
         }
@@ -108,14 +99,8 @@ namespace AddinExpress.MSO
             }
         }
 
-        /// <summary>Raised by the host when the user opens an item's context menu.</summary>
-        public void RaiseItemContextMenuDisplay(object commandBar, object target) => Raise(() => ItemContextMenuDisplay?.Invoke(this, commandBar, target));
-
-        /// <summary>Raised by the host when Outlook updates its command bars.</summary>
-        public void RaiseCommandBarsUpdate() => Raise(() => CommandBarsUpdate?.Invoke(this, EventArgs.Empty));
     }
 
-    public enum ADXOlDefaultFolders { olFolderDeletedItems = 3, olFolderOutbox = 4, olFolderSentMail = 5, olFolderInbox = 6, olFolderDrafts = 16 }
 
     /// <summary>Events of one folder's items (ItemAdd/ItemChange/ItemRemove, folder and item moves): override the Process* members.</summary>
     public abstract class ADXOutlookItemsEvents : IDisposable
@@ -128,7 +113,6 @@ namespace AddinExpress.MSO
         public ADXAddinModule Module { get; }
         public bool IsConnected => items != null;
         public object FolderObj => folder;
-        public object ItemsObj => items;
 
         public void ConnectTo(object folder, bool autoCleanup)
         {
@@ -140,12 +124,6 @@ namespace AddinExpress.MSO
             items.ItemAdd += OnItemAdd;
             items.ItemChange += OnItemChange;
             items.ItemRemove += OnItemRemove;
-        }
-
-        public void ConnectTo(ADXOlDefaultFolders folderType, bool autoCleanup)
-        {
-            var app = Module?.HostApplication as Outlook._Application;
-            ConnectTo(app.Session.GetDefaultFolder((Outlook.OlDefaultFolders)(int)folderType), autoCleanup);
         }
 
         public void RemoveConnection()
@@ -173,7 +151,6 @@ namespace AddinExpress.MSO
         public virtual void ProcessItemRemove() { }
         public virtual void ProcessBeforeFolderMove(object moveTo, ADXCancelEventArgs e) { }
         public virtual void ProcessBeforeItemMove(object item, object moveTo, ADXCancelEventArgs e) { }
-        public virtual void ProcessFolderAdd(object folder) { }
 
         public void Dispose()
         {
@@ -192,7 +169,6 @@ namespace AddinExpress.MSO
 
         public ADXAddinModule Module { get; }
         public bool IsConnected => item != null;
-        public object ItemObj => item;
 
         void Raise(Action a)
         {

@@ -91,14 +91,11 @@ namespace AddinExpress.MSO
         public string Description { get; set; }
         public string ScreenTip { get; set; }
         public string SuperTip { get; set; }
-        public string KeyTip { get; set; }
         public bool Visible { get; set; } = true;
         public bool Enabled { get; set; } = true;
         public ADXRibbons Ribbons { get; set; }
         public string InsertBeforeIdMso { get; set; }
         public string InsertAfterIdMso { get; set; }
-        public string InsertBeforeId { get; set; }
-        public string InsertAfterId { get; set; }
         public int Tag { get; set; }
         public ADXRibbonControl Parent { get; internal set; }
         public ADXRibbonControlCollection Controls { get; }
@@ -168,7 +165,6 @@ namespace AddinExpress.MSO
         public object Image { get; set; }
         public ImageList ImageList { get; set; }
         public Color ImageTransparentColor { get; set; }
-        public Image Glyph { get; set; }
         internal override string XmlTag => "group";
     }
 
@@ -180,13 +176,8 @@ namespace AddinExpress.MSO
         public int Image { get; set; } = -1;
         public ImageList ImageList { get; set; }
         public Color ImageTransparentColor { get; set; }
-        public Image Glyph { get; set; }
-        public string ImageMso { get; set; }
         public ADXRibbonXControlSize Size { get; set; }
         public bool ShowCaption { get; set; } = true;
-        public bool ShowImage { get; set; } = true;
-        public bool Pressed { get; set; }
-        public bool ToggleButton { get; set; }
 
         public event ADXRibbonOnAction_EventHandler OnClick;
 
@@ -200,10 +191,10 @@ namespace AddinExpress.MSO
             var module = ADXAddinModule.CurrentInstance;
             if (module == null)
             {
-                handlers(this, control, Pressed);
+                handlers(this, control, false);
                 return true;
             }
-            return module.Guard(() => handlers(this, control, Pressed));
+            return module.Guard(() => handlers(this, control, false));
         }
 
         public bool HasClickHandler => OnClick != null;
@@ -227,7 +218,6 @@ namespace AddinExpress.MSO
     {
         public ADXRibbonMenu() { }
         public ADXRibbonMenu(IContainer container) : base(container) { }
-        public bool Dynamic { get; set; }
         internal override string XmlTag => "menu";
     }
 
@@ -246,14 +236,6 @@ namespace AddinExpress.MSO
         internal override string XmlTag => "menuSeparator";
     }
 
-    public class ADXRibbonContextMenu : ADXRibbonControl
-    {
-        public ADXRibbonContextMenu() { }
-        public ADXRibbonContextMenu(IContainer container) : base(container) { }
-        public List<string> ContextMenuNames { get; } = new List<string>();
-        internal override string XmlTag => "contextMenu";
-    }
-
     public class ADXBackstageView : ADXRibbonControl
     {
         public ADXBackstageView() { }
@@ -263,20 +245,18 @@ namespace AddinExpress.MSO
 
     public class ADXBackstageTab : ADXRibbonControl
     {
-        public ADXBackstageTab() { FirstColumn = new ADXRibbonControlCollection(this); SecondColumn = new ADXRibbonControlCollection(this); }
-        public ADXBackstageTab(IContainer container) : base(container) { FirstColumn = new ADXRibbonControlCollection(this); SecondColumn = new ADXRibbonControlCollection(this); }
+        public ADXBackstageTab() { FirstColumn = new ADXRibbonControlCollection(this); }
+        public ADXBackstageTab(IContainer container) : base(container) { FirstColumn = new ADXRibbonControlCollection(this); }
         public int ColumnWidthPercent { get; set; }
         public ADXRibbonControlCollection FirstColumn { get; }
-        public ADXRibbonControlCollection SecondColumn { get; }
         internal override string XmlTag => "tab";
     }
 
     public class ADXBackstageGroup : ADXRibbonControl
     {
-        public ADXBackstageGroup() { TopItems = new ADXRibbonControlCollection(this); BottomItems = new ADXRibbonControlCollection(this); }
-        public ADXBackstageGroup(IContainer container) : base(container) { TopItems = new ADXRibbonControlCollection(this); BottomItems = new ADXRibbonControlCollection(this); }
+        public ADXBackstageGroup() { TopItems = new ADXRibbonControlCollection(this); }
+        public ADXBackstageGroup(IContainer container) : base(container) { TopItems = new ADXRibbonControlCollection(this); }
         public ADXRibbonControlCollection TopItems { get; }
-        public ADXRibbonControlCollection BottomItems { get; }
         internal override string XmlTag => "group";
     }
 
@@ -297,7 +277,7 @@ namespace AddinExpress.MSO
             var all = module.ModuleComponents().OfType<ADXRibbonControl>().ToList();
             var tabs = all.OfType<ADXRibbonTab>().Where(t => (t.Ribbons & ribbon) != 0).ToList();
             var sb = new StringBuilder();
-            sb.Append("<customUI xmlns=\"").Append(Namespace).Append("\" onLoad=\"ribbonLoaded\">");
+            sb.Append("<customUI xmlns=\"").Append(Namespace).Append("\" onLoad=\"ribbonLoaded_Callback\">");
             sb.Append("<ribbon><tabs>");
             foreach (var t in tabs.Where(t => string.IsNullOrEmpty(t.Context)))
                 Write(sb, t);
@@ -332,16 +312,16 @@ namespace AddinExpress.MSO
         static void Write(StringBuilder sb, ADXRibbonControl c)
         {
             sb.Append('<').Append(c.XmlTag);
+            if (!(c is ADXRibbonSeparator) && !(c is ADXRibbonMenuSeparator)) sb.Append(" getVisible=\"getVisible_Callback\"");
             if (!string.IsNullOrEmpty(c.IdMso)) sb.Append(" idMso=\"").Append(Esc(c.IdMso)).Append('"');
             else if (!string.IsNullOrEmpty(c.Id)) sb.Append(" id=\"").Append(Esc(c.Id)).Append('"');
             if (!string.IsNullOrEmpty(c.Caption)) sb.Append(" label=\"").Append(Esc(c.Caption)).Append('"');
             if (!string.IsNullOrEmpty(c.InsertBeforeIdMso)) sb.Append(" insertBeforeMso=\"").Append(Esc(c.InsertBeforeIdMso)).Append('"');
             if (!string.IsNullOrEmpty(c.InsertAfterIdMso)) sb.Append(" insertAfterMso=\"").Append(Esc(c.InsertAfterIdMso)).Append('"');
-            if (!(c is ADXRibbonSeparator) && !(c is ADXRibbonMenuSeparator)) sb.Append(" getVisible=\"getVisible\"");
-            if (c is ADXRibbonClickable && !(c is ADXRibbonMenu)) sb.Append(" onAction=\"onAction\"");
+            if (c is ADXRibbonClickable && !(c is ADXRibbonMenu)) sb.Append(" onAction=\"onAction_Callback\"");
             sb.Append('>');
-            var children = c is ADXBackstageTab bt ? bt.FirstColumn.Concat(bt.SecondColumn).Concat(c.Controls)
-                : c is ADXBackstageGroup bg ? bg.TopItems.Concat(bg.BottomItems).Concat(c.Controls)
+            var children = c is ADXBackstageTab bt ? bt.FirstColumn.Concat(c.Controls)
+                : c is ADXBackstageGroup bg ? bg.TopItems.Concat(c.Controls)
                 : c.Controls;
             foreach (var child in children)
                 Write(sb, child);

@@ -16,13 +16,6 @@ namespace AddinExpress.ToolbarControls
 
         public event ADXEvents_ControlNeeded ControlNeeded;
 
-        /// <summary>Asks the add-in for a control instance (for one more explorer window); null if it gives none.</summary>
-        public Control RequestControl(Control designed)
-        {
-            var control = designed;
-            ControlNeeded?.Invoke(this, ref control);
-            return control;
-        }
     }
 }
 
@@ -36,7 +29,6 @@ namespace AddinExpress.MSO
     {
         public string ModuleName { get; set; }
         public event ADXClickOnceAction_EventHandler OnClickOnceAction;
-        public void RaiseClickOnceAction(ADXClickOnceAction action) => OnClickOnceAction?.Invoke(this, action);
     }
 
     /// <summary>MAPI property tags (type in the low word, id in the high word), as MAPI defines them.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for ImpromptuInterface: ActLike<T>() makes an object act as an interface it does not implement.
-// A proxy type implementing T is emitted once per (interface, target type); each of its members calls the
+// A proxy type implementing T is emitted once per interface; each of its members calls the
 // target's member of the same name (property, method or event) by reflection.
 using System;
 using System.Collections.Concurrent;

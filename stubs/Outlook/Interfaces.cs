@@ -27,14 +27,12 @@ namespace Microsoft.Office.Interop.Outlook
     }
 
     public delegate void ApplicationEvents_11_ItemSendEventHandler(object Item, ref bool Cancel);
-    public delegate void ApplicationEvents_11_NewMailExEventHandler(string EntryIDCollection);
     public delegate void ApplicationEvents_11_QuitEventHandler();
     public delegate void ApplicationEvents_11_StartupEventHandler();
 
     public interface ApplicationEvents_11_Event
     {
         event ApplicationEvents_11_ItemSendEventHandler ItemSend;
-        event ApplicationEvents_11_NewMailExEventHandler NewMailEx;
         event ApplicationEvents_11_QuitEventHandler Quit;
         event ApplicationEvents_11_StartupEventHandler Startup;
     }
@@ -93,11 +91,9 @@ namespace Microsoft.Office.Interop.Outlook
         int UnReadItemCount { get; }
         bool ShowItemCount { get; }
         dynamic MAPIOBJECT { get; }
-        Explorer GetExplorer(object DisplayMode = null);
         void Display();
         void Delete();
         MAPIFolder CopyTo(MAPIFolder DestinationFolder);
-        void MoveTo(MAPIFolder DestinationFolder);
     }
     public interface Folder : MAPIFolder { }
 
@@ -109,7 +105,6 @@ namespace Microsoft.Office.Interop.Outlook
         MAPIFolder Item(object Index);
         MAPIFolder Add(string Name, object Type = null);
         MAPIFolder GetFirst();
-        MAPIFolder GetNext();
     }
     public interface Folders : _Folders { }
 
@@ -128,10 +123,7 @@ namespace Microsoft.Office.Interop.Outlook
         dynamic Item(object Index);
         dynamic Add(object Type = null);
         dynamic GetFirst();
-        dynamic GetNext();
-        dynamic GetLast();
         dynamic Find(string Filter);
-        dynamic FindNext();
         Items Restrict(string Filter);
         void Sort(string Property, object Descending = null);
         void Remove(int Index);
@@ -216,7 +208,6 @@ namespace Microsoft.Office.Interop.Outlook
         MailItem ReplyAll();
         MailItem Forward();
         void Send();
-        void ShowCategoriesDialog();
     }
 
     public delegate void ItemEvents_10_OpenEventHandler(ref bool Cancel);
@@ -230,10 +221,7 @@ namespace Microsoft.Office.Interop.Outlook
     public delegate void ItemEvents_10_PropertyChangeEventHandler(string Name);
     public delegate void ItemEvents_10_CustomPropertyChangeEventHandler(string Name);
     public delegate void ItemEvents_10_BeforeAttachmentAddEventHandler(Attachment Attachment, ref bool Cancel);
-    public delegate void ItemEvents_10_AttachmentAddEventHandler(Attachment Attachment);
-    public delegate void ItemEvents_10_AttachmentRemoveEventHandler(Attachment Attachment);
     public delegate void ItemEvents_10_BeforeAutoSaveEventHandler(ref bool Cancel);
-    public delegate void ItemEvents_10_UnloadEventHandler();
 
     public interface ItemEvents_10_Event
     {
@@ -248,10 +236,7 @@ namespace Microsoft.Office.Interop.Outlook
         event ItemEvents_10_PropertyChangeEventHandler PropertyChange;
         event ItemEvents_10_CustomPropertyChangeEventHandler CustomPropertyChange;
         event ItemEvents_10_BeforeAttachmentAddEventHandler BeforeAttachmentAdd;
-        event ItemEvents_10_AttachmentAddEventHandler AttachmentAdd;
-        event ItemEvents_10_AttachmentRemoveEventHandler AttachmentRemove;
         event ItemEvents_10_BeforeAutoSaveEventHandler BeforeAutoSave;
-        event ItemEvents_10_UnloadEventHandler Unload;
     }
     public interface MailItem : _MailItem, ItemEvents_10_Event { }
 
@@ -297,13 +282,8 @@ namespace Microsoft.Office.Interop.Outlook
         PropertyAccessor PropertyAccessor { get; }
         dynamic MAPIOBJECT { get; }
         ExchangeUser GetExchangeUser();
-        ExchangeDistributionList GetExchangeDistributionList();
     }
     public interface ExchangeUser : AddressEntry
-    {
-        string PrimarySmtpAddress { get; }
-    }
-    public interface ExchangeDistributionList : AddressEntry
     {
         string PrimarySmtpAddress { get; }
     }
@@ -334,7 +314,6 @@ namespace Microsoft.Office.Interop.Outlook
         dynamic MAPIOBJECT { get; }
         void SaveAsFile(string Path);
         void Delete();
-        string GetTemporaryFilePath();
     }
 
     public interface UserProperties : System.Collections.Generic.IEnumerable<UserProperty>
@@ -372,11 +351,7 @@ namespace Microsoft.Office.Interop.Outlook
         dynamic Parent { get; }
         dynamic GetProperty(string SchemaName);
         void SetProperty(string SchemaName, object Value);
-        void DeleteProperty(string SchemaName);
         object GetProperties(object SchemaNames);
-        object SetProperties(object SchemaNames, object Values);
-        object BinaryToString(object Value);
-        object StringToBinary(string Value);
     }
     public interface PropertyAccessor : _PropertyAccessor { }
 
@@ -408,9 +383,6 @@ namespace Microsoft.Office.Interop.Outlook
         void Close();
         void Display();
         bool IsPaneVisible(OlPane Pane);
-        void ShowPane(OlPane Pane, bool Visible);
-        void ClearSelection();
-        void AddToSelection(object Item);
     }
     public interface ExplorerEvents_10_Event
     {

@@ -217,7 +217,6 @@ namespace Microsoft.Office.Interop.Outlook
             var i = inspector;
             inspector = null;
             i?.Closed();
-            Unload?.Invoke();
         }
 
         public void Display(object Modal = null)
@@ -399,7 +398,6 @@ namespace Microsoft.Office.Interop.Outlook
             gone = true;
         }
 
-        public void ShowCategoriesDialog() { }
 
         // The item's events (ItemEvents_10): the members named as the methods are reached through the interface.
         ItemEvents_10_OpenEventHandler Open;
@@ -413,10 +411,7 @@ namespace Microsoft.Office.Interop.Outlook
         ItemEvents_10_PropertyChangeEventHandler PropertyChange;
         internal ItemEvents_10_CustomPropertyChangeEventHandler CustomPropertyChange;
         internal ItemEvents_10_BeforeAttachmentAddEventHandler BeforeAttachmentAdd;
-        internal ItemEvents_10_AttachmentAddEventHandler AttachmentAdd;
-        internal ItemEvents_10_AttachmentRemoveEventHandler AttachmentRemove;
         ItemEvents_10_BeforeAutoSaveEventHandler BeforeAutoSave;
-        ItemEvents_10_UnloadEventHandler Unload;
 
         event ItemEvents_10_OpenEventHandler ItemEvents_10_Event.Open { add => Open += value; remove => Open -= value; }
         event ItemEvents_10_CloseEventHandler ItemEvents_10_Event.Close { add => Close_ += value; remove => Close_ -= value; }
@@ -429,10 +424,7 @@ namespace Microsoft.Office.Interop.Outlook
         event ItemEvents_10_PropertyChangeEventHandler ItemEvents_10_Event.PropertyChange { add => PropertyChange += value; remove => PropertyChange -= value; }
         event ItemEvents_10_CustomPropertyChangeEventHandler ItemEvents_10_Event.CustomPropertyChange { add => CustomPropertyChange += value; remove => CustomPropertyChange -= value; }
         event ItemEvents_10_BeforeAttachmentAddEventHandler ItemEvents_10_Event.BeforeAttachmentAdd { add => BeforeAttachmentAdd += value; remove => BeforeAttachmentAdd -= value; }
-        event ItemEvents_10_AttachmentAddEventHandler ItemEvents_10_Event.AttachmentAdd { add => AttachmentAdd += value; remove => AttachmentAdd -= value; }
-        event ItemEvents_10_AttachmentRemoveEventHandler ItemEvents_10_Event.AttachmentRemove { add => AttachmentRemove += value; remove => AttachmentRemove -= value; }
         event ItemEvents_10_BeforeAutoSaveEventHandler ItemEvents_10_Event.BeforeAutoSave { add => BeforeAutoSave += value; remove => BeforeAutoSave -= value; }
-        event ItemEvents_10_UnloadEventHandler ItemEvents_10_Event.Unload { add => Unload += value; remove => Unload -= value; }
 
         public override string ToString() => Subject;
     }
@@ -556,7 +548,6 @@ namespace Microsoft.Office.Interop.Outlook
         public string PrimarySmtpAddress => Address;
         /// <summary>Not an Exchange user: null, as Outlook returns for SMTP entries.</summary>
         public ExchangeUser GetExchangeUser() => null;
-        public ExchangeDistributionList GetExchangeDistributionList() => null;
         public override string ToString() => Name;
     }
 
@@ -589,7 +580,6 @@ namespace Microsoft.Office.Interop.Outlook
             if (cancel)
                 throw new COMException("The operation was cancelled.");
             base.Add(a);
-            item.AttachmentAdd?.Invoke(a);
             return a;
         }
 
@@ -599,7 +589,6 @@ namespace Microsoft.Office.Interop.Outlook
         {
             var a = base[Index - 1];
             RemoveAt(Index - 1);
-            item.AttachmentRemove?.Invoke(a);
         }
         IEnumerator IEnumerable.GetEnumerator() => ToArray().GetEnumerator();
         IEnumerator<Attachment> IEnumerable<Attachment>.GetEnumerator() => ((IEnumerable<Attachment>)ToArray()).GetEnumerator();
@@ -639,12 +628,6 @@ namespace Microsoft.Office.Interop.Outlook
         {
             if (Parent is MailItemClass m && m.Attachments is AttachmentsClass ac && ac.Contains(this))
                 ac.Remove(Index);
-        }
-        public string GetTemporaryFilePath()
-        {
-            var p = System.IO.Path.Combine(System.IO.Path.GetTempPath(), FileName);
-            SaveAsFile(p);
-            return p;
         }
         public override string ToString() => DisplayName;
     }

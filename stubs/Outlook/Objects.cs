@@ -56,7 +56,6 @@ namespace Microsoft.Office.Interop.Outlook
         public NameSpace GetNamespace(string Type) => Type == "MAPI" ? Session : throw new COMException("Unknown namespace " + Type);
 
         public event ApplicationEvents_11_ItemSendEventHandler ItemSend;
-        public event ApplicationEvents_11_NewMailExEventHandler NewMailEx;
         event ApplicationEvents_11_QuitEventHandler ApplicationEvents_11_Event.Quit { add => quit += value; remove => quit -= value; }
         ApplicationEvents_11_QuitEventHandler quit;
         public event ApplicationEvents_11_StartupEventHandler Startup;
@@ -78,14 +77,13 @@ namespace Microsoft.Office.Interop.Outlook
                 e.Close();
         }
 
-        /// <summary>Delivers a mail to the Inbox (a message arriving): ItemAdd, then NewMailEx.</summary>
+        /// <summary>Delivers a mail to the Inbox (a message arriving): ItemAdd.</summary>
         public MailItem Deliver(MailItemClass mail)
         {
             var inbox = (FolderClass)Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox);
             mail.MoveInto(inbox);
             mail.received = true;
             mail.ReceivedTime = DateTime.Now;
-            NewMailEx?.Invoke(mail.EntryID);
             return mail;
         }
     }
@@ -262,18 +260,7 @@ namespace Microsoft.Office.Interop.Outlook
         public object Parent { get; }
         public object GetProperty(string SchemaName) => props.Get(MapiProps.TagFromSchema(SchemaName));
         public void SetProperty(string SchemaName, object Value) => props.Set(MapiProps.TagFromSchema(SchemaName), Value);
-        public void DeleteProperty(string SchemaName) => props.Set(MapiProps.TagFromSchema(SchemaName), null);
         public object GetProperties(object SchemaNames) => ((IEnumerable)SchemaNames).Cast<string>().Select(s => props.TryGet(MapiProps.TagFromSchema(s), out var v) ? v : null).ToArray();
-        public object SetProperties(object SchemaNames, object Values)
-        {
-            var names = ((IEnumerable)SchemaNames).Cast<string>().ToArray();
-            var vals = ((IEnumerable)Values).Cast<object>().ToArray();
-            for (var i = 0; i < names.Length; i++)
-                SetProperty(names[i], vals[i]);
-            return new object[names.Length];
-        }
-        public object BinaryToString(object Value) => BitConverter.ToString((byte[])Value).Replace("-", "");
-        public object StringToBinary(string Value) => Enumerable.Range(0, Value.Length / 2).Select(i => Convert.ToByte(Value.Substring(i * 2, 2), 16)).ToArray();
     }
 
     public class StoreClass : Store
@@ -409,7 +396,6 @@ namespace Microsoft.Office.Interop.Outlook
         public IEnumerable<FolderClass> SelfAndDescendants() =>
             new[] { this }.Concat(Folders.Cast<FolderClass>().SelectMany(f => f.SelfAndDescendants()));
 
-        public Explorer GetExplorer(object DisplayMode = null) => app.Explorers.Add(this);
         public void Display()
         {
             var e = (ExplorerClass)app.Explorers.Add(this);
@@ -417,7 +403,6 @@ namespace Microsoft.Office.Interop.Outlook
         }
         public void Delete() => ((FoldersClass)parent?.Folders)?.Remove(this);
         public MAPIFolder CopyTo(MAPIFolder DestinationFolder) => throw new NotSupportedException("Copying folders is not supported by this Outlook.");
-        public void MoveTo(MAPIFolder DestinationFolder) => throw new NotSupportedException("Moving folders is not supported by this Outlook.");
         public override string ToString() => FolderPath;
     }
 
@@ -477,7 +462,6 @@ namespace Microsoft.Office.Interop.Outlook
 
         public object GetFirst() { cursor = 0; return GetNext(); }
         public object GetNext() => cursor < List.Count ? List[cursor++] : null;
-        public object GetLast() => List.LastOrDefault();
 
         static readonly Regex filterRx = new Regex(@"^\s*\[(?<p>[A-Za-z]+)\]\s*=\s*(?<q>['""])(?<v>.*)\k<q>\s*$");
 

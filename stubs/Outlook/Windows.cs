@@ -50,7 +50,6 @@ namespace Microsoft.Office.Interop.Outlook
         /// <summary>The reply or forward being written in the reading pane, if any.</summary>
         public object ActiveInlineResponse { get; private set; }
         public object ActiveInlineResponseWordEditor => null;
-        readonly HashSet<OlPane> hiddenPanes = new HashSet<OlPane>();
 
         public void Activate()
         {
@@ -66,23 +65,14 @@ namespace Microsoft.Office.Interop.Outlook
                 app.activeExplorer = null;
         }
         public void Display() => Activate();
-        public bool IsPaneVisible(OlPane Pane) => !hiddenPanes.Contains(Pane);
-        public void ShowPane(OlPane Pane, bool Visible)
-        {
-            if (Visible) hiddenPanes.Remove(Pane); else hiddenPanes.Add(Pane);
-        }
+        /// <summary>Every pane of this explorer is shown.</summary>
+        public bool IsPaneVisible(OlPane Pane) => true;
 
         /// <summary>Selects items of the current folder (the user clicking them): SelectionChange.</summary>
         public void Select(params object[] items)
         {
             selection.Clear();
             selection.AddRange(items);
-            SelectionChange?.Invoke();
-        }
-        public void ClearSelection() => Select();
-        public void AddToSelection(object Item)
-        {
-            selection.Add(Item);
             SelectionChange?.Invoke();
         }
 

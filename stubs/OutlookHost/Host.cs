@@ -24,6 +24,7 @@ namespace OutlookHost
         readonly TextWriter output;
         readonly List<string> happened = new List<string>();
         int errorsShown;
+        int logShown;
 
         public Host(TextWriter output) { this.output = output; }
 
@@ -35,9 +36,13 @@ namespace OutlookHost
         NameSpaceClass Session => (NameSpaceClass)Outlook.Session;
 
         /// <summary>The add-in module class of an assembly: the Add-in Express module registered under <see cref="ProgId"/>.</summary>
-        public static Type FindModuleType(Assembly assembly)
+        public static Type FindModuleType(Assembly assembly) => FindModuleType(assembly, out _);
+
+        /// <summary>As above; <paramref name="loadError"/> tells why some types of the assembly could not be loaded (null if all could).</summary>
+        public static Type FindModuleType(Assembly assembly, out string loadError)
         {
             Type[] types;
+            loadError = null;
             try
             {
                 types = assembly.GetTypes();
@@ -45,6 +50,7 @@ namespace OutlookHost
             catch (ReflectionTypeLoadException ex)
             {
                 types = ex.Types.Where(t => t != null).ToArray();
+                loadError = ex.LoaderExceptions.FirstOrDefault(e => e != null)?.Message;
             }
             return types.FirstOrDefault(t => typeof(ADXAddinModule).IsAssignableFrom(t) && !t.IsAbstract
                 && t.GetCustomAttributes(typeof(ProgIdAttribute), false).Cast<ProgIdAttribute>().Any(p => p.Value == ProgId));
@@ -76,8 +82,7 @@ namespace OutlookHost
             Say("created " + moduleType.FullName);
             Module.ConnectHost(Outlook, OutlookVersion);
             Step("AddinInitialize", Module.RaiseAddinInitialize);
-            Module.LoadRibbon("Microsoft.Outlook.Explorer");
-            Say("ribbon Microsoft.Outlook.Explorer loaded");
+            Say("ribbon Microsoft.Outlook.Explorer " + (Module.LoadRibbon("Microsoft.Outlook.Explorer") != null ? "loaded" : "not loaded"));
             Step("AddinStartupComplete", Module.RaiseAddinStartupComplete);
             Flush();
             return true;
@@ -99,8 +104,7 @@ namespace OutlookHost
                 var ribbon = (i.CurrentItem as _MailItem)?.Sent == true ? "Microsoft.Outlook.Mail.Read" : "Microsoft.Outlook.Mail.Compose";
                 if (Module != null && !Module.LoadedRibbons.Any(r => r.RibbonId == ribbon))
                 {
-                    Module.LoadRibbon(ribbon);
-                    Say("ribbon " + ribbon + " loaded");
+                    Say("ribbon " + ribbon + (Module.LoadRibbon(ribbon) != null ? " loaded" : " not loaded"));
                 }
             };
         }
@@ -120,6 +124,9 @@ namespace OutlookHost
                     output.WriteLine("  " + l);
                 happened.Clear();
             }
+            var log = AddinExpress.OL.Log.Messages;
+            for (; logShown < log.Count; logShown++)
+                output.WriteLine("  Add-in Express log: " + log[logShown].Split('\n')[0].Trim());
             if (Module != null)
                 for (; errorsShown < Module.Errors.Count; errorsShown++)
                 {
@@ -229,8 +236,8 @@ namespace OutlookHost
             var clickable = c as ADXRibbonClickable;
             output.WriteLine("  " + new string(' ', depth * 2) + kind + " " + Module.ComponentName(c) + " \"" + (c.Caption ?? c.IdMso) + "\""
                 + (shown ? " visible" : " hidden") + (clickable != null && clickable.HasClickHandler ? " (click)" : ""));
-            var children = c is ADXBackstageTab bt ? bt.FirstColumn.Concat(bt.SecondColumn).Concat(c.Controls)
-                : c is ADXBackstageGroup bg ? bg.TopItems.Concat(bg.BottomItems).Concat(c.Controls) : c.Controls;
+            var children = c is ADXBackstageTab bt ? bt.FirstColumn.Concat(c.Controls)
+                : c is ADXBackstageGroup bg ? bg.TopItems.Concat(c.Controls) : c.Controls;
             foreach (var child in children)
                 WriteRibbon(child, depth + 1);
         }
@@ -366,12 +373,11 @@ namespace OutlookHost
             }
         }
 
-        /// <summary>Outlook closes: its Quit event, then the module's AddinBeginShutdown and AddinFinalize.</summary>
+        /// <summary>Outlook closes: its Quit event, then the module's AddinBeginShutdown.</summary>
         void Quit()
         {
             Outlook.Quit();
             Step("AddinBeginShutdown", Module.RaiseAddinBeginShutdown);
-            Module.RaiseAddinFinalize();
             Quitted = true;
         }
     }

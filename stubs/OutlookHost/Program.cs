@@ -26,10 +26,11 @@ namespace OutlookHost
             var context = new WindowsFormsSynchronizationContext();
             SynchronizationContext.SetSynchronizationContext(context);
 
-            var moduleType = Host.FindModuleType(Assembly.LoadFrom(addinPath));
+            var moduleType = Host.FindModuleType(Assembly.LoadFrom(addinPath), out var loadError);
             if (moduleType == null)
             {
-                Console.Error.WriteLine("No add-in module registered as " + Host.ProgId + " in " + addinPath);
+                Console.Error.WriteLine("No add-in module registered as " + Host.ProgId + " in " + addinPath
+                    + (loadError != null ? " (some of its types could not be loaded: " + loadError + ")" : ""));
                 return 2;
             }
             var host = new Host(Console.Out);

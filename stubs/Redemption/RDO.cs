@@ -227,7 +227,6 @@ namespace Redemption
         public string Alias => Address?.Split('@')[0];
         public string Type => "SMTP";
         public string EntryID => session.NameSpace.CreateRecipient(Name + " <" + Address + ">").EntryID;
-        public int DisplayType => 0;
         public override string ToString() => Name;
     }
 
@@ -238,8 +237,6 @@ namespace Redemption
         List<RDOStore> List => session.NameSpace.Stores.Cast<StoreClass>().Select(s => new RDOStore(session, s)).ToList();
         public int Count => List.Count;
         public RDOStore Item(object Index) => Index is int i ? List[i - 1] : List.FirstOrDefault(s => s.Name == (string)Index);
-        public RDOStore DefaultStore => new RDOStore(session, (StoreClass)session.NameSpace.DefaultStore);
-        public RDOStore GetStoreFromID(string StoreID, object Flags = null) => List.FirstOrDefault(s => s.EntryID == StoreID) ?? throw new COMException("Store not found.");
         public IEnumerator<RDOStore> GetEnumerator() => List.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
@@ -280,7 +277,6 @@ namespace Redemption
         public dynamic StoreKind => ProjectEnums.As("TxStoreKind", 2); // skPstUnicode: a local store
         public RDOAccount StoreAccount => new RDOAccount(session, (AccountClass)session.NameSpace.Accounts[1]);
         public RDOFolder RootFolder => new RDOFolder2(session, store.Root);
-        public RDOFolder IPMRootFolder => RootFolder;
         public RDOSession Session => session;
 
         public RDOFolder GetDefaultFolder(object FolderType)
@@ -425,7 +421,6 @@ namespace Redemption
         public DateTime SentOn { get => Mail.SentOn; set { } }
         public DateTime ReceivedTime => Mail.ReceivedTime;
         public bool UnRead { get => Mail.UnRead; set => Mail.UnRead = value; }
-        public string MessageClass { get => Mail.MessageClass; set => Mail.MessageClass = value; }
         public RDOAddressEntry Sender
         {
             get => new RDOAddressEntry(session, Mail.SenderName, Mail.SenderEmailAddress);

@@ -2,6 +2,7 @@
 //   /directory/...          the directory service (request classes of ZendaVo.API.ServiceModel, 011)
 //   /{portal guid:N}/api/... the messaging REST service of one portal (ZendaVo.Messaging.API.ServiceModel, 016)
 //   /support/               the legacy support service (form field encodedData holding a sys-msg)
+//   /auth/                  the sign-in page that the add-in's auth UI opens
 // Requests are matched to the request classes by their [Route]s (ServiceStack stand-in's RestPath) and answered
 // by the "Any(Request)" method of the service class, from what the Store holds.
 using System;
@@ -77,6 +78,8 @@ namespace Server
 
         public string SupportUrl => BaseUrl + "/support/";
 
+        public string AuthUiUrl => BaseUrl + "/auth/";
+
         public string ServiceUrl(Guid portal) => $"{BaseUrl}/{portal:N}/api";
 
         /// <summary>"VERB path" of every request served, oldest first.</summary>
@@ -145,6 +148,11 @@ namespace Server
                 else if (segments.Length > 0 && segments[0].Equals("support", StringComparison.OrdinalIgnoreCase))
                 {
                     WriteText(context, 200, "text/xml", new SupportService(this).Answer(rc.Form["encodedData"], rc));
+                }
+                else if (segments.Length > 0 && segments[0].Equals("auth", StringComparison.OrdinalIgnoreCase))
+                {
+                    var page = new AuthPage(this).Answer(rc);
+                    WriteText(context, 200, page.ContentType, page.Text);
                 }
                 else if (segments.Length > 1 && Guid.TryParseExact(segments[0], "N", out var portalGuid) && segments[1].Equals("api", StringComparison.OrdinalIgnoreCase))
                 {

@@ -369,13 +369,23 @@ namespace galvadex.Client.COMAddin.OL
         #region SMTP addresses
 
         /// <summary>
-        /// SMTP form of an address: an SMTP address as it is, an Exchange address resolved (cache first).
+        /// SMTP form of an address: an SMTP address as it is; an Exchange address from the SMTP cache,
+        /// and when Exchange can be reached, resolved and cached.
         /// </summary>
         public static string GetSMTPEmailAddress(string sAddress, OlExchangeConnectionMode eExMode)
         {
             if (string.IsNullOrEmpty(sAddress)) return string.Empty;
             if (CUtils.IsSingleEmailAddressValid(sAddress)) return sAddress;
-            return MapiHelper.GetSMTPAddress(sAddress, eExMode == OlExchangeConnectionMode.olNoExchange);
+            switch (eExMode)
+            {
+                case OlExchangeConnectionMode.olOffline:
+                case OlExchangeConnectionMode.olCachedOffline:
+                case OlExchangeConnectionMode.olDisconnected:
+                case OlExchangeConnectionMode.olCachedDisconnected:
+                    return MapiHelper.FindCachedSmtpAddress(sAddress) ?? string.Empty;
+                default:
+                    return MapiHelper.GetSMTPAddress(sAddress);
+            }
         }
 
         public static string GetSenderSMTPEmailAddress(_MailItem mailItem)

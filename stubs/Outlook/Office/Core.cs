@@ -16,9 +16,6 @@ namespace Microsoft.Office.Core
     public interface IRibbonUI
     {
         void Invalidate();
-        void InvalidateControl(string ControlID);
-        void InvalidateControlMso(string ControlID);
-        void ActivateTab(string ControlID);
     }
 
     public enum MsoControlType { msoControlButton = 1, msoControlPopup = 10 }
@@ -60,10 +57,7 @@ namespace Microsoft.Office.Core
     {
         int Count { get; }
         CommandBar this[object Index] { get; }
-        CommandBarControl FindControl(object Type = null, object Id = null, object Tag = null, object Visible = null);
         void ExecuteMso(string idMso);
-        bool GetEnabledMso(string idMso);
-        bool GetVisibleMso(string idMso);
     }
 
     public interface COMAddIn
@@ -90,14 +84,11 @@ namespace Microsoft.Office.Core
         public List<string> ExecutedMso { get; } = new List<string>();
         public int Count => bars.Count;
         [System.Runtime.CompilerServices.IndexerName("_Default")] public CommandBar this[object Index] => Index is int i ? bars[i - 1] : bars.Find(b => b.Name == (string)Index);
-        public CommandBarControl FindControl(object Type = null, object Id = null, object Tag = null, object Visible = null) => null;
         public void ExecuteMso(string idMso)
         {
             ExecutedMso.Add(idMso);
             ExecuteMsoHandler?.Invoke(idMso);
         }
-        public bool GetEnabledMso(string idMso) => true;
-        public bool GetVisibleMso(string idMso) => true;
         public IEnumerator GetEnumerator() => bars.GetEnumerator();
     }
 

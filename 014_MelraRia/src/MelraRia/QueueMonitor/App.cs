@@ -14,7 +14,6 @@ using NLog;
 using NLog.Targets.Wrappers;
 using MelraRia.ClientLib.Attachments.Queue;
 using MelraRia.ClientLib.Utilities;
-using MelraRia.QueueMonitor.Attachments;
 using MelraRia.QueueMonitor.Queue;
 using MelraRia.QueueMonitor.Utilities;
 using MelraRia.QueueMonitor.ViewModels;
@@ -266,7 +265,7 @@ namespace MelraRia.QueueMonitor {
                     Layout = @"          ----------------------====${date:format=yyyy\-MM\-dd hh\:mm\:ss tt K}====----------------------
                     ${level:upperCase=true} ${message}  
                     ${onexception:EXCEPTION OCCURRED\:${exception:format=StackTrace,message,method:maxInnerExceptionLevel=5:innerFormat=shortType,message,method}}
-                    (${callsite:includSourcePath=true}) [Thread: ${threadid}]
+                    (${callsite:includeSourcePath=true}) [Thread: ${threadid}]
 "
                 },
                 Name = "af"

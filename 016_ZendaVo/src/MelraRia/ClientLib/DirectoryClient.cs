@@ -41,6 +41,12 @@ namespace MelraRia.ClientLib
 
         public static DirectoryClient Instance { get; private set; }
 
+        /// <summary>
+        /// A directory URL from the add-in's settings (a directory with no key, such as a local
+        /// one); when set, CreateInstance takes it in place of the one DirectoryId chooses.
+        /// </summary>
+        public static string DirectoryUrl { get; set; }
+
         public string AppName { get; private set; }
 
         public string AppVersion { get; private set; }
@@ -70,7 +76,7 @@ namespace MelraRia.ClientLib
         public static DirectoryClient CreateInstance(string appName, string appVersion)
         {
             var client = new DirectoryClient(appName, appVersion, null);
-            client.DirectoryUri = client.GetDirectoryUriFromId(DirectoryId);
+            client.DirectoryUri = DirectoryUrl ?? client.GetDirectoryUriFromId(DirectoryId);
             Instance = client;
             return client;
         }

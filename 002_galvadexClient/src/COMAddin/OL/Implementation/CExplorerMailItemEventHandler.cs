@@ -37,6 +37,30 @@ namespace galvadex.Client.COMAddin.OL.Implementation
         }
 
         /// <summary>
+        /// Follows one explorer window (created by CMailItemEventHandlerCollection): its
+        /// activation, selection changes, folder switches and closing.
+        /// </summary>
+        public CExplorerMailItemEventHandler(Explorer explorer)
+        {
+            _explorer = explorer;
+            var events = (ExplorerEvents_10_Event)explorer;
+            events.Activate += Explorer_Activate;
+            events.SelectionChange += Explorer_SelectionChange;
+            events.FolderSwitch += Explorer_FolderSwitch;
+            events.Close += OnWindowClosed;
+            Explorer_FolderSwitch();
+        }
+
+        private void Explorer_FolderSwitch()
+        {
+            using (var c = new CComContainer())
+            {
+                var folder = c.Add(_explorer.CurrentFolder);
+                IsOutbox = folder != null && folder.IsOutbox();
+            }
+        }
+
+        /// <summary>
         /// Stays false until a mail item has been selected once, so the first selection can start
         /// the pane set-up.
         /// </summary>

@@ -16,6 +16,19 @@ namespace galvadex.Client.COMAddin.OL.Implementation
         {
             get { return _inspector; }
         }
+
+        /// <summary>
+        /// Follows one inspector window (created by CMailItemEventHandlerCollection) and the mail
+        /// item it shows.
+        /// </summary>
+        public CInspectorMailItemEventHandler(Inspector inspector)
+        {
+            _inspector = inspector;
+            var events = (InspectorEvents_10_Event)inspector;
+            events.Activate += Inspector_Activate;
+            events.Close += OnWindowClosed;
+            AttachHandlers(inspector.CurrentItem as MailItem);
+        }
       
         public override CMailItemEvents.EAttachedTo AttachedTo
         { 

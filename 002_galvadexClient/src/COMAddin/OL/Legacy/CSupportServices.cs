@@ -114,7 +114,7 @@ namespace galvadex.Client.COMAddin.OL.Legacy
 		// 
 		private static string GetSupportUrl()
 		{
-			return "https://secure.galvadex.example/support/";
+			return string.IsNullOrEmpty(CConfig.settings.rtOps.supportUrl) ? "https://secure.galvadex.example/support/" : CConfig.settings.rtOps.supportUrl;
 		}	// GetSupportUrl
 		//
 		private static CResponseSupportMessage CallSupportService(CRequestSupportMessage smRequest)

@@ -49,7 +49,7 @@ namespace galvadex.Client.COMAddin.OL.Views
         progressPage.DataContext = progressVm;
 
         // Show ProgressPage.
-        containerPane.Push(this.progressPage, forceExit: true);
+        containerPane.Push(this.progressPage, preserve: true);
       }
 
       // Add and show the message

@@ -1,8 +1,4 @@
-using galvadex.client.Common;
-using galvadex.client.OL.Models;
-using galvadex.client.OL.Models.ServiceResponse;
 using galvadex.client.OL.OutlookToolbar.Wpf;
-using galvadex.client.Services.Features;
 using MelraRia.QueueMonitor.ViewModels;
 
 namespace MelraRia.QueueMonitor.Commands

@@ -90,8 +90,7 @@ namespace MelraRia.QueueMonitor.Queue
                 while (true)
                 {
                     var m = q.Queue.ReadObject(token);
-                    // m is dereferenced here, before the null check below.
-                    var clientCommand = m.Data;
+                    var clientCommand = m?.Data;
 
                     // Checked after the blocking read returns, so a message already taken off the
                     // queue is neither acked nor processed when cancellation arrives.
@@ -216,6 +215,8 @@ namespace MelraRia.QueueMonitor.Queue
                                                                         clientCommand.UploadFile.UploadFile.ServiceUri = connectionState.ServiceUrl;
                                                                         clientCommand.UploadFile.UploadFile.SessionToken = connectionState.SessionToken;
 
+                                                                        // As below: else the retry is skipped as "already processing".
+                                                                        tokenSources.TryRemove(sma.AttachmentGuid, out tokSrc);
                                                                         q.Queue.ReEnqueue(m);
                                                                     }
                                                                     else
@@ -281,6 +282,22 @@ namespace MelraRia.QueueMonitor.Queue
                                             break;
                                         }
                                 }
+                            }
+                            else if (clientCommand.UploadFile.Command == AttachmentQueueCommand.DeleteAttachment)
+                            {
+                                // The add-in removed the attachment from its message and sends no file
+                                // data: its upload stops and is not retried, as on Cancel.
+                                cancelledItems.Add(clientCommand.UploadFile.AttachmentGuid);
+                                RemoveInProgAttachment(clientCommand.UploadFile.AttachmentGuid);
+
+                                CancellationTokenSource tok;
+
+                                if (tokenSources.TryGetValue(clientCommand.UploadFile.AttachmentGuid, out tok))
+                                {
+                                    tok.Cancel();
+                                }
+
+                                m.Ack();
                             }
                         }
                     }

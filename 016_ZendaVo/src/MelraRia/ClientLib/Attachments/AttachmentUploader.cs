@@ -26,6 +26,11 @@ namespace MelraRia.ClientLib.Attachments
         private MelraRiaAttachment attachment;
         private ZendaVoClient client;
 
+        /// <summary>
+        /// The start and progress of every upload in this process, for the queue monitor's display.
+        /// </summary>
+        public static event EventHandler<AttachmentUploadProgress> Progress;
+
         public AttachmentUploader(AttachmentQueues queues, AttachmentQueueMessageData item)
         {
             this.queues = queues;
@@ -49,6 +54,8 @@ namespace MelraRia.ClientLib.Attachments
         public async Task Start(CancellationToken token)
         {
             var uploader = new ChunkedAttachmentUploader();
+            uploader.UploadStart += (s, p) => Progress?.Invoke(this, p);
+            uploader.UploadProgress += (s, p) => Progress?.Invoke(this, p);
             uploader.UploadProgress += (s, p) => queues.Queue.WriteObject(new ClientServiceCommand
             {
                 ShowProgress = new ShowProgress { AttachmentGuid = p.Attachment.AttachmentGuid, BytesUploaded = p.Position }

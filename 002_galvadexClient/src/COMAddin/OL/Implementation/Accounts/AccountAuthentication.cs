@@ -290,7 +290,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
             }
             else
             {
-                auth_ui_url = "https://auth.portal.example/";
+                auth_ui_url = string.IsNullOrEmpty(CConfig.settings.rtOps.authUiUrl) ? "https://auth.portal.example/" : CConfig.settings.rtOps.authUiUrl;
             }
             // The first query parameter is always redirect, so the optional ones below are
             // appended with an ampersand.
@@ -611,7 +611,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
                         }
                         else
                         {
-                            auth_ui_url = "https://auth.portal.example/";
+                            auth_ui_url = string.IsNullOrEmpty(CConfig.settings.rtOps.authUiUrl) ? "https://auth.portal.example/" : CConfig.settings.rtOps.authUiUrl;
                         }
 
                         var resetBrowserCache = true;
@@ -895,7 +895,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
                                                 dpage = new DialogPage();
                                                 string text =
                                                     string.Format(
-                                                        Toolbar.COlUIHandler_RegisterActivation_SetNewActivationAsDefaultMessage,
+                                                        Properties.Toolbar.COlUIHandler_RegisterActivation_SetNewActivationAsDefaultMessage,
                                                         portalInfo?.ServiceName,
                                                         binding.PortalUser);
 

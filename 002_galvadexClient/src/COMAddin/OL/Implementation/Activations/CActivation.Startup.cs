@@ -171,7 +171,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
         public static void ShowRegistrationComplete(MessageContentPaneForm contentPane, string portalName, string portalUser)
         {
             if (contentPane == null) return;
-            var message = String.Format(Toolbar.COlUIHandler_ProcessSpecialActions_RegistrationCompleteMessage, portalName, portalUser);
+            var message = String.Format(Properties.Toolbar.COlUIHandler_ProcessSpecialActions_RegistrationCompleteMessage, portalName, portalUser);
             var page = new SimpleHtmlMessagePage();
             var vm = new SimpleHtmlPageViewModel();
             vm.Html = message;

@@ -23,9 +23,9 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
     /// </summary>
     public class PortalBrandingSet
     {
-        private static Lazy<byte[]> default16 = new Lazy<byte[]>(() => Toolbar.penIcon16x.ToBytes());
-        private static Lazy<byte[]> default24 = new Lazy<byte[]>(() => Toolbar.penIcon24x.ToBytes());
-        private static Lazy<byte[]> default32 = new Lazy<byte[]>(() => Toolbar.defaultPenIcon32x.ToBytes());
+        private static Lazy<byte[]> default16 = new Lazy<byte[]>(() => Properties.Toolbar.penIcon16x.ToBytes());
+        private static Lazy<byte[]> default24 = new Lazy<byte[]>(() => Properties.Toolbar.penIcon24x.ToBytes());
+        private static Lazy<byte[]> default32 = new Lazy<byte[]>(() => Properties.Toolbar.defaultPenIcon32x.ToBytes());
         private static Logger logger = LogManager.GetCurrentClassLogger();
         public Guid PortalGuid { get; set; }
         public Branding Branding { get; set; }
@@ -226,8 +226,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
         /// </summary>
         private byte[] PrepareDefaultImage(PortalBrandingSize bType)
         {
-            byte[] i24 = Toolbar.penIcon24x.ToBytes();
-            byte[] i32 = Toolbar.defaultPenIcon32x.ToBytes();
+            byte[] i24 = Properties.Toolbar.penIcon24x.ToBytes();
+            byte[] i32 = Properties.Toolbar.defaultPenIcon32x.ToBytes();
             switch (bType)
             {
                 case PortalBrandingSize.Icon24: return i24 ?? ResizeImage(i32, 24, 24);

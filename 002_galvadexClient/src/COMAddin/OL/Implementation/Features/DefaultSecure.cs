@@ -318,8 +318,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Features
                     ? EMail2MsgBoxType.selretecDefaultSelretecAlways
                     : EMail2MsgBoxType.selretecDefaultSelretecConfirmation;
                 var msgBoxRes = ToolbarMessage.ShowMessage(
-                        string.Format(Toolbar.SendingWorkflow_CheckDefaultSecureAttachments_SecureAttachmentsRequiredMessage, defAct.ServiceSettings.ServiceName, defAct.PortalUser),
-                        Toolbar.SendingWorkflow_CheckDefaultSecureAttachments_UnsecureAttachmentsDetectedTitle, msgBoxType);
+                        string.Format(Properties.Toolbar.SendingWorkflow_CheckDefaultSecureAttachments_SecureAttachmentsRequiredMessage, defAct.ServiceSettings.ServiceName, defAct.PortalUser),
+                        Properties.Toolbar.SendingWorkflow_CheckDefaultSecureAttachments_UnsecureAttachmentsDetectedTitle, msgBoxType);
 
                 if (msgBoxRes == DialogResult.Cancel)
                     return EDefaultSecureUserSelection.Cancel;
@@ -364,9 +364,9 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Features
             var errTxt = string.Join("\r\n - ", matched.ToArray());
             // The dialog names the subject whenever the subject matched, even if the body matched
             // as well.
-            var msgBoxRes = ToolbarMessage.ShowMessage(string.Format(Toolbar.SendingWorkflow_CheckDefaultSecureContent_KeywordConvertToSecureMessage, defAct.ServiceSettings.ServiceName, defAct.PortalUser, errTxt,
-                    bMatchedSubject ? Toolbar.SendingWorkflow_CheckDefaultSecureContent_SubjectText : Toolbar.SendingWorkflow_CheckDefaultSecureContent_ContentText), 
-                    Toolbar.SendingWorkflow_CheckDefaultSecureContent_ContentKeywordsDetectedTitle, msgBoxType);
+            var msgBoxRes = ToolbarMessage.ShowMessage(string.Format(Properties.Toolbar.SendingWorkflow_CheckDefaultSecureContent_KeywordConvertToSecureMessage, defAct.ServiceSettings.ServiceName, defAct.PortalUser, errTxt,
+                    bMatchedSubject ? Properties.Toolbar.SendingWorkflow_CheckDefaultSecureContent_SubjectText : Properties.Toolbar.SendingWorkflow_CheckDefaultSecureContent_ContentText), 
+                    Properties.Toolbar.SendingWorkflow_CheckDefaultSecureContent_ContentKeywordsDetectedTitle, msgBoxType);
 
             if (msgBoxRes == DialogResult.Cancel)
                 return EDefaultSecureUserSelection.Cancel;

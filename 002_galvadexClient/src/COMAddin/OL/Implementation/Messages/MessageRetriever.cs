@@ -182,12 +182,13 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
         }
 
         /// <summary>
-        /// Retrieves again every open message of the account (after it was unblocked or logged in).
+        /// Retrieves again every open message (not being composed) of the account, after the
+        /// account was unblocked or logged in.
         /// </summary>
         public static async Task RetrieveAll(string portalUser, string portalGuid)
         {
             var messages = SecureMessageViewModel.All
-                .Where(m => m.MessageGuid != Guid.Empty && m.IsReading)
+                .Where(m => m.MessageGuid != Guid.Empty && !m.IsEditing)
                 .Where(m => string.Equals(m.PenInfo?.AccountEmailAddress, portalUser, StringComparison.OrdinalIgnoreCase)
                             && string.Equals(m.PenInfo?.PenGuid, portalGuid, StringComparison.OrdinalIgnoreCase))
                 .ToList();
@@ -390,6 +391,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
         /// </summary>
         private static void Fill(SecureMessageViewModel msg, GetMessageResponse resp, SecureAccountBinding binding)
         {
+            msg.Binding = msg.Binding ?? binding;
             msg.Subject = resp.Subject;
             msg.Details.Sender = resp.Sender?.Email;
             msg.Details.Body = resp.Body;
@@ -481,6 +483,13 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
             msg.HasEsigDocuments = msg.ESignatureDocuments.Any();
             msg.ShowDownloadAll = msg.Attachments.Count > 1;
             msg.ShowDownloadAllEsigs = msg.ESignatureDocuments.Count > 1;
+
+            msg.HeaderState = SecureMessageModuleState.Activated;
+            msg.OverviewState = SecureMessageModuleState.Activated;
+            msg.SecurePoliciesState = SecureMessageModuleState.Activated;
+            msg.SecureFilesState = msg.HasAttachments ? SecureMessageModuleState.Activated : SecureMessageModuleState.NotActivated;
+            msg.EsigDocumentsState = msg.HasEsigDocuments ? SecureMessageModuleState.Activated : SecureMessageModuleState.NotActivated;
+            msg.TrackingState = SecureMessageModuleState.Activated;
 
             msg.IsRetrieved = true;
             msg.IsReading = true;

@@ -17,8 +17,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.PelleMex
 
         public override void OnExecute(object parameter)
         {
-            ToolbarErrors.ShowContactSupportDialog(Toolbar.tbrReportErrorCaption,
-                                                   Toolbar.tbrReportErrorTitle,
+            ToolbarErrors.ShowContactSupportDialog(Properties.Toolbar.tbrReportErrorCaption,
+                                                   Properties.Toolbar.tbrReportErrorTitle,
                                                    "", 0, "", "");
         }
     }

@@ -126,7 +126,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Sending {
 				var itemsToRemove = factory.AddRange(attachments.Cast<Attachment>(), "ValidateOutlookAttachments").Where(a => a.Type == OlAttachmentType.olOLE).Select(a => a.Index).ToArray();
 				if (itemsToRemove.Length > 0) {
 					logger.Warn("Attachments contain {0} OLE attachments. Warning user.", itemsToRemove.Length);
-					bool okToProceed = ToolbarMessage.ShowMessage(Toolbar.SendingWorkFlow_ValidateOutlookAttachments_ContainsOleWarning, Toolbar.SendingWorkFlow_ValidateOutlookAttachments_ContainsOleWarningCaption, EMail2MsgBoxType.selretecOKCancel) == System.Windows.Forms.DialogResult.OK;
+					bool okToProceed = ToolbarMessage.ShowMessage(Properties.Toolbar.SendingWorkFlow_ValidateOutlookAttachments_ContainsOleWarning, Properties.Toolbar.SendingWorkFlow_ValidateOutlookAttachments_ContainsOleWarningCaption, EMail2MsgBoxType.selretecOKCancel) == System.Windows.Forms.DialogResult.OK;
 					logger.Warn("Attachments contain {0} OLE attachments. Warned user. User picked {1}.", itemsToRemove.Length, okToProceed ? "OK" : "Cancel");
 					// Any OLE attachment needs explicit OK; Cancel stops extraction before the
 					// body is read into the model.

@@ -110,7 +110,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Sending
                         // The cast assumes code 915 only ever arrives on a
                         // ZendaVoServicesException; any other exception type throws here.
                         var exception = ((ZendaVoServicesException) e.Error);
-                        e.Message.Subject = Toolbar.readTrkSummTooltipRecalled;
+                        e.Message.Subject = Properties.Toolbar.readTrkSummTooltipRecalled;
                         e.Message.RecallReason = exception.Response.Message;
                         // The server's recall reason can be null, so a separate template is used
                         // that has no placeholder for a reason.
@@ -118,12 +118,12 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Sending
                         {
                             e.Message.ErrorMessage =
                                 string.Format(
-                                    Toolbar.templateMsgRecalled,
+                                    Properties.Toolbar.templateMsgRecalled,
                                     exception.Response.Message);
                         }
                         else
                         {
-                            e.Message.ErrorMessage = Toolbar.templateMsgRecalledNoReason;
+                            e.Message.ErrorMessage = Properties.Toolbar.templateMsgRecalledNoReason;
                         }
                         e.Message.RetrievalStatus = Legacy.Ee2mRetrievalStatus.rsHidden.ToString();
                         e.Message.IsRecalled = true;

@@ -376,7 +376,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Update
                 {
                     if (bDisplayWarningOnErr)
                     {
-                        COlUtils.Show(Toolbar.uiHandlerE2CasNotAvailErr);
+                        COlUtils.Show(Properties.Toolbar.uiHandlerE2CasNotAvailErr);
                     };
                     COlState.updateNotificationInProgress = false;
                     logger.Info("No published versions.");
@@ -390,7 +390,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Update
                     logger.Info("Add-in is up to date.");
                     if (bDisplayWarningOnErr)
                     {
-                        COlUtils.Show(Toolbar.uiHandlerNoUpdatesAvail, Toolbar.uiHandlerNoUpdatesAvailTitle);
+                        COlUtils.Show(Properties.Toolbar.uiHandlerNoUpdatesAvail, Properties.Toolbar.uiHandlerNoUpdatesAvailTitle);
                     }
                     COlState.updateNotificationInProgress = false;
                     logger.Info("No updates available.");
@@ -451,7 +451,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Update
             {
                 if (displayWarningOnErr)
                 {
-                    COlUtils.Show(Toolbar.uiHandlerNoUpdatesAvail, Toolbar.uiHandlerNoUpdatesAvailTitle);
+                    COlUtils.Show(Properties.Toolbar.uiHandlerNoUpdatesAvail, Properties.Toolbar.uiHandlerNoUpdatesAvailTitle);
                 }
                 return;
             }
@@ -462,14 +462,14 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Update
             {
                 if (displayWarningOnErr)
                 {
-                    COlUtils.Show(Toolbar.uiHandlerNoUpdatesAvail, Toolbar.uiHandlerNoUpdatesAvailTitle);
+                    COlUtils.Show(Properties.Toolbar.uiHandlerNoUpdatesAvail, Properties.Toolbar.uiHandlerNoUpdatesAvailTitle);
                 }
                 return;
             }
 
             // Prompt for updates
             DialogResult dlgResult = COlUtils.Show("A new version of the add-in was detected. Would you like to install the update?",
-                    Toolbar.uiHandlerUpdatesAvailTitle, EMail2MsgBoxType.selretecYesNo);
+                    Properties.Toolbar.uiHandlerUpdatesAvailTitle, EMail2MsgBoxType.selretecYesNo);
             if (dlgResult == DialogResult.Yes)
             {
                 // Launch updates

@@ -111,9 +111,9 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Workflow
                 {
                     if (string.IsNullOrEmpty(sErrorMessage))
                     {
-                        sErrorMessage = Toolbar.CClientServices_DownloadAttachments_UnableToDownloadAttachmentsError;
+                        sErrorMessage = Properties.Toolbar.CClientServices_DownloadAttachments_UnableToDownloadAttachmentsError;
                     }
-                    ToolbarMessage.ShowMessage(sErrorMessage, Toolbar.CClientServices_DownloadAttachments_UnableToDownloadAttachmentsTitle, Legacy.EMail2MsgBoxType.selretecOK);
+                    ToolbarMessage.ShowMessage(sErrorMessage, Properties.Toolbar.CClientServices_DownloadAttachments_UnableToDownloadAttachmentsTitle, Legacy.EMail2MsgBoxType.selretecOK);
                 }
                 throw;
             }

@@ -234,7 +234,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Workflow
                 }
                 // Each placeholder is a text file named after the real attachment plus ".txt", for
                 // example "a.pdf.txt".
-                string szText = CAttachments.CreateBlankEmail2Attach(wciUrl, String.Empty, sTempFolder, szTxtFilename + ".txt", 1);
+                string szText = Legacy.CAttachments.CreateBlankEmail2Attach(wciUrl, String.Empty, sTempFolder, szTxtFilename + ".txt", 1);
                 lFilenames.Add(szText);
                 try
                 {
@@ -426,8 +426,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Workflow
                 if (oleTypes.Length > 0)
                 {
                     logger.Warn("Attachments contain {0} OLE attachments. Warning user.", oleTypes.Length);
-                    var selection = MessageBox.Show(Toolbar.SendingWorkFlow_ValidateOutlookAttachments_ContainsOleWarning, 
-                        Toolbar.SendingWorkFlow_ValidateOutlookAttachments_ContainsOleWarningCaption, MessageBoxButtons.OKCancel) == DialogResult.OK;
+                    var selection = MessageBox.Show(Properties.Toolbar.SendingWorkFlow_ValidateOutlookAttachments_ContainsOleWarning, 
+                        Properties.Toolbar.SendingWorkFlow_ValidateOutlookAttachments_ContainsOleWarningCaption, MessageBoxButtons.OKCancel) == DialogResult.OK;
                     logger.Warn("Attachments contain {0} OLE attachments. Warned user. User picked {1}.", oleTypes.Length, selection ? "OK" : "Cancel");
                     return selection;
                 }

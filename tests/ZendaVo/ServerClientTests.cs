@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using MelraRia.ClientLib;
+using MelraRia.ClientLib.Attachments;
+using MelraRia.ClientLib.Models;
+using MelraRia.ClientLib.Utilities;
+using RestSharp;
+using Server;
+using Xunit;
+using ZendaVo.API.ServiceModel;
+using ZendaVo.Messaging.API.ServiceModel.Services;
+
+namespace Tests.ZendaVo
+{
+    /// <summary>The client library against the stand-in server, started on a free port for each test.</summary>
+    public class ServerClientTests : IDisposable
+    {
+        private readonly BackendServer server = new BackendServer(BackendServer.FreePort());
+        private readonly Portal portal;
+        private readonly Binding binding;
+        private readonly string cacheRoot = Path.Combine(Path.GetTempPath(), "zv-cache-" + Guid.NewGuid().ToString("N"));
+        private readonly ZendaVoClient client;
+
+        public ServerClientTests()
+        {
+            portal = server.Store.AddPortal(Guid.NewGuid(), "Test portal", "TEST");
+            server.Store.AddUser(portal, "ann@example.test", "secret");
+            server.Start();
+            binding = new Binding { PortalGuid = portal.Guid, PortalUser = "ann@example.test", BaseUrl = server.ServiceUrl(portal.Guid) };
+            client = new ZendaVoClient(new Uri(binding.BaseUrl), binding, "Tests", "1.0.0.0", new ClientCache(cacheRoot));
+        }
+
+        public void Dispose() => server.Dispose();
+
+        private async Task LogIn()
+        {
+            Assert.True(await client.Login("ann@example.test", "secret", CancellationToken.None));
+        }
+
+        private int Served(string pathEnd) => server.RequestLog.Count(r => r.EndsWith(pathEnd));
+
+        [Fact]
+        public async Task CallSendsSessionAndJsonAndReadsTheAnswer()
+        {
+            await LogIn();
+            var guid = (await client.ExecuteTaskAsync(new PreCreateMessage { ActionCode = "NEW" }, Method.POST, CancellationToken.None)).Response.MessageGuid;
+            await client.ExecuteTaskAsync(new SaveMessage { MessageGuid = guid, To = new List<string> { "bob@example.test" }, Subject = "Q3", Body = "figures" }, Method.PUT, CancellationToken.None);
+
+            var message = (await client.ExecuteTaskAsync(new GetMessage { MessageGuid = guid, RetrieveBody = true }, Method.GET, CancellationToken.None)).Response;
+
+            Assert.Equal("Q3", message.Subject);
+            Assert.Equal("figures", message.Body);
+            Assert.Equal("bob@example.test", message.To.Single().Email);
+            Assert.Equal("DRAFT", message.Status);
+        }
+
+        [Fact]
+        public async Task UnknownSessionIsAnswered811AndClientReauthenticatesThenRetries()
+        {
+            await LogIn();
+            Assert.True(await client.GetAuthToken(CancellationToken.None));
+            binding.SessionToken = Guid.NewGuid().ToString();
+
+            var settings = (await client.ExecuteTaskAsync(new GetUserSettings(), Method.GET, CancellationToken.None, bypassCache: true)).Response;
+
+            Assert.Equal("ann@example.test", settings.EmailAddress);
+            Assert.Equal(1, Served("/authenticate"));
+            Assert.Contains(binding.SessionToken, server.Store.Sessions.Keys);
+        }
+
+        [Fact]
+        public async Task CachedGetIsServedFromTheCache()
+        {
+            await LogIn();
+            var guid = (await client.ExecuteTaskAsync(new PreCreateMessage(), Method.POST, CancellationToken.None)).Response.MessageGuid;
+
+            var first = await client.ExecuteTaskAsync(new GetMessage { MessageGuid = guid }, Method.GET, CancellationToken.None);
+            var second = await client.ExecuteTaskAsync(new GetMessage { MessageGuid = guid }, Method.GET, CancellationToken.None);
+
+            Assert.False(first.FromCache);
+            Assert.True(second.FromCache);
+            Assert.Equal(guid, second.Response.Guid);
+            Assert.Equal(1, Served($"/messages/{guid:D}"));
+        }
+
+        [Fact]
+        public async Task SettingsAreFetchedAgainWhenTheirVersionHeaderChanges()
+        {
+            await LogIn();
+            await client.ExecuteTaskAsync(new GetUserAliases(), Method.GET, CancellationToken.None, bypassCache: true);
+            var fetched = Served("/service/settings");
+            SessionSettingsChangedEventArgs changed = null;
+            client.SettingsChanged += (s, e) => changed = e;
+
+            portal.UpdateSettings(s => s.AsyncUploadThreshold = 7);
+            await client.ExecuteTaskAsync(new GetUserAliases(), Method.GET, CancellationToken.None, bypassCache: true);
+
+            Assert.Equal(fetched + 1, Served("/service/settings"));
+            Assert.Equal(7, changed.NewServiceSettings.AsyncUploadThreshold);
+            Assert.Equal(portal.SettingsVersion, client.Status.SettingsVersion);
+        }
+
+        [Fact]
+        public async Task ChunkedUploadStoresTheFileOnTheServer()
+        {
+            server.Store.ChunkSize = 10;
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".txt");
+            var content = Enumerable.Range(0, 25).Select(i => (byte)('a' + i)).ToArray();
+            File.WriteAllBytes(path, content);
+            await LogIn();
+            var messageGuid = (await client.ExecuteTaskAsync(new PreCreateMessage(), Method.POST, CancellationToken.None)).Response.MessageGuid;
+            var uploader = new ChunkedAttachmentUploader();
+            var progress = new List<long>();
+            uploader.UploadProgress += (s, p) => progress.Add(p.Position);
+            var attachment = new MelraRiaAttachment(path);
+
+            await uploader.Upload(client, messageGuid, new List<MelraRiaAttachment> { attachment }, CancellationToken.None);
+
+            var details = (await client.ExecuteTaskAsync(new GetAttachment { AttachmentGuid = attachment.AttachmentGuid }, Method.GET, CancellationToken.None)).Response;
+            Assert.Equal(new long[] { 10, 20, 25 }, progress);
+            Assert.Equal("Uploaded", details.Status);
+            Assert.Equal(3, details.ChunkCount);
+            Assert.Equal(content, server.Store.Attachments[attachment.AttachmentGuid].Content());
+        }
+
+        [Fact]
+        public async Task DirectoryPointsTheBindingAtThePortalsServiceAndKnowsNoOtherPortal()
+        {
+            DirectoryClient.DirectoryUrl = server.DirectoryUrl;
+            DirectoryClient.CreateInstance("Tests", "1.0.0.0");
+            var fresh = new Binding { PortalGuid = portal.Guid };
+
+            Assert.True(await DirectoryClient.Instance.UpdateBinding(fresh));
+            Assert.Equal(server.ServiceUrl(portal.Guid), fresh.BaseUrl);
+            Assert.Null((await DirectoryClient.Instance.GetPortalInformation(Guid.NewGuid(), CancellationToken.None)).Item2);
+        }
+
+        private class Binding : IAccountBinding
+        {
+            public Guid PortalGuid { get; set; }
+            public string PortalUser { get; set; }
+            public Guid PortalUserServiceGuid { get; set; }
+            public string ActivationGuid { get; set; }
+            public string OutlookAccountEntryId { get; set; }
+            public string BaseUrl { get; set; }
+            public string SessionToken { get; set; }
+            public string AuthToken { get; set; }
+            public string AuthUiHead { get; set; }
+            public string ServiceName { get; set; }
+            public string Caption { get; set; }
+            public string CaptionWithUser { get; set; }
+            public bool IsBlocked { get; set; }
+            public bool IsDefault { get; set; }
+            public bool IsActivated { get; set; }
+            public bool IsRegistered { get; set; }
+            public DateTime? RegisteredOn { get; set; }
+            public DateTime? LastUpdatePrompt { get; set; }
+            public bool? IsSso { get; set; }
+            public bool IsUserDrivenSso => false;
+            public string SsoIdProxyUrl { get; set; }
+            public int ImageIndex { get; set; }
+            public PublicGetServiceResponse PublicServiceInfo { get; set; }
+            public GetServiceSettingsResponse ServiceSettings { get; set; }
+            public GetUserSettingsResponse UserSettings { get; set; }
+            public List<string> Aliases { get; set; }
+            public string GetKey() => $"{PortalUser}|{PortalGuid:D}";
+            public bool IsInNotificationEmailsList(string sEmail) => false;
+            public void CommitChanges() { }
+        }
+    }
+}
