@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using AddinExpress.ToolbarControls;
+using AddinExpress.MSO;
 
 namespace MAPIUtils
 {

@@ -1,7 +1,8 @@
 // Stand-in for the product's messaging REST service of one portal: the routes of ZendaVo.Messaging.API
 // (016) that the add-in, its client library and the queue monitor call, answered from the Store.
 // Error codes are the ones the clients act on: 811 unknown or expired session, 800 failed authentication
-// (bad password, auth token or confirmation token), 801 no such chunk; others carry the HTTP status.
+// (bad password, auth token or confirmation token), 920 no such user, 804 registration pending, 929 no such
+// message, 915 message recalled (the message is the recall reason), 801 no such chunk; others carry the HTTP status.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -63,8 +64,8 @@ namespace Server
 
         public object Any(Login request)
         {
-            var user = Portal.FindUser(request.Username);
-            if (user == null || user.Password != request.Password)
+            var user = Portal.FindUser(request.Username) ?? throw new ApiException(401, "920", $"{request.Username} is not registered.");
+            if (user.Password != request.Password)
                 throw new ApiException(401, "800", "Invalid user name or password.");
             rc.Session = Store.NewSession(user);
             return new LoginResponse { SessionToken = rc.Session.Token };
@@ -100,8 +101,11 @@ namespace Server
                 throw Invalid("A valid email address is required.");
             if (string.IsNullOrEmpty(request.Password))
                 throw Invalid("A password is required.");
-            if (Portal.FindUser(request.EmailAddress) != null)
-                throw new ApiException(409, "409", $"{request.EmailAddress} is already registered.");
+            var known = Portal.FindUser(request.EmailAddress);
+            if (known != null)
+                throw known.State == "Unconfirmed"
+                    ? new ApiException(409, "804", $"The registration of {request.EmailAddress} waits for its confirmation.")
+                    : new ApiException(409, "409", $"{request.EmailAddress} is already registered.");
             var user = Store.AddUser(Portal, request.EmailAddress, request.Password);
             user.FirstName = request.FirstName ?? user.FirstName;
             user.LastName = request.LastName;
@@ -444,7 +448,7 @@ namespace Server
         private StoredMessage Find(Guid guid)
         {
             lock (Store)
-                return Store.Messages.TryGetValue(guid, out var m) && m.Sender.Portal == Portal ? m : throw NotFound($"Message {guid}");
+                return Store.Messages.TryGetValue(guid, out var m) && m.Sender.Portal == Portal ? m : throw new ApiException(404, "929", $"Message {guid} not found.");
         }
 
         /// <summary>A message of the user: 403 for anyone else's.</summary>
@@ -470,7 +474,7 @@ namespace Server
             if (!m.IsSent || !IsRecipient(m, me))
                 throw new ApiException(403, "403", "No access to the message.");
             if (m.Status == "RECALLED")
-                throw new ApiException(403, "403", "The message was recalled.");
+                throw new ApiException(410, "915", m.RecallReason ?? "The message was recalled.");
             return m;
         }
 
@@ -701,7 +705,12 @@ namespace Server
         private StoredAttachment ReadableAttachment(Guid guid)
         {
             var a = FindAttachment(guid);
-            return CanRead(a, User) ? a : throw new ApiException(403, "403", "No access to the attachment.");
+            if (CanRead(a, User))
+                return a;
+            StoredMessage recalled;
+            lock (Store)
+                recalled = Store.Messages.Values.FirstOrDefault(m => m.Attachments.Contains(a.Guid) && m.Status == "RECALLED" && IsRecipient(m, User));
+            throw recalled != null ? new ApiException(410, "915", recalled.RecallReason ?? "The message was recalled.") : new ApiException(403, "403", "No access to the attachment.");
         }
 
         private ZipJob Zip(Guid guid)
