@@ -70,6 +70,9 @@ namespace Server
 
         public int Port { get; }
 
+        /// <summary>When this server started: the date of its pages.</summary>
+        public DateTime Started { get; } = DateTime.UtcNow;
+
         public Store Store { get; }
 
         public string BaseUrl => $"http://127.0.0.1:{Port}";
@@ -152,6 +155,7 @@ namespace Server
                 else if (segments.Length > 0 && segments[0].Equals("auth", StringComparison.OrdinalIgnoreCase))
                 {
                     var page = new AuthPage(this).Answer(rc);
+                    context.Response.AddHeader("Last-Modified", Started.ToString("R"));
                     WriteText(context, 200, page.ContentType, page.Text);
                 }
                 else if (segments.Length > 1 && Guid.TryParseExact(segments[0], "N", out var portalGuid) && segments[1].Equals("api", StringComparison.OrdinalIgnoreCase))
@@ -223,7 +227,8 @@ namespace Server
             context.Response.StatusCode = status;
             context.Response.ContentType = contentType + "; charset=utf-8";
             context.Response.ContentLength64 = bytes.Length;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            if (context.Request.HttpMethod != "HEAD")
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
         }
 

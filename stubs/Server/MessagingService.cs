@@ -2,7 +2,8 @@
 // (016) that the add-in, its client library and the queue monitor call, answered from the Store.
 // Error codes are the ones the clients act on: 811 unknown or expired session, 800 failed authentication
 // (bad password, auth token or confirmation token), 920 no such user, 804 registration pending, 929 no such
-// message, 915 message recalled (the message is the recall reason), 801 no such chunk; others carry the HTTP status.
+// message, 915 message recalled (the message is the recall reason), 37 / 36 the password of an FYEO / confidential
+// message is needed (header x-sm-password, base64), 38 it is wrong, 801 no such chunk; others carry the HTTP status.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -223,7 +224,7 @@ namespace Server
 
         public object Any(PreCreateMessage request)
         {
-            var message = new StoredMessage { Sender = User, ParentGuid = request.ParentGuid, Action = request.ActionCode ?? "NEW" };
+            var message = new StoredMessage { Sender = User, ParentGuid = request.ParentGuid, Action = request.ActionCode ?? "NEW", Password = request.Password };
             if (message.ParentGuid != null)
                 Readable(message.ParentGuid.Value);
             lock (Store)
@@ -283,6 +284,9 @@ namespace Server
             var unfinished = m.Attachments.Select(g => Store.Attachments[g]).FirstOrDefault(a => !a.IsComplete);
             if (unfinished != null)
                 throw new ApiException(409, "409", $"Attachment {unfinished.FileName} is not uploaded yet.");
+            m.Password = request.Password ?? m.Password;
+            if (m.Options?.FYEOType == "UniquePassword" && string.IsNullOrEmpty(m.Password))
+                throw Invalid("An FYEO message needs its password.");
             m.Status = "MESSAGE_SENT";
             m.Date = DateTime.UtcNow;
             Store.Track(m, m.Sender, "Sent", null, rc.Header("x-sm-client-name"), rc.Header("x-sm-client-version"), rc.Http.RemoteEndPoint?.Address.ToString());
@@ -475,7 +479,26 @@ namespace Server
                 throw new ApiException(403, "403", "No access to the message.");
             if (m.Status == "RECALLED")
                 throw new ApiException(410, "915", m.RecallReason ?? "The message was recalled.");
+            CheckPassword(m, me, PasswordHeader());
             return m;
+        }
+
+        private string PasswordHeader()
+        {
+            var header = rc.Header("x-sm-password");
+            return string.IsNullOrEmpty(header) ? null : Encoding.UTF8.GetString(Convert.FromBase64String(header));
+        }
+
+        /// <summary>An FYEO message opens with its own password, a confidential one with the recipient's account password.</summary>
+        private static void CheckPassword(StoredMessage m, Account reader, string given)
+        {
+            var type = m.Options?.FYEOType;
+            if (type != "UniquePassword" && type != "AccountPassword")
+                return;
+            if (string.IsNullOrEmpty(given))
+                throw new ApiException(403, type == "UniquePassword" ? "37" : "36", "The message needs its password.");
+            if (given != (type == "UniquePassword" ? m.Password : reader.Password))
+                throw new ApiException(403, "38", "The password is not right.");
         }
 
         private static object Page<T, TResponse>(IEnumerable<T> all, int? page, int? pageSize, Func<List<T>, int, int, int, int, TResponse> make)
@@ -554,7 +577,7 @@ namespace Server
 
         public object Any(CreateAttachmentDownloadToken request)
         {
-            var a = ReadableAttachment(request.AttachmentGuid);
+            var a = ReadableAttachment(request.AttachmentGuid, request.Password);
             var token = new DownloadTokenInfo { AttachmentGuid = a.Guid, Expires = DateTime.UtcNow.AddMinutes(10) };
             lock (Store)
                 Store.DownloadTokens[token.Token] = token;
@@ -694,19 +717,28 @@ namespace Server
         }
 
         /// <summary>The uploader's attachment, or one of a sent, not recalled message to the user.</summary>
-        private bool CanRead(StoredAttachment a, Account me)
+        private bool CanRead(StoredAttachment a, Account me) => a.Uploader == me || SentTo(a, me) != null;
+
+        /// <summary>A sent, not recalled message to the user that holds the attachment.</summary>
+        private StoredMessage SentTo(StoredAttachment a, Account me)
         {
-            if (a.Uploader == me)
-                return true;
             lock (Store)
-                return Store.Messages.Values.Any(m => m.Attachments.Contains(a.Guid) && m.Status == "MESSAGE_SENT" && IsRecipient(m, me));
+                return Store.Messages.Values.FirstOrDefault(m => m.Attachments.Contains(a.Guid) && m.Status == "MESSAGE_SENT" && IsRecipient(m, me));
         }
 
-        private StoredAttachment ReadableAttachment(Guid guid)
+        private StoredAttachment ReadableAttachment(Guid guid) => ReadableAttachment(guid, null);
+
+        private StoredAttachment ReadableAttachment(Guid guid, string password)
         {
             var a = FindAttachment(guid);
-            if (CanRead(a, User))
+            if (a.Uploader == User)
                 return a;
+            var message = SentTo(a, User);
+            if (message != null)
+            {
+                CheckPassword(message, User, password ?? PasswordHeader());
+                return a;
+            }
             StoredMessage recalled;
             lock (Store)
                 recalled = Store.Messages.Values.FirstOrDefault(m => m.Attachments.Contains(a.Guid) && m.Status == "RECALLED" && IsRecipient(m, User));

@@ -75,6 +75,7 @@ namespace Server
         public Account Sender { get; set; }
         public Guid? ParentGuid { get; set; }
         public string Action { get; set; }
+        public string Password { get; set; }
         public string Status { get; set; } = "PRECREATE";
         public DateTime Date { get; set; } = DateTime.UtcNow;
         public List<string> To { get; set; } = new List<string>();

@@ -573,10 +573,10 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
                         // A missing base URL is filled from the portal's web-service URL and
                         // saved, so later clients of this binding can reach the service.
                         if (binding.BaseUrl == null &&
-                            portalInfo?.Urls?.ContainsKey(ServiceUrlType.Ws) == true)
+                            portalInfo?.Urls?.ContainsKey(ServiceUrlType.MessagingApi) == true)
                         {
                             binding.BaseUrl =
-                                portalInfo.Urls[ServiceUrlType.Ws];
+                                portalInfo.Urls[ServiceUrlType.MessagingApi];
 
                             await
                             AddinModule.CurrentInstance.Runner.Run(delegate
@@ -1230,7 +1230,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
                 if (binding.BaseUrl == null)
                 {
                     binding.BaseUrl =
-                        portalInfo.Urls[ServiceUrlType.Ws];
+                        portalInfo.Urls[ServiceUrlType.MessagingApi];
 
                     await
                         AddinModule.CurrentInstance.Runner.Run(delegate

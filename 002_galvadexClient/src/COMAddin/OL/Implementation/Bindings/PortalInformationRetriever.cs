@@ -170,7 +170,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Bindings
                 portalVM.AccountEmailAddress = binding.PortalUser;
                 portalVM.AccountFirstName = uSettings?.FirstName;
                 portalVM.AccountLastName = uSettings?.LastName;
-                portalVM.ServicesUrl = portalInfo?.Urls[ServiceUrlType.WebApp] ?? settings?.WebAppLink;
+                portalVM.ServicesUrl = portalInfo?.Urls[ServiceUrlType.Webapp] ?? settings?.WebAppLink;
                 portalVM.IsDefault = binding?.IsDefault ?? false;
                 portalVM.IsBasic = false;
                 portalVM.CertificationLevel = 10;
