@@ -471,7 +471,7 @@ namespace galvadex.Client.COMAddin.OL
                 closeCommand.CloseRequested += BasicCommand.CreateCloseHandler(progressForm);
                 progressVm.CloseCommand = closeCommand;
 
-                progressForm.ViewPanel.Push(progressPage, immediate: false);
+                progressForm.ViewPanel.Push(progressPage);
 
                 RoutedEventHandler loadedHandler = null;
                 // Retrieval starts only once the progress page is loaded, so the dialog and its
@@ -565,7 +565,7 @@ namespace galvadex.Client.COMAddin.OL
                                     // Put the progress page back before the next attempt. Its
                                     // Loaded handler is already detached, so this does not start
                                     // another retrieval.
-                                    AddinModule.CurrentInstance.Runner.Run(() => progressForm.ViewPanel.Push(progressPage, immediate: false));
+                                    AddinModule.CurrentInstance.Runner.Run(() => progressForm.ViewPanel.Push(progressPage));
                                 }
                             }
                         }
@@ -666,7 +666,7 @@ namespace galvadex.Client.COMAddin.OL
                     var confirmPage = new FyeoPasswordConfirmPage();
                     confirmPage.DataContext = confirmVm;
 
-                    pageDialog.ViewPanel.Push(confirmPage, immediate: false);
+                    pageDialog.ViewPanel.Push(confirmPage);
                 });
 
                 // The wait handle is turned into a task, so the caller's Task.Run loop awaits it
