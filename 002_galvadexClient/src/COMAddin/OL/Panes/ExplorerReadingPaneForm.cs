@@ -160,7 +160,7 @@ namespace galvadex.Client.COMAddin.OL.Panes
                 var acct = Client.COMAddin.OL.Implementation.Accounts.SecureAccountBinding.Default;
                 if (acct != null)
                 {
-                    Client.COMAddin.OL.Views.SingleModeWebLinkPage.Show(string.Format("{0}/secure?sm=1", acct.ServiceSettings.WebAppLink), Views.SingleModeWebLinkPage.Mode.Explorer, "PrimeTime");
+                    Client.COMAddin.OL.Views.SingleModeWebLinkPage.Show(string.Format("{0}/secure?sm=1", acct.ServiceSettings.WebAppLink), Client.COMAddin.OL.Views.SingleModeWebLinkPage.Mode.Explorer, "PrimeTime");
                     return;
                 }
 

@@ -185,7 +185,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Sending
                 progressPage?.Dispatcher.Invoke(() =>
                 {
                     var pvm = progressPage.DataContext as ProgressViewModel;
-                    pvm?.PushMessage(string.Format("Uploading: {0}; Completed: {1}/{2}", uploadProgress.Attachment.FileName, uploadProgress.Position, uploadProgress.Attachment.FileSize));
+                    pvm?.PushMessage(string.Format("Uploading: {0}; Completed: {1}/{2}", uploadProgress.Attachment.FileName, uploadProgress.Position, uploadProgress.Attachment.FileLength));
                 });
             };
             await u.Upload(client, uploads.First().MessageGuid, uploads, tokenSource.Token);

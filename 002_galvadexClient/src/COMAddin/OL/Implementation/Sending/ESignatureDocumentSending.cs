@@ -58,7 +58,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Sending
                 return false;
             }
 
-            var r = await dialog.Show(source =>
+            var r = await dialog.Show<bool>(source =>
             {
                 var p = new EsignatureConfirmPage();
                 var vm = new ConfirmEsignatureViewModel {Participants = participants, Documents = docsToSign};
