@@ -4,7 +4,7 @@ using galvadex.Client.COMAddin.OL.Legacy.Security;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using torvelia.Client.ToolbarUi.Extensions;
+using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 using NLog;
 
 namespace galvadex.Client
