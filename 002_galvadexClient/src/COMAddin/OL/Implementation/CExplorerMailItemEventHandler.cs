@@ -318,7 +318,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation
             {
                 // Releases the explorer COM reference before base disposal so it is not left to
                 // finalization.
-                Marshal.ReleaseComObject(_explorer);
+                COlUtils.ReleaseCOMObjects(_explorer);
                 _explorer = null;
             }
             base.Dispose(disposing);

@@ -52,7 +52,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation
             if (_inspector != null)
             {
                 // Releases the inspector COM reference before base disposal.
-                Marshal.ReleaseComObject(_inspector);
+                COlUtils.ReleaseCOMObjects(_inspector);
                 _inspector = null;
             }
             base.Dispose(disposing);
