@@ -18,6 +18,8 @@ namespace torvelia.Client.ToolbarUi
 
         public string CancelButtonText { get => Get<string>(); set => Set(value); }
 
+        public string Version { get => Get<string>(); set => Set(value); }
+
         public bool IsConfirmVisible { get => Get(true); set => Set(value); }
 
         public bool IsCancelVisible { get => Get(true); set => Set(value); }

@@ -8,7 +8,7 @@ namespace galvadex.client.OL.OutlookToolbar.Wpf
 {
     /// <summary>
     /// Base of the add-in's commands. Execute raises the static BeforeCommandExecute, asks
-    /// BeforeExecuteFunc (a false answer stops the command), runs OnExecute and then raises
+    /// BeforeExecuteFunc and awaits BeforeExecuteAsynFunc (a false answer stops the command), runs OnExecute and then raises
     /// AfterCommandExecute. An exception from OnExecute is logged and raised through the static
     /// Error event instead of reaching the caller. When ExecuteInMainThread is set (the add-in sets
     /// it to its Outlook UI-thread runner), the command runs through it.
@@ -61,6 +61,9 @@ namespace galvadex.client.OL.OutlookToolbar.Wpf
         /// <summary>Asked before each execution; returning false skips it.</summary>
         public Func<bool> BeforeExecuteFunc { get; set; }
 
+        /// <summary>Awaited before each execution, after BeforeExecuteFunc; false skips it.</summary>
+        public Func<Task<bool>> BeforeExecuteAsynFunc { get; set; }
+
         public abstract void OnExecute(object parameter);
 
         public virtual bool CanExecute(object parameter)
@@ -81,12 +84,17 @@ namespace galvadex.client.OL.OutlookToolbar.Wpf
             }
         }
 
-        private void Run(object parameter)
+        private async void Run(object parameter)
         {
             try
             {
                 BeforeCommandExecute?.Invoke(this, EventArgs.Empty);
                 if (BeforeExecuteFunc != null && !BeforeExecuteFunc())
+                {
+                    return;
+                }
+
+                if (BeforeExecuteAsynFunc != null && !await BeforeExecuteAsynFunc())
                 {
                     return;
                 }
