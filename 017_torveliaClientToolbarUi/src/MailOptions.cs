@@ -42,6 +42,9 @@ namespace torvelia.Client.ToolbarUi
 
         public FyeoStatus FYEOStatus { get => Get(FyeoStatus.NotRequired); set => Set(value); }
 
+        /// <summary>The FYEO kind as the service names it, for example "disabled".</summary>
+        public string ForYourEyesOnlyType { get => Get<string>(); set => Set(value); }
+
         /// <summary>The FYEO password the user entered, kept encrypted by the add-in.</summary>
         public string FyeoUnlockPassword { get => Get<string>(); set => Set(value); }
 

@@ -36,6 +36,14 @@ namespace torvelia.Client.ToolbarUi
 
         public string AccountEmailAddress { get => Get<string>(); set => Set(value); }
 
+        /// <summary>The portal's name with the account's address, as one line.</summary>
+        public string LongDisplayText => $"{Name} <{AccountEmailAddress}>";
+
+        public void RecalcLongDisplayText()
+        {
+            RaisePropertyChangedEvent(nameof(LongDisplayText));
+        }
+
         public string AccountFirstName { get => Get<string>(); set => Set(value); }
 
         public string AccountLastName { get => Get<string>(); set => Set(value); }

@@ -288,6 +288,22 @@ namespace Microsoft.Office.Interop.Outlook
         string PrimarySmtpAddress { get; }
     }
 
+    // Declared by COlState.Init and never filled: only the types are used.
+    public interface AddressEntries
+    {
+        int Count { get; }
+    }
+
+    public interface AddressList
+    {
+        string Name { get; }
+    }
+
+    public interface AddressLists
+    {
+        int Count { get; }
+    }
+
     public interface Attachments : System.Collections.Generic.IEnumerable<Attachment>
     {
         Application Application { get; }

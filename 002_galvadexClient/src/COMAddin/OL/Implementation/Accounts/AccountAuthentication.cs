@@ -443,7 +443,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
                             {
                                 string text =
                                     string.Format(
-                                        Toolbar.COlUIHandler_RegisterActivation_SetNewActivationAsDefaultMessage,
+                                        Properties.Toolbar.COlUIHandler_RegisterActivation_SetNewActivationAsDefaultMessage,
                                         binding.ServiceSettings?.ServiceName,
                                         binding.PortalUser);
 

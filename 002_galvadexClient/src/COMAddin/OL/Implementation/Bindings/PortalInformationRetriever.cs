@@ -228,13 +228,11 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Bindings
                     };
                 });
             }
-            // A suspended status of any kind marks the binding as blocked and persists it before
+            // A suspended status (the only one ServiceStatus has is AccountSuspended) marks the binding as blocked and persists it before
             // throwing, so the block survives even though the caller only sees the exception.
             switch (portalInfo.ServiceStatus)
             {
-                case ServiceStatus.SecurePortalSuspended:
-                case ServiceStatus.ICENETSuspended:
-                case ServiceStatus.Suspended:
+                case ServiceStatus.AccountSuspended:
                     logger.Info($"Portal status is {portalInfo.ServiceStatus}. Cannot continue. Blocking account.");
                     await AddinModule.CurrentInstance.Runner.Run(() =>
                     {

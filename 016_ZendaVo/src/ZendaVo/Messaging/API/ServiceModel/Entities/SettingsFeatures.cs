@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 namespace ZendaVo.Messaging.API.ServiceModel.Entities
@@ -17,6 +18,8 @@ namespace ZendaVo.Messaging.API.ServiceModel.Entities
         public virtual string ImageLink64x { get; set; }
 
         public virtual string ImageLinkBanner { get; set; }
+
+        public virtual string ImageLinkFavIcon { get; set; }
 
         public virtual PoweredBy PoweredBy { get; set; }
     }
@@ -58,5 +61,13 @@ namespace ZendaVo.Messaging.API.ServiceModel.Entities
     public class DefaultSecureSettings
     {
         public virtual string DefaultSecure { get; set; }
+
+        public virtual List<string> DefaultSecureDomainList { get; set; }
+
+        public virtual BoolFeature DefaultSecureListAttach { get; set; }
+
+        public virtual BoolFeature DefaultSecureAttachExcludeEmbedImg { get; set; }
+
+        public virtual string DefaultSecureListRegex { get; set; }
     }
 }
