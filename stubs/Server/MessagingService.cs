@@ -289,7 +289,7 @@ namespace Server
                 throw Invalid("An FYEO message needs its password.");
             m.Status = "MESSAGE_SENT";
             m.Date = DateTime.UtcNow;
-            Store.Track(m, m.Sender, "Sent", null, rc.Header("x-sm-client-name"), rc.Header("x-sm-client-version"), rc.Http.RemoteEndPoint?.Address.ToString());
+            Store.Track(m, m.Sender, "MessageSent", null, rc.Header("x-sm-client-name"), rc.Header("x-sm-client-version"), rc.Http.RemoteEndPoint?.Address.ToString());
             var link = $"{WebAppLink}/messages/{m.Guid:D}";
             var sent = request.SendNotification ?? request.SendEmailNotification ?? true;
             return new SendMessageResponse
@@ -305,7 +305,7 @@ namespace Server
             var m = Readable(request.MessageGuid);
             var me = User;
             if (m.Sender != me && m.RetrievedBy.Add(me.Email))
-                Store.Track(m, me, "Retrieved");
+                Store.Track(m, me, "MessageReceived");
             var r = new GetMessageResponse();
             FillSummary(r, m);
             if (request.RetrieveBody == true)
