@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
@@ -18,13 +17,17 @@ namespace Tests.ImplementationB
     /// QueueHandlerLauncher's reader loop answering the queue monitor over the pipe queue. The
     /// monitor end runs in this process on its own copies of the pipe handles (as the child
     /// inherits them), since the launcher closes the add-in's copies once the monitor is started.
-    /// The launcher names the monitor by a Windows path, which on Linux leaves the bare file name;
-    /// the output folder goes on PATH so Mono finds it. The monitor itself (WPF) exits at once.
+    /// The launcher names the monitor by a Windows path, which on Linux leaves the bare file name,
+    /// and Mono starts such a name only from PATH and with its execute bit: a copy of the monitor
+    /// goes into a folder on PATH. The monitor itself (WPF) exits at once.
     /// </summary>
     public class QueueHandlerLauncherTests : IDisposable
     {
         [DllImport("libc")]
         private static extern int dup(int fd);
+
+        [DllImport("libc")]
+        private static extern int chmod(string path, uint mode);
 
         private readonly string root = Path.Combine(Path.GetTempPath(), "qhl-" + Guid.NewGuid().ToString("N"));
         private readonly CancellationTokenSource shutdown = new CancellationTokenSource(TimeSpan.FromSeconds(60));
@@ -33,15 +36,19 @@ namespace Tests.ImplementationB
         public QueueHandlerLauncherTests()
         {
             LibsLog.UseTempFolder();
-            var folder = Path.GetDirectoryName(typeof(QueueHandlerLauncher).Assembly.Location);
-            var path = Environment.GetEnvironmentVariable("PATH") ?? "";
-            if (!path.Split(Path.PathSeparator).Contains(folder))
-                Environment.SetEnvironmentVariable("PATH", folder + Path.PathSeparator + path);
+            var folder = Path.Combine(root, "bin");
+            Directory.CreateDirectory(folder);
+            var exe = Path.Combine(folder, "MelraRia.QueueMonitor.exe");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MelraRia.QueueMonitor.exe"), exe);
+            chmod(exe, 0x1ED);
+            Environment.SetEnvironmentVariable("PATH", folder + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
             addin = new AttachmentQueues(root);
             monitor = new AttachmentQueues(root);
             var module = AddinModuleWithoutWpf.Create(null);
             AddinModuleWithoutWpf.Set(module, "AttachmentQueues", addin);
             AddinModuleWithoutWpf.Set(module, "Sessions", new SessionManager());
+            // set by the add-in at start-up; sessions keep their cache under it
+            ZendaVoClient.LocalCacheRootPath = Path.Combine(root, "cache");
             AddinModuleWithoutWpf.Set(module, "shutdownTokenSource", shutdown);
         }
 
