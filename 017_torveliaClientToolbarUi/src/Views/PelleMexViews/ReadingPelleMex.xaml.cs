@@ -207,6 +207,12 @@ namespace torvelia.Client.ToolbarUi.Views.PelleMexViews
             }
         }
 
+        private void FyeoUnlock_OnClick(object sender, RoutedEventArgs e)
+        {
+            (DataContext as SecureMessageViewModel)?.RetrieveFyeoCommand?.Execute(FyeoPasswordBox.Password);
+            FyeoPasswordBox.Clear();
+        }
+
         private void DebugInfoButton_Click(object sender, RoutedEventArgs e)
         {
             // Serializes the entire view model, so any property that cannot be serialized will
