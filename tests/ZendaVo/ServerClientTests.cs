@@ -139,7 +139,7 @@ namespace Tests.ZendaVo
             Assert.Null((await DirectoryClient.Instance.GetPortalInformation(Guid.NewGuid(), CancellationToken.None)).Item2);
         }
 
-        private class Binding : IAccountBinding
+        internal class Binding : IAccountBinding
         {
             public Guid PortalGuid { get; set; }
             public string PortalUser { get; set; }
