@@ -29,7 +29,8 @@ namespace Tests.ImplementationB
 
         private Attachments MailWith(string fileName)
         {
-            var path = Path.Combine(Path.GetTempPath(), fileName);
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ds-" + System.Guid.NewGuid().ToString("N"))).FullName;
+            var path = Path.Combine(folder, fileName);
             File.WriteAllText(path, "content");
             var mail = (MailItem)outlook.CreateItem(OlItemType.olMailItem);
             mail.Attachments.Add(path);
