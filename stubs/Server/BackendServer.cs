@@ -1,6 +1,7 @@
 // Stand-in for the product's back-end servers on one HttpListener at 127.0.0.1:<port>:
 //   /directory/...          the directory service (request classes of ZendaVo.API.ServiceModel, 011)
 //   /{portal guid:N}/api/... the messaging REST service of one portal (ZendaVo.Messaging.API.ServiceModel, 016)
+//   /{portal guid:N}/branding/icon.png  the portal's icon, where its settings' Branding links point
 //   /support/               the legacy support service (form field encodedData holding a sys-msg)
 //   /auth/                  the sign-in page that the add-in's auth UI opens
 // Requests are matched to the request classes by their [Route]s (ServiceStack stand-in's RestPath) and answered
@@ -85,6 +86,27 @@ namespace Server
 
         public string ServiceUrl(Guid portal) => $"{BaseUrl}/{portal:N}/api";
 
+        /// <summary>
+        /// Gives the portal its icon (by default a square in a colour taken from its guid) and Branding links to it
+        /// beside its messaging API.
+        /// </summary>
+        public void Brand(Portal portal, byte[] icon = null)
+        {
+            if (icon == null)
+                using (var bitmap = new System.Drawing.Bitmap(64, 64))
+                using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+                using (var ms = new MemoryStream())
+                {
+                    var g = portal.Guid.ToByteArray();
+                    graphics.Clear(System.Drawing.Color.FromArgb(g[0], g[1], g[2]));
+                    bitmap.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                    icon = ms.ToArray();
+                }
+            var link = ServiceUrl(portal.Guid).Replace("/api", "/branding/icon.png");
+            portal.Icon = icon;
+            portal.UpdateSettings(s => s.Branding = new ZendaVo.Messaging.API.ServiceModel.Entities.Branding { ImageLink = link, ImageLink24x = link, ImageLink48x = link, ImageLink64x = link });
+        }
+
         /// <summary>"VERB path" of every request served, oldest first.</summary>
         public ConcurrentQueue<string> RequestLog { get; } = new ConcurrentQueue<string>();
 
@@ -162,6 +184,20 @@ namespace Server
                 {
                     rc.Portal = Store.FindPortal(portalGuid) ?? throw new ApiException(404, "404", $"No portal {portalGuid}.");
                     Serve(context, rc, messagingRoutes, Rest(segments, 2), json, new MessagingService(this, rc));
+                }
+                else if (segments.Length == 3 && Guid.TryParseExact(segments[0], "N", out portalGuid) && segments[1].Equals("branding", StringComparison.OrdinalIgnoreCase) && segments[2] == "icon.png")
+                {
+                    var icon = Store.FindPortal(portalGuid)?.Icon ?? throw new ApiException(404, "404", $"No icon at {path}.");
+                    context.Response.AddHeader("Last-Modified", Started.ToString("R"));
+                    var notModified = DateTime.TryParse(request.Headers["If-Modified-Since"], null, System.Globalization.DateTimeStyles.AdjustToUniversal, out var since) && since >= Started.AddSeconds(-1);
+                    context.Response.StatusCode = notModified ? 304 : 200;
+                    context.Response.ContentType = "image/png";
+                    if (!notModified && request.HttpMethod != "HEAD")
+                    {
+                        context.Response.ContentLength64 = icon.Length;
+                        context.Response.OutputStream.Write(icon, 0, icon.Length);
+                    }
+                    context.Response.Close();
                 }
                 else
                     throw new ApiException(404, "404", $"Nothing is served at {path}.");

@@ -44,7 +44,8 @@ namespace Server
                 ServiceCode = portal.Code,
                 ServiceStatus = portal.Status,
                 PrimaryDomain = portal.Users.Select(u => u.Email.Split('@').Last()).FirstOrDefault(),
-                Branding = new Dictionary<string, string>(),
+                Branding = new Dictionary<string, string> { ["24x"] = portal.Settings.Branding?.ImageLink24x, ["48x"] = portal.Settings.Branding?.ImageLink48x, ["64x"] = portal.Settings.Branding?.ImageLink64x }
+                    .Where(b => b.Value != null).ToDictionary(b => b.Key, b => b.Value),
                 Urls = Urls(portal),
                 Connectors = new List<Connector>(),
                 Authenticators = new List<Authenticator>(),

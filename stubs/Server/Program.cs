@@ -1,5 +1,6 @@
 // Stand-in for the product's back-end servers: starts BackendServer on 127.0.0.1 with one portal and its users.
-//   Server.exe <port> [--portal <guid>] [--name <portal name>] [--point-addin] [user@domain=password ...]
+//   Server.exe <port> [--portal <guid>] [--name <portal name>] [--icon <png file>] [--point-addin] [user@domain=password ...]
+// --icon gives the portal's icon (default: a square in a colour taken from the portal guid).
 // Prints the directory, messaging, support and sign-in URLs, then serves until Enter (or end of input).
 // --point-addin writes them where the add-in reads them: the runtime values of its registry key (CRuntimeOps
 // cccUrl, supportUrl, authUiUrl) under HKCU (on Mono, the per-user registry files).
@@ -15,19 +16,22 @@ namespace Server
         {
             if (args.Length == 0 || !int.TryParse(args[0], out var port))
             {
-                Console.Error.WriteLine("usage: Server.exe <port> [--portal <guid>] [--name <portal name>] [--point-addin] [user@domain=password ...]");
+                Console.Error.WriteLine("usage: Server.exe <port> [--portal <guid>] [--name <portal name>] [--icon <png file>] [--point-addin] [user@domain=password ...]");
                 return 2;
             }
             var portalGuid = Guid.NewGuid();
             var name = "Local portal";
             var users = new System.Collections.Generic.List<string[]>();
             var pointAddin = false;
+            byte[] icon = null;
             for (var i = 1; i < args.Length; i++)
             {
                 if (args[i] == "--portal" && i + 1 < args.Length)
                     portalGuid = Guid.Parse(args[++i]);
                 else if (args[i] == "--name" && i + 1 < args.Length)
                     name = args[++i];
+                else if (args[i] == "--icon" && i + 1 < args.Length)
+                    icon = System.IO.File.ReadAllBytes(args[++i]);
                 else if (args[i] == "--point-addin")
                     pointAddin = true;
                 else if (args[i].Contains("="))
@@ -39,6 +43,7 @@ namespace Server
                 var portal = server.Store.AddPortal(portalGuid, name, new string(name.Where(char.IsLetterOrDigit).ToArray()).ToUpperInvariant());
                 portal.Settings.WebAppLink = server.ServiceUrl(portal.Guid).Replace("/api", "/webapp");
                 portal.Settings.WebmailLink = server.ServiceUrl(portal.Guid).Replace("/api", "/webmail");
+                server.Brand(portal, icon);
                 foreach (var user in users)
                     server.Store.AddUser(portal, user[0], user[1]);
                 server.Start();

@@ -19,6 +19,8 @@ namespace Server
         public int SettingsVersion { get; private set; } = 1;
         public GetServiceSettingsResponse Settings { get; set; } = new GetServiceSettingsResponse();
         public List<Account> Users { get; } = new List<Account>();
+        /// <summary>The portal's icon (PNG), served at the Branding links of its settings.</summary>
+        public byte[] Icon { get; set; }
 
         /// <summary>A change of the portal's settings, as an administrator makes it: clients learn of it from the next version header.</summary>
         public void UpdateSettings(Action<GetServiceSettingsResponse> change)
