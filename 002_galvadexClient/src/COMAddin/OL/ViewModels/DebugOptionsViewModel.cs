@@ -1,3 +1,4 @@
+using galvadex.Client.COMAddin.OL.Implementation.Commands;
 using galvadex.Client.COMAddin.OL.Implementation.Utilities;
 using galvadex.client.OL.OutlookToolbar.Wpf;
 using System.Windows;
