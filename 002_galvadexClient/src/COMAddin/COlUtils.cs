@@ -52,14 +52,18 @@ namespace galvadex.Client.COMAddin.OL
         }
 
         /// <summary>
-        /// Opens the url in the default browser; the title is only logged.
+        /// Opens the url in the browser the preferences name, else in the default browser; the title is only logged.
         /// </summary>
         public static Task OpenBrowser(string sUrl, string sTitle = null)
         {
             logger.Info($"OpenBrowser: {sTitle} {sUrl}");
             try
             {
-                CUtils.OpenDefaultBrowser(sUrl);
+                var settings = CConfig.settings;
+                if (!settings.useDefaultBrowser && !string.IsNullOrEmpty(settings.specifiedBrowserEXELocation))
+                    CUtils.OpenBrowser(settings.specifiedBrowserEXELocation, sUrl);
+                else
+                    CUtils.OpenDefaultBrowser(sUrl);
             }
             catch (Exception ex)
             {

@@ -79,6 +79,8 @@ namespace galvadex.Client.COMAddin.OL
         /// </summary>
         private void olfrmInspectorDS_ADXBeforeFormShow()
         {
+            // Outlook started without an explorer leaves the configuration to the first inspector shown.
+            if (!COlState.email2Loaded) AddinModule.CurrentInstance.InitializeSessionIfNotReady();
             if (!COlState.email2Loaded) return;
             logger.Info("olfrmInspectorDS_ADXBeforeFormShow :: Called");
             var impl = Implementation;

@@ -248,8 +248,9 @@ namespace galvadex.Client.COMAddin.OL.Toolbars
                                             captionName);
             }
             tsbItem.Text = captionName;
-            // The click handlers cast Tag back to string, so it must stay the activation guid.
-            tsbItem.Tag = oAct.guid;
+            // The click handlers pass Tag on as an account binding key (user|portal guid, see
+            // SecureAccountBinding.GetKey), the pair the binding was upgraded from.
+            tsbItem.Tag = $"{oAct.email}|{oAct.penGuid}";
             if (bIsNewSelretec)
             {
                 tsbItem.Click += new EventHandler(tsbItemNewSelretec_Click);

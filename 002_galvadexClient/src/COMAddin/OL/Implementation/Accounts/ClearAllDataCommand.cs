@@ -84,9 +84,9 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
                     }
 
                    
-                    // If this throws, the registry step below is skipped; both share the outer
-                    // catch.
-                    Directory.Delete(ZendaVoClient.LocalCacheRootPath, true);
+                    // The cache folder lies under PelleMex\Toolbar, usually gone with it above.
+                    if (Directory.Exists(ZendaVoClient.LocalCacheRootPath))
+                        Directory.Delete(ZendaVoClient.LocalCacheRootPath, true);
 
                     using (RegistryKey configurationKey = Registry.CurrentUser.OpenSubKey("Software", true))
                         configurationKey.DeleteSubKeyTree("galvadex", false);

@@ -93,8 +93,8 @@ namespace ZendaVo.Messaging.API.ServiceModel.Enumerations
     /// </summary>
     public enum UserGroupEnum
     {
-        Professional = 0,
-        Guest = 1,
+        Guest = 0,
+        Professional = 1,
         pro = Professional
     }
 
