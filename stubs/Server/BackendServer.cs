@@ -52,7 +52,7 @@ namespace Server
     public class BackendServer : IDisposable
     {
         /// <summary>The messaging API version sent in x-sm-msgapi-version and as the Ping build (four parts).</summary>
-        public const string MessagingApiVersion = "4.9.0.0";
+        public const string MessagingApiVersion = "6.5.0.0";
 
         private static readonly List<RestPath> messagingRoutes = RestPath.FromAssembly(typeof(Login).Assembly)
             .Where(p => p.RequestType.Namespace == typeof(Login).Namespace).ToList();
@@ -104,13 +104,16 @@ namespace Server
                 }
             var link = ServiceUrl(portal.Guid).Replace("/api", "/branding/icon.png");
             portal.Icon = icon;
-            portal.UpdateSettings(s => s.Branding = new ZendaVo.Messaging.API.ServiceModel.Entities.Branding { ImageLink = link, ImageLink24x = link, ImageLink48x = link, ImageLink64x = link });
+            portal.UpdateSettings(s => s.Branding = new ZendaVo.Messaging.API.ServiceModel.Entities.Branding { ImageLink = link, ImageLink24x = link, ImageLink48x = link, ImageLink64x = link, PoweredBy = new ZendaVo.Messaging.API.ServiceModel.Entities.PoweredBy { Enabled = true, ImageLink = link } });
         }
 
         /// <summary>"VERB path" of every request served, oldest first.</summary>
         public ConcurrentQueue<string> RequestLog { get; } = new ConcurrentQueue<string>();
 
         public Action<string> Log { get; set; } = _ => { };
+
+        /// <summary>Where the mails the service would send (registration confirmations) are written; none when null.</summary>
+        public string MailFolder { get; set; }
 
         /// <summary>A free port on 127.0.0.1.</summary>
         public static int FreePort()

@@ -2,8 +2,10 @@
 // (016) that the add-in, its client library and the queue monitor call, answered from the Store.
 // Error codes are the ones the clients act on: 811 unknown or expired session, 800 failed authentication
 // (bad password, auth token or confirmation token), 920 no such user, 804 registration pending, 929 no such
-// message, 915 message recalled (the message is the recall reason), 37 / 36 the password of an FYEO / confidential
-// message is needed (header x-sm-password, base64), 38 it is wrong, 801 no such chunk; others carry the HTTP status.
+// message, 915 message recalled (the message is the recall reason), 924 / 37 the password of an FYEO message is
+// missing / wrong, 36 the account password a confidential message needs is missing or wrong (header x-sm-password,
+// base64, or the request's Password), 38 an FYEO message is sent without its password, 801 no such chunk; others
+// carry the HTTP status.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -53,7 +55,7 @@ namespace Server
 
         #region public and authentication
 
-        public object Any(Ping request) => new PingResponse { Build = BackendServer.MessagingApiVersion, Version = 4, MinSupportedVersion = 1 };
+        public object Any(Ping request) => new PingResponse { Build = BackendServer.MessagingApiVersion, Version = 6, MinSupportedVersion = 1 };
 
         public object Any(GetServicePublicSettings request) => new GetServicePublicSettingsResponse
         {
@@ -140,12 +142,20 @@ namespace Server
             return new ResendRegistrationConfirmationResponse();
         }
 
-        /// <summary>The confirmation a real service would mail; here it goes to the server's log.</summary>
+        /// <summary>
+        /// The confirmation mail a real service would send: its body holds the registration block ("portal guid,token,
+        /// user", encrypted by the add-in's own CMail2Item) that the add-in reads from the mail. It goes to the server's
+        /// log and, when MailFolder is set, to the file registration-{user}.txt there.
+        /// </summary>
         private void NewConfirmation(Account user)
         {
             user.ConfirmationToken = Guid.NewGuid().ToString("N");
             user.ConfirmationExpires = DateTime.UtcNow + Store.ConfirmationLifetime;
-            server.Log($"Registration confirmation for {user.Email} on {Portal.Name}: {user.ConfirmationToken}");
+            var body = $"Welcome to {Portal.Name}. Open this mail in Outlook to confirm the registration of {user.Email}.\r\n\r\n"
+                + galvadex.Client.COMAddin.OL.Legacy.Messaging.CMail2Item.CreateRegKey(Portal.Guid.ToString("D"), user.ConfirmationToken, user.Email) + "\r\n";
+            server.Log($"Registration confirmation for {user.Email} on {Portal.Name}:\r\n{body}");
+            if (server.MailFolder != null)
+                File.WriteAllText(Path.Combine(server.MailFolder, $"registration-{user.Email}.txt"), body);
         }
 
         #endregion
@@ -167,6 +177,7 @@ namespace Server
             LastName = User.LastName,
             CompanyName = User.CompanyName,
             Language = User.Language,
+            UserGroup = new UserGroup { Name = User.Group, Type = User.Group },
             EnableWebApp = true,
         };
 
@@ -226,7 +237,7 @@ namespace Server
         {
             var message = new StoredMessage { Sender = User, ParentGuid = request.ParentGuid, Action = request.ActionCode ?? "NEW", Password = request.Password };
             if (message.ParentGuid != null)
-                Readable(message.ParentGuid.Value);
+                Readable(message.ParentGuid.Value, request.Password);
             lock (Store)
                 Store.Messages[message.Guid] = message;
             return new PreCreateMessageResponse { MessageGuid = message.Guid };
@@ -262,7 +273,7 @@ namespace Server
         public object Any(LinkAttachment request)
         {
             var m = Draft(request.MessageGuid);
-            var a = OwnAttachment(request.AttachmentGuid);
+            var a = ReadableAttachment(request.AttachmentGuid);
             if (!m.Attachments.Contains(a.Guid))
                 m.Attachments.Add(a.Guid);
             return new LinkAttachmentResponse();
@@ -281,22 +292,22 @@ namespace Server
             var m = Draft(request.MessageGuid);
             if (!m.Recipients.Any())
                 throw Invalid("The message has no recipients.");
-            var unfinished = m.Attachments.Select(g => Store.Attachments[g]).FirstOrDefault(a => !a.IsComplete);
-            if (unfinished != null)
-                throw new ApiException(409, "409", $"Attachment {unfinished.FileName} is not uploaded yet.");
             m.Password = request.Password ?? m.Password;
             if (m.Options?.FYEOType == "UniquePassword" && string.IsNullOrEmpty(m.Password))
-                throw Invalid("An FYEO message needs its password.");
+                throw new ApiException(400, "38", "An FYEO message needs its password.");
             m.Status = "MESSAGE_SENT";
             m.Date = DateTime.UtcNow;
             Store.Track(m, m.Sender, "MessageSent", null, rc.Header("x-sm-client-name"), rc.Header("x-sm-client-version"), rc.Http.RemoteEndPoint?.Address.ToString());
             var link = $"{WebAppLink}/messages/{m.Guid:D}";
             var sent = request.SendNotification ?? request.SendEmailNotification ?? true;
+            // The signature block by which the add-in knows the mail as this secure message (its access message).
+            var key = new galvadex.Client.COMAddin.OL.Legacy.Messaging.CMessageKey(server.ServiceUrl(Portal.Guid), Portal.Guid.ToString("D"), m.Guid.ToString("D"), 0, 0, m.Sender.Email);
+            var signature = new galvadex.Client.CE2mItem(key, "", galvadex.Client.COMAddin.OL.Legacy.Ee2mRetrievalStatus.rsPelleMex).GenerateSignature();
             return new SendMessageResponse
             {
                 NotificationSent = sent,
-                NotificationBodyText = $"{m.Sender.Email} sent you a secure message: {m.Subject}\r\n{link}",
-                NotificationBodyHtml = $"<p>{m.Sender.Email} sent you a secure message: {System.Net.WebUtility.HtmlEncode(m.Subject)}</p><p><a href=\"{link}\">{link}</a></p>",
+                NotificationBodyText = $"{m.Sender.Email} sent you a secure message: {m.Subject}\r\n{link}\r\n\r\n{signature}",
+                NotificationBodyHtml = $"<html><body><p>{m.Sender.Email} sent you a secure message: {System.Net.WebUtility.HtmlEncode(m.Subject)}</p><p><a href=\"{link}\">{link}</a></p><!--\r\n{signature}\r\n--></body></html>",
             };
         }
 
@@ -468,8 +479,8 @@ namespace Server
             return m.IsSent ? throw new ApiException(409, "409", "The message is already sent.") : m;
         }
 
-        /// <summary>A message the user sent, or one sent to them that is not recalled.</summary>
-        private StoredMessage Readable(Guid guid)
+        /// <summary>A message the user sent, or one sent to them that is not recalled (password from the header, else the one given).</summary>
+        private StoredMessage Readable(Guid guid, string password = null)
         {
             var m = Find(guid);
             var me = User;
@@ -479,7 +490,7 @@ namespace Server
                 throw new ApiException(403, "403", "No access to the message.");
             if (m.Status == "RECALLED")
                 throw new ApiException(410, "915", m.RecallReason ?? "The message was recalled.");
-            CheckPassword(m, me, PasswordHeader());
+            CheckPassword(m, me, PasswordHeader() ?? password);
             return m;
         }
 
@@ -493,12 +504,12 @@ namespace Server
         private static void CheckPassword(StoredMessage m, Account reader, string given)
         {
             var type = m.Options?.FYEOType;
-            if (type != "UniquePassword" && type != "AccountPassword")
-                return;
-            if (string.IsNullOrEmpty(given))
-                throw new ApiException(403, type == "UniquePassword" ? "37" : "36", "The message needs its password.");
-            if (given != (type == "UniquePassword" ? m.Password : reader.Password))
-                throw new ApiException(403, "38", "The password is not right.");
+            if (type == "UniquePassword" && string.IsNullOrEmpty(given))
+                throw new ApiException(403, "924", "The message needs its own password.");
+            if (type == "UniquePassword" && given != m.Password)
+                throw new ApiException(403, "37", "The password of the message is not right.");
+            if (type == "AccountPassword" && given != reader.Password)
+                throw new ApiException(403, "36", "The message needs your account password.");
         }
 
         private static object Page<T, TResponse>(IEnumerable<T> all, int? page, int? pageSize, Func<List<T>, int, int, int, int, TResponse> make)
@@ -539,6 +550,7 @@ namespace Server
                 }
                 lock (Store)
                     Store.Attachments[a.Guid] = a;
+                m.Attachments.Add(a.Guid);
                 placeholders.Add(new AttachmentPlaceholder { AttachmentGuid = a.Guid, FileName = a.FileName, Chunks = a.Chunks.ToList() });
             }
             return new PreCreateAttachmentsResponse { AttachmentPlaceholders = placeholders };
@@ -557,7 +569,7 @@ namespace Server
             return new UploadAttachmentChunkResponse();
         }
 
-        public object Any(GetAttachment request) => FillAttachment(new GetAttachmentResponse(), ReadableAttachment(request.AttachmentGuid));
+        public object Any(GetAttachment request) => FillAttachment(new GetAttachmentResponse(), ReadableAttachment(request.AttachmentGuid, true));
 
         public object Any(DownloadAttachmentChunk request)
         {
@@ -577,7 +589,7 @@ namespace Server
 
         public object Any(CreateAttachmentDownloadToken request)
         {
-            var a = ReadableAttachment(request.AttachmentGuid, request.Password);
+            var a = ReadableAttachment(request.AttachmentGuid, true, request.Password);
             var token = new DownloadTokenInfo { AttachmentGuid = a.Guid, Expires = DateTime.UtcNow.AddMinutes(10) };
             lock (Store)
                 Store.DownloadTokens[token.Token] = token;
@@ -599,7 +611,7 @@ namespace Server
         /// <summary>The zip is built in the background; its status says how far it got.</summary>
         public object Any(CreateAttachmentZip request)
         {
-            var attachments = (request.AttachmentGuids ?? new List<Guid>()).Select(ReadableAttachment).ToList();
+            var attachments = (request.AttachmentGuids ?? new List<Guid>()).Select(g => ReadableAttachment(g)).ToList();
             if (attachments.Count == 0)
                 throw Invalid("No attachments to zip.");
             if (attachments.Any(a => !a.IsComplete))
@@ -668,6 +680,8 @@ namespace Server
                 found = found.Where(a => a.ESignatureDeadline != null);
             if (f.EsigsWithoutDeadlineOnly == true)
                 found = found.Where(a => a.ESignatureDeadline == null);
+            if (!string.IsNullOrEmpty(f.HashValue))
+                found = found.Where(a => a.IsComplete && string.Equals(Hash(f.HashAlgorithm, a.Content()), f.HashValue, StringComparison.OrdinalIgnoreCase));
             return Page(found.OrderByDescending(a => a.UploadDate).Select(a => FillAttachment(new Attachment(), a)), request.Page, request.PageSize,
                 (items, size, pages, total, page) => new SearchAttachmentsPagedResponse { Results = items, PageSize = size, TotalPages = pages, TotalItems = total, CurrentPage = page });
         }
@@ -683,6 +697,13 @@ namespace Server
                 throw Invalid("The deadline is in the past.");
             a.ESignatureDeadline = request.ESignatureDeadline;
             return new SetESignatureDeadlineResponse();
+        }
+
+        /// <summary>The file's hash in hex by the filter's algorithm (SHA2_256 when none is named); null for one this server lacks (SHA-3).</summary>
+        private static string Hash(string algorithm, byte[] content)
+        {
+            using (var h = algorithm == "SHA2_512" ? SHA512.Create() : string.IsNullOrEmpty(algorithm) || algorithm == "SHA2_256" ? (HashAlgorithm)SHA256.Create() : null)
+                return h == null ? null : BitConverter.ToString(h.ComputeHash(content)).Replace("-", "");
         }
 
         private T FillAttachment<T>(T s, StoredAttachment a) where T : AttachmentSummary
@@ -726,9 +747,11 @@ namespace Server
                 return Store.Messages.Values.FirstOrDefault(m => m.Attachments.Contains(a.Guid) && m.Status == "MESSAGE_SENT" && IsRecipient(m, me));
         }
 
-        private StoredAttachment ReadableAttachment(Guid guid) => ReadableAttachment(guid, null);
-
-        private StoredAttachment ReadableAttachment(Guid guid, string password)
+        /// <summary>
+        /// The message's password is checked where the request carries one (header x-sm-password, or the request's
+        /// own), and demanded where the client always sends what it has (GetAttachment, download token).
+        /// </summary>
+        private StoredAttachment ReadableAttachment(Guid guid, bool demandPassword = false, string password = null)
         {
             var a = FindAttachment(guid);
             if (a.Uploader == User)
@@ -736,7 +759,9 @@ namespace Server
             var message = SentTo(a, User);
             if (message != null)
             {
-                CheckPassword(message, User, password ?? PasswordHeader());
+                password = password ?? PasswordHeader();
+                if (demandPassword || password != null)
+                    CheckPassword(message, User, password);
                 return a;
             }
             StoredMessage recalled;

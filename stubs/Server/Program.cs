@@ -2,6 +2,8 @@
 //   Server.exe <port> [--portal <guid>] [--name <portal name>] [--icon <png file>] [--point-addin] [user@domain=password ...]
 // --icon gives the portal's icon (default: a square in a colour taken from the portal guid).
 // Prints the directory, messaging, support and sign-in URLs, then serves until Enter (or end of input).
+// A registration's confirmation mail (body with the add-in's registration block) is printed and written to
+// registration-<user>.txt in the working directory.
 // --point-addin writes them where the add-in reads them: the runtime values of its registry key (CRuntimeOps
 // cccUrl, supportUrl, authUiUrl) under HKCU (on Mono, the per-user registry files).
 using System;
@@ -38,7 +40,7 @@ namespace Server
                     users.Add(args[i].Split(new[] { '=' }, 2));
             }
 
-            using (var server = new BackendServer(port) { Log = Console.WriteLine })
+            using (var server = new BackendServer(port) { Log = Console.WriteLine, MailFolder = Environment.CurrentDirectory })
             {
                 var portal = server.Store.AddPortal(portalGuid, name, new string(name.Where(char.IsLetterOrDigit).ToArray()).ToUpperInvariant());
                 portal.Settings.WebAppLink = server.ServiceUrl(portal.Guid).Replace("/api", "/webapp");

@@ -48,6 +48,8 @@ namespace Server
         public string CompanyName { get; set; }
         public string Language { get; set; } = "en";
         public string State { get; set; } = "Active";
+        /// <summary>The user's group (UserGroupEnum name): what the add-in lets the user do.</summary>
+        public string Group { get; set; } = "Professional";
         public DateTime RegistrationDate { get; set; } = DateTime.UtcNow;
         public int SettingsVersion { get; set; } = 1;
         public List<string> Aliases { get; } = new List<string>();
@@ -168,6 +170,9 @@ namespace Server
             var portal = new Portal { Guid = guid, Name = name, Code = code };
             portal.Settings.ServiceName = name;
             portal.Settings.ServiceCode = code;
+            // Every feature switched on; DisableOLStore switches a feature (storing in Outlook) off, so it stays off.
+            foreach (var p in typeof(GetServiceSettingsResponse).GetProperties().Where(p => p.PropertyType == typeof(BoolFeature)))
+                p.SetValue(portal.Settings, new BoolFeature { Enabled = p.Name != nameof(GetServiceSettingsResponse.DisableOLStore) });
             lock (this)
                 Portals.Add(portal);
             return portal;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Threading;
 using System.Threading.Tasks;
 using MelraRia.ClientLib;
@@ -10,9 +11,17 @@ using MelraRia.ClientLib.Models;
 using MelraRia.ClientLib.Utilities;
 using RestSharp;
 using Server;
+using galvadex.Client;
+using galvadex.Client.COMAddin.OL.Implementation.Activations;
+using galvadex.Client.COMAddin.OL.Legacy;
+using galvadex.Client.COMAddin.OL.Legacy.Messaging;
+using ServiceStack;
+using torvelia.MessageEnvelope;
 using Xunit;
 using ZendaVo.API.ServiceModel;
+using ZendaVo.Messaging.API.ServiceModel.Entities;
 using ZendaVo.Messaging.API.ServiceModel.Services;
+using SearchAttachments = ZendaVo.Messaging.API.ServiceModel.Services.SearchAttachments;
 
 namespace Tests.ZendaVo
 {
@@ -29,9 +38,42 @@ namespace Tests.ZendaVo
         {
             portal = server.Store.AddPortal(Guid.NewGuid(), "Test portal", "TEST");
             server.Store.AddUser(portal, "ann@example.test", "secret");
+            server.Store.AddUser(portal, "bob@example.test", "secret");
             server.Start();
-            binding = new Binding { PortalGuid = portal.Guid, PortalUser = "ann@example.test", BaseUrl = server.ServiceUrl(portal.Guid) };
-            client = new ZendaVoClient(new Uri(binding.BaseUrl), binding, "Tests", "1.0.0.0", new ClientCache(cacheRoot));
+            client = NewClient("ann@example.test", out binding);
+        }
+
+        private ZendaVoClient NewClient(string user, out Binding b)
+        {
+            b = new Binding { PortalGuid = portal.Guid, PortalUser = user, BaseUrl = server.ServiceUrl(portal.Guid) };
+            return new ZendaVoClient(new Uri(b.BaseUrl), b, "Tests", "1.0.0.0", new ClientCache(Path.Combine(cacheRoot, user)));
+        }
+
+        private static async Task<T> Call<T>(ZendaVoClient c, IReturn<T> request) where T : class, new() =>
+            (await c.ExecuteTaskAsync(request, CancellationToken.None)).Response;
+
+        /// <summary>
+        /// Ann's message to bob, sent the way the add-in sends it: its file pre-created on it, the bytes left for
+        /// QueueMonitor (uploaded by the caller, after the send).
+        /// </summary>
+        private async Task<(Guid Message, MelraRiaAttachment File, SendMessageResponse Sent)> SendWithFile(MessageOptions options = null, string password = null)
+        {
+            server.Store.ChunkSize = 10;
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllBytes(path, Enumerable.Range(0, 25).Select(i => (byte)('a' + i)).ToArray());
+            await LogIn();
+            var guid = (await Call(client, new PreCreateMessage { ActionCode = "N" })).MessageGuid;
+            await Call(client, new SaveMessage { MessageGuid = guid, To = new List<string> { "bob@example.test" }, Subject = "Q3", MessageOptions = options });
+            var file = new MelraRiaAttachment(path);
+            await new ChunkedAttachmentUploader().Upload(client, guid, new List<MelraRiaAttachment> { file }, CancellationToken.None, true);
+            return (guid, file, await Call(client, new SendMessage { MessageGuid = guid, Password = password }));
+        }
+
+        private async Task<ZendaVoClient> Bob()
+        {
+            var bob = NewClient("bob@example.test", out _);
+            Assert.True(await bob.Login("bob@example.test", "secret", CancellationToken.None));
+            return bob;
         }
 
         public void Dispose() => server.Dispose();
@@ -137,6 +179,79 @@ namespace Tests.ZendaVo
             Assert.True(await DirectoryClient.Instance.UpdateBinding(fresh));
             Assert.Equal(server.ServiceUrl(portal.Guid), fresh.BaseUrl);
             Assert.Null((await DirectoryClient.Instance.GetPortalInformation(Guid.NewGuid(), CancellationToken.None)).Item2);
+        }
+
+        [Fact]
+        public async Task SentMessageCarriesItsFileAndASignatureTheAddinReadsAndItsRecipientForwardsTheFile()
+        {
+            var (guid, file, sent) = await SendWithFile();
+
+            foreach (var body in new[] { sent.NotificationBodyText, sent.NotificationBodyHtml })
+            {
+                Assert.True(CE2mItem.FindE2K(body, out CMessageKey key, out int _, out int _, out Ee2mRetrievalStatus status));
+                Assert.Equal(guid.ToString("D"), key.mailGUID);
+                Assert.Equal(portal.Guid.ToString("D"), key.penGuid);
+                Assert.Equal(Ee2mRetrievalStatus.rsPelleMex, status);
+            }
+            await new ChunkedAttachmentUploader().UploadChunks(client, file, CancellationToken.None);
+            Assert.Equal("Uploaded", (await Call(client, new GetMessage { MessageGuid = guid })).Attachments.Single().Status);
+
+            var bob = await Bob();
+            var forward = (await Call(bob, new PreCreateMessage { ActionCode = "F", ParentGuid = guid })).MessageGuid;
+            await Call(bob, new LinkAttachment { MessageGuid = forward, AttachmentGuid = file.AttachmentGuid });
+            Assert.Contains(file.AttachmentGuid, server.Store.Messages[forward].Attachments);
+        }
+
+        [Fact]
+        public async Task ReplyToAnFyeoMessageGivesItsPasswordInPreCreateMessageAndAMissingOrWrongOneGetsTheAddinsCodes()
+        {
+            var (guid, _, _) = await SendWithFile(new MessageOptions { FYEOType = "UniquePassword" }, "pw");
+            var bob = await Bob();
+            async Task<string> Reply(string password)
+            {
+                try
+                {
+                    await Call(bob, new PreCreateMessage { ActionCode = "R", ParentGuid = guid, Password = password });
+                    return null;
+                }
+                catch (ZendaVoServicesException e)
+                {
+                    return e.Response.ErrorCode;
+                }
+            }
+
+            Assert.Equal(((int)EE2mReject.rjFyeoPasswordMissing).ToString(), await Reply(null));
+            Assert.Equal(((int)EE2mReject.rjFyeoPasswordWrong).ToString(), await Reply("wrong"));
+            Assert.Null(await Reply("pw"));
+        }
+
+        [Fact]
+        public async Task AuditFindsAFileByItsOwnHashOnly()
+        {
+            var (_, file, _) = await SendWithFile();
+            await new ChunkedAttachmentUploader().UploadChunks(client, file, CancellationToken.None);
+            var hash = BitConverter.ToString(SHA256.Create().ComputeHash(File.ReadAllBytes(file.SourceFileFullPath))).Replace("-", "").ToLowerInvariant();
+            async Task<int> Audit(string algorithm, string value) =>
+                (await Call(client, new SearchAttachments { Page = 1, PageSize = 25, Filter = new SearchAttachmentFilter { HashAlgorithm = algorithm, HashValue = value } })).Results.Count;
+
+            Assert.Equal(1, await Audit("SHA2_256", hash));
+            Assert.Equal(0, await Audit("SHA2_256", new string('0', 64)));
+            Assert.Equal(0, await Audit("SHA3_256", hash));
+        }
+
+        [Fact]
+        public async Task RegistrationMailCarriesTheBlockTheAddinReadsAndItsTokenConfirms()
+        {
+            server.MailFolder = Directory.CreateDirectory(cacheRoot).FullName;
+            var newcomer = NewClient("new@example.test", out _);
+            await Call(newcomer, new RegisterUser { EmailAddress = "new@example.test", Password = "pw", FirstName = "New", LastName = "Comer" });
+
+            var info = RegistrationNotifications.FindRegistrationConfirmationKey(File.ReadAllText(Path.Combine(cacheRoot, "registration-new@example.test.txt")));
+
+            Assert.Equal(portal.Guid, info.PortalGuid);
+            Assert.Equal("new@example.test", info.PortalUser);
+            Assert.NotNull((await Call(newcomer, new ConfirmRegistration { RegistrationConfirmationToken = info.ConfirmationKey })).SessionToken);
+            Assert.Equal("Active", portal.FindUser("new@example.test").State);
         }
 
         internal class Binding : IAccountBinding
