@@ -1,9 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.Runtime.InteropServices;
-using System.Windows;
 using System.Windows.Forms;
-using System.Windows.Interop;
 using galvadex.Client.Utils;
 
 namespace galvadex.Client
@@ -26,20 +23,6 @@ namespace galvadex.Client
             {
                 Marshal.Release(unknown);
             }
-        }
-    }
-
-    /// <summary>
-    /// Owner of the add-in's WPF windows: Outlook's main window.
-    /// </summary>
-    public static class WpfExtensions
-    {
-        public static void SetOwnerToMainWindow(this Window window)
-        {
-            IntPtr handle = Process.GetCurrentProcess().MainWindowHandle;
-            if (handle == IntPtr.Zero) return;
-            new WindowInteropHelper(window).Owner = handle;
-            window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
         }
     }
 

@@ -17,6 +17,7 @@ using galvadex.Client.COMAddin.OL.Properties;
 using galvadex.Client.Dialogs;
 using galvadex.Client.Utils;
 using galvadex.Utils;
+using CfsHelper = galvadex.Client.COMAddin.OL.Legacy.Utils.CfsHelper;
 using Microsoft.Office.Interop.Outlook;
 using Microsoft.Win32;
 using NLog;
@@ -27,6 +28,7 @@ using EMail2CertificationLevel = galvadex.Client.COMAddin.OL.Legacy.EMail2Certif
 using EBlacklistMode = galvadex.Client.COMAddin.OL.Legacy.EBlacklistMode;
 using EDefaultSecure = galvadex.Client.COMAddin.OL.Legacy.EDefaultSecure;
 using EOlAccountType = galvadex.Client.COMAddin.OL.Legacy.EOlAccountType;
+using EMail2Service = galvadex.Client.COMAddin.OL.Legacy.EMail2Service;
 
 namespace galvadex.Client
 {

@@ -5,6 +5,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Security;
+using CfsHelper = galvadex.Client.COMAddin.OL.Legacy.Utils.CfsHelper;
 
 namespace galvadex.Utils
 {

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Web;
 using System.IO;
+using CfsHelper = galvadex.Client.COMAddin.OL.Legacy.Utils.CfsHelper;
 
 namespace galvadex.Utils
 {

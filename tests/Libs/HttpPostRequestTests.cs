@@ -29,7 +29,7 @@ namespace Tests.Libs
         [Fact]
         public void UtilsFormPostDeliversSupportMessageAndDecodesTheAnswer()
         {
-            var request = new Support.CRequestSupportMessage(EMail2Service.e2spSvcLogCPData, "cp-1", "e2uk-1", "ann@example.test");
+            var request = new Support.CRequestSupportMessage(Legacy.EMail2Service.e2spSvcLogCPData, "cp-1", "e2uk-1", "ann@example.test");
             request.SetValue("desc", Description);
             request.SetValue("log", Convert.ToBase64String(new byte[] { 1, 2, 3 }));
             var http = new CHttpPostRequest();
@@ -40,7 +40,7 @@ namespace Tests.Libs
 
             Assert.Equal("", err);
             Assert.Equal(0, response.errCode);
-            Assert.Equal(EMail2Service.e2spSvcLogCPData, response.command);
+            Assert.Equal(Legacy.EMail2Service.e2spSvcLogCPData, response.command);
             Assert.Equal("ann@example.test", Received().EmailAddress);
             Assert.Equal("cp-1", Received().Fields["cp-guid"]);
             Assert.Equal(Description, Received().Fields["desc"]);

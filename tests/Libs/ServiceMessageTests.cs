@@ -1,6 +1,7 @@
 using System;
 using galvadex.Utils;
 using Xunit;
+using EMail2Service = galvadex.Client.COMAddin.OL.Legacy.EMail2Service;
 
 namespace Tests.Libs
 {

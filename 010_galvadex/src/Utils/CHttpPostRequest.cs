@@ -55,7 +55,7 @@ namespace galvadex.Utils
 		/// Otherwise it uses the default proxy with the process credentials, and a failure to set
 		/// those credentials is ignored.
 		/// </summary>
-		private static IWebProxy Proxy
+		internal static IWebProxy Proxy
 		{
 			get
 			{

@@ -1,5 +1,6 @@
 using System;
 using System.Xml;
+using EMail2Service = galvadex.Client.COMAddin.OL.Legacy.EMail2Service;
 
 namespace galvadex.Utils
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Xml;
 using System.Reflection;
+using EMail2Service = galvadex.Client.COMAddin.OL.Legacy.EMail2Service;
 
 namespace galvadex.Utils
 {

@@ -1,36 +1,7 @@
-using System.Windows.Input;
-
 namespace torvelia.Client.ToolbarUi.ViewModels {
     /// <summary>
-    /// Holds the results of the sender, spam and malware checks of a DLP gateway for display. All flags default to
-    /// false until a result is assigned.
+    /// Holds the results of the sender, spam and malware checks of a DLP gateway for display.
     /// </summary>
-    public class CiscoDlpViewModel : ViewModelBase {
-        public bool IsSenderCleared {
-            get { return Get(false); }
-            set { Set(value); }
-        }
-        public string SenderText {
-            get { return Get<string>(); }
-            set { Set(value); }
-        }
-        public bool IsSpamFree {
-            get { return Get(false); }
-            set { Set(value); }
-        }
-        public string SpamText {
-            get { return Get<string>(); }
-            set { Set(value); }
-        }
-        public bool IsMalwareFree {
-            get { return Get(false); }
-            set { Set(value); }
-        }
-        public string MalwareText {
-            get { return Get<string>(); }
-            set { Set(value); }
-        }
-        public ICommand ReportSpamCommand { get; set; }
-
+    public class CiscoDlpViewModel : MsForefrontViewModel {
     }
 }

@@ -332,6 +332,68 @@ namespace galvadex.Client.COMAddin.OL.Legacy
         [Description("e2ssvcgetlatestsentitems")]
         e2sSvcGetLatestSentItems,
         #endregion
+        [Description("e2ssvcgetens")]
+        smGetENS,
+        [Description("e2ssvcrequestemail")]
+        RequestEmail,
+
+        // the same commands under the names the top-level client calls use
+        [Description("e2ssvcpreactivate")]
+        smPreActivate = e2sSvcPreActivate,
+        [Description("svcactivate")]
+        smActivate = e2sSvcActivate,
+        [Description("svcregister")]
+        smRegister = e2sSvcRegister,
+        [Description("svcregister")]
+        CreateRequestMembership = e2sSvcRegister,
+        [Description("e2ssvcconfirmregistration")]
+        smConfirmReg = e2sSvcConfirmRegistration,
+        [Description("e2ssvcresendregconfirmation")]
+        resendRegConfirmation = e2sSvcResendRegConfirmation,
+        [Description("svclogin")]
+        smLogin = e2sSvcLogin,
+        [Description("svclogin")]
+        UserLogin = e2sSvcLogin,
+        [Description("svcgetcurrentservice")]
+        smGetPenInfo = e2sSvcGetCurrentService,
+        [Description("svcgetcurrentservice")]
+        ConfigPEN = e2sSvcGetCurrentService,
+        [Description("e2ssvcgetcurrentmediafiles")]
+        smGetServiceImages = e2sSvcGetCurrentMediaFiles,
+        [Description("e2ssvcsetuserservicealias")]
+        smSetUserServiceAlias = e2sSvcSetUserServiceAlias,
+        [Description("e2ssvcgetmembers")]
+        smGetMembersInfo = e2sSvcGetMembers,
+        [Description("svcretrieveam")]
+        smSlipProcess = e2sSvcRetrieveAM,
+        [Description("svcretrievemessage")]
+        smReadMessage = e2sSvcRetrieveMessage,
+        [Description("e2ssvcauthenticatefyeo")]
+        smAuthenticateMessage = e2sSvcAuthenticateFYEO,
+        [Description("e2ssvcrecallmessage")]
+        smRecallMessage = e2sSvcRecallMessage,
+        [Description("svcprecreatemessage")]
+        smPrecreateMessage = e2sSvcPreCreateMessage,
+        [Description("svccreatemessage")]
+        smCreateMessage = e2sSvcCreateMessage,
+        [Description("svccreatemessage")]
+        SendMessage = e2sSvcCreateMessage,
+        [Description("svcgetdstoken")]
+        smGetSecTokenWeb = e2sSvcGetDSToken,
+        [Description("svcgetsettingstoken")]
+        smGetSettingsToken = e2sSvcGetSettingsToken,
+        [Description("svcgetdstracking")]
+        smGetSecTrackingToken = e2sSvcGetDSTracking,
+        [Description("e2ssvcuploadattachmentpart")]
+        smUploadAttachment = e2sSvcUploadAttachmentPart,
+        [Description("e2ssvcuploadattachmentpart")]
+        SendFile = e2sSvcUploadAttachmentPart,
+        [Description("e2ssvcgetattachmentsmanifest")]
+        smGetAttachments = e2sSvcGetAttachmentsManifest,
+        [Description("e2ssvcgetattachmentsmanifest")]
+        SERVICE_SELRETEC_RETRIEVE_ATTACHS = e2sSvcGetAttachmentsManifest,
+        [Description("e2ssvcgetlatestsentitems")]
+        smRecoverSentItems = e2sSvcGetLatestSentItems,
     };
 	
 	//Activation status

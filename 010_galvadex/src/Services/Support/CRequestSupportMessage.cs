@@ -1,5 +1,6 @@
 using System.Xml;
 using galvadex.Utils;
+using EMail2Service = galvadex.Client.COMAddin.OL.Legacy.EMail2Service;
 
 namespace galvadex.Services.Support
 {

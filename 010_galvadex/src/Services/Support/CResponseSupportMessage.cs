@@ -1,5 +1,6 @@
 using System;
 using System.Xml;
+using EMail2Service = galvadex.Client.COMAddin.OL.Legacy.EMail2Service;
 
 
 namespace galvadex.Services.Support
@@ -12,13 +13,13 @@ namespace galvadex.Services.Support
     private int _iErrCode;
     private string _sErrDesc;
 
-    public CResponseSupportMessage( galvadex.Utils.EMail2Service eCommand) : base(eCommand) 
+    public CResponseSupportMessage( EMail2Service eCommand) : base(eCommand) 
     {
       _iErrCode = 0;
       _sErrDesc ="";
     }
 
-    public CResponseSupportMessage( galvadex.Utils.EMail2Service eCommand, int iErrCode, string sErrDesc) : base (eCommand)
+    public CResponseSupportMessage( EMail2Service eCommand, int iErrCode, string sErrDesc) : base (eCommand)
     {
       _iErrCode = iErrCode;
       _sErrDesc = sErrDesc;
@@ -30,9 +31,9 @@ namespace galvadex.Services.Support
     public CResponseSupportMessage(string sRawMessage) : base (sRawMessage ) 
     {}
 
-    public CResponseSupportMessage( galvadex.Utils.EMail2Service eCommand, string sRawData) : base(eCommand, sRawData) {}
+    public CResponseSupportMessage( EMail2Service eCommand, string sRawData) : base(eCommand, sRawData) {}
 
-    public CResponseSupportMessage( galvadex.Utils.EMail2Service eCommand, string sRawData, int iErrCode, string sErrDesc) : base(eCommand, sRawData)
+    public CResponseSupportMessage( EMail2Service eCommand, string sRawData, int iErrCode, string sErrDesc) : base(eCommand, sRawData)
     {
       _iErrCode = iErrCode;
       _sErrDesc = sErrDesc;

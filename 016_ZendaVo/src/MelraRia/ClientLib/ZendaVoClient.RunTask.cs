@@ -27,6 +27,7 @@ namespace MelraRia.ClientLib
             ServiceStack.ResponseStatus status = null;
             var cacheableError = false;
             var dataHandled = false;
+            var noCache = false;
 
             for (var i = 0; i < 2; i++)
             {
@@ -51,7 +52,7 @@ namespace MelraRia.ClientLib
                 }
 
                 // A failed exchange may be answered from the cache.
-                if (response.ErrorException != null && returnCachedOnFail && TryCachedAnswer(requestDto, out var cached))
+                if (response.ErrorException != null && returnCachedOnFail && TryCache(requestDto, ref noCache) is ZendaVoClientResult<T> cached)
                     return cached;
 
                 if (response.ResponseStatus != RestSharp.ResponseStatus.Completed)
@@ -73,7 +74,7 @@ namespace MelraRia.ClientLib
                         };
                         ExecuteErrorStatic?.Invoke(this, staticArgs);
 
-                        if (errorArgs.UseCacheOnly && TryCachedAnswer(requestDto, out var cachedOnError))
+                        if (errorArgs.UseCacheOnly && TryCache(requestDto, ref noCache) is ZendaVoClientResult<T> cachedOnError)
                             return cachedOnError;
 
                         if ((errorArgs.RetryImmediately || staticArgs.RetryImmediately) && !errorArgs.UseCacheOnly && i < 1)
@@ -106,43 +107,12 @@ namespace MelraRia.ClientLib
                     break;
             }
 
-            // Same rule as ExecuteTask: successes and cacheable errors are cached, and a cacheable
-            // error is thrown after it is stored.
-            if (data != null && cacheResult && cache != null
-                && (cacheableError || string.IsNullOrEmpty(status?.ErrorCode)))
-                cache.Insert(requestDto, data);
-
-            if (cacheableError)
-                ZendaVoRestClient.ThrowIfErrors(status, data);
+            CacheAnswer(requestDto, data, status, cacheableError, cacheResult);
 
             if (!dataHandled)
                 onData?.Invoke(data);
 
             return new ZendaVoClientResult<T>(data, false, response?.Headers);
-        }
-
-        /// <summary>
-        /// A cached answer that holds no error, or holds one listed in CacheableErrors (which is
-        /// then thrown).
-        /// </summary>
-        private bool TryCachedAnswer<T>(IReturn<T> requestDto, out ZendaVoClientResult<T> result)
-        {
-            result = null;
-            if (cache == null || !cache.TryGet(requestDto, out var value))
-                return false;
-
-            try
-            {
-                ZendaVoRestClient.ThrowIfErrors(value.GetResponseStatus(), value);
-                result = new ZendaVoClientResult<T>(value, true);
-                return true;
-            }
-            catch (ZendaVoServicesException sme)
-            {
-                if (CacheableErrors.Contains(sme.Response?.ErrorCode))
-                    throw;
-            }
-            return false;
         }
     }
 }

@@ -674,6 +674,13 @@ namespace MelraRia.ClientLib
                 }
             }
 
+            CacheAnswer(requestDto, data, status, cacheableError, cacheResult);
+
+            return new ZendaVoClientResult<T>(data, false);
+        }
+
+        private void CacheAnswer<T>(IReturn<T> requestDto, T data, ServiceStack.ResponseStatus status, bool cacheableError, bool cacheResult)
+        {
             // Only successful results or errors listed in CacheableErrors are cached. A cacheable
             // error is stored first and then thrown, so later cache hits rethrow it without
             // calling the server.
@@ -683,8 +690,6 @@ namespace MelraRia.ClientLib
 
             if (cacheableError)
                 ZendaVoRestClient.ThrowIfErrors(status, data);
-
-            return new ZendaVoClientResult<T>(data, false);
         }
 
         /// <summary>

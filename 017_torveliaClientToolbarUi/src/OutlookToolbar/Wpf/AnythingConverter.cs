@@ -1,18 +1,12 @@
 using System;
 using System.Collections.Concurrent;
-using System.Globalization;
-using System.Windows;
-using System.Windows.Data;
 
 namespace galvadex.client.OL.OutlookToolbar.Wpf
 {
     /// <summary>
-    /// A table of conversions by (source type, target type), filled through AddConversion. As a
-    /// binding converter it converts the value to the binding's target type with the registered
-    /// conversion; a value that is already of that type passes unchanged, anything else gives
-    /// DependencyProperty.UnsetValue.
+    /// A table of conversions by (source type, target type), filled through AddConversion.
     /// </summary>
-    public class AnythingConverter : IValueConverter
+    public class AnythingConverter
     {
         private static readonly ConcurrentDictionary<Tuple<Type, Type>, Func<object, object>> conversions =
             new ConcurrentDictionary<Tuple<Type, Type>, Func<object, object>>();
@@ -58,27 +52,6 @@ namespace galvadex.client.OL.OutlookToolbar.Wpf
 
             result = null;
             return false;
-        }
-
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            object result;
-            if (TryConvert(value, typeof(object), targetType, out result))
-            {
-                return result;
-            }
-
-            if (value != null && targetType.IsInstanceOfType(value))
-            {
-                return value;
-            }
-
-            return DependencyProperty.UnsetValue;
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            return Convert(value, targetType, parameter, culture);
         }
     }
 }

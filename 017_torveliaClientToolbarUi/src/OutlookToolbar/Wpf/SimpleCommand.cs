@@ -3,18 +3,10 @@ using System;
 namespace galvadex.client.OL.OutlookToolbar.Wpf
 {
     /// <summary>A command that runs the action it was made with.</summary>
-    public class SimpleCommand : BasicCommand
+    public class SimpleCommand : ActionCommand
     {
-        private readonly Action action;
-
-        public SimpleCommand(Action action)
+        public SimpleCommand(Action action) : base(action)
         {
-            this.action = action;
-        }
-
-        public override void OnExecute(object parameter)
-        {
-            action();
         }
     }
 }

@@ -4,6 +4,7 @@ using galvadex.Utils;
 using System.ComponentModel;
 using System.Net;
 using galvadex.Client.COMAddin.OL.Implementation.Async;
+using EMail2Service = galvadex.Client.COMAddin.OL.Legacy.EMail2Service;
 
 namespace galvadex.Client.COMAddin.OL.Implementation
 {

@@ -1,5 +1,6 @@
 using System;
 using galvadex.Utils;
+using CfsHelper = galvadex.Client.COMAddin.OL.Legacy.Utils.CfsHelper;
 using System.IO;
 using galvadex.Services;
 using galvadex.Security;

@@ -16,6 +16,7 @@ using galvadex.Utils;
 using torvelia.Client.ToolbarUi.Dialogs.WPF;
 using torvelia.Client.ToolbarUi.Extensions;
 using galvadex.client.OL.OutlookToolbar.Wpf;
+using EMail2Service = galvadex.Client.COMAddin.OL.Legacy.EMail2Service;
 
 namespace galvadex.Client.COMAddin.OL.Implementation.Workflow
 {

@@ -13,6 +13,7 @@ using galvadex.Client.COMAddin.OL.Implementation.Features;
 using galvadex.Client.COMAddin.OL.Properties;
 using galvadex.Client.Utils;
 using galvadex.Utils;
+using CfsHelper = galvadex.Client.COMAddin.OL.Legacy.Utils.CfsHelper;
 using Microsoft.Office.Interop.Outlook;
 using Exception = System.Exception;
 
