@@ -143,32 +143,21 @@ namespace Tests.ZendaVo
         {
             public Guid PortalGuid { get; set; }
             public string PortalUser { get; set; }
-            public Guid PortalUserServiceGuid { get; set; }
-            public string ActivationGuid { get; set; }
-            public string OutlookAccountEntryId { get; set; }
             public string BaseUrl { get; set; }
             public string SessionToken { get; set; }
             public string AuthToken { get; set; }
-            public string AuthUiHead { get; set; }
-            public string ServiceName { get; set; }
-            public string Caption { get; set; }
-            public string CaptionWithUser { get; set; }
             public bool IsBlocked { get; set; }
             public bool IsDefault { get; set; }
             public bool IsActivated { get; set; }
             public bool IsRegistered { get; set; }
-            public DateTime? RegisteredOn { get; set; }
-            public DateTime? LastUpdatePrompt { get; set; }
             public bool? IsSso { get; set; }
             public bool IsUserDrivenSso => false;
             public string SsoIdProxyUrl { get; set; }
-            public int ImageIndex { get; set; }
             public PublicGetServiceResponse PublicServiceInfo { get; set; }
             public GetServiceSettingsResponse ServiceSettings { get; set; }
             public GetUserSettingsResponse UserSettings { get; set; }
             public List<string> Aliases { get; set; }
             public string GetKey() => $"{PortalUser}|{PortalGuid:D}";
-            public bool IsInNotificationEmailsList(string sEmail) => false;
             public void CommitChanges() { }
         }
     }

@@ -16,25 +16,11 @@ namespace MelraRia.ClientLib.Utilities
 
         string PortalUser { get; set; }
 
-        Guid PortalUserServiceGuid { get; set; }
-
-        string ActivationGuid { get; set; }
-
-        string OutlookAccountEntryId { get; set; }
-
         string BaseUrl { get; set; }
 
         string SessionToken { get; set; }
 
         string AuthToken { get; set; }
-
-        string AuthUiHead { get; set; }
-
-        string ServiceName { get; set; }
-
-        string Caption { get; set; }
-
-        string CaptionWithUser { get; set; }
 
         bool IsBlocked { get; set; }
 
@@ -44,17 +30,11 @@ namespace MelraRia.ClientLib.Utilities
 
         bool IsRegistered { get; set; }
 
-        DateTime? RegisteredOn { get; set; }
-
-        DateTime? LastUpdatePrompt { get; set; }
-
         bool? IsSso { get; set; }
 
         bool IsUserDrivenSso { get; }
 
         string SsoIdProxyUrl { get; set; }
-
-        int ImageIndex { get; set; }
 
         PublicGetServiceResponse PublicServiceInfo { get; set; }
 
@@ -63,10 +43,6 @@ namespace MelraRia.ClientLib.Utilities
         GetUserSettingsResponse UserSettings { get; set; }
 
         List<string> Aliases { get; set; }
-
-        string GetKey();
-
-        bool IsInNotificationEmailsList(string sEmail);
 
         void CommitChanges();
     }
