@@ -189,7 +189,7 @@ namespace AddinExpress.MSO
         {
             for (var t = GetType(); t != null && t != typeof(ADXAddinModule); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (typeof(Component).IsAssignableFrom(f.FieldType) && f.GetValue(this) is Component c)
+                    if (f.GetValue(this) is Component c)
                         yield return c;
         }
 

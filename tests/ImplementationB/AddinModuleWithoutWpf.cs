@@ -17,7 +17,7 @@ namespace Tests.ImplementationB
             var module = (AddinModule)FormatterServices.GetUninitializedObject(typeof(AddinModule));
             GC.SuppressFinalize(module);
             typeof(ADXAddinModule).GetConstructor(Type.EmptyTypes).Invoke(module, null);
-            typeof(ADXAddinModule).GetProperty("HostApplication").SetValue(module, hostApplication);
+            module.ConnectHost(hostApplication, "");
             return module;
         }
 

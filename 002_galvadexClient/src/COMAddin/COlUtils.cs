@@ -277,16 +277,6 @@ namespace galvadex.Client.COMAddin.OL
             }
         }
 
-        public static void RemoveAllAttachments(_MailItem mailItem)
-        {
-            using (var container = new CComContainer())
-            {
-                var attachments = container.Add(mailItem.Attachments);
-                for (int i = attachments.Count; i >= 1; i--)
-                    container.Add(attachments[i]).Delete();
-            }
-        }
-
         public static void RemoveAllRecipients(_MailItem mailItem)
         {
             using (var container = new CComContainer())
@@ -298,8 +288,7 @@ namespace galvadex.Client.COMAddin.OL
         }
 
         /// <summary>
-        /// Secure items are no longer put in an Outlook category (see CCategories.CategorizeItem);
-        /// kept for its caller.
+        /// Secure items are not put in an Outlook category (see CCategories.CategorizeItem).
         /// </summary>
         public static void UpdateEmail2Categories(_MailItem mailItem)
         {

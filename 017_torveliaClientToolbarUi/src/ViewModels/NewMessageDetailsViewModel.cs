@@ -89,7 +89,6 @@ namespace torvelia.Client.ToolbarUi.ViewModels {
             ReplyAll,
             Forward,
             NewBasic,
-            // members the add-in uses
             ReGuarddog,
             NoChange
         }

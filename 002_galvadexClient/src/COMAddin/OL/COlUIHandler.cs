@@ -994,7 +994,7 @@ namespace galvadex.Client.COMAddin.OL
 								eAction == EInspectorAction.iaReplyAllMail ||
 								eAction == EInspectorAction.iaForwardMail)
 						{
-							COlUtils.RemoveAllAttachments(oNewRespMailItem);
+							ClearOlAttachments(oNewRespMailItem);
 							// need to get rid off the recipients of the original e-mail as otherwise we'll might have dupables when the user adds the fwd/reply
 							// then we have to add proper recipients, which may lead to duplicated entries in case the fw:/re: is taken from an already secured e-mail
 							if (!selretecItem.hasExtraInfo ||

@@ -80,7 +80,6 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SyncSentItems
         {
             token = shutdownToken;
             syncTimer = new System.Timers.Timer(interval.TotalMilliseconds);
-            syncTimer.Elapsed += SyncTimerOnElapsed;
             // Any user activity drops the timer back to minInterval. Without activity, each tick
             // stretches it again (see IncreaseInterval).
             AddinModule.CurrentInstance.UserInteraction += (s, a) => {
@@ -454,9 +453,9 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SyncSentItems
         }
 
         /// <summary>
-        /// Triggers a send/receive and an AppFolders sync whose SyncEnd also starts a pass, and
-        /// starts the interval timer. It then runs a pass every 5 seconds until the shutdown token
-        /// is signalled; single passes are kept apart by the inProgrss guard.
+        /// Triggers a send/receive and an AppFolders sync whose SyncEnd also starts a pass. It then
+        /// runs a pass every 5 seconds until the shutdown token is signalled; single passes are
+        /// kept apart by the inProgrss guard.
         /// </summary>
         private async Task Start()
         {
@@ -467,7 +466,6 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SyncSentItems
                 var syncObject = cc.Add( olSession.SyncObjects.AppFolders );
                 syncObject.SyncEnd += AppFoldersOnSyncEnd;
                 syncObject.Start();
-                syncTimer.Start();
 
                 await Task.Run( () => {
                     do

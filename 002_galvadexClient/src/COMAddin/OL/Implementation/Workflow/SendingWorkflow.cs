@@ -29,7 +29,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Workflow
 
         private static void RemoveAllAttachments(_MailItem mailItem)
         {
-            COlUtils.RemoveAllAttachments(mailItem);
+            COlUIHandler.ClearOlAttachments(mailItem);
         }
 
         /// <summary>
