@@ -1075,21 +1075,7 @@ namespace galvadex.Client.COMAddin.OL.Panes
                         // Populate items from helper objects.
                         if (selretecItem != null && (message.PenInfo == null || message.PenInfo.IsBasic))
                         {
-                            binding = SecureAccountBinding.FromMailItem(mailItem, Guid.Parse(selretecItem.e2K.penGuid));
-                            if (binding == null)
-                            {
-                                throw new MessageRetrieverException(ToolbarErrorCodes.CannotRetrievePreActivation);
-                            }
-
-                            if (!binding.IsRegistered)
-                            {
-                                throw new MessageRetrieverException(ToolbarErrorCodes.CannotRetrievePendingRegistration);
-                            }
-
-                            if (binding.IsRegistered && !binding.IsActivated)
-                            {
-                                throw new MessageRetrieverException(ToolbarErrorCodes.CannotRetrievePreActivation);
-                            }
+                            binding = CheckBinding(SecureAccountBinding.FromMailItem(mailItem, Guid.Parse(selretecItem.e2K.penGuid)));
 
                             // Since we now have a binding, convert it to a view model.
                             message.PenInfo = binding.ToViewModel();
@@ -1186,6 +1172,29 @@ namespace galvadex.Client.COMAddin.OL.Panes
             {
                 this.ConfigureDS(e);
             }
+        }
+
+        /// <summary>
+        /// Throws the retrieval error for a missing, unregistered or not yet activated binding.
+        /// </summary>
+        internal static SecureAccountBinding CheckBinding(SecureAccountBinding binding)
+        {
+            if (binding == null)
+            {
+                throw new MessageRetrieverException(ToolbarErrorCodes.CannotRetrievePreActivation);
+            }
+
+            if (!binding.IsRegistered)
+            {
+                throw new MessageRetrieverException(ToolbarErrorCodes.CannotRetrievePendingRegistration);
+            }
+
+            if (binding.IsRegistered && !binding.IsActivated)
+            {
+                throw new MessageRetrieverException(ToolbarErrorCodes.CannotRetrievePreActivation);
+            }
+
+            return binding;
         }
 
         /// <summary>

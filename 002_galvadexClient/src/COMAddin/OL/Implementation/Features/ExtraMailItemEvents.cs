@@ -100,7 +100,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Features
             }
         }
 
-        private static string OlToRecipientType(Microsoft.Office.Interop.Outlook.OlMailRecipientType olType)
+        internal static string OlToRecipientType(Microsoft.Office.Interop.Outlook.OlMailRecipientType olType)
         {
             switch (olType)
             {

@@ -586,7 +586,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
         /// FYEOType "UniquePassword" maps to FYEO and "AccountPassword" to confidential; any other
         /// value clears both. A Status that does not parse leaves StatusEnum unchanged.
         /// </summary>
-        private static async Task CopyLoadedMessage(SecureMessageViewModel message, GetMessageResponse resp)
+        internal static async Task CopyLoadedMessage(SecureMessageViewModel message, GetMessageResponse resp)
         {
             await AddinModule.CurrentInstance.Runner.Run(() =>
             {

@@ -1,14 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using torvelia.Client.ToolbarUi;
 using torvelia.Client.ToolbarUi.ViewModels;
 using galvadex.Client.COMAddin.OL.Implementation.Accounts;
 using galvadex.Client.COMAddin.OL.Implementation.Extensions;
+using galvadex.Client.COMAddin.OL.Implementation.Features;
+using galvadex.Client.COMAddin.OL.Implementation.Reading;
+using galvadex.Client.COMAddin.OL.Implementation.SecureAttachments;
+using galvadex.Client.COMAddin.OL.Legacy;
 using galvadex.Client.COMAddin.OL.Legacy.Security;
+using galvadex.Client.COMAddin.OL.Panes;
 using galvadex.Client.COMAddin.OL.ViewModels;
 using Microsoft.Office.Interop.Outlook;
 using NLog;
@@ -61,12 +65,17 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                 password = CCryptoEngine.Decrypt(msg.Options.FyeoUnlockPassword);
             }
 
+            if (!string.IsNullOrEmpty(password))
+            {
+                msg.Options.FYEOUniquePassword = password;
+            }
+
             logger.Info($"Retrieving message {msg.MessageGuid}.");
             var result = await client.ExecuteTaskAsync(new GetMessage
             {
                 MessageGuid = msg.MessageGuid,
                 RetrieveBody = true
-            }, Method.GET, token, bypassCache, PasswordHeaders(password));
+            }, Method.GET, token, bypassCache, AttachmentRetriever.UnlockPasswordIfNeeded(msg));
             token.ThrowIfCancellationRequested();
 
             var response = result.Response;
@@ -75,21 +84,21 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                 return false;
             }
 
+            await MessageComposer.CopyLoadedMessage(msg, response);
             await AddinModule.CurrentInstance.Runner.RunInUIThread(() =>
             {
                 Fill(msg, response, binding);
-                if (!string.IsNullOrEmpty(password))
-                {
-                    msg.Options.FYEOUniquePassword = password;
-                }
-
                 if (msg.HasMailItem())
                 {
                     using (var cc = new CComContainer())
                     {
-                        AddinModule.CurrentInstance.RetrievedMessages.Add(msg.GetMailItem(cc), msg);
+                        var mailItem = msg.GetMailItem(cc);
+                        AddinModule.CurrentInstance.RetrievedMessages.Add(mailItem, msg);
+                        WriteToMailItem(msg, mailItem, binding);
                     }
                 }
+
+                msg.IsReady = true;
             });
 
             if (updateTracking && msg.Options.AllowTracking == true)
@@ -316,7 +325,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                     var recipient = cc.Add(recipients[i]);
                     message.Participants.Add(new PelleMexParticipant
                     {
-                        RecipientType = ToRecipientType((OlMailRecipientType)recipient.Type),
+                        RecipientType = ExtraMailItemEvents.OlToRecipientType((OlMailRecipientType)recipient.Type),
                         Name = recipient.Name,
                         EmailAddress = recipient.Address
                     });
@@ -326,37 +335,9 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
             message.ParticipantsChanged();
         }
 
-        private static string ToRecipientType(OlMailRecipientType type)
-        {
-            switch (type)
-            {
-                case OlMailRecipientType.olCC:
-                    return "CC:";
-                case OlMailRecipientType.olBCC:
-                    return "BCC:";
-                default:
-                    return "TO:";
-            }
-        }
-
         private static SecureAccountBinding GetBinding(SecureMessageViewModel msg)
         {
-            var binding = (msg.Binding ?? msg.PenInfo?.Binding) as SecureAccountBinding;
-            if (binding == null)
-            {
-                throw new MessageRetrieverException(ToolbarErrorCodes.CannotRetrievePreActivation);
-            }
-
-            if (!binding.IsRegistered)
-            {
-                throw new MessageRetrieverException(ToolbarErrorCodes.CannotRetrievePendingRegistration);
-            }
-
-            if (!binding.IsActivated)
-            {
-                throw new MessageRetrieverException(ToolbarErrorCodes.CannotRetrievePreActivation);
-            }
-
+            var binding = WpfPelleMexControl.CheckBinding((msg.Binding ?? msg.PenInfo?.Binding) as SecureAccountBinding);
             if (binding.IsBlocked)
             {
                 throw new MessageRetrieverException(ToolbarErrorCodes.CannotRetrieveBlockedActivation);
@@ -376,14 +357,31 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
             return await session.GetClient();
         }
 
-        private static IEnumerable<Tuple<string, string>> PasswordHeaders(string password)
+        /// <summary>
+        /// Writes the retrieved body into the Outlook item under the notification's signature (or
+        /// one made for the message when the item has none), keeps the notification in the session
+        /// for StoreKeeper and MessageHiding, and marks the item with the retrieval date.
+        /// </summary>
+        private static void WriteToMailItem(SecureMessageViewModel msg, _MailItem mailItem, SecureAccountBinding binding)
         {
-            if (string.IsNullOrEmpty(password))
+            var html = msg.IsNotificationHtml ?? mailItem.BodyFormat == OlBodyFormat.olFormatHTML;
+            msg.IsNotificationHtml = html;
+            msg.NotificationBody = msg.NotificationBody ?? (html ? mailItem.HTMLBody : mailItem.Body);
+            AddinModule.CurrentInstance.Sessions.GetSessionFromBinding(binding)?.SetNotificationText(msg.MessageGuid, msg.NotificationBody,
+                html ? NotificationFormat.Html : NotificationFormat.Text,
+                msg.Participants.Select(p => new MessageParticipant { ParticipantType = p.RecipientType, Name = p.Name, EmailAddress = p.EmailAddress }));
+            if (msg.Details.Body != null && msg.GetOriginalE2k() != null)
             {
-                return null;
+                msg.UpdateMailItem(mailItem);
+            }
+            else if (msg.Details.Body != null)
+            {
+                COlUIHandler.UpdateMailItemBody(mailItem, null, msg.Details.Body,
+                    msg.Details.BodyFormat == MessageBodyFormatEnum.Html ? OlBodyFormat.olFormatHTML : OlBodyFormat.olFormatPlain,
+                    msg.MakeE2k(Ee2mRetrievalStatus.rsRetrieved));
             }
 
-            return new[] { Tuple.Create("x-sm-password", Convert.ToBase64String(Encoding.UTF8.GetBytes(password))) };
+            msg.SetXHeader(mailItem, XHeaders.RetrievedDate, DateTime.UtcNow.ToString("o"));
         }
 
         /// <summary>
@@ -400,31 +398,11 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                 msg.Details.BodyFormat = bodyFormat;
             }
 
-            if (resp.MessageOptions != null)
-            {
-                msg.Options.AllowForward = resp.MessageOptions.AllowForward;
-                msg.Options.AllowReply = resp.MessageOptions.AllowReply;
-                msg.Options.AllowTracking = resp.MessageOptions.AllowTracking;
-                msg.Options.ShareTracking = resp.MessageOptions.ShareTracking;
-                msg.Options.IsFYEO = resp.MessageOptions.FYEOType == "UniquePassword";
-                msg.Options.IsConfidential = resp.MessageOptions.FYEOType == "AccountPassword";
-            }
-
-            msg.Options.IsExpirySet = resp.ExpiryDate != null;
-            msg.Options.ExpiryDate = resp.ExpiryDate;
             msg.IsExpired = resp.ExpiryDate != null && resp.ExpiryDate < DateTime.UtcNow;
             msg.HasAccess = resp.HasAccess;
 
             msg.TrackingInfo.MessageId = resp.Guid.ToString();
-            msg.TrackingInfo.DateCreated = resp.Date;
-            msg.TrackingInfo.ExpiryDate = resp.ExpiryDate;
-            msg.TrackingInfo.Method = "Secure Message";
-            if (EnumConverter.EnumTryParse(resp.Status, out MessageStatusEnum status))
-            {
-                msg.TrackingInfo.StatusEnum = status;
-            }
-
-            msg.IsRecalled = resp.RecallDate != null || status == MessageStatusEnum.RECALLED;
+            msg.IsRecalled = resp.RecallDate != null || msg.TrackingInfo.StatusEnum == MessageStatusEnum.RECALLED;
             msg.RecallReason = resp.RecallReason ?? string.Empty;
 
             msg.ClearParticipants();
@@ -485,11 +463,9 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
             msg.ShowDownloadAllEsigs = msg.ESignatureDocuments.Count > 1;
 
             msg.HeaderState = SecureMessageModuleState.Activated;
-            msg.OverviewState = SecureMessageModuleState.Activated;
             msg.SecurePoliciesState = SecureMessageModuleState.Activated;
             msg.SecureFilesState = msg.HasAttachments ? SecureMessageModuleState.Activated : SecureMessageModuleState.NotActivated;
             msg.EsigDocumentsState = msg.HasEsigDocuments ? SecureMessageModuleState.Activated : SecureMessageModuleState.NotActivated;
-            msg.TrackingState = SecureMessageModuleState.Activated;
 
             msg.IsRetrieved = true;
             msg.IsReading = true;
@@ -525,7 +501,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                 {
                     var mine = details.Where(d => string.Equals(d.ActorUserEmail, participant.EmailAddress, StringComparison.OrdinalIgnoreCase)).ToList();
                     participant.IsTracked = true;
-                    SetAction(mine, "MessageReceived", d => { participant.IsRetrieved = true; participant.ReceivedAt = d; });
+                    // The recipient's retrieval is the open in the pane; a later review keeps its own date.
+                    SetAction(mine, "MessageReceived", d => { participant.IsRetrieved = participant.IsOpened = true; participant.ReceivedAt = participant.OpenedAt = d; });
                     SetAction(mine, "MessageReviewed", d => { participant.IsOpened = true; participant.OpenedAt = d; });
                     SetAction(mine, "MessageReplied", d => { participant.IsReplied = true; participant.RepliedAt = d; });
                     SetAction(mine, "MessageForwarded", d => { participant.IsForwarded = true; participant.ForwardedAt = d; });

@@ -167,7 +167,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SecureAttachments
         /// For attachment requests in a secure message where the sender unlocks the password in .FYEOUniquePassword, 
         /// this builds a password x-sm-password header to do the decryption.
         /// </summary>
-        private IEnumerable<Tuple<string, string>> UnlockPasswordIfNeeded(SecureMessageViewModel message)
+        internal static IEnumerable<Tuple<string, string>> UnlockPasswordIfNeeded(SecureMessageViewModel message)
         {
             if (!string.IsNullOrEmpty(message.Options.FYEOUniquePassword))
             {
