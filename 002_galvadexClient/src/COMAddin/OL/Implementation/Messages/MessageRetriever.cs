@@ -358,21 +358,24 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
         }
 
         /// <summary>
-        /// Writes the retrieved body into the Outlook item under the notification's signature (or
-        /// one made for the message when the item has none), keeps the notification in the session
-        /// for StoreKeeper and MessageHiding, and marks the item with the retrieval date.
+        /// Writes the retrieved body into the Outlook item under the notification's signature, keeping
+        /// that notification in the session for StoreKeeper and MessageHiding; an item without one
+        /// (a synced sent item) gets a signature made for the message. Marks the retrieval date.
         /// </summary>
         private static void WriteToMailItem(SecureMessageViewModel msg, _MailItem mailItem, SecureAccountBinding binding)
         {
             var html = msg.IsNotificationHtml ?? mailItem.BodyFormat == OlBodyFormat.olFormatHTML;
             msg.IsNotificationHtml = html;
             msg.NotificationBody = msg.NotificationBody ?? (html ? mailItem.HTMLBody : mailItem.Body);
-            AddinModule.CurrentInstance.Sessions.GetSessionFromBinding(binding)?.SetNotificationText(msg.MessageGuid, msg.NotificationBody,
-                html ? NotificationFormat.Html : NotificationFormat.Text,
-                msg.Participants.Select(p => new MessageParticipant { ParticipantType = p.RecipientType, Name = p.Name, EmailAddress = p.EmailAddress }));
-            if (msg.Details.Body != null && msg.GetOriginalE2k() != null)
+            if (msg.GetOriginalE2k() != null)
             {
-                msg.UpdateMailItem(mailItem);
+                AddinModule.CurrentInstance.Sessions.GetSessionFromBinding(binding)?.SetNotificationText(msg.MessageGuid, msg.NotificationBody,
+                    html ? NotificationFormat.Html : NotificationFormat.Text,
+                    msg.Participants.Select(p => new MessageParticipant { ParticipantType = p.RecipientType, Name = p.Name, EmailAddress = p.EmailAddress }));
+                if (msg.Details.Body != null)
+                {
+                    msg.UpdateMailItem(mailItem);
+                }
             }
             else if (msg.Details.Body != null)
             {
