@@ -1477,8 +1477,9 @@ namespace galvadex.Client.COMAddin.OL.Panes
         }
 
         /// <summary>
-        /// Maps slip state to pane width. Unset and the minimum states use MiniWidth; the two-line
-        /// and maximum states use MaxiWidth; RegistrationReady and any other state use zero.
+        /// Maps slip state to pane width. Unset (Hidden) and the minimum states (the minimized ones)
+        /// use MiniWidth; the two-line and maximum states (error, reading and editing maximized, see
+        /// PelleMexState) use MaxiWidth; RegistrationReady and any other state use zero.
         /// </summary>
         private void UpdateWidth(PelleMexState pelleMexState)
         {

@@ -28,7 +28,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
 {
     /// <summary>
     /// Fetches a secure message from the portal of its account (GET /v1/messages/{guid}) and fills
-    /// the pane's view model with it: sender and recipients, body, options, tracking and attachments.
+    /// the pane's view model with it (sender and recipients, body, options, tracking and attachments),
+    /// then writes the body into the message's Outlook item and marks the model ready.
     /// FYEO and confidential messages need the unlock password, sent as the x-sm-password header;
     /// a missing or wrong password comes back as the service's error and is thrown to the caller.
     /// </summary>
