@@ -685,12 +685,19 @@ namespace Server
             return new SetESignatureDeadlineResponse();
         }
 
+        /// <summary>The type as the client names it (AttachmentTypeEnum); the other fields have no caller.</summary>
+        public object Any(UpdateAttachment request)
+        {
+            OwnAttachment(request.AttachmentGuid).Type = request.Type ?? "Standard";
+            return new UpdateAttachmentResponse();
+        }
+
         private T FillAttachment<T>(T s, StoredAttachment a) where T : AttachmentSummary
         {
             s.Guid = a.Guid;
             s.FileName = a.FileName;
             s.OriginalFileExtension = Path.GetExtension(a.FileName)?.TrimStart('.');
-            s.Type = "Standard";
+            s.Type = a.Type;
             s.FileSize = a.Length;
             s.Status = a.Status;
             s.UploadDate = a.UploadDate;

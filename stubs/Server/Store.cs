@@ -109,6 +109,7 @@ namespace Server
         public long Length { get; set; }
         public DateTime UploadDate { get; set; } = DateTime.UtcNow;
         public DateTime? ESignatureDeadline { get; set; }
+        public string Type { get; set; } = "Standard";
         public List<AttachmentPlaceholderChunk> Chunks { get; } = new List<AttachmentPlaceholderChunk>();
         public Dictionary<int, byte[]> Data { get; } = new Dictionary<int, byte[]>();
         public List<Signature> Signatures { get; } = new List<Signature>();

@@ -1,4 +1,6 @@
 using System;
+using System.Reflection;
+using System.Threading;
 using System.Runtime.Serialization;
 using AddinExpress.MSO;
 using galvadex.Client.COMAddin.OL;
@@ -8,7 +10,7 @@ namespace Tests.ImplementationB
     /// <summary>
     /// The add-in module as AddinModule.CurrentInstance, with only its Add-in Express base part run:
     /// its own constructor creates WPF commands, which Mono cannot load. The host application is
-    /// set as Add-in Express sets it.
+    /// set as Add-in Express sets it, the shutdown token source as the module's field sets it.
     /// </summary>
     internal static class AddinModuleWithoutWpf
     {
@@ -18,6 +20,8 @@ namespace Tests.ImplementationB
             GC.SuppressFinalize(module);
             typeof(ADXAddinModule).GetConstructor(Type.EmptyTypes).Invoke(module, null);
             typeof(ADXAddinModule).GetProperty("HostApplication").SetValue(module, hostApplication);
+            // its own field initializer, which its constructor would run
+            typeof(AddinModule).GetField("shutdownTokenSource", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(module, new CancellationTokenSource());
             return module;
         }
 

@@ -110,7 +110,7 @@ namespace Tests.QueueMonitor
         }
 
         [Fact]
-        public async Task CancelCommandStopsTheUploadAfterTheCurrentChunk()
+        public async Task CancelCommandStopsTheUploadAfterTheCurrentChunkAndTheAddinIsTold()
         {
             var attachment = await Queue();
             var m = Read(monitor);
@@ -137,6 +137,7 @@ namespace Tests.QueueMonitor
                 await Assert.ThrowsAnyAsync<OperationCanceledException>(() => task);
                 Assert.True(task.IsCanceled);
                 Assert.Equal(10, Read(addin).Data.ShowProgress.BytesUploaded);
+                Assert.Equal(attachment.AttachmentGuid, Read(addin).Data.ShowFailed.AttachmentGuid);
                 Assert.Equal(new[] { 1 }, server.Store.Attachments[attachment.AttachmentGuid].Data.Keys);
             }
             finally
@@ -149,21 +150,28 @@ namespace Tests.QueueMonitor
         public async Task ExpiredSessionAsksTheAddinForANewOneAndTheRetrySucceeds()
         {
             var attachment = await Queue();
+            // the auth token the add-in keeps from its sign-in
+            Assert.True(await client.GetAuthToken(cts.Token));
             server.Store.Sessions.Remove(client.SessionToken);
             var m = Read(monitor);
 
             var error = await Assert.ThrowsAsync<ZendaVoServicesException>(() => Upload(m, cts.Token));
             Assert.Equal("811", error.Response.ErrorCode);
 
-            // The add-in's end answers with a new session (QueueHandlerLauncher); the runner's read
-            // loop goes on meanwhile and gets the message again once it is re-enqueued.
+            // The add-in's end answers with a new session as QueueHandlerLauncher's ResetSession
+            // branch does (its read loop runs only beside a started monitor, which Mono cannot
+            // start); the runner's read loop goes on meanwhile and gets the message again once it
+            // is re-enqueued.
+            ZendaVoClient.LocalCacheRootPath = Path.Combine(root, "sessions");
+            binding.PublicServiceInfo = new PublicGetServiceResponse();
             var again = Task.Run(() => monitor.Queue.ReadObject(cts.Token));
             var addinEnd = Task.Run(async () =>
             {
                 var request = addin.Queue.ReadObject(cts.Token);
                 Assert.Equal(binding.GetKey(), request.Data.ResetSession.BindingKey);
-                Assert.True(await client.Login(binding.PortalUser, "secret", cts.Token));
-                addin.Queue.WriteObject(new ClientServiceCommand { ResetSessionResponse = new ResetSessionResponse { ServiceUrl = client.BaseUrl.AbsoluteUri, SessionToken = client.SessionToken } }, false);
+                var s = await new SessionManager { AppName = "Tests", AppVersion = "1.0.0.0" }.GetSessionFromBinding(() => binding).GetClient(true, false);
+                Assert.True(await s.ReAuthenticate(cts.Token));
+                addin.Queue.WriteObject(new ClientServiceCommand { ResetSessionResponse = new ResetSessionResponse { ServiceUrl = s.BaseUrl.AbsoluteUri, SessionToken = s.SessionToken } }, false);
                 request.Ack();
             });
             var state = monitor.ResetSession(attachment.BindingKey);

@@ -2,13 +2,34 @@ using System;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
+using galvadex.Client.COMAddin.OL.Implementation.Utilities;
 using MelraRia.ClientLib.Attachments.Queue;
+using Microsoft.Office.Interop.Outlook;
+using Tests.ImplementationB;
 using Xunit;
 
 namespace Tests.ZendaVo
 {
+    [Collection("CConfig")]
     public class AttachmentQueuesTests
     {
+        [Fact]
+        public void FailedLaunchOfTheMonitorLeavesTheNextStartFreeToTryAgain()
+        {
+            // Under Mono the monitor cannot be started where QueueHandlerLauncher looks for it.
+            AddinModuleWithoutWpf.Create(new ApplicationClass("Tests", "Ann", "ann@example.test")).AttachmentQueues =
+                new AttachmentQueues(Path.Combine(Path.GetTempPath(), "aq-" + Guid.NewGuid().ToString("N")));
+            try
+            {
+                Assert.False(QueueHandlerLauncher.Start());
+                Assert.False(QueueHandlerLauncher.Start());
+            }
+            finally
+            {
+                AddinModuleWithoutWpf.Release();
+            }
+        }
+
         [Fact]
         public async Task UploadGoesToMonitorAndSessionRequestIsAnswered()
         {

@@ -12,6 +12,7 @@ using RestSharp;
 using Server;
 using Xunit;
 using ZendaVo.API.ServiceModel;
+using ZendaVo.Messaging.API.ServiceModel.Enumerations;
 using ZendaVo.Messaging.API.ServiceModel.Services;
 
 namespace Tests.ZendaVo
@@ -125,6 +126,23 @@ namespace Tests.ZendaVo
             Assert.Equal("Uploaded", details.Status);
             Assert.Equal(3, details.ChunkCount);
             Assert.Equal(content, server.Store.Attachments[attachment.AttachmentGuid].Content());
+        }
+
+        [Fact]
+        public async Task ESignatureDocumentIsPreCreatedWithItsTypeAndDeadline()
+        {
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pdf");
+            File.WriteAllText(path, "contract");
+            await LogIn();
+            var messageGuid = (await client.ExecuteTaskAsync(new PreCreateMessage(), Method.POST, CancellationToken.None)).Response.MessageGuid;
+            // as AttachmentHandler hands an e-signature document to the queue
+            var document = new MelraRiaAttachment(path) { AttachmentType = AttachmentTypeEnum.ESign, Deadline = DateTime.Now.AddDays(7) };
+
+            await new ChunkedAttachmentUploader().Upload(client, messageGuid, new List<MelraRiaAttachment> { document }, CancellationToken.None, true);
+
+            var details = (await client.ExecuteTaskAsync(new GetAttachment { AttachmentGuid = document.AttachmentGuid }, Method.GET, CancellationToken.None, bypassCache: true)).Response;
+            Assert.Equal("ESign", details.Type);
+            Assert.True((details.ESignatureDeadline.Value.ToUniversalTime() - document.Deadline.Value.ToUniversalTime()).Duration() < TimeSpan.FromSeconds(1));
         }
 
         [Fact]

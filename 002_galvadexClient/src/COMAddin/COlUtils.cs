@@ -430,7 +430,8 @@ namespace galvadex.Client.COMAddin.OL
             public EErrorCondition ErrorCode { get; set; }
             public string ErrorMessage { get; set; }
 
-            public int TotalRecipientsCount => Recipients.Count;
+            /// <summary>The item's recipients, resolved or not.</summary>
+            public int TotalRecipientsCount { get; private set; }
             public IEnumerable<string> To => AddressesOf(OlMailRecipientType.olTo);
             public IEnumerable<string> Cc => AddressesOf(OlMailRecipientType.olCC);
             public IEnumerable<string> Bcc => AddressesOf(OlMailRecipientType.olBCC);
@@ -461,6 +462,7 @@ namespace galvadex.Client.COMAddin.OL
                             mailItem.Save();
                         var recipients = container.Add(mailItem.Recipients);
                         recipients.ResolveAll();
+                        result.TotalRecipientsCount = recipients.Count;
                         for (int i = 1; i <= recipients.Count; i++)
                         {
                             var recipient = container.Add(recipients[i]);

@@ -15,7 +15,8 @@ namespace MelraRia.ClientLib.Attachments
     /// <summary>
     /// The queue monitor's upload of one queued attachment, pre-created by the add-in: the chunks
     /// go to UploadFileData.ServiceUri with its session token, and the progress goes back to the
-    /// add-in as ShowProgress (ShowFailed on a failure the add-in cannot mend with a new session).
+    /// add-in as ShowProgress (ShowFailed on a cancel or a failure the add-in cannot mend with a new
+    /// session).
     /// </summary>
     public class AttachmentUploader
     {
@@ -66,7 +67,7 @@ namespace MelraRia.ClientLib.Attachments
                 await uploader.UploadChunks(client, attachment, token);
                 item.UploadFile.Status = "Done";
             }
-            catch (Exception e) when (!(e is OperationCanceledException))
+            catch (Exception e)
             {
                 if ((e as ZendaVoServicesException)?.Response?.ErrorCode != "811")
                     queues.Queue.WriteObject(new ClientServiceCommand { ShowFailed = new ShowFailed { AttachmentGuid = attachment.AttachmentGuid } }, false);

@@ -8,6 +8,7 @@ using NLog;
 using RestSharp;
 using ServiceStack;
 using MelraRia.ClientLib.Models;
+using ZendaVo.Messaging.API.ServiceModel.Enumerations;
 using ZendaVo.Messaging.API.ServiceModel.Services;
 
 namespace MelraRia.ClientLib.Attachments
@@ -31,8 +32,9 @@ namespace MelraRia.ClientLib.Attachments
     /// <summary>
     /// Uploads files to a message in chunks. The attachments are first pre-created on the server
     /// (PreCreateAttachments), which gives each its guid and the chunks to send; each chunk is then
-    /// posted (UploadAttachmentChunk) with its bytes as the "upload" file. StartChunk lets an
-    /// interrupted upload go on from the chunk where it stopped.
+    /// posted (UploadAttachmentChunk) with its bytes as the "upload" file. An e-signature document's
+    /// type (UpdateAttachment) and deadline (SetESignatureDeadline) are sent after its pre-create.
+    /// StartChunk lets an interrupted upload go on from the chunk where it stopped.
     /// </summary>
     public class ChunkedAttachmentUploader
     {
@@ -81,6 +83,10 @@ namespace MelraRia.ClientLib.Attachments
                 missing[i].AttachmentGuid = placeholders[i].AttachmentGuid;
                 missing[i].StartChunk = 0;
                 missing[i].PreCreateAction?.Invoke(missing[i]);
+                if (missing[i].AttachmentType != AttachmentTypeEnum.Attached)
+                    await client.ExecuteTaskAsync(new UpdateAttachment { AttachmentGuid = missing[i].AttachmentGuid, Type = missing[i].AttachmentType.ToString() }, Method.PUT, token, bypassCache: true, cacheResult: false);
+                if (missing[i].Deadline != null)
+                    await client.ExecuteTaskAsync(new SetESignatureDeadline { AttachmentGuid = missing[i].AttachmentGuid, ESignatureDeadline = missing[i].Deadline }, Method.PUT, token, bypassCache: true, cacheResult: false);
             }
         }
 

@@ -124,8 +124,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Utilities
                         if (cmd == null)
                             continue;
 
-                        // The monitor asks for a fresh session; a new client is forced and its
-                        // token and base URL are sent back on the same pipe.
+                        // The monitor asks for a fresh session; the client re-authenticates with
+                        // its auth token, and the new token and base URL go back on the same pipe.
                         if (cmd.ResetSession != null)
                         {
                             var binding = SecureAccountBinding.FromKey(cmd.ResetSession.BindingKey);
@@ -137,6 +137,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Utilities
                             Task.WaitAll(Task.Run(async () =>
                             {
                                 var s = await AddinModule.CurrentInstance.Sessions.GetSessionFromBinding(binding).GetClient(true, false);
+                                await s.ReAuthenticate(AddinModule.CurrentInstance.ShutdownToken);
                                 session = (string)s.SessionToken;
                                 uri = ((RestClient)s).BaseUrl.AbsoluteUri;
 
@@ -238,8 +239,11 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Utilities
             }
             catch (Exception ex)
             {
-                // A failed launch is logged and reported as false rather than thrown.
+                // A failed launch is logged and reported as false rather than thrown; the pipes
+                // are closed, so the next Start makes new ones and tries again.
                 logger.Info(ex, "Async Upload failed: Couldn't start qm.");
+                qmProcess = null;
+                queues.Stop();
                 return false;
             }
         }

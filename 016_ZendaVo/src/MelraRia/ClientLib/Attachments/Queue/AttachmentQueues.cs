@@ -99,7 +99,11 @@ namespace MelraRia.ClientLib.Attachments.Queue
             }
         }
 
-        public void Dispose()
+        /// <summary>
+        /// Closes the pipes, so that the next Start makes new ones (the add-in's end, when the queue
+        /// monitor could not be started on them).
+        /// </summary>
+        public void Stop()
         {
             lock (Queue)
             {
@@ -107,6 +111,11 @@ namespace MelraRia.ClientLib.Attachments.Queue
                     Queue.Close();
                 running = false;
             }
+        }
+
+        public void Dispose()
+        {
+            Stop();
             lock (namedQueues)
             {
                 foreach (var q in namedQueues.Values)

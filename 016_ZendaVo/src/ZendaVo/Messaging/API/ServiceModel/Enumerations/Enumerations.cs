@@ -1,18 +1,19 @@
 namespace ZendaVo.Messaging.API.ServiceModel.Enumerations
 {
     /// <summary>
-    /// Life of an attachment from the add-in's first sight of it to the server's last word.
+    /// Life of an attachment from the add-in's first sight of it to the server's last word. None,
+    /// Uploading and Populated, what the add-in's callers hand to the upload, are aliases of New.
     /// </summary>
     public enum AttachmentStatusEnum
     {
         None,
-        New,
+        New = None,
         Created,
         Pending,
-        Uploading,
+        Uploading = New,
         Uploaded,
         Processing,
-        Populated,
+        Populated = New,
         Ready,
         Attached,
         Completed,
