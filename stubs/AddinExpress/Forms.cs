@@ -13,13 +13,13 @@ using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace AddinExpress.OL
 {
-    public enum ADXOlExplorerLayout
-    {
-        Unknown = 0, RightSubpane = 1, LeftSubpane = 2, TopSubpane = 3, BottomSubpane = 4, WebViewPane = 5,
-        FolderView = 6, BottomNavigationPane = 7, BottomReadingPane = 11, RightReadingPane = 12, BottomTodoBar = 13,
-        InspectorPane = 101, DockLeft = 14, DockRight = 15, DockTop = 16, DockBottom = 17
-    }
-    public enum ADXOlInspectorLayout { Unknown = 0, RightSubpane = 1, LeftSubpane = 2, TopSubpane = 3, BottomSubpane = 4, InspectorRegion = 5, CompleteReplacement = 6, DockLeft = 100, DockRight = 101, DockTop = 102, DockBottom = 103 }
+    /// <summary>
+    /// Where a form shows in explorers. InspectorPane is the default (0), which the module's designer leaves unset:
+    /// such an item is a form of inspectors only (the module's GetInspectorForm looks for it there).
+    /// </summary>
+    public enum ADXOlExplorerLayout { InspectorPane = 0, BottomReadingPane = 11, BottomTodoBar = 13, RightReadingPane = 101 }
+    /// <summary>Where a form shows in inspectors; Unknown (the default): in none.</summary>
+    public enum ADXOlInspectorLayout { Unknown = 0, TopSubpane = 3, DockBottom = 103 }
     [Flags] public enum ADXOlExplorerItemTypes { olNone = 0, olMailItem = 1, olAppointmentItem = 2, olContactItem = 4, olTaskItem = 8 }
     [Flags] public enum ADXOlInspectorItemTypes { olNone = 0, olMail = 512 }
     public enum ADXOlCachingStrategy { None = 0, OneInstanceForAllFolders = 1, OneInstanceForAllFoldersAndExplorers = 2 }
@@ -206,7 +206,7 @@ namespace AddinExpress.OL
         {
             if (!hookedExplorers.Add(e))
                 return;
-            foreach (var item in Items.Where(x => x.Enabled && x.ExplorerItemTypes != ADXOlExplorerItemTypes.olNone && x.ExplorerLayout != ADXOlExplorerLayout.Unknown && x.ExplorerLayout != ADXOlExplorerLayout.InspectorPane))
+            foreach (var item in Items.Where(x => x.Enabled && x.ExplorerItemTypes != ADXOlExplorerItemTypes.olNone && x.ExplorerLayout != ADXOlExplorerLayout.InspectorPane))
                 EnsureForm(item, e);
             var folder = e.CurrentFolder;
             e.SelectionChange += () =>

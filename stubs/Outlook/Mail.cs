@@ -27,11 +27,10 @@ namespace Microsoft.Office.Interop.Outlook
         {
             this.app = app;
             this.folder = folder;
-            Recipients = new RecipientsClass(app, this);
-            Attachments = new AttachmentsClass(app, this);
+            Recipients = new RecipientsClass(app);
+            Attachments = new AttachmentsClass(this);
             UserProperties = new UserPropertiesClass(this);
             Props = new MapiProps { Computed = ComputedProperty };
-            CreationTime = LastModificationTime = DateTime.Now;
             var user = app.Session.CurrentUser;
             SenderName = user.Name;
             SenderEmailAddress = user.Address;
@@ -50,7 +49,6 @@ namespace Microsoft.Office.Interop.Outlook
 
         void Changed(string name)
         {
-            LastModificationTime = DateTime.Now;
             Saved = false;
             PropertyChange?.Invoke(name);
         }
@@ -63,7 +61,7 @@ namespace Microsoft.Office.Interop.Outlook
                 case 0x0E1D: return Subject;
                 case 0x1000: return Body;
                 case 0x1013: return HTMLBody;
-                case 0x001A: return MessageClass;
+                case 0x001A: return "IPM.Note";
                 case 0x0C1A: return SenderName;
                 case 0x0C1F: return SenderEmailAddress;
                 case 0x0075: return received ? app.Session.CurrentUser.Address : null;
@@ -91,7 +89,6 @@ namespace Microsoft.Office.Interop.Outlook
         public NameSpace Session => app.Session;
         public object Parent => folder;
         public string EntryID { get; private set; }
-        public string MessageClass { get; set; } = "IPM.Note";
         public string Subject { get => subject; set { Check(); subject = value ?? ""; Changed("Subject"); } }
         public string Body
         {
@@ -121,46 +118,32 @@ namespace Microsoft.Office.Interop.Outlook
         public string CC { get => Names(OlMailRecipientType.olCC); set { SetNames(OlMailRecipientType.olCC, value); Changed("CC"); } }
         public string BCC { get => Names(OlMailRecipientType.olBCC); set { SetNames(OlMailRecipientType.olBCC, value); Changed("BCC"); } }
         public Recipients Recipients { get; }
-        public Recipients ReplyRecipients => new RecipientsClass(app, this);
-        public string ReplyRecipientNames => "";
+        public Recipients ReplyRecipients => new RecipientsClass(app);
         public string SenderName { get; internal set; }
         public string SenderEmailAddress { get; internal set; }
-        public string SenderEmailType => "SMTP";
+        public string SenderEmailType => AddressEntryClass.IsExchange(SenderEmailAddress) ? "EX" : "SMTP";
         public AddressEntry Sender
         {
-            get => new AddressEntryClass(app, (NameSpaceClass)app.Session, SenderName, SenderEmailAddress);
+            get => new AddressEntryClass(SenderName, SenderEmailAddress);
             set { SenderName = value?.Name; SenderEmailAddress = value?.Address; }
         }
         public Account SendUsingAccount { get; set; }
-        public string SentOnBehalfOfName { get; set; } = "";
         public DateTime SentOn { get; internal set; } = new DateTime(4501, 1, 1);
         public DateTime ReceivedTime { get; internal set; } = new DateTime(4501, 1, 1);
         public string ReceivedByName => received ? app.Session.CurrentUser.Name : "";
         public string ReceivedByEntryID => received ? app.Session.CurrentUser.EntryID : null;
-        public string ConversationID { get; internal set; } = Ids.New();
         public string ConversationTopic { get; internal set; }
         public string ConversationIndex { get; internal set; } = (Ids.New() + Ids.New()).Substring(0, 44);
         public string Categories { get; set; }
-        public OlImportance Importance { get; set; } = OlImportance.olImportanceNormal;
-        public OlSensitivity Sensitivity { get; set; }
         public bool UnRead { get; set; }
-        public bool Submitted { get; private set; }
-        public bool DeleteAfterSubmit { get; set; }
-        public bool IsConflict => false;
-        public int InternetCodepage { get; set; } = 65001;
-        public object RTFBody { get => Encoding.ASCII.GetBytes("{\\rtf1 " + body + "}"); set { } }
         public MAPIFolder SaveSentMessageFolder { get; set; }
         public bool ReadReceiptRequested { get; set; }
         public bool OriginatorDeliveryReportRequested { get; set; }
         public bool Saved { get; private set; }
         public bool Sent { get; private set; }
-        public int Size => Encoding.UTF8.GetByteCount(body + html + subject) + Attachments.Cast<Attachment>().Sum(a => a.Size);
-        public DateTime CreationTime { get; private set; }
-        public DateTime LastModificationTime { get; private set; }
         public Attachments Attachments { get; }
         public UserProperties UserProperties { get; }
-        public ItemProperties ItemProperties => new ItemPropertiesClass(this);
-        public PropertyAccessor PropertyAccessor => new PropertyAccessorClass(this, Props);
+        public PropertyAccessor PropertyAccessor => new PropertyAccessorClass(Props);
         public Inspector GetInspector => inspector ?? new InspectorClass(app, this);
         public object MAPIOBJECT => this;
 
@@ -196,13 +179,6 @@ namespace Microsoft.Office.Interop.Outlook
                 return;
             MoveInto(folder ?? (FolderClass)app.Session.GetDefaultFolder(OlDefaultFolders.olFolderDrafts));
             Saved = true;
-        }
-
-        public void SaveAs(string Path, object Type = null)
-        {
-            var format = Type is OlSaveAsType t ? t : OlSaveAsType.olMSG;
-            var text = format == OlSaveAsType.olHTML ? HTMLBody : format == OlSaveAsType.olTXT ? "Subject: " + Subject + "\r\n\r\n" + Body : TransportHeaders() + "\r\n" + Body;
-            File.WriteAllText(Path, text);
         }
 
         public void Close(OlInspectorClose SaveMode)
@@ -259,11 +235,9 @@ namespace Microsoft.Office.Interop.Outlook
         {
             var c = new MailItemClass(app, target)
             {
-                subject = subject, body = body, html = html, format = format, MessageClass = MessageClass,
+                subject = subject, body = body, html = html, format = format,
                 SenderName = SenderName, SenderEmailAddress = SenderEmailAddress, Categories = Categories,
-                Importance = Importance, Sensitivity = Sensitivity, ConversationID = ConversationID,
                 ConversationTopic = ConversationTopic, ConversationIndex = ConversationIndex, Sent = Sent, SentOn = SentOn,
-                Submitted = Submitted,
             };
             Array.Copy(searchKey, c.searchKey, searchKey.Length);
             foreach (RecipientClass r in Recipients)
@@ -273,15 +247,6 @@ namespace Microsoft.Office.Interop.Outlook
             foreach (UserPropertyClass p in UserProperties)
                 c.UserProperties.Add(p.Name, p.Type).Value = p.Value;
             Props.CopyTo(c.Props);
-            return c;
-        }
-
-        public object Copy()
-        {
-            Check();
-            var c = Clone(folder);
-            if (folder != null)
-                c.MoveInto(folder);
             return c;
         }
 
@@ -298,7 +263,6 @@ namespace Microsoft.Office.Interop.Outlook
             var topic = ConversationTopic ?? Subject;
             r.subject = prefix + topic;
             r.ConversationTopic = topic;
-            r.ConversationID = ConversationID;
             r.ConversationIndex = ConversationIndex + Ids.New().Substring(0, 10);
             r.format = format;
             var header = "From: " + SenderName + " <" + SenderEmailAddress + ">\r\nSent: " + SentOn.ToString("f") + "\r\nTo: " + To + "\r\nSubject: " + Subject;
@@ -357,7 +321,7 @@ namespace Microsoft.Office.Interop.Outlook
 
         /// <summary>
         /// Sends: the item's Send event, then the application's ItemSend (either may cancel); then the item leaves
-        /// Drafts and its window, and a copy is filed in Sent Items (or SaveSentMessageFolder) unless DeleteAfterSubmit.
+        /// Drafts and its window, and a copy is filed in Sent Items (or SaveSentMessageFolder).
         /// A copy addressed to this profile's own address arrives in the Inbox.
         /// </summary>
         public void Send()
@@ -369,7 +333,6 @@ namespace Microsoft.Office.Interop.Outlook
             Send_?.Invoke(ref cancel);
             if (cancel || !app.RaiseItemSend(this))
                 return;
-            Submitted = true;
             Sent = true;
             SentOn = DateTime.Now;
             var user = app.Session.CurrentUser;
@@ -382,13 +345,10 @@ namespace Microsoft.Office.Interop.Outlook
                 i.Closed();
             }
             folder?.items.RemoveItem(this);
-            if (!DeleteAfterSubmit)
-            {
-                var sentFolder = (FolderClass)(SaveSentMessageFolder ?? app.Session.GetDefaultFolder(OlDefaultFolders.olFolderSentMail));
-                var copy = Clone(sentFolder);
-                copy.Saved = true;
-                copy.MoveInto(sentFolder);
-            }
+            var sentFolder = (FolderClass)(SaveSentMessageFolder ?? app.Session.GetDefaultFolder(OlDefaultFolders.olFolderSentMail));
+            var copy = Clone(sentFolder);
+            copy.Saved = true;
+            copy.MoveInto(sentFolder);
             if (Recipients.Cast<Recipient>().Any(r => string.Equals(r.Address, user.Address, StringComparison.OrdinalIgnoreCase)))
             {
                 var incoming = Clone(null);
@@ -432,9 +392,7 @@ namespace Microsoft.Office.Interop.Outlook
     public class RecipientsClass : List<RecipientClass>, Recipients
     {
         readonly ApplicationClass app;
-        public RecipientsClass(ApplicationClass app, object parent) { this.app = app; Parent = parent; }
-        public Application Application => app;
-        public object Parent { get; }
+        public RecipientsClass(ApplicationClass app) { this.app = app; }
         [System.Runtime.CompilerServices.IndexerName("_Default")] public Recipient this[object Index] => Item(Index);
         public Recipient Item(object Index) => Index is int i ? base[i - 1] : Find(r => r.Name == (string)Index || r.Address == (string)Index);
         internal void AddRecipient(RecipientClass r)
@@ -461,7 +419,6 @@ namespace Microsoft.Office.Interop.Outlook
         readonly ApplicationClass app;
         internal object parent;
         internal bool resolved;
-        readonly MapiProps props;
 
         public RecipientClass(ApplicationClass app, object parent, string name, string address, OlMailRecipientType type)
         {
@@ -470,7 +427,6 @@ namespace Microsoft.Office.Interop.Outlook
             Name = string.IsNullOrEmpty(name) ? address : name;
             Address = address;
             Type = (int)type;
-            props = new MapiProps { Computed = id => id == 0x39FE || id == 0x3003 ? Address : id == 0x3001 ? Name : id == 0x3002 ? "SMTP" : null };
         }
 
         internal static RecipientClass Parse(ApplicationClass app, object parent, string text, OlMailRecipientType type)
@@ -481,20 +437,17 @@ namespace Microsoft.Office.Interop.Outlook
                 : new RecipientClass(app, parent, text.Trim(), text.Contains("@") ? text.Trim() : null, type);
         }
 
-        public Application Application => app;
-        public object Parent => parent;
         public string Name { get; }
         public string Address { get; private set; }
         public AddressEntry AddressEntry
         {
-            get => Address == null ? null : new AddressEntryClass(app, (NameSpaceClass)app.Session, Name, Address);
+            get => Address == null ? null : new AddressEntryClass(Name, Address);
             set => Address = value?.Address;
         }
         public string EntryID => Address == null ? null : AddressEntryClass.IdFor(Name, Address);
         public int Index => parent is RecipientsClass rc ? rc.IndexOf(this) : 0;
         public int Type { get; set; }
         public bool Resolved => resolved;
-        public PropertyAccessor PropertyAccessor => new PropertyAccessorClass(this, props);
         public bool Resolve()
         {
             resolved = Address != null;
@@ -504,20 +457,19 @@ namespace Microsoft.Office.Interop.Outlook
         public override string ToString() => Name;
     }
 
-    /// <summary>An SMTP address entry; its ID carries the name and address.</summary>
+    /// <summary>An address entry; its ID carries the name and address, its type follows the address (Exchange or SMTP).</summary>
     public class AddressEntryClass : ExchangeUser
     {
-        readonly ApplicationClass app;
-        readonly MapiProps props;
+        string type;
 
-        public AddressEntryClass(ApplicationClass app, NameSpaceClass ns, string name, string address)
+        public AddressEntryClass(string name, string address)
         {
-            this.app = app;
-            Session = ns;
             Name = name;
             Address = address;
-            props = new MapiProps { Computed = id => id == 0x39FE || id == 0x3003 ? Address : id == 0x3001 ? Name : id == 0x3002 ? Type : id == 0x800F ? (object)new object[] { "SMTP:" + Address } : null };
         }
+
+        /// <summary>An Exchange (legacyExchangeDN) address, "/o=org/ou=.../cn=name", as against an SMTP one.</summary>
+        public static bool IsExchange(string address) => address?.StartsWith("/o=", StringComparison.OrdinalIgnoreCase) == true;
 
         internal static string IdFor(string name, string address) =>
             "00000000812B1FA4BEA310199D6E00DD010F5402" + BitConverter.ToString(Encoding.UTF8.GetBytes((name ?? "") + "\u0001" + address)).Replace("-", "");
@@ -533,31 +485,23 @@ namespace Microsoft.Office.Interop.Outlook
             return parts.Length == 2 ? Tuple.Create(parts[0], parts[1]) : null;
         }
 
-        public Application Application => app;
-        public OlObjectClass Class => OlObjectClass.olAddressEntry;
-        public NameSpace Session { get; }
-        public object Parent => Session;
         public string Address { get; set; }
         public string Name { get; set; }
-        public string Type { get; set; } = "SMTP";
+        public string Type { get => type ?? (IsExchange(Address) ? "EX" : "SMTP"); set => type = value; }
         public string ID => IdFor(Name, Address);
-        public int DisplayType => (int)OlDisplayType.olUser;
-        public OlAddressEntryUserType AddressEntryUserType => OlAddressEntryUserType.olSmtpAddressEntry;
-        public PropertyAccessor PropertyAccessor => new PropertyAccessorClass(this, props);
+        public OlAddressEntryUserType AddressEntryUserType => Type == "EX" ? OlAddressEntryUserType.olExchangeUserAddressEntry : OlAddressEntryUserType.olSmtpAddressEntry;
         public object MAPIOBJECT => this;
-        public string PrimarySmtpAddress => Address;
-        /// <summary>Not an Exchange user: null, as Outlook returns for SMTP entries.</summary>
-        public ExchangeUser GetExchangeUser() => null;
+        /// <summary>No directory here knows an Exchange user's SMTP address: empty, as Outlook gives when the directory has none.</summary>
+        public string PrimarySmtpAddress => "";
+        /// <summary>The Exchange user of an Exchange entry; null for SMTP entries, as Outlook returns.</summary>
+        public ExchangeUser GetExchangeUser() => Type == "EX" ? this : null;
         public override string ToString() => Name;
     }
 
     public class AttachmentsClass : List<AttachmentClass>, Attachments
     {
-        readonly ApplicationClass app;
         readonly MailItemClass item;
-        public AttachmentsClass(ApplicationClass app, MailItemClass item) { this.app = app; this.item = item; }
-        public Application Application => app;
-        public object Parent => item;
+        public AttachmentsClass(MailItemClass item) { this.item = item; }
         [System.Runtime.CompilerServices.IndexerName("_Default")] public Attachment this[object Index] => Item(Index);
         public Attachment Item(object Index) => Index is int i ? base[i - 1] : Find(a => a.FileName == (string)Index);
 
@@ -566,9 +510,9 @@ namespace Microsoft.Office.Interop.Outlook
         {
             AttachmentClass a;
             if (Source is string path)
-                a = new AttachmentClass(app, item, Path.GetFileName(path), File.ReadAllBytes(path), Type is OlAttachmentType t ? t : OlAttachmentType.olByValue);
+                a = new AttachmentClass(item, Path.GetFileName(path), File.ReadAllBytes(path), Type is OlAttachmentType t ? t : OlAttachmentType.olByValue);
             else if (Source is MailItemClass mail)
-                a = new AttachmentClass(app, item, (mail.Subject ?? "item") + ".msg", Encoding.UTF8.GetBytes(mail.Body ?? ""), OlAttachmentType.olEmbeddeditem);
+                a = new AttachmentClass(item, (mail.Subject ?? "item") + ".msg", Encoding.UTF8.GetBytes(mail.Body ?? ""), OlAttachmentType.olEmbeddeditem);
             else
                 throw new COMException("Unsupported attachment source.");
             if (DisplayName is string dn && dn.Length > 0)
@@ -583,7 +527,7 @@ namespace Microsoft.Office.Interop.Outlook
             return a;
         }
 
-        internal void AddCopy(AttachmentClass a) => base.Add(new AttachmentClass(app, item, a.FileName, a.Data, a.Type) { DisplayName = a.DisplayName });
+        internal void AddCopy(AttachmentClass a) => base.Add(new AttachmentClass(item, a.FileName, a.Data, a.Type) { DisplayName = a.DisplayName });
 
         public void Remove(int Index)
         {
@@ -596,13 +540,12 @@ namespace Microsoft.Office.Interop.Outlook
 
     public class AttachmentClass : Attachment
     {
-        readonly ApplicationClass app;
+        readonly MailItemClass parent;
         readonly MapiProps props;
 
-        public AttachmentClass(ApplicationClass app, MailItemClass parent, string fileName, byte[] data, OlAttachmentType type)
+        public AttachmentClass(MailItemClass parent, string fileName, byte[] data, OlAttachmentType type)
         {
-            this.app = app;
-            Parent = parent;
+            this.parent = parent;
             FileName = fileName;
             DisplayName = fileName;
             Data = data;
@@ -611,22 +554,18 @@ namespace Microsoft.Office.Interop.Outlook
         }
 
         public byte[] Data { get; }
-        public Application Application => app;
-        public OlObjectClass Class => OlObjectClass.olAttachment;
-        public object Parent { get; }
         public string DisplayName { get; set; }
         public string FileName { get; }
         public string PathName => "";
-        public int Index => (Parent as MailItemClass)?.Attachments is AttachmentsClass ac ? ac.IndexOf(this) + 1 : 0;
+        public int Index => parent.Attachments is AttachmentsClass ac ? ac.IndexOf(this) + 1 : 0;
         public int Position { get; set; }
         public int Size => Data.Length;
         public OlAttachmentType Type { get; }
-        public PropertyAccessor PropertyAccessor => new PropertyAccessorClass(this, props);
-        public object MAPIOBJECT => this;
+        public PropertyAccessor PropertyAccessor => new PropertyAccessorClass(props);
         public void SaveAsFile(string Path) => File.WriteAllBytes(Path, Data);
         public void Delete()
         {
-            if (Parent is MailItemClass m && m.Attachments is AttachmentsClass ac && ac.Contains(this))
+            if (parent.Attachments is AttachmentsClass ac && ac.Contains(this))
                 ac.Remove(Index);
         }
         public override string ToString() => DisplayName;
@@ -636,9 +575,7 @@ namespace Microsoft.Office.Interop.Outlook
     {
         readonly MailItemClass item;
         public UserPropertiesClass(MailItemClass item) { this.item = item; }
-        public object Parent => item;
-        [System.Runtime.CompilerServices.IndexerName("_Default")] public UserProperty this[object Index] => Item(Index);
-        public UserProperty Item(object Index) => Index is int i ? base[i - 1] : Find(p => string.Equals(p.Name, (string)Index, StringComparison.OrdinalIgnoreCase));
+        [System.Runtime.CompilerServices.IndexerName("_Default")] public UserProperty this[object Index] => Index is int i ? base[i - 1] : Find((string)Index);
         public UserProperty Add(string Name, OlUserPropertyType Type, object AddToFolderFields = null, object DisplayFormat = null)
         {
             var existing = Find(p => string.Equals(p.Name, Name, StringComparison.OrdinalIgnoreCase));
@@ -649,7 +586,6 @@ namespace Microsoft.Office.Interop.Outlook
             return p;
         }
         public UserProperty Find(string Name, object Custom = null) => Find(p => string.Equals(p.Name, Name, StringComparison.OrdinalIgnoreCase));
-        public void Remove(int Index) => RemoveAt(Index - 1);
         IEnumerator IEnumerable.GetEnumerator() => ToArray().GetEnumerator();
         IEnumerator<UserProperty> IEnumerable<UserProperty>.GetEnumerator() => ((IEnumerable<UserProperty>)ToArray()).GetEnumerator();
     }
@@ -659,7 +595,6 @@ namespace Microsoft.Office.Interop.Outlook
         readonly MailItemClass item;
         object value;
         public UserPropertyClass(MailItemClass item, string name, OlUserPropertyType type) { this.item = item; Name = name; Type = type; }
-        public object Parent => item;
         public string Name { get; }
         public OlUserPropertyType Type { get; }
         public object Value
@@ -672,31 +607,5 @@ namespace Microsoft.Office.Interop.Outlook
             }
         }
         public void Delete() => ((UserPropertiesClass)item.UserProperties).Remove(this);
-    }
-
-    public class ItemPropertiesClass : ItemProperties
-    {
-        readonly List<ItemProperty> list;
-        public ItemPropertiesClass(MailItemClass item)
-        {
-            list = typeof(_MailItem).GetProperties().Concat(typeof(_DocumentItem).GetProperties())
-                .Where(p => p.GetIndexParameters().Length == 0)
-                .Select(p => (ItemProperty)new ItemPropertyClass(p.Name, () => p.GetValue(item), v => { if (p.CanWrite) p.SetValue(item, v); }))
-                .ToList();
-        }
-        public int Count => list.Count;
-        [System.Runtime.CompilerServices.IndexerName("_Default")] public ItemProperty this[object Index] => Item(Index);
-        public ItemProperty Item(object Index) => Index is int i ? list[i] : list.FirstOrDefault(p => p.Name == (string)Index);
-        public IEnumerator<ItemProperty> GetEnumerator() => list.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-    }
-
-    public class ItemPropertyClass : ItemProperty
-    {
-        readonly Func<object> get;
-        readonly Action<object> set;
-        public ItemPropertyClass(string name, Func<object> get, Action<object> set) { Name = name; this.get = get; this.set = set; }
-        public string Name { get; }
-        public object Value { get => get(); set => set(value); }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Outlook itself: the in-memory objects behind Microsoft.Office.Interop.Outlook's interfaces. One
-// application with a MAPI namespace, one store with the default folders (Inbox, Sent Items, Drafts, Outbox,
+// application with a MAPI namespace, one store (the profile's Exchange mailbox) with the default folders (Inbox, Sent Items, Drafts, Outbox,
 // Deleted Items, Junk E-mail), mail items with recipients, attachments, user properties and MAPI properties
 // (PropertyAccessor, X-headers), explorers with a selection, and inspectors. Send raises the application's
 // ItemSend first (cancellable), then files the item in Sent Items (Items.ItemAdd), as Outlook does.
@@ -27,16 +27,12 @@ namespace Microsoft.Office.Interop.Outlook
             Session = new NameSpaceClass(this, profileName, userName, userAddress);
         }
 
-        public _Application Application => this;
-        public OlObjectClass Class => OlObjectClass.olApplication;
         public NameSpace Session { get; }
-        public object Parent => null;
         public string Name => "Outlook";
         public string Version { get; }
         public Explorers Explorers { get; }
         public Inspectors Inspectors { get; }
         public COMAddIns COMAddIns { get; } = new COMAddInsClass();
-        public Assistant Assistant => null;
         public string ProductCode => "{00000000-0000-0000-0000-000000000000}";
         internal ExplorerClass activeExplorer;
         internal InspectorClass activeInspector;
@@ -58,7 +54,6 @@ namespace Microsoft.Office.Interop.Outlook
         public event ApplicationEvents_11_ItemSendEventHandler ItemSend;
         event ApplicationEvents_11_QuitEventHandler ApplicationEvents_11_Event.Quit { add => quit += value; remove => quit -= value; }
         ApplicationEvents_11_QuitEventHandler quit;
-        public event ApplicationEvents_11_StartupEventHandler Startup;
 
         /// <summary>Raises ItemSend; true when no handler cancelled the send.</summary>
         internal bool RaiseItemSend(object item)
@@ -78,7 +73,7 @@ namespace Microsoft.Office.Interop.Outlook
         }
 
         /// <summary>Delivers a mail to the Inbox (a message arriving): ItemAdd.</summary>
-        public MailItem Deliver(MailItemClass mail)
+        internal MailItem Deliver(MailItemClass mail)
         {
             var inbox = (FolderClass)Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox);
             mail.MoveInto(inbox);
@@ -88,7 +83,7 @@ namespace Microsoft.Office.Interop.Outlook
         }
     }
 
-    /// <summary>The MAPI namespace: one profile, one account, one store.</summary>
+    /// <summary>The MAPI namespace: one profile, one Exchange account, its mailbox store.</summary>
     public class NameSpaceClass : NameSpace
     {
         readonly ApplicationClass app;
@@ -101,17 +96,13 @@ namespace Microsoft.Office.Interop.Outlook
             CurrentProfileName = profileName;
             CurrentUser = new RecipientClass(app, this, userName, userAddress, OlMailRecipientType.olOriginator) { resolved = true };
             store = new StoreClass(app, this, userAddress);
-            account = new AccountClass(app, this, userName, userAddress, store);
+            account = new AccountClass(userName, userAddress, store);
             Accounts = new AccountsClass(account);
             Stores = new StoresClass(store);
-            Folders = new FoldersClass(app, this) { store.Root };
+            Folders = new FoldersClass { store.Root };
         }
 
         public Application Application => app;
-        public OlObjectClass Class => OlObjectClass.olNamespace;
-        public NameSpace Session => this;
-        public object Parent => app;
-        public string Type => "MAPI";
         public string CurrentProfileName { get; }
         public Recipient CurrentUser { get; }
         public Folders Folders { get; }
@@ -120,9 +111,9 @@ namespace Microsoft.Office.Interop.Outlook
         public Store DefaultStore => store;
         public Categories Categories { get; } = new CategoriesClass();
         public SyncObjects SyncObjects { get; } = new SyncObjectsClass();
-        public OlExchangeConnectionMode ExchangeConnectionMode => OlExchangeConnectionMode.olNoExchange;
-        public string ExchangeMailboxServerName => "";
-        public string ExchangeMailboxServerVersion => "";
+        /// <summary>An Exchange mailbox is used in cached mode, connected; a store of another kind has no Exchange.</summary>
+        public OlExchangeConnectionMode ExchangeConnectionMode =>
+            store.ExchangeStoreType == OlExchangeStoreType.olNotExchange ? OlExchangeConnectionMode.olNoExchange : OlExchangeConnectionMode.olCachedConnectedFull;
         /// <summary>The session's MAPI object: Redemption's RDOSession.MAPIOBJECT takes it to share the session.</summary>
         public object MAPIOBJECT => this;
 
@@ -144,7 +135,7 @@ namespace Microsoft.Office.Interop.Outlook
         public AddressEntry GetAddressEntryFromID(string ID)
         {
             var address = AddressEntryClass.AddressFromId(ID) ?? throw new COMException("The address entry could not be found.");
-            return new AddressEntryClass(app, this, address.Item1, address.Item2);
+            return new AddressEntryClass(address.Item1, address.Item2);
         }
 
         public Recipient GetRecipientFromID(string EntryID)
@@ -155,15 +146,12 @@ namespace Microsoft.Office.Interop.Outlook
 
         /// <summary>Nothing waits to be sent or received in this Outlook: the sync objects run at once.</summary>
         public void SendAndReceive(bool showProgressDialog) => SyncObjects.AppFolders.Start();
-
-        public void Logon(object Profile = null, object Password = null, object ShowDialog = null, object NewSession = null) { }
     }
 
     /// <summary>MAPI properties of an object: by tag (id in the high word), named properties by (set, name).</summary>
     public class MapiProps
     {
         public const string PS_INTERNET_HEADERS = "{00020386-0000-0000-C000-000000000046}";
-        public const string PS_PUBLIC_STRINGS = "{00020329-0000-0000-C000-000000000046}";
         const string ProptagPrefix = "http://schemas.microsoft.com/mapi/proptag/";
         const string StringPrefix = "http://schemas.microsoft.com/mapi/string/";
         static readonly Dictionary<string, int> namedIds = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
@@ -256,22 +244,18 @@ namespace Microsoft.Office.Interop.Outlook
     public class PropertyAccessorClass : PropertyAccessor
     {
         readonly MapiProps props;
-        public PropertyAccessorClass(object parent, MapiProps props) { Parent = parent; this.props = props; }
-        public object Parent { get; }
+        public PropertyAccessorClass(MapiProps props) { this.props = props; }
         public object GetProperty(string SchemaName) => props.Get(MapiProps.TagFromSchema(SchemaName));
         public void SetProperty(string SchemaName, object Value) => props.Set(MapiProps.TagFromSchema(SchemaName), Value);
-        public object GetProperties(object SchemaNames) => ((IEnumerable)SchemaNames).Cast<string>().Select(s => props.TryGet(MapiProps.TagFromSchema(s), out var v) ? v : null).ToArray();
     }
 
+    /// <summary>The profile's mailbox: the user's primary Exchange mailbox.</summary>
     public class StoreClass : Store
     {
-        readonly ApplicationClass app;
         readonly Dictionary<OlDefaultFolders, FolderClass> defaults = new Dictionary<OlDefaultFolders, FolderClass>();
 
         public StoreClass(ApplicationClass app, NameSpaceClass ns, string displayName)
         {
-            this.app = app;
-            Session = ns;
             DisplayName = displayName;
             StoreID = "0000000038A1BB1005E5101AA1BB08002B2A56C2" + Ids.New();
             Root = new FolderClass(app, ns, this, null, displayName);
@@ -285,51 +269,34 @@ namespace Microsoft.Office.Interop.Outlook
         }
 
         public FolderClass Root { get; }
-        public Application Application => app;
-        public NameSpace Session { get; }
-        public object Parent => Session;
         public string DisplayName { get; }
         public string StoreID { get; }
-        public string FilePath => "";
-        public OlExchangeConnectionMode ExchangeStoreType => OlExchangeConnectionMode.olNoExchange;
-        public PropertyAccessor PropertyAccessor => new PropertyAccessorClass(this, new MapiProps());
-        public MAPIFolder GetRootFolder() => Root;
+        public OlExchangeStoreType ExchangeStoreType => OlExchangeStoreType.olPrimaryExchangeMailbox;
         public MAPIFolder GetDefaultFolder(OlDefaultFolders FolderType) => defaults.TryGetValue(FolderType, out var f) ? f : null;
-        public OlDefaultFolders? KindOf(FolderClass folder) => defaults.Where(kv => kv.Value == folder).Select(kv => (OlDefaultFolders?)kv.Key).FirstOrDefault();
     }
 
     public class StoresClass : List<Store>, Stores
     {
         public StoresClass(Store store) { Add(store); }
-        [System.Runtime.CompilerServices.IndexerName("_Default")] public Store this[object Index] => Index is int i ? base[i - 1] : Find(s => s.DisplayName == (string)Index);
-        public Store Item(object Index) => this[Index];
     }
 
     public class AccountClass : Account
     {
-        public AccountClass(ApplicationClass app, NameSpaceClass ns, string userName, string address, StoreClass store)
+        public AccountClass(string userName, string address, StoreClass store)
         {
-            Application = app; Session = ns; UserName = userName; SmtpAddress = address; DeliveryStore = store;
+            UserName = userName; SmtpAddress = address; DeliveryStore = store;
             DisplayName = address;
-            CurrentUser = new AddressEntryClass(app, ns, userName, address);
         }
-        public Application Application { get; }
-        public NameSpace Session { get; }
-        public object Parent => Session;
         public string DisplayName { get; }
         public string UserName { get; }
         public string SmtpAddress { get; }
-        public OlAccountType AccountType => OlAccountType.olImap;
-        public Store DeliveryStore { get; }
-        public AddressEntry CurrentUser { get; }
-        public OlExchangeConnectionMode ExchangeConnectionMode => OlExchangeConnectionMode.olNoExchange;
+        public StoreClass DeliveryStore { get; }
     }
 
     public class AccountsClass : List<Account>, Accounts
     {
         public AccountsClass(Account account) { Add(account); }
-        [System.Runtime.CompilerServices.IndexerName("_Default")] public Account this[object Index] => Index is int i ? base[i - 1] : Find(a => a.DisplayName == (string)Index || a.SmtpAddress == (string)Index);
-        public Account Item(object Index) => this[Index];
+        [System.Runtime.CompilerServices.IndexerName("_Default")] public Account this[object Index] => base[(int)Index - 1];
     }
 
     static class Ids
@@ -350,45 +317,38 @@ namespace Microsoft.Office.Interop.Outlook
     public class FolderClass : Folder
     {
         readonly ApplicationClass app;
+        readonly NameSpaceClass ns;
         readonly FolderClass parent;
         internal readonly ItemsClass items;
 
         public FolderClass(ApplicationClass app, NameSpaceClass ns, StoreClass store, FolderClass parent, string name)
         {
             this.app = app;
+            this.ns = ns;
             this.parent = parent;
-            Session = ns;
             StoreObj = store;
             Name = name;
             EntryID = "00000000" + Ids.New();
-            items = new ItemsClass(app, this);
-            Folders = new FoldersClass(app, this);
+            items = new ItemsClass();
+            Folders = new FoldersClass();
         }
 
         public StoreClass StoreObj { get; }
         public IEnumerable<MailItemClass> ItemsList => items.List;
         public Application Application => app;
-        public OlObjectClass Class => OlObjectClass.olFolder;
-        public NameSpace Session { get; }
-        public object Parent => (object)parent ?? Session;
+        public object Parent => (object)parent ?? ns;
         public string Name { get; set; }
         public string EntryID { get; }
         public string StoreID => StoreObj.StoreID;
         public string FolderPath => parent == null ? "\\\\" + Name : parent.FolderPath + "\\" + Name;
         public string FullFolderPath => FolderPath;
-        public string Description { get; set; }
         public OlItemType DefaultItemType => OlItemType.olMailItem;
-        public string DefaultMessageClass => "IPM.Note";
         public Items Items => items;
         public Folders Folders { get; }
-        public Store Store => StoreObj;
-        public int UnReadItemCount => items.List.Count(i => i.UnRead);
-        public bool ShowItemCount => false;
-        public object MAPIOBJECT => this;
 
-        public FolderClass AddFolder(string name)
+        internal FolderClass AddFolder(string name)
         {
-            var f = new FolderClass(app, (NameSpaceClass)Session, StoreObj, this, name);
+            var f = new FolderClass(app, ns, StoreObj, this, name);
             ((FoldersClass)Folders).Add(f);
             return f;
         }
@@ -396,52 +356,22 @@ namespace Microsoft.Office.Interop.Outlook
         public IEnumerable<FolderClass> SelfAndDescendants() =>
             new[] { this }.Concat(Folders.Cast<FolderClass>().SelectMany(f => f.SelfAndDescendants()));
 
-        public void Display()
-        {
-            var e = (ExplorerClass)app.Explorers.Add(this);
-            e.Display();
-        }
-        public void Delete() => ((FoldersClass)parent?.Folders)?.Remove(this);
-        public MAPIFolder CopyTo(MAPIFolder DestinationFolder) => throw new NotSupportedException("Copying folders is not supported by this Outlook.");
         public override string ToString() => FolderPath;
     }
 
     public class FoldersClass : List<MAPIFolder>, Folders
     {
-        readonly object owner;
-        int enumerator;
-        public FoldersClass(ApplicationClass app, object owner) { this.owner = owner; }
-        public object Parent => owner;
         [System.Runtime.CompilerServices.IndexerName("_Default")] public MAPIFolder this[object Index] => Index is int i ? base[i - 1] : Find(f => f.Name == (string)Index) ?? throw new COMException("The folder does not exist: " + Index);
-        public MAPIFolder Item(object Index) => this[Index];
-        public MAPIFolder Add(string Name, object Type = null) => owner is FolderClass f ? f.AddFolder(Name) : throw new COMException("Cannot add a folder here.");
-        public MAPIFolder GetFirst() { enumerator = 0; return GetNext(); }
-        public MAPIFolder GetNext() => enumerator < Count ? base[enumerator++] : null;
     }
 
     /// <summary>The items of a folder; ItemAdd/ItemChange/ItemRemove as Outlook raises them.</summary>
     public class ItemsClass : Items
     {
-        readonly ApplicationClass app;
-        readonly FolderClass folder;
         internal readonly List<MailItemClass> List = new List<MailItemClass>();
-        int cursor;
 
-        public ItemsClass(ApplicationClass app, FolderClass folder) { this.app = app; this.folder = folder; }
-
-        public Application Application => app;
-        public OlObjectClass Class => OlObjectClass.olItems;
-        public NameSpace Session => folder?.Session;
-        public object Parent => folder;
-        public int Count => List.Count;
+                public int Count => List.Count;
         [System.Runtime.CompilerServices.IndexerName("_Default")] public object this[object Index] => Item(Index);
         public object Item(object Index) => Index is int i ? List[i - 1] : List.FirstOrDefault(m => m.Subject == (string)Index);
-
-        public object Add(object Type = null)
-        {
-            var mail = new MailItemClass(app, folder);
-            return mail;
-        }
 
         internal void AddItem(MailItemClass mail)
         {
@@ -460,12 +390,9 @@ namespace Microsoft.Office.Interop.Outlook
                 ItemRemove?.Invoke();
         }
 
-        public object GetFirst() { cursor = 0; return GetNext(); }
-        public object GetNext() => cursor < List.Count ? List[cursor++] : null;
-
         static readonly Regex filterRx = new Regex(@"^\s*\[(?<p>[A-Za-z]+)\]\s*=\s*(?<q>['""])(?<v>.*)\k<q>\s*$");
 
-        /// <summary>Filters "[Property] = 'value'" (or with double quotes), as Outlook's Restrict/Find do for that form.</summary>
+        /// <summary>Filters "[Property] = 'value'" (or with double quotes), as Outlook's Restrict does for that form.</summary>
         IEnumerable<MailItemClass> Filter(string filter)
         {
             var m = filterRx.Match(filter ?? "");
@@ -477,32 +404,11 @@ namespace Microsoft.Office.Interop.Outlook
             return List.Where(i => string.Equals(Convert.ToString(prop.GetValue(i), CultureInfo.InvariantCulture), value, StringComparison.OrdinalIgnoreCase)).ToList();
         }
 
-        List<MailItemClass> found;
-        public object Find(string Filter)
-        {
-            found = this.Filter(Filter).ToList();
-            cursor = 0;
-            return FindNext();
-        }
-        public object FindNext() => found != null && cursor < found.Count ? found[cursor++] : null;
-
         public Items Restrict(string Filter)
         {
-            var result = new ItemsClass(app, null);
+            var result = new ItemsClass();
             result.List.AddRange(this.Filter(Filter));
             return result;
-        }
-
-        public void Sort(string Property, object Descending = null)
-        {
-            var prop = typeof(MailItemClass).GetProperty(Property.Trim('[', ']'));
-            if (prop == null)
-                return;
-            var sorted = List.OrderBy(i => prop.GetValue(i)).ToList();
-            if (Descending is bool d && d)
-                sorted.Reverse();
-            List.Clear();
-            List.AddRange(sorted);
         }
 
         public void Remove(int Index) => List[Index - 1].Delete();

@@ -14,18 +14,15 @@ namespace Microsoft.Office.Interop.Outlook
         readonly ApplicationClass app;
         MAPIFolder folder;
         readonly List<object> selection = new List<object>();
+        readonly HashSet<OlPane> hiddenPanes = new HashSet<OlPane>();
 
         public ExplorerClass(ApplicationClass app, MAPIFolder folder)
         {
             this.app = app;
             this.folder = folder;
-            CommandBars = new CommandBarsClass();
         }
 
-        public Application Application => app;
-        public OlObjectClass Class => OlObjectClass.olExplorer;
         public NameSpace Session => app.Session;
-        public object Parent => app;
         public MAPIFolder CurrentFolder
         {
             get => folder;
@@ -39,17 +36,14 @@ namespace Microsoft.Office.Interop.Outlook
                 SelectionChange?.Invoke();
             }
         }
-        public Selection Selection => new SelectionClass(app, this, selection);
-        public string Caption => folder?.Name + " - Outlook";
+        public Selection Selection => new SelectionClass(selection);
         public OlWindowState WindowState { get; set; } = OlWindowState.olNormalWindow;
         public int Left { get; set; }
         public int Top { get; set; }
         public int Width { get; set; } = 1024;
         public int Height { get; set; } = 768;
-        public CommandBars CommandBars { get; }
-        /// <summary>The reply or forward being written in the reading pane, if any.</summary>
-        public object ActiveInlineResponse { get; private set; }
-        public object ActiveInlineResponseWordEditor => null;
+        /// <summary>The reply or forward being written in the reading pane: none, as no reply is started there.</summary>
+        public object ActiveInlineResponse => null;
 
         public void Activate()
         {
@@ -57,16 +51,21 @@ namespace Microsoft.Office.Interop.Outlook
             app.activeInspector = null;
             Activate_?.Invoke();
         }
-        public void Close()
+        internal void Close()
         {
             Close_?.Invoke();
             ((ExplorersClass)app.Explorers).Remove(this);
             if (app.activeExplorer == this)
                 app.activeExplorer = null;
         }
-        public void Display() => Activate();
-        /// <summary>Every pane of this explorer is shown.</summary>
-        public bool IsPaneVisible(OlPane Pane) => true;
+        /// <summary>Whether a pane of this explorer is shown: each is until ShowPane hides it.</summary>
+        public bool IsPaneVisible(OlPane Pane) => !hiddenPanes.Contains(Pane);
+
+        /// <summary>Shows or hides a pane (the user's View menu; e.g. olPreview is the reading pane).</summary>
+        public void ShowPane(OlPane Pane, bool Visible)
+        {
+            if (Visible) hiddenPanes.Remove(Pane); else hiddenPanes.Add(Pane);
+        }
 
         /// <summary>Selects items of the current folder (the user clicking them): SelectionChange.</summary>
         public void Select(params object[] items)
@@ -74,21 +73,6 @@ namespace Microsoft.Office.Interop.Outlook
             selection.Clear();
             selection.AddRange(items);
             SelectionChange?.Invoke();
-        }
-
-        /// <summary>Starts a reply/forward in the reading pane (inline response): InlineResponse.</summary>
-        public void StartInlineResponse(object item)
-        {
-            ActiveInlineResponse = item;
-            InlineResponse?.Invoke(item);
-        }
-
-        public void CloseInlineResponse()
-        {
-            if (ActiveInlineResponse == null)
-                return;
-            ActiveInlineResponse = null;
-            InlineResponseClose?.Invoke();
         }
 
         public event ExplorerEvents_10_SelectionChangeEventHandler SelectionChange;
@@ -103,14 +87,10 @@ namespace Microsoft.Office.Interop.Outlook
 
     public class SelectionClass : Selection
     {
-        readonly ApplicationClass app;
         readonly List<object> items;
-        public SelectionClass(ApplicationClass app, object parent, IEnumerable<object> items) { this.app = app; Parent = parent; this.items = items.ToList(); }
-        public Application Application => app;
-        public object Parent { get; }
+        public SelectionClass(IEnumerable<object> items) { this.items = items.ToList(); }
         public int Count => items.Count;
-        [System.Runtime.CompilerServices.IndexerName("_Default")] public object this[object Index] => Item(Index);
-        public object Item(object Index) => items[(int)Index - 1];
+        [System.Runtime.CompilerServices.IndexerName("_Default")] public object this[object Index] => items[(int)Index - 1];
         public IEnumerator<object> GetEnumerator() => items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -120,11 +100,8 @@ namespace Microsoft.Office.Interop.Outlook
         readonly ApplicationClass app;
         readonly List<ExplorerClass> list = new List<ExplorerClass>();
         public ExplorersClass(ApplicationClass app) { this.app = app; }
-        public Application Application => app;
-        public object Parent => app;
         public int Count => list.Count;
-        [System.Runtime.CompilerServices.IndexerName("_Default")] public Explorer this[object Index] => Item(Index);
-        public Explorer Item(object Index) => list[(int)Index - 1];
+        [System.Runtime.CompilerServices.IndexerName("_Default")] public Explorer this[object Index] => list[(int)Index - 1];
         public Explorer Add(object Folder, OlFolderDisplayMode DisplayMode = OlFolderDisplayMode.olFolderDisplayNormal)
         {
             var e = new ExplorerClass(app, (MAPIFolder)Folder);
@@ -162,22 +139,11 @@ namespace Microsoft.Office.Interop.Outlook
             }
         }
 
-        public Application Application => app;
-        public OlObjectClass Class => OlObjectClass.olInspector;
-        public NameSpace Session => app.Session;
-        public object Parent => app;
         public object CurrentItem { get; }
-        public string Caption => (CurrentItem as _MailItem)?.Subject + " - Message";
-        public OlEditorType EditorType => OlEditorType.olEditorHTML;
-        public object WordEditor => null;
         public OlWindowState WindowState { get; set; } = OlWindowState.olNormalWindow;
-        public int Left { get; set; }
-        public int Top { get; set; }
-        public int Width { get; set; } = 800;
-        public int Height { get; set; } = 600;
         public CommandBars CommandBars { get; }
 
-        public void Activate()
+        internal void Activate()
         {
             app.activeInspector = this;
             Activate_?.Invoke();
@@ -200,8 +166,6 @@ namespace Microsoft.Office.Interop.Outlook
                 app.activeInspector = null;
         }
 
-        public void Display(object Modal = null) => Activate();
-
         InspectorEvents_10_CloseEventHandler Close_;
         InspectorEvents_10_ActivateEventHandler Activate_;
         event InspectorEvents_10_CloseEventHandler InspectorEvents_10_Event.Close { add => Close_ += value; remove => Close_ -= value; }
@@ -213,18 +177,8 @@ namespace Microsoft.Office.Interop.Outlook
         readonly ApplicationClass app;
         readonly List<InspectorClass> list = new List<InspectorClass>();
         public InspectorsClass(ApplicationClass app) { this.app = app; }
-        public Application Application => app;
-        public object Parent => app;
         public int Count => list.Count;
-        [System.Runtime.CompilerServices.IndexerName("_Default")] public Inspector this[object Index] => Item(Index);
-        public Inspector Item(object Index) => list[(int)Index - 1];
-        public Inspector Add(object Item)
-        {
-            if (!(Item is MailItemClass m))
-                return Open(Item);
-            m.Display();
-            return m.inspector;
-        }
+        [System.Runtime.CompilerServices.IndexerName("_Default")] public Inspector this[object Index] => list[(int)Index - 1];
 
         /// <summary>Opens a window on an item: NewInspector, then it becomes the active window.</summary>
         internal InspectorClass Open(object item)
@@ -241,46 +195,34 @@ namespace Microsoft.Office.Interop.Outlook
         public event InspectorsEvents_NewInspectorEventHandler NewInspector;
     }
 
+    /// <summary>The profile's categories (the add-in reaches them late-bound: Item, Add, then Color).</summary>
     public class CategoriesClass : List<Category>, Categories
     {
-        [System.Runtime.CompilerServices.IndexerName("_Default")] public Category this[object Index] => Item(Index);
-        public Category Item(object Index) => Index is int i ? base[i - 1] : Find(c => c.Name == (string)Index);
+        public Category Item(object Index) => Index is int i ? base[i - 1] : Find(c => ((CategoryClass)c).Name == (string)Index);
         public Category Add(string Name, object Color = null, object ShortcutKey = null)
         {
             var c = new CategoryClass { Name = Name, Color = Color is OlCategoryColor col ? col : OlCategoryColor.olCategoryColorNone };
             base.Add(c);
             return c;
         }
-        public void Remove(object Index) => base.Remove(Item(Index));
     }
 
     public class CategoryClass : Category
     {
         public string Name { get; set; }
         public OlCategoryColor Color { get; set; }
-        public string CategoryID { get; } = "{" + Guid.NewGuid().ToString().ToUpperInvariant() + "}";
     }
 
     public class SyncObjectsClass : List<SyncObject>, SyncObjects
     {
-        public SyncObjectsClass() { AppFolders = new SyncObjectClass("Application Folders"); Add(AppFolders); }
+        public SyncObjectsClass() { AppFolders = new SyncObjectClass(); Add(AppFolders); }
         public SyncObject AppFolders { get; }
-        [System.Runtime.CompilerServices.IndexerName("_Default")] public SyncObject this[object Index] => Item(Index);
-        public SyncObject Item(object Index) => base[(int)Index - 1];
     }
 
-    /// <summary>A send/receive group: Start runs it (nothing to transfer here) and raises SyncStart and SyncEnd.</summary>
+    /// <summary>A send/receive group: Start runs it (nothing to transfer here) and raises SyncEnd.</summary>
     public class SyncObjectClass : SyncObject
     {
-        public SyncObjectClass(string name) { Name = name; }
-        public string Name { get; }
-        public void Start()
-        {
-            SyncStart?.Invoke();
-            SyncEnd?.Invoke();
-        }
-        public void Stop() { }
-        public event SyncObjectEvents_SyncStartEventHandler SyncStart;
+        public void Start() => SyncEnd?.Invoke();
         public event SyncObjectEvents_SyncEndEventHandler SyncEnd;
     }
 }

@@ -159,6 +159,7 @@ namespace OutlookHost
                     case "forward": Respond(m => m.Forward()); break;
                     case "send": Send(); break;
                     case "folder": SwitchFolder(string.Join(" ", args)); break;
+                    case "pane": ShowReadingPane(Arg(args, 0, "show or hide") == "show"); break;
                     case "list": ListFolder(args.Count > 0 ? FindFolder(string.Join(" ", args)) : (FolderClass)Explorer.CurrentFolder); break;
                     case "quit": Quit(); break;
                     case "help": Help(); break;
@@ -176,7 +177,7 @@ namespace OutlookHost
         void Help()
         {
             output.WriteLine("  controls | click <name> | new to=<addr;addr> [cc=..] subject=\"..\" body=\"..\" [attach=<file;file>]");
-            output.WriteLine("  select <n> | open | reply | replyall | forward | send | folder <name> | list [folder] | quit");
+            output.WriteLine("  select <n> | open | reply | replyall | forward | send | folder <name> | pane show|hide | list [folder] | quit");
         }
 
         static string Arg(List<string> args, int i, string what) => i < args.Count ? args[i] : throw new ArgumentException("missing " + what);
@@ -278,7 +279,7 @@ namespace OutlookHost
         {
             var window = (object)Outlook.ActiveInspector() ?? Outlook.ActiveExplorer();
             var bar = new CommandBarClass("Standard", window);
-            var button = new CommandBarButtonClass(bic.Id, name, bar);
+            var button = new CommandBarButtonClass(bar);
             if (!bic.RaiseAction(button))
             {
                 Say("clicked " + name + ": the add-in took the action over (cancelled Outlook's)");
@@ -359,6 +360,15 @@ namespace OutlookHost
             Explorer.Activate();
             Explorer.CurrentFolder = FindFolder(name);
             Say("folder " + Explorer.CurrentFolder.FolderPath);
+        }
+
+        /// <summary>The user shows or hides the explorer's reading pane; Add-in Express tells the forms managers.</summary>
+        void ShowReadingPane(bool visible)
+        {
+            Explorer.ShowPane(OlPane.olPreview, visible);
+            foreach (var forms in Module.ModuleComponents().OfType<AddinExpress.OL.ADXOlFormsManager>())
+                if (visible) forms.RaiseReadingPaneShow(Explorer); else forms.RaiseReadingPaneHide(Explorer);
+            Say("reading pane " + (visible ? "shown" : "hidden"));
         }
 
         void ListFolder(FolderClass folder)

@@ -225,7 +225,7 @@ namespace Redemption
         public string Address { get; set; }
         public string SMTPAddress => Address;
         public string Alias => Address?.Split('@')[0];
-        public string Type => "SMTP";
+        public string Type => AddressEntryClass.IsExchange(Address) ? "EX" : "SMTP";
         public string EntryID => session.NameSpace.CreateRecipient(Name + " <" + Address + ">").EntryID;
         public override string ToString() => Name;
     }
@@ -274,7 +274,7 @@ namespace Redemption
 
         public string EntryID => store.StoreID;
         public string Name => store.DisplayName;
-        public dynamic StoreKind => ProjectEnums.As("TxStoreKind", 2); // skPstUnicode: a local store
+        public dynamic StoreKind => ProjectEnums.As("TxStoreKind", store.ExchangeStoreType == OlExchangeStoreType.olNotExchange ? 2 : 3); // skPstUnicode or skPrimaryExchangeMailbox
         public RDOAccount StoreAccount => new RDOAccount(session, (AccountClass)session.NameSpace.Accounts[1]);
         public RDOFolder RootFolder => new RDOFolder2(session, store.Root);
         public RDOSession Session => session;
@@ -357,10 +357,11 @@ namespace Redemption
         readonly AccountClass account;
         internal RDOAccount(RDOSession session, AccountClass account) { this.session = session; this.account = account; }
         public string Name => account.DisplayName;
-        public dynamic AccountType => ProjectEnums.As("rdoAccountType", 1); // atIMAP: the stand-in's account is an Internet account
+        /// <summary>The kind of the account's delivery store: atExchange for an Exchange mailbox, else atPST.</summary>
+        public dynamic AccountType => ProjectEnums.As("rdoAccountType", account.DeliveryStore.ExchangeStoreType == OlExchangeStoreType.olNotExchange ? 7 : 3);
         public RDOAddressEntry CurrentUser => new RDOAddressEntry(session, account.UserName, account.SmtpAddress);
         public string SMTPAddress => account.SmtpAddress;
-        public RDOStore Store => new RDOStore(session, (StoreClass)account.DeliveryStore);
+        public RDOStore Store => new RDOStore(session, account.DeliveryStore);
     }
 
     public class RDOFolder : MapiObject
@@ -424,7 +425,7 @@ namespace Redemption
         public RDOAddressEntry Sender
         {
             get => new RDOAddressEntry(session, Mail.SenderName, Mail.SenderEmailAddress);
-            set => Mail.Sender = new AddressEntryClass((ApplicationClass)Mail.Application, session.NameSpace, value?.Name, value?.Address);
+            set => Mail.Sender = new AddressEntryClass(value?.Name, value?.Address);
         }
         public string SenderName => Mail.SenderName;
         public string SenderEmailAddress => Mail.SenderEmailAddress;
