@@ -17,33 +17,22 @@ namespace AddinExpress.MSO
 
     public class ADXCancelEventArgs : CancelEventArgs
     {
-        public ADXCancelEventArgs() { }
         public ADXCancelEventArgs(object control, bool cancel) : base(cancel) { Control = control; }
         public object Control { get; }
     }
 
-    public class ADXCommandBarControlCollection : List<ADXCommandBarControl>
-    {
-        readonly object owner;
-        public ADXCommandBarControlCollection(object owner) { this.owner = owner; }
-        public new void Add(ADXCommandBarControl item)
-        {
-            item.Owner = owner;
-            base.Add(item);
-        }
-    }
+    public class ADXCommandBarControlCollection : List<ADXCommandBarControl> { }
 
     /// <summary>A command bar of the module (toolbar or menu), shown in every explorer.</summary>
     public class ADXCommandBar : Component
     {
-        public ADXCommandBar() { Controls = new ADXCommandBarControlCollection(this); }
+        public ADXCommandBar() { Controls = new ADXCommandBarControlCollection(); }
         public ADXCommandBar(IContainer container) : this() { container?.Add(this); }
         public string CommandBarName { get; set; }
         public string CommandBarTag { get; set; }
         public bool Temporary { get; set; }
         public int UpdateCounter { get; set; }
         public bool Visible { get; set; } = true;
-        public bool Enabled { get; set; } = true;
         public bool UseForRibbon { get; set; }
         public ADXMsoBarPosition Position { get; set; } = ADXMsoBarPosition.adxMsoBarTop;
         public ADXCommandBarControlCollection Controls { get; }
@@ -53,7 +42,6 @@ namespace AddinExpress.MSO
     {
         public ADXOlExplorerCommandBar() { }
         public ADXOlExplorerCommandBar(IContainer container) : base(container) { }
-        public string FolderName { get; set; }
     }
 
     public class ADXOlExplorerMainMenu : ADXOlExplorerCommandBar
@@ -74,20 +62,14 @@ namespace AddinExpress.MSO
         public bool Temporary { get; set; }
         public int UpdateCounter { get; set; }
         public bool Visible { get; set; } = true;
-        public bool Enabled { get; set; } = true;
         public bool BeginGroup { get; set; }
         public int BeforeID { get; set; } = 1;
-        public int Id { get; set; }
-        public object Owner { get; internal set; }
-        public object ControlObj { get; set; }
     }
 
     public class ADXCommandBarButton : ADXCommandBarControl
     {
         public ADXCommandBarButton() { }
         public ADXCommandBarButton(IContainer container) : base(container) { }
-        public int Image { get; set; } = -1;
-        public ImageList ImageList { get; set; }
         public Color ImageTransparentColor { get; set; }
         public string ShortcutText { get; set; }
         public ADXMsoButtonState State { get; set; }
@@ -114,8 +96,8 @@ namespace AddinExpress.MSO
 
     public class ADXCommandBarPopup : ADXCommandBarControl
     {
-        public ADXCommandBarPopup() { Controls = new ADXCommandBarControlCollection(this); }
-        public ADXCommandBarPopup(IContainer container) : base(container) { Controls = new ADXCommandBarControlCollection(this); }
+        public ADXCommandBarPopup() { Controls = new ADXCommandBarControlCollection(); }
+        public ADXCommandBarPopup(IContainer container) : base(container) { Controls = new ADXCommandBarControlCollection(); }
         public ADXCommandBarControlCollection Controls { get; }
     }
 
@@ -138,7 +120,6 @@ namespace AddinExpress.MSO
         public object ControlObj { get; set; }
 
         public event ADXActionEx_EventHandler ActionEx;
-        public event ADXClick_EventHandler Action;
 
         /// <summary>
         /// Runs the built-in command on <paramref name="control"/> (an Office command-bar control): ActionEx first;
@@ -149,15 +130,11 @@ namespace AddinExpress.MSO
             ControlObj = control;
             var args = new ADXCancelEventArgs(control, false);
             var module = ADXAddinModule.CurrentInstance;
-            void run()
-            {
-                ActionEx?.Invoke(this, args);
-                Action?.Invoke(this);
-            }
+            void run() => ActionEx?.Invoke(this, args);
             if (module == null) run(); else module.Guard(run);
             return !args.Cancel;
         }
 
-        public bool HasActionHandler => ActionEx != null || Action != null;
+        public bool HasActionHandler => ActionEx != null;
     }
 }

@@ -30,20 +30,11 @@ namespace AddinExpress.OL
 
     public class BeforeFormInstanceCreateEventArgs : EventArgs
     {
-        public BeforeFormInstanceCreateEventArgs(ADXOlFormsCollectionItem item, object window) { Item = item; Window = window; }
-        public ADXOlFormsCollectionItem Item { get; }
-        public object Window { get; }
         public ADXOlForm Form { get; set; }
     }
-    public class ReadingPaneHideEventArgs : EventArgs
-    {
-        public ReadingPaneHideEventArgs(object explorer) { ExplorerObj = explorer; }
-        public object ExplorerObj { get; }
-    }
+    public class ReadingPaneHideEventArgs : EventArgs { }
     public class ReadingPaneShowEventArgs : EventArgs
     {
-        public ReadingPaneShowEventArgs(object explorer) { ExplorerObj = explorer; }
-        public object ExplorerObj { get; }
         /// <summary>Where the reading pane shows; the stand-in's explorer has it on the right.</summary>
         public ADXOlExplorerLayout ReadingPaneLayout { get; set; } = ADXOlExplorerLayout.RightReadingPane;
     }
@@ -53,20 +44,9 @@ namespace AddinExpress.OL
         public Exception Exception { get; }
         public bool Handled { get; set; }
     }
-    public class ADXFolderSwitchEventArgs : EventArgs
-    {
-        public ADXFolderSwitchEventArgs(object sourceFolder, object destinationFolder) { SourceFolder = sourceFolder; DestinationFolder = destinationFolder; }
-        public object SourceFolder { get; }
-        public object DestinationFolder { get; }
-    }
+    public class ADXFolderSwitchEventArgs : EventArgs { }
     public class ADXAfterFormHideEventArgs : EventArgs { }
-    public class ADXPostMessageReceivedEventArgs : EventArgs
-    {
-        public ADXPostMessageReceivedEventArgs(int message, IntPtr wParam, IntPtr lParam) { Msg = message; WParam = wParam; LParam = lParam; }
-        public int Msg { get; }
-        public IntPtr WParam { get; }
-        public IntPtr LParam { get; }
-    }
+    public class ADXPostMessageReceivedEventArgs : EventArgs { }
 
     /// <summary>A form embedded in an Outlook window.</summary>
     public class ADXOlForm : Form
@@ -99,7 +79,7 @@ namespace AddinExpress.OL
         internal void RaiseBeforeFormShow() => ADXBeforeFormShow?.Invoke();
         internal void RaiseAfterFormShow() => ADXAfterFormShow?.Invoke();
         internal void RaiseSelectionChange() => ADXSelectionChange?.Invoke();
-        internal void RaiseFolderSwitch(object from, object to) => ADXFolderSwitch?.Invoke(this, new ADXFolderSwitchEventArgs(from, to));
+        internal void RaiseFolderSwitch() => ADXFolderSwitch?.Invoke(this, new ADXFolderSwitchEventArgs());
         internal void RaiseAfterFormHide() => ADXAfterFormHide?.Invoke(this, new ADXAfterFormHideEventArgs());
         internal void RaiseBeforeInspectorSubpaneClose() => ADXBeforeInspectorSubpaneClose?.Invoke();
     }
@@ -123,8 +103,7 @@ namespace AddinExpress.OL
         public ADXRegionBorderStyle RegionBorder { get; set; }
         public bool Enabled { get; set; } = true;
         public bool IsHiddenStateAllowed { get; set; } = true;
-        public string FolderName { get; set; }
-        public ADXOlFormsManager Manager { get; internal set; }
+        internal ADXOlFormsManager Manager { get; set; }
 
         public int FormInstanceCount => instances.Count;
         public ADXOlForm FormInstances(int index) => index >= 0 && index < instances.Count ? instances[index] : null;
@@ -194,7 +173,7 @@ namespace AddinExpress.OL
         }
 
         /// <summary>Shows the forms in the explorers open at start-up (new explorers get theirs when they open).</summary>
-        public void ShowExplorerForms()
+        internal void ShowExplorerForms()
         {
             foreach (Outlook.Explorer e in Application?.Explorers ?? Enumerable.Empty<Outlook.Explorer>())
                 HookExplorer(e);
@@ -208,7 +187,6 @@ namespace AddinExpress.OL
                 return;
             foreach (var item in Items.Where(x => x.Enabled && x.ExplorerItemTypes != ADXOlExplorerItemTypes.olNone && x.ExplorerLayout != ADXOlExplorerLayout.InspectorPane))
                 EnsureForm(item, e);
-            var folder = e.CurrentFolder;
             e.SelectionChange += () =>
             {
                 foreach (var f in FormsOf(e))
@@ -216,12 +194,10 @@ namespace AddinExpress.OL
             };
             e.FolderSwitch += () =>
             {
-                var from = folder;
-                folder = e.CurrentFolder;
                 foreach (var f in FormsOf(e))
                 {
-                    f.FolderObj = folder;
-                    Raise(() => f.RaiseFolderSwitch(from, folder));
+                    f.FolderObj = e.CurrentFolder;
+                    Raise(f.RaiseFolderSwitch);
                 }
             };
         }
@@ -245,7 +221,7 @@ namespace AddinExpress.OL
             var existing = item.instances.FirstOrDefault(f => f.ExplorerObj == window || f.InspectorObj == window);
             if (existing != null)
                 return existing;
-            var args = new BeforeFormInstanceCreateEventArgs(item, window);
+            var args = new BeforeFormInstanceCreateEventArgs();
             Raise(() => ADXBeforeFormInstanceCreate?.Invoke(this, args));
             ADXOlForm form = args.Form;
             if (form == null)
@@ -287,9 +263,9 @@ namespace AddinExpress.OL
             return asm?.GetType(name) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
         }
 
-        /// <summary>Raised by the host when the user hides or shows the reading pane of an explorer.</summary>
-        public void RaiseReadingPaneHide(object explorer) => Raise(() => ADXReadingPaneHide?.Invoke(this, new ReadingPaneHideEventArgs(explorer)));
-        public void RaiseReadingPaneShow(object explorer) => Raise(() => ADXReadingPaneShow?.Invoke(this, new ReadingPaneShowEventArgs(explorer)));
+        /// <summary>Raised by the host when the user hides or shows the reading pane of the explorer.</summary>
+        public void RaiseReadingPaneHide() => Raise(() => ADXReadingPaneHide?.Invoke(this, new ReadingPaneHideEventArgs()));
+        public void RaiseReadingPaneShow() => Raise(() => ADXReadingPaneShow?.Invoke(this, new ReadingPaneShowEventArgs()));
 
         /// <summary>Runs a form event: an exception goes to this manager's OnError (and on to the module if not handled).</summary>
         void Raise(Action a)

@@ -31,10 +31,9 @@ namespace AddinExpress.MSO
 
     public class ADXSendMessageEventArgs : EventArgs
     {
-        public ADXSendMessageEventArgs(int message, IntPtr wParam, IntPtr lParam) { Message = message; WParam = wParam; LParam = lParam; }
+        public ADXSendMessageEventArgs(int message, IntPtr wParam) { Message = message; WParam = wParam; }
         public int Message { get; }
         public IntPtr WParam { get; }
-        public IntPtr LParam { get; }
     }
 
     public class ADXRibbonBeforeLoadEventArgs : EventArgs
@@ -44,19 +43,14 @@ namespace AddinExpress.MSO
         public string Xml { get; set; }
     }
 
-    /// <summary>The ribbon as Office hands it to the add-in: invalidating a control asks its properties again.</summary>
-    public interface IRibbonUI
-    {
-        void Invalidate();
-        void InvalidateControl(string ControlID);
-    }
+    /// <summary>The ribbon as Office hands it to the add-in.</summary>
+    public interface IRibbonUI { }
 
     /// <summary>The control a ribbon callback is raised for, with the window (explorer or inspector) it sits in.</summary>
     public interface IRibbonControl
     {
         string Id { get; }
         object Context { get; }
-        string Tag { get; }
     }
 
     /// <summary>
@@ -175,7 +169,7 @@ namespace AddinExpress.MSO
             var xml = ADXRibbonXml.Build(this, kind);
             var args = new ADXRibbonBeforeLoadEventArgs(ribbonId, xml);
             Guard(() => OnRibbonBeforeLoad?.Invoke(this, args));
-            var ui = new ADXRibbonUI(this, ribbonId, args.Xml);
+            var ui = new ADXRibbonUI(ribbonId, args.Xml);
             // Office loads only well-formed ribbon XML.
             if (!Guard(() => XDocument.Parse(ui.Xml)))
                 return null;
@@ -213,7 +207,7 @@ namespace AddinExpress.MSO
 
         public void SendMessage(int message, IntPtr wParam, IntPtr lParam)
         {
-            var args = new ADXSendMessageEventArgs(message, wParam, lParam);
+            var args = new ADXSendMessageEventArgs(message, wParam);
             if (mainContext == null || Thread.CurrentThread.ManagedThreadId == mainThreadId)
                 Guard(() => OnSendMessage?.Invoke(this, args));
             else
@@ -254,20 +248,15 @@ namespace AddinExpress.MSO
         void OnHostConnected(ADXAddinModule module);
     }
 
-    /// <summary>A loaded ribbon: its XML, and its controls' properties asked again on invalidation.</summary>
+    /// <summary>A loaded ribbon: its id and XML.</summary>
     public class ADXRibbonUI : IRibbonUI
     {
-        readonly ADXAddinModule module;
-        public ADXRibbonUI(ADXAddinModule module, string ribbonId, string xml)
+        public ADXRibbonUI(string ribbonId, string xml)
         {
-            this.module = module;
             RibbonId = ribbonId;
             Xml = xml;
         }
         public string RibbonId { get; }
         public string Xml { get; }
-        /// <summary>Office asks the controls' properties again when it next draws them; the host asks them when it lists them.</summary>
-        public void Invalidate() { }
-        public void InvalidateControl(string ControlID) { }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Add-in Express (AddinExpress.MSO): the Outlook event components. ADXOutlookAppEvents listens
 // to the Outlook application (the stand-in's objects) and raises the framework's events; ADXOutlookItemsEvents
-// and ADXOutlookItemEvents listen to one folder's items and one item, calling their Process* overrides.
+// listens to one folder's items, calling its Process* overrides; ADXOutlookItemEvents is kept, connected to no item.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -21,7 +21,6 @@ namespace AddinExpress.MSO
     public delegate void ADXOlContextMenu_EventHandler(object sender, object commandBar, object target);
     public delegate void ADXOlExplorerInlineResponseEx_EventHandler(object sender, object itemObject, object explorerObject);
     public delegate void ADXOlExplorerInlineResponseCloseEx_EventHandler(object sender, object explorerObject);
-    public delegate void ADXOlNewInspector_EventHandler(object sender, object inspector, string folderName);
 
     /// <summary>Outlook application-level events, raised through the module (errors go to OnError).</summary>
     public class ADXOutlookAppEvents : Component, IADXHostConnected
@@ -34,12 +33,8 @@ namespace AddinExpress.MSO
 
         public event ADXOlItemSend_EventHandler ItemSend;
         public event EventHandler Quit;
-        public event EventHandler Startup;
         public event EventHandler CommandBarsUpdate;
         public event ADXOlExplorer_EventHandler ExplorerFolderSwitch;
-        public event ADXOlExplorer_EventHandler ExplorerSelectionChange;
-        public event ADXOlExplorer_EventHandler NewExplorer;
-        public event ADXOlNewInspector_EventHandler NewInspector;
         public event ADXOlInspector_EventHandler InspectorClose;
         public event ADXOlContextMenu_EventHandler ItemContextMenuDisplay;
         public event ADXOlExplorerInlineResponseEx_EventHandler ExplorerInlineResponseEx;
@@ -64,17 +59,9 @@ namespace AddinExpress.MSO
             ((Outlook.ApplicationEvents_11_Event)app).Quit += () => Raise(() => Quit?.Invoke(this, EventArgs.Empty));
             foreach (Outlook.Explorer e in app.Explorers)
                 Hook(e);
-            app.Explorers.NewExplorer += e =>
-            {
-                Hook(e);
-                Raise(() => NewExplorer?.Invoke(this, e));
-            };
+            app.Explorers.NewExplorer += Hook;
             app.Inspectors.NewInspector += i =>
-            {
-                var folder = FolderNameOf(i.CurrentItem);
-                Raise(() => NewInspector?.Invoke(this, i, folder));
                 ((Outlook.InspectorEvents_10_Event)i).Close += () => Raise(() => InspectorClose?.Invoke(this, i, FolderNameOf(i.CurrentItem)));
-            };
         }
 
         void Hook(Outlook.Explorer e)
@@ -82,7 +69,6 @@ namespace AddinExpress.MSO
             if (!hookedExplorers.Add(e))
                 return;
             e.FolderSwitch += () => Raise(() => ExplorerFolderSwitch?.Invoke(this, e));
-            e.SelectionChange += () => Raise(() => ExplorerSelectionChange?.Invoke(this, e));
             e.InlineResponse += item => Raise(() => ExplorerInlineResponseEx?.Invoke(this, item, e));
             e.InlineResponseClose += () => Raise(() => ExplorerInlineResponseCloseEx?.Invoke(this, e));
         }
@@ -105,22 +91,17 @@ namespace AddinExpress.MSO
     /// <summary>Events of one folder's items (ItemAdd/ItemChange/ItemRemove, folder and item moves): override the Process* members.</summary>
     public abstract class ADXOutlookItemsEvents : IDisposable
     {
+        readonly ADXAddinModule module;
         Outlook.Items items;
-        Outlook.MAPIFolder folder;
 
-        protected ADXOutlookItemsEvents(ADXAddinModule module) { Module = module; }
+        protected ADXOutlookItemsEvents(ADXAddinModule module) { this.module = module; }
 
-        public ADXAddinModule Module { get; }
         public bool IsConnected => items != null;
-        public object FolderObj => folder;
 
         public void ConnectTo(object folder, bool autoCleanup)
         {
             RemoveConnection();
-            this.folder = folder as Outlook.MAPIFolder;
-            if (this.folder == null)
-                throw new ArgumentException("Not an Outlook folder.", nameof(folder));
-            items = this.folder.Items;
+            items = (folder as Outlook.MAPIFolder ?? throw new ArgumentException("Not an Outlook folder.", nameof(folder))).Items;
             items.ItemAdd += OnItemAdd;
             items.ItemChange += OnItemChange;
             items.ItemRemove += OnItemRemove;
@@ -134,12 +115,11 @@ namespace AddinExpress.MSO
             items.ItemChange -= OnItemChange;
             items.ItemRemove -= OnItemRemove;
             items = null;
-            folder = null;
         }
 
         void Raise(Action a)
         {
-            if (Module != null) Module.Guard(a); else a();
+            if (module != null) module.Guard(a); else a();
         }
 
         void OnItemAdd(object item) => Raise(() => ProcessItemAdd(item));
@@ -159,62 +139,15 @@ namespace AddinExpress.MSO
         }
     }
 
-    /// <summary>Events of one Outlook item: override the Process* members.</summary>
+    /// <summary>Events of one Outlook item: the add-in keeps one and connects no item to it.</summary>
     public abstract class ADXOutlookItemEvents : IDisposable
     {
-        Outlook.ItemEvents_10_Event item;
-        readonly List<Action> unhook = new List<Action>();
+        protected ADXOutlookItemEvents(ADXAddinModule module) { }
 
-        protected ADXOutlookItemEvents(ADXAddinModule module) { Module = module; }
+        public bool IsConnected => false;
 
-        public ADXAddinModule Module { get; }
-        public bool IsConnected => item != null;
+        public void RemoveConnection() { }
 
-        void Raise(Action a)
-        {
-            if (Module != null) Module.Guard(a); else a();
-        }
-
-        public void ConnectTo(object item, bool autoCleanup)
-        {
-            RemoveConnection();
-            this.item = item as Outlook.ItemEvents_10_Event;
-            if (this.item == null)
-                return;
-            Outlook.ItemEvents_10_ReplyEventHandler reply = (object r, ref bool c) => { var e = new ADXCancelEventArgs(item, c); Raise(() => ProcessReply(r, e)); c = e.Cancel; };
-            Outlook.ItemEvents_10_ReplyAllEventHandler replyAll = (object r, ref bool c) => { var e = new ADXCancelEventArgs(item, c); Raise(() => ProcessReplyAll(r, e)); c = e.Cancel; };
-            Outlook.ItemEvents_10_ForwardEventHandler forward = (object f, ref bool c) => { var e = new ADXCancelEventArgs(item, c); Raise(() => ProcessForward(f, e)); c = e.Cancel; };
-            Outlook.ItemEvents_10_SendEventHandler send = (ref bool c) => { var e = new ADXCancelEventArgs(item, c); Raise(() => ProcessSend(e)); c = e.Cancel; };
-            Outlook.ItemEvents_10_WriteEventHandler write = (ref bool c) => { var e = new ADXCancelEventArgs(item, c); Raise(() => ProcessWrite(e)); c = e.Cancel; };
-            Outlook.ItemEvents_10_CloseEventHandler close = (ref bool c) => { var e = new ADXCancelEventArgs(item, c); Raise(() => ProcessClose(e)); c = e.Cancel; };
-            Outlook.ItemEvents_10_OpenEventHandler open = (ref bool c) => { var e = new ADXCancelEventArgs(item, c); Raise(() => ProcessOpen(e)); c = e.Cancel; };
-            Outlook.ItemEvents_10_PropertyChangeEventHandler prop = n => Raise(() => ProcessPropertyChange(n));
-            var i = this.item;
-            i.Reply += reply; i.ReplyAll += replyAll; i.Forward += forward; i.Send += send; i.Write += write; i.Close += close; i.Open += open; i.PropertyChange += prop;
-            unhook.Add(() => { i.Reply -= reply; i.ReplyAll -= replyAll; i.Forward -= forward; i.Send -= send; i.Write -= write; i.Close -= close; i.Open -= open; i.PropertyChange -= prop; });
-        }
-
-        public void RemoveConnection()
-        {
-            foreach (var u in unhook)
-                u();
-            unhook.Clear();
-            item = null;
-        }
-
-        public virtual void ProcessReply(object response, ADXCancelEventArgs e) { }
-        public virtual void ProcessReplyAll(object response, ADXCancelEventArgs e) { }
-        public virtual void ProcessForward(object forward, ADXCancelEventArgs e) { }
-        public virtual void ProcessSend(ADXCancelEventArgs e) { }
-        public virtual void ProcessWrite(ADXCancelEventArgs e) { }
-        public virtual void ProcessClose(ADXCancelEventArgs e) { }
-        public virtual void ProcessOpen(ADXCancelEventArgs e) { }
-        public virtual void ProcessPropertyChange(string name) { }
-
-        public void Dispose()
-        {
-            RemoveConnection();
-            GC.SuppressFinalize(this);
-        }
+        public void Dispose() => GC.SuppressFinalize(this);
     }
 }

@@ -45,27 +45,24 @@ namespace AddinExpress.MSO
 
     public class ADXRibbonPropertyChangingEventArgs : EventArgs
     {
-        public ADXRibbonPropertyChangingEventArgs(ADXRibbonControlPropertyType propertyType, object value, IRibbonControl context)
+        public ADXRibbonPropertyChangingEventArgs(ADXRibbonControlPropertyType propertyType, object value)
         {
             PropertyType = propertyType;
             Value = value;
-            Context = context;
         }
         public ADXRibbonControlPropertyType PropertyType { get; }
         public object Value { get; set; }
-        public IRibbonControl Context { get; }
     }
 
     public delegate void ADXRibbonOnAction_EventHandler(object sender, IRibbonControl control, bool pressed);
     public delegate void ADXRibbonPropertyChanging_EventHandler(object sender, ADXRibbonPropertyChangingEventArgs e);
 
-    /// <summary>The IRibbonControl a callback gets: the control's id and tag, and the window it was used in.</summary>
+    /// <summary>The IRibbonControl a callback gets: the control's id, and the window it was used in.</summary>
     public class ADXRibbonControlContext : IRibbonControl
     {
-        public ADXRibbonControlContext(string id, object context, string tag) { Id = id; Context = context; Tag = tag; }
+        public ADXRibbonControlContext(string id, object context) { Id = id; Context = context; }
         public string Id { get; }
         public object Context { get; }
-        public string Tag { get; }
     }
 
     public class ADXRibbonControlCollection : List<ADXRibbonControl>
@@ -92,7 +89,6 @@ namespace AddinExpress.MSO
         public string ScreenTip { get; set; }
         public string SuperTip { get; set; }
         public bool Visible { get; set; } = true;
-        public bool Enabled { get; set; } = true;
         public ADXRibbons Ribbons { get; set; }
         public string InsertBeforeIdMso { get; set; }
         public string InsertAfterIdMso { get; set; }
@@ -109,14 +105,13 @@ namespace AddinExpress.MSO
             switch (type)
             {
                 case ADXRibbonControlPropertyType.rcptVisible: value = Visible; break;
-                case ADXRibbonControlPropertyType.rcptEnabled: value = Enabled; break;
                 case ADXRibbonControlPropertyType.rcptCaption: value = Caption; break;
                 case ADXRibbonControlPropertyType.rcptScreenTip: value = ScreenTip; break;
                 case ADXRibbonControlPropertyType.rcptSuperTip: value = SuperTip; break;
                 case ADXRibbonControlPropertyType.rcptDescription: value = Description; break;
                 default: value = null; break;
             }
-            var args = new ADXRibbonPropertyChangingEventArgs(type, value, new ADXRibbonControlContext(Id, context, Tag.ToString()));
+            var args = new ADXRibbonPropertyChangingEventArgs(type, value);
             var module = ADXAddinModule.CurrentInstance;
             if (PropertyChanging != null)
             {
@@ -137,12 +132,8 @@ namespace AddinExpress.MSO
             return true;
         }
 
-        /// <summary>Asks Office to call the control's callbacks again.</summary>
-        public void Invalidate()
-        {
-            foreach (var ui in ADXAddinModule.CurrentInstance?.LoadedRibbons ?? new List<ADXRibbonUI>())
-                ui.InvalidateControl(Id);
-        }
+        /// <summary>Asks Office to call the control's callbacks again: here they are asked whenever the host lists the controls.</summary>
+        public void Invalidate() { }
 
         internal virtual string XmlTag => "control";
         internal virtual void WriteAttributes(StringBuilder sb) { }
@@ -162,8 +153,6 @@ namespace AddinExpress.MSO
         public ADXRibbonGroup(IContainer container) : base(container) { }
         public bool AutoScale { get; set; }
         public bool CenterVertically { get; set; }
-        public object Image { get; set; }
-        public ImageList ImageList { get; set; }
         public Color ImageTransparentColor { get; set; }
         internal override string XmlTag => "group";
     }
@@ -184,7 +173,7 @@ namespace AddinExpress.MSO
         /// <summary>Clicks the control in a window (explorer or inspector), as Office's onAction callback does.</summary>
         public bool RaiseClick(object context = null)
         {
-            var control = new ADXRibbonControlContext(Id, context, Tag.ToString());
+            var control = new ADXRibbonControlContext(Id, context);
             var handlers = OnClick;
             if (handlers == null)
                 return true;
@@ -209,8 +198,6 @@ namespace AddinExpress.MSO
 
     public class ADXRibbonSplitButton : ADXRibbonClickable
     {
-        public ADXRibbonSplitButton() { }
-        public ADXRibbonSplitButton(IContainer container) : base(container) { }
         internal override string XmlTag => "splitButton";
     }
 
@@ -232,7 +219,6 @@ namespace AddinExpress.MSO
     {
         public ADXRibbonMenuSeparator() { }
         public ADXRibbonMenuSeparator(IContainer container) : base(container) { }
-        public string Title { get; set; }
         internal override string XmlTag => "menuSeparator";
     }
 

@@ -367,7 +367,7 @@ namespace OutlookHost
         {
             Explorer.ShowPane(OlPane.olPreview, visible);
             foreach (var forms in Module.ModuleComponents().OfType<AddinExpress.OL.ADXOlFormsManager>())
-                if (visible) forms.RaiseReadingPaneShow(Explorer); else forms.RaiseReadingPaneHide(Explorer);
+                if (visible) forms.RaiseReadingPaneShow(); else forms.RaiseReadingPaneHide();
             Say("reading pane " + (visible ? "shown" : "hidden"));
         }
 
