@@ -101,8 +101,6 @@ namespace DevComponents.DotNetBar
     {
         private string markup;
 
-        public event MarkupLinkClickEventHandler MarkupLinkClick;
-
         public StringAlignment TextLineAlignment { get; set; } = StringAlignment.Center;
 
         public override string Text
@@ -113,13 +111,6 @@ namespace DevComponents.DotNetBar
                 markup = value;
                 base.Text = Markup.PlainText(value);
             }
-        }
-
-        protected override void OnClick(EventArgs e)
-        {
-            base.OnClick(e);
-            var link = Markup.FirstLink(markup);
-            if (link != null) MarkupLinkClick?.Invoke(this, link);
         }
     }
 
@@ -185,13 +176,11 @@ namespace DevComponents.DotNetBar.Controls
 {
     public class CheckBoxXChangeEventArgs : EventArgs
     {
-        public CheckBoxXChangeEventArgs(CheckBoxX oldChecked, CheckBoxX newChecked, eEventSource eventSource)
+        public CheckBoxXChangeEventArgs(CheckBoxX newChecked, eEventSource eventSource)
         {
-            OldChecked = oldChecked;
             NewChecked = newChecked;
             EventSource = eventSource;
         }
-        public CheckBoxX OldChecked { get; }
         public CheckBoxX NewChecked { get; }
         public eEventSource EventSource { get; }
         public bool Cancel { get; set; }
@@ -215,7 +204,7 @@ namespace DevComponents.DotNetBar.Controls
 
         protected override void OnCheckedChanged(EventArgs e)
         {
-            var args = new CheckBoxXChangeEventArgs(null, this, userAction ? eEventSource.Mouse : eEventSource.Code);
+            var args = new CheckBoxXChangeEventArgs(this, userAction ? eEventSource.Mouse : eEventSource.Code);
             CheckedChangedEx?.Invoke(this, args);
             base.OnCheckedChanged(e);
         }

@@ -104,10 +104,6 @@ namespace DevComponents.DotNetBar
 
         public int Count => items.Count;
 
-        public BaseItem this[int index] => (BaseItem)items[index];
-
-        public BaseItem this[string name] => items[name] as BaseItem;
-
         public void Add(BaseItem item)
         {
             items.Add(item);
@@ -117,10 +113,6 @@ namespace DevComponents.DotNetBar
         {
             foreach (var item in newItems) Add(item);
         }
-
-        public void Remove(BaseItem item) => items.Remove(item);
-
-        public bool Contains(BaseItem item) => items.Contains(item);
 
         public void Clear() => items.Clear();
 

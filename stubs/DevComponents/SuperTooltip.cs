@@ -17,17 +17,11 @@ namespace DevComponents.DotNetBar
             HeaderText = headerText;
             FooterText = footerText;
             BodyText = bodyText;
-            BodyImage = bodyImage;
-            FooterImage = footerImage;
-            Color = color;
         }
 
         public string HeaderText { get; set; }
         public string FooterText { get; set; }
         public string BodyText { get; set; }
-        public Image BodyImage { get; set; }
-        public Image FooterImage { get; set; }
-        public eTooltipColor Color { get; set; }
     }
 
     public class SuperTooltip : Component

@@ -42,7 +42,7 @@ namespace EO.WebBrowser.DOM
                 string elementId;
                 if (attributes.TryGetValue("id", out elementId) && elementId == id)
                 {
-                    return new Element(tag.Groups[1].Value, attributes);
+                    return new Element(attributes);
                 }
             }
             return null;
@@ -53,13 +53,10 @@ namespace EO.WebBrowser.DOM
     {
         private readonly Dictionary<string, string> attributes;
 
-        public Element(string tagName, Dictionary<string, string> attributes)
+        public Element(Dictionary<string, string> attributes)
         {
-            this.tagName = tagName;
             this.attributes = attributes;
         }
-
-        public readonly string tagName;
 
         /// <summary>The attribute value (for example "value" of an input), or null when it is absent.</summary>
         public object this[string name]

@@ -21,7 +21,6 @@ namespace EO.WebBrowser
         public event EventHandler<NewWindowEventArgs> NewWindow;
         public event EventHandler<WebViewClosedEventArgs> Closed;
         public event EventHandler<LoadCompletedEventArgs> LoadCompleted;
-        public event EventHandler<LoadFailedEventArgs> LoadFailed;
         public event EventHandler<ResponseEventArgs> AfterReceiveHeaders;
 
         public Engine Engine
@@ -76,8 +75,7 @@ namespace EO.WebBrowser
                 using (response)
                 {
                     var req = new Request(task.Url);
-                    var resp = new Response((int)response.StatusCode, response.ContentType, response.ResponseUri?.ToString());
-                    Raise(context, () => AfterReceiveHeaders?.Invoke(this, new ResponseEventArgs(req, resp)));
+                    Raise(context, () => AfterReceiveHeaders?.Invoke(this, new ResponseEventArgs(req)));
                     string body;
                     var encoding = string.IsNullOrEmpty(response.CharacterSet) ? Encoding.UTF8 : Encoding.GetEncoding(response.CharacterSet);
                     using (var reader = new StreamReader(response.GetResponseStream(), encoding))
@@ -95,11 +93,7 @@ namespace EO.WebBrowser
                 text = string.Empty;
                 task.Complete(0);
                 IsLoading = false;
-                Raise(context, () =>
-                {
-                    LoadFailed?.Invoke(this, new LoadFailedEventArgs(task, ex));
-                    LoadCompleted?.Invoke(this, new LoadCompletedEventArgs(task, 0));
-                });
+                Raise(context, () => LoadCompleted?.Invoke(this, new LoadCompletedEventArgs(task, 0)));
                 EO.Base.Runtime.RaiseException(this, ex);
             }
         }
@@ -130,22 +124,9 @@ namespace EO.WebBrowser
             return null;
         }
 
-        /// <summary>Lets the page ask for a new window; the handlers decide through Accepted.</summary>
-        public bool RequestNewWindow(string targetUrl)
-        {
-            var args = new NewWindowEventArgs(targetUrl);
-            NewWindow?.Invoke(this, args);
-            return args.Accepted;
-        }
-
-        public void Close()
-        {
-            Closed?.Invoke(this, new WebViewClosedEventArgs(CloseReason.Normal));
-        }
-
         public void Dispose()
         {
-            Close();
+            Closed?.Invoke(this, new WebViewClosedEventArgs(CloseReason.Normal));
         }
     }
 
@@ -185,33 +166,18 @@ namespace EO.WebBrowser
 
     public class LoadCompletedEventArgs : EventArgs
     {
+        private readonly NavigationTask task;
+
         public LoadCompletedEventArgs(NavigationTask task, int status)
         {
-            Task = task;
+            this.task = task;
             HttpStatusCode = status;
         }
 
-        public NavigationTask Task { get; private set; }
-
-        public string Url => Task.Url;
+        public string Url => task.Url;
 
         /// <summary>The HTTP status of the page; 0 when no answer came.</summary>
         public int HttpStatusCode { get; private set; }
-    }
-
-    public class LoadFailedEventArgs : EventArgs
-    {
-        public LoadFailedEventArgs(NavigationTask task, Exception error)
-        {
-            Task = task;
-            Error = error;
-        }
-
-        public NavigationTask Task { get; private set; }
-
-        public string Url => Task.Url;
-
-        public Exception Error { get; private set; }
     }
 
     public class NewWindowEventArgs : EventArgs
@@ -249,32 +215,13 @@ namespace EO.WebBrowser
         public string Url { get; private set; }
     }
 
-    public class Response
-    {
-        public Response(int statusCode, string contentType, string url)
-        {
-            StatusCode = statusCode;
-            ContentType = contentType;
-            Url = url;
-        }
-
-        public int StatusCode { get; private set; }
-
-        public string ContentType { get; private set; }
-
-        public string Url { get; private set; }
-    }
-
     public class ResponseEventArgs : EventArgs
     {
-        public ResponseEventArgs(Request request, Response response)
+        public ResponseEventArgs(Request request)
         {
             Request = request;
-            Response = response;
         }
 
         public Request Request { get; private set; }
-
-        public Response Response { get; private set; }
     }
 }

@@ -27,7 +27,7 @@ namespace EO.WebEngine
         /// <summary>Whether a stopped engine may be started again by its next use.</summary>
         public bool AllowRestart { get; set; }
 
-        public bool IsRunning { get; private set; }
+        bool IsRunning { get; set; }
 
         /// <summary>The cookies of every view that uses this engine.</summary>
         public CookieContainer Cookies { get; private set; }
