@@ -140,10 +140,8 @@ namespace Microsoft.Office.Interop.Outlook
         void Send();
     }
 
-    public delegate void ItemEvents_10_OpenEventHandler(ref bool Cancel);
     public delegate void ItemEvents_10_CloseEventHandler(ref bool Cancel);
     public delegate void ItemEvents_10_WriteEventHandler(ref bool Cancel);
-    public delegate void ItemEvents_10_SendEventHandler(ref bool Cancel);
     public delegate void ItemEvents_10_ReplyEventHandler(object Response, ref bool Cancel);
     public delegate void ItemEvents_10_ReplyAllEventHandler(object Response, ref bool Cancel);
     public delegate void ItemEvents_10_ForwardEventHandler(object Forward, ref bool Cancel);
@@ -155,10 +153,8 @@ namespace Microsoft.Office.Interop.Outlook
 
     public interface ItemEvents_10_Event
     {
-        event ItemEvents_10_OpenEventHandler Open;
         event ItemEvents_10_CloseEventHandler Close;
         event ItemEvents_10_WriteEventHandler Write;
-        event ItemEvents_10_SendEventHandler Send;
         event ItemEvents_10_ReplyEventHandler Reply;
         event ItemEvents_10_ReplyAllEventHandler ReplyAll;
         event ItemEvents_10_ForwardEventHandler Forward;

@@ -11,7 +11,7 @@ using System.Text;
 
 namespace Microsoft.Office.Interop.Outlook
 {
-    /// <summary>A mail item. Reply/ReplyAll/Forward/Send/Save/Display/Close/Delete raise the item's events first, as Outlook does.</summary>
+    /// <summary>A mail item. Reply/ReplyAll/Forward/Save/Close/Delete raise the item's events first, as Outlook does.</summary>
     public class MailItemClass : MailItem
     {
         readonly ApplicationClass app;
@@ -37,7 +37,7 @@ namespace Microsoft.Office.Interop.Outlook
         }
 
         public MapiProps Props { get; }
-        public bool IsInFolder => folder != null && folder.items.List.Contains(this);
+        internal bool IsInFolder => folder != null && folder.items.List.Contains(this);
         /// <summary>True while the item is open in a window.</summary>
         public bool IsOpen => inspector != null;
 
@@ -203,10 +203,6 @@ namespace Microsoft.Office.Interop.Outlook
                 inspector.Activate();
                 return;
             }
-            var cancel = false;
-            Open?.Invoke(ref cancel);
-            if (cancel)
-                return;
             inspector = ((InspectorsClass)app.Inspectors).Open(this);
             UnRead = false;
         }
@@ -320,7 +316,7 @@ namespace Microsoft.Office.Interop.Outlook
         }
 
         /// <summary>
-        /// Sends: the item's Send event, then the application's ItemSend (either may cancel); then the item leaves
+        /// Sends: the application's ItemSend (it may cancel); then the item leaves
         /// Drafts and its window, and a copy is filed in Sent Items (or SaveSentMessageFolder).
         /// A copy addressed to this profile's own address arrives in the Inbox.
         /// </summary>
@@ -329,9 +325,7 @@ namespace Microsoft.Office.Interop.Outlook
             Check();
             if (Recipients.Count == 0)
                 throw new COMException("Outlook does not recognize one or more names.");
-            var cancel = false;
-            Send_?.Invoke(ref cancel);
-            if (cancel || !app.RaiseItemSend(this))
+            if (!app.RaiseItemSend(this))
                 return;
             Sent = true;
             SentOn = DateTime.Now;
@@ -360,10 +354,8 @@ namespace Microsoft.Office.Interop.Outlook
 
 
         // The item's events (ItemEvents_10): the members named as the methods are reached through the interface.
-        ItemEvents_10_OpenEventHandler Open;
         ItemEvents_10_CloseEventHandler Close_;
         ItemEvents_10_WriteEventHandler Write;
-        ItemEvents_10_SendEventHandler Send_;
         ItemEvents_10_ReplyEventHandler Reply_;
         ItemEvents_10_ReplyAllEventHandler ReplyAll_;
         ItemEvents_10_ForwardEventHandler Forward_;
@@ -373,10 +365,8 @@ namespace Microsoft.Office.Interop.Outlook
         internal ItemEvents_10_BeforeAttachmentAddEventHandler BeforeAttachmentAdd;
         ItemEvents_10_BeforeAutoSaveEventHandler BeforeAutoSave;
 
-        event ItemEvents_10_OpenEventHandler ItemEvents_10_Event.Open { add => Open += value; remove => Open -= value; }
         event ItemEvents_10_CloseEventHandler ItemEvents_10_Event.Close { add => Close_ += value; remove => Close_ -= value; }
         event ItemEvents_10_WriteEventHandler ItemEvents_10_Event.Write { add => Write += value; remove => Write -= value; }
-        event ItemEvents_10_SendEventHandler ItemEvents_10_Event.Send { add => Send_ += value; remove => Send_ -= value; }
         event ItemEvents_10_ReplyEventHandler ItemEvents_10_Event.Reply { add => Reply_ += value; remove => Reply_ -= value; }
         event ItemEvents_10_ReplyAllEventHandler ItemEvents_10_Event.ReplyAll { add => ReplyAll_ += value; remove => ReplyAll_ -= value; }
         event ItemEvents_10_ForwardEventHandler ItemEvents_10_Event.Forward { add => Forward_ += value; remove => Forward_ -= value; }
@@ -408,7 +398,7 @@ namespace Microsoft.Office.Interop.Outlook
         }
         public void Remove(int Index) => RemoveAt(Index - 1);
         public bool ResolveAll() => ConvertAll(r => r.Resolve()).TrueForAll(ok => ok);
-        public int IndexOf(Recipient r) => base.IndexOf((RecipientClass)r) + 1;
+        internal int IndexOf(Recipient r) => base.IndexOf((RecipientClass)r) + 1;
         IEnumerator IEnumerable.GetEnumerator() => ToArray().GetEnumerator();
         IEnumerator<Recipient> IEnumerable<Recipient>.GetEnumerator() => ((IEnumerable<Recipient>)ToArray()).GetEnumerator();
     }
