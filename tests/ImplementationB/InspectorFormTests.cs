@@ -1,0 +1,41 @@
+using System;
+using System.Reflection;
+using AddinExpress.OL;
+using galvadex.Client.COMAddin.OL;
+using Microsoft.Office.Interop.Outlook;
+using Tests.Libs;
+using Xunit;
+
+namespace Tests.ImplementationB
+{
+    /// <summary>
+    /// A14: "send secure" in a compose window acts on the window's inspector form, which the module finds
+    /// among the forms of its designer's inspector-pane items (GetActiveInspectorForm).
+    /// </summary>
+    [Collection("CConfig")]
+    public class InspectorFormTests : IDisposable
+    {
+        private readonly ApplicationClass outlook = new ApplicationClass("Tests", "Ann", "ann@example.test");
+
+        public InspectorFormTests() => LibsLog.UseTempFolder();
+
+        public void Dispose() => AddinModuleWithoutWpf.Release();
+
+        [Fact]
+        public void ComposeWindowsInspectorFormIsFound()
+        {
+            var module = AddinModuleWithoutWpf.Create(outlook);
+            typeof(AddinModule).GetMethod("InitializeComponent", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(module, null);
+            // the forms manager's part of ConnectHost (the module's other components reach WPF types)
+            var forms = (ADXOlFormsManager)typeof(AddinModule).GetField("adxolfrmPanes", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(module);
+            forms.OnHostConnected(module);
+            var mail = (MailItemClass)outlook.CreateItem(OlItemType.olMailItem);
+            mail.To = "bob@example.test";
+            mail.Subject = "Quarterly figures";
+
+            mail.Display();
+
+            Assert.NotNull(module.GetActiveInspectorForm(mail));
+        }
+    }
+}
