@@ -1,15 +1,11 @@
 // Stand-in for Office's shared interop assembly ("office", namespace Microsoft.Office.Core): the members the
-// add-in uses: ribbon callbacks (IRibbonControl, IRibbonUI), command bars, COM add-ins.
+// add-in uses: command bars, COM add-ins.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace Microsoft.Office.Core
 {
-    public interface IRibbonControl { }
-
-    public interface IRibbonUI { }
-
     public interface CommandBarControl
     {
         string OnAction { get; set; }
