@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using AddinExpress.OL;
 using galvadex.Client.COMAddin.OL;
 using Microsoft.Office.Interop.Outlook;
 using Tests.Libs;
@@ -26,9 +25,7 @@ namespace Tests.ImplementationB
         {
             var module = AddinModuleWithoutWpf.Create(outlook);
             typeof(AddinModule).GetMethod("InitializeComponent", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(module, null);
-            // the forms manager's part of ConnectHost (the module's other components reach WPF types)
-            var forms = (ADXOlFormsManager)typeof(AddinModule).GetField("adxolfrmPanes", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(module);
-            forms.OnHostConnected(module);
+            module.ConnectHost(outlook, "");
             var mail = (MailItemClass)outlook.CreateItem(OlItemType.olMailItem);
             mail.To = "bob@example.test";
             mail.Subject = "Quarterly figures";
