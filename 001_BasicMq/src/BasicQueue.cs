@@ -68,8 +68,8 @@ namespace BasicMq
                 readHandle = null;
             }
 
-            // RunQueue replaces closeTokenSource, so Close cannot be called before this task has
-            // started.
+            // A new closeTokenSource before the loop starts, so Close may come at any time after Run.
+            closeTokenSource = new CancellationTokenSource();
             Task.Run(() => RunQueue(token), token);
         }
 
@@ -134,6 +134,7 @@ namespace BasicMq
             reader.Run(token);
             writer.Run(token);
 
+            closeTokenSource = new CancellationTokenSource();
             Task.Run(() => RunQueue(token), token);
         }
 
@@ -143,7 +144,6 @@ namespace BasicMq
         /// </summary>
         private async Task RunQueue(CancellationToken token)
         {
-            closeTokenSource = new CancellationTokenSource();
             token = CancellationTokenSource.CreateLinkedTokenSource(token, closeTokenSource.Token).Token;
                 
 

@@ -71,8 +71,6 @@ namespace Tests.BasicMq
             before.Run(addinFolder, cts.Token, out _, out _);
             before.WriteObject(new Note { Text = "upload", Number = 7 }, true);
             Assert.Single(Directory.GetFiles(Path.Combine(addinFolder, "out")));
-            // Close may only follow the start of the queue's loop (BasicQueue.Run says so).
-            Thread.Sleep(500);
             before.Close();
 
             var after = new BasicQueue<Note>();
