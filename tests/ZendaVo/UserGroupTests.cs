@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using MelraRia.ClientLib.Extensions;
 using Xunit;
 using ZendaVo.Messaging.API.ServiceModel.Enumerations;
@@ -13,6 +15,17 @@ namespace Tests.ZendaVo
             Assert.False(EnumConverter.EnumTryParse("unknown", out UserGroupEnum group));
             Assert.NotEqual(UserGroupEnum.Professional, group);
             Assert.Equal(UserGroupEnum.Professional, EnumConverter.Convert<UserGroupEnum>("pro"));
+        }
+
+        /// <summary>MailAttachment keeps its status as the name (x.ToString()) and reads it back with EnumTryParse; every status but New's aliases must come back as itself.</summary>
+        [Fact]
+        public void AttachmentStatusNamesComeBackAsThemselves()
+        {
+            foreach (var name in Enum.GetNames(typeof(AttachmentStatusEnum)).Except(new[] { "None", "New", "Uploading", "Populated" }))
+            {
+                Assert.True(EnumConverter.EnumTryParse(name, out AttachmentStatusEnum status));
+                Assert.Equal(name, status.ToString());
+            }
         }
     }
 }
