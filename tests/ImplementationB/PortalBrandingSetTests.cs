@@ -9,6 +9,7 @@ using MelraRia.ClientLib.Utilities;
 using RestSharp;
 using Server;
 using Xunit;
+using ZendaVo.Messaging.API.ServiceModel.Entities;
 using ZendaVo.Messaging.API.ServiceModel.Services;
 using Binding = Tests.ZendaVo.ServerClientTests.Binding;
 
@@ -40,14 +41,18 @@ namespace Tests.ImplementationB
                     File.Delete(file);
         }
 
-        [Fact]
-        public async Task IconIsFetchedFromThePortalCachedOnDiskAndNotAskedForAgain()
+        private async Task<Branding> FetchBranding()
         {
             var binding = new Binding { PortalGuid = portal.Guid, PortalUser = "ann@example.test", BaseUrl = server.ServiceUrl(portal.Guid) };
             var client = new ZendaVoClient(new Uri(binding.BaseUrl), binding, "Tests", "1.0.0.0", new ClientCache(Path.Combine(Path.GetTempPath(), "zv-cache-" + Guid.NewGuid().ToString("N"))));
             Assert.True(await client.Login("ann@example.test", "secret", CancellationToken.None));
-            var settings = (await client.ExecuteTaskAsync(new GetServiceSettings(), Method.GET, CancellationToken.None)).Response;
-            set = new PortalBrandingSet(portal.Guid) { Branding = settings.Branding };
+            return (await client.ExecuteTaskAsync(new GetServiceSettings(), Method.GET, CancellationToken.None)).Response.Branding;
+        }
+
+        [Fact]
+        public async Task IconIsFetchedFromThePortalCachedOnDiskAndNotAskedForAgain()
+        {
+            set = new PortalBrandingSet(portal.Guid) { Branding = await FetchBranding() };
 
             await set.RetrieveAllImageAsync();
             var fetched = server.RequestLog.Count(r => r.EndsWith("/branding/icon.png"));
@@ -60,6 +65,28 @@ namespace Tests.ImplementationB
             Assert.Null(set[PortalBrandingSize.Banner].ImageBytes);
             Assert.Equal(5, fetched);
             Assert.Equal(fetched, server.RequestLog.Count(r => r.EndsWith("/branding/icon.png")));
+        }
+
+        /// <summary>
+        /// A new binding: nothing cached, no Branding links until its settings come. Icon64, asked first, has no
+        /// built-in icon and nothing loaded to match.
+        /// </summary>
+        [Fact]
+        public async Task BuiltInIconIsHeldUntilThePortalsArrives()
+        {
+            set = new PortalBrandingSet(portal.Guid);
+            var icon64 = set[PortalBrandingSize.Icon64];
+            Assert.Equal(64, icon64.Image.Width);
+            Assert.Equal(32, set[PortalBrandingSize.Icon32].Image.Width);
+            Assert.Equal(16, set[PortalBrandingSize.Icon16].Image.Width);
+            Assert.True(set[PortalBrandingSize.Icon16].IsDefault && icon64.IsDefault);
+
+            set.Branding = await FetchBranding();
+            await set.RetrieveAllImageAsync();
+
+            Assert.Equal(portal.Icon, set[PortalBrandingSize.Icon16].ImageBytes);
+            Assert.False(set[PortalBrandingSize.Icon16].IsDefault);
+            Assert.Equal(portal.Icon, set[PortalBrandingSize.Icon64].ImageBytes);
         }
     }
 }

@@ -229,7 +229,8 @@ namespace galvadex.Client.COMAddin.OL
             var accounts = SecureAccountBinding.Activated.ToList();
             if (accounts.Count == 1)
             {
-                var image = SecureAccountBinding.Default.Branding?[PortalBrandingSize.Icon64]?.Image;
+                var icon64 = SecureAccountBinding.Default.Branding?[PortalBrandingSize.Icon64];
+                var image = icon64?.IsDefault == false ? icon64.Image : null;
                 if (image != null)
                 {
                     using (var ms = new MemoryStream())

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 
 namespace galvadex.Client.COMAddin.OL.Implementation.Activations
 {
@@ -31,12 +32,24 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
         /// <summary>Path of the cached copy on disk.</summary>
         public string LocalPath { get; set; }
 
-        public byte[] ImageBytes { get; set; }
+        private byte[] imageBytes;
+        private Image image;
 
-        public Image Image { get; set; }
+        /// <summary>The image's bytes; until one is set, the built-in default of the size (none for a size without one).</summary>
+        public byte[] ImageBytes
+        {
+            get { return imageBytes ?? PortalBrandingSet.GetDefault(BrandingType); }
+            set { imageBytes = value; }
+        }
+
+        public Image Image
+        {
+            get { return image ?? (image = ImageBytes.ToImage()); }
+            set { image = value; }
+        }
 
         /// <summary>True while the item holds a built-in default instead of the portal's image.</summary>
-        public bool IsDefault { get; set; }
+        public bool IsDefault { get; set; } = true;
 
         /// <summary>When the portal was last asked for this image; default when never.</summary>
         public DateTime LastChecked { get; set; }

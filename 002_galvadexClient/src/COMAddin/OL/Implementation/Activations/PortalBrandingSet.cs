@@ -192,7 +192,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
         /// <summary>
         /// Picks the loaded icon with the highest enum value that has bytes, skipping Banner and
         /// FavIcon. The enum order stands in for pixel size, so the largest available source is
-        /// scaled down.
+        /// scaled down; with none loaded, the built-in 32px icon.
         /// </summary>
         private PortalBrandingItem GetClosestMatch(PortalBrandingSize size)
         {
@@ -204,7 +204,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
                     return item;
                 }
             }
-            return null;
+            // Nothing loaded yet: the largest built-in default.
+            return new PortalBrandingItem { BrandingType = PortalBrandingSize.Icon32 };
         }
 
         private int? GetSize(PortalBrandingSize bType)
