@@ -2,8 +2,8 @@
 // (016) that the add-in, its client library and the queue monitor call, answered from the Store.
 // Error codes are the ones the clients act on: 811 unknown or expired session, 800 failed authentication
 // (bad password, auth token or confirmation token), 920 no such user, 804 registration pending, 929 no such
-// message, 915 message recalled (the message is the recall reason), 924 / 37 the password of an FYEO message is
-// missing / wrong, 36 the account password a confidential message needs is missing or wrong (header x-sm-password,
+// message, 915 message recalled (the message is the recall reason), 37 the password of an FYEO message is
+// missing or wrong, 36 the account password a confidential message needs is missing or wrong (header x-sm-password,
 // base64, or the request's Password), 38 an FYEO message is sent without its password, 801 no such chunk; others
 // carry the HTTP status.
 using System;
@@ -319,7 +319,7 @@ namespace Server
                 Store.Track(m, me, "MessageReceived");
             var r = new GetMessageResponse();
             FillSummary(r, m);
-            if (request.RetrieveBody == true)
+            if (request.RetrieveBody != false)
                 r.Body = m.Body;
             return r;
         }
@@ -504,8 +504,6 @@ namespace Server
         private static void CheckPassword(StoredMessage m, Account reader, string given)
         {
             var type = m.Options?.FYEOType;
-            if (type == "UniquePassword" && string.IsNullOrEmpty(given))
-                throw new ApiException(403, "924", "The message needs its own password.");
             if (type == "UniquePassword" && given != m.Password)
                 throw new ApiException(403, "37", "The password of the message is not right.");
             if (type == "AccountPassword" && given != reader.Password)

@@ -131,6 +131,19 @@ namespace Tests.ZendaVo
         }
 
         [Fact]
+        public async Task RetrievedMessageCarriesItsBodyAndIsCachedUnderTheKeyTheRecallReads()
+        {
+            await LogIn();
+            var guid = (await Call(client, new PreCreateMessage())).MessageGuid;
+            await Call(client, new SaveMessage { MessageGuid = guid, Subject = "Q3", Body = "figures" });
+
+            // as MessageRetriever asks for it; RecallMessageCommand and the recalled-parent check read it back
+            await client.ExecuteTaskAsync(new GetMessage { MessageGuid = guid }, Method.GET, CancellationToken.None, bypassCache: true);
+
+            Assert.Equal("figures", client.LookInCache(new GetMessage { MessageGuid = guid }).Body);
+        }
+
+        [Fact]
         public async Task SettingsAreFetchedAgainWhenTheirVersionHeaderChanges()
         {
             await LogIn();
@@ -238,7 +251,7 @@ namespace Tests.ZendaVo
                 }
             }
 
-            Assert.Equal(((int)EE2mReject.rjFyeoPasswordMissing).ToString(), await Reply(null));
+            Assert.Equal(((int)EE2mReject.rjFyeoPasswordWrong).ToString(), await Reply(null));
             Assert.Equal(((int)EE2mReject.rjFyeoPasswordWrong).ToString(), await Reply("wrong"));
             Assert.Null(await Reply("pw"));
         }

@@ -74,8 +74,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
             logger.Info($"Retrieving message {msg.MessageGuid}.");
             var result = await client.ExecuteTaskAsync(new GetMessage
             {
-                MessageGuid = msg.MessageGuid,
-                RetrieveBody = true
+                MessageGuid = msg.MessageGuid
             }, Method.GET, token, bypassCache, AttachmentRetriever.UnlockPasswordIfNeeded(msg));
             token.ThrowIfCancellationRequested();
 
