@@ -42,6 +42,20 @@ namespace Tests.Root
         }
 
         [Fact]
+        public void CommittedPreferencesKeepWhatTheFormDoesNotShow()
+        {
+            CConfig.settings.firstActionsFlags = EFirstActionTutorial.fatOpenSelretec;
+            var preferences = new galvadex.Client.COMAddin.OL.ViewModels.Preferences();
+            preferences.Load();
+
+            preferences.CommitChanges();
+            var loaded = new CClientSettings();
+            loaded.Initialize(CCryptoEngine.Decrypt(CRegistry.GetCUValue("settings")));
+
+            Assert.Equal(EFirstActionTutorial.fatOpenSelretec, loaded.firstActionsFlags);
+        }
+
+        [Fact]
         public void RegisteredActivationIsLoadedBackWithItsPen()
         {
             string penGuid = Guid.NewGuid().ToString();

@@ -463,14 +463,22 @@ namespace galvadex.Client.COMAddin.OL
             }
             else if (sender == this.adxrbEmail2Accounts)
             {
-                var accountList = ViewModelExtensions.Create();
-                var registerForm =  new AccountsListForm();
-                registerForm.SetOwnerToMainWindow();
-                registerForm.DataContext = accountList;
-                registerForm.ShowDialog();
+                ShowAccountsList();
             }
 
             #endregion
+        }
+
+        /// <summary>
+        /// Opens the accounts list: the ribbon's Accounts button and the 2007 menu's Accounts item.
+        /// </summary>
+        internal static void ShowAccountsList()
+        {
+            var accountList = ViewModelExtensions.Create();
+            var registerForm =  new AccountsListForm();
+            registerForm.SetOwnerToMainWindow();
+            registerForm.DataContext = accountList;
+            registerForm.ShowDialog();
         }
 
         /// <summary>

@@ -617,6 +617,10 @@ namespace galvadex.Client.COMAddin.OL
 				{
 					galvadex.Client.Dialogs.frmPreferences.ShowPreferences();
 				}
+				else if (btnParam == "accounts")
+				{
+					AddinModule.ShowAccountsList();
+				}
 				else if(btnParam == "invites")
 				{
                     COlUtils.Show(Properties.Toolbar.COlUIHandler_btnExplorerMenuItem_InviteButtonMessage, Properties.Toolbar.COlUIHandler_btnExplorerMenuItem_InviteNewUsers, galvadex.Client.COMAddin.OL.Legacy.EMail2MsgBoxType.selretecOK);

@@ -19,7 +19,7 @@ namespace galvadex.Client.COMAddin.OL.ViewModels
 
     /// <summary>
     /// View model for the preferences dialog; Load fills it from the stored client settings and
-    /// CommitChanges writes it back and saves a fresh settings object.
+    /// CommitChanges writes it back and saves a copy of the live settings.
     /// </summary>
     public class Preferences : ViewModelBase
     {
@@ -273,9 +273,9 @@ namespace galvadex.Client.COMAddin.OL.ViewModels
 
             prevUseNewUserInterface = UseNewUserInterface;
 
-            // A fresh object including the interface style is what gets persisted, keeping the new
-            // style out of the running configuration.
-            settings = new CClientSettings();
+            // A copy of the live settings including the interface style is what gets persisted,
+            // keeping the new style out of the running configuration.
+            settings = new CClientSettings(settings);
             CopySettingsTo(settings, true); // copy this on save
             CConfig.SaveSettings(settings);
         }
