@@ -6,8 +6,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Text;
+
+// Redemption's stand-in writes Sent and SentOn, which Outlook's own objects only read.
+[assembly: InternalsVisibleTo("Interop.Redemption")]
 
 namespace Microsoft.Office.Interop.Outlook
 {
@@ -140,7 +144,7 @@ namespace Microsoft.Office.Interop.Outlook
         public bool ReadReceiptRequested { get; set; }
         public bool OriginatorDeliveryReportRequested { get; set; }
         public bool Saved { get; private set; }
-        public bool Sent { get; private set; }
+        public bool Sent { get; internal set; }
         public Attachments Attachments { get; }
         public UserProperties UserProperties { get; }
         public PropertyAccessor PropertyAccessor => new PropertyAccessorClass(Props);

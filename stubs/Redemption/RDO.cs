@@ -418,8 +418,8 @@ namespace Redemption
         public string To { get => Mail.To; set => Mail.To = value; }
         public string CC { get => Mail.CC; set => Mail.CC = value; }
         public string BCC { get => Mail.BCC; set => Mail.BCC = value; }
-        public bool Sent { get => Mail.Sent; set { } }
-        public DateTime SentOn { get => Mail.SentOn; set { } }
+        public bool Sent { get => Mail.Sent; set => Mail.Sent = value; }
+        public DateTime SentOn { get => Mail.SentOn; set => Mail.SentOn = value; }
         public DateTime ReceivedTime => Mail.ReceivedTime;
         public bool UnRead { get => Mail.UnRead; set => Mail.UnRead = value; }
         public RDOAddressEntry Sender
