@@ -44,6 +44,7 @@ namespace BasicMq
         /// </summary>
         public void Run(string path, CancellationToken token, out string writeHandle, out string readHandle)
         {
+            closeTokenSource?.Cancel();
             // Init reloads the stored messages before the queue loops start, so unacknowledged
             // messages are sent again.
             Init(path);
@@ -237,6 +238,7 @@ namespace BasicMq
                 logger.Trace($"Added {id} to inMsgQueue.");
                 // The message is queued before it is acknowledged, so an ack never goes out for a
                 // message that was not accepted.
+                inStore.Write(id, remaining);
                 inMsgQueue.Add(new BasicMessage<T>(id, inStore.GetPath(id), o), token);
                 Ack(id);
             }

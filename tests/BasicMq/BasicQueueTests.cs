@@ -83,5 +83,30 @@ namespace Tests.BasicMq
             after.Close();
             client.Close();
         }
+
+        [Fact]
+        public void AcknowledgedMessageIsStillReadAfterAReconnect()
+        {
+            var root = NewFolder();
+            var addinFolder = Path.Combine(root, "addin");
+            var monitorFolder = Path.Combine(root, "monitor");
+            var cts = new CancellationTokenSource(TimeSpan.FromSeconds(60));
+            var server = new BasicQueue<Note>();
+            var client = Connect(server, addinFolder, monitorFolder, cts.Token);
+
+            client.WriteObject(new Note { Text = "progress", Number = 3 }, true);
+            // The add-in end acknowledged the line, so the monitor end deleted its stored copy.
+            WaitUntil(() => !Directory.EnumerateFiles(Path.Combine(monitorFolder, "out")).Any());
+
+            // A reconnect on the open pipes before anything read the message.
+            server.Run(addinFolder, cts.Token, out _, out _);
+            var message = server.ReadObject(new CancellationTokenSource(TimeSpan.FromSeconds(10)).Token);
+            Assert.Equal("progress", message.Data.Text);
+            message.Ack();
+            Assert.Empty(Directory.GetFiles(Path.Combine(addinFolder, "in")));
+            cts.Cancel();
+            server.Close();
+            client.Close();
+        }
     }
 }
