@@ -95,6 +95,9 @@ namespace BasicMq
 															   // OperationCanceledException, which the general
 															   // handler logs before the loop exits.
 															   queue.Add(line, token);
+
+															   if (line == null)
+																   break;
 														   }
 														   catch (ObjectDisposedException)
 														   {
