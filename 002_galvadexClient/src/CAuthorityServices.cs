@@ -337,11 +337,11 @@ namespace galvadex.Client
             }
             else if (sID == "CE673A0C-BAF7-490E-B928-5236F3713568") // preprod
             {
-                _e2casURL = "http://www.authority.example/preprod";
+                _e2casURL = "https://www.authority.example/preprod";
             }
             else if (sID == "2057344B-AE15-4161-B203-595D658FE0E9") // prod
             {
-                _e2casURL = "http://www.authority.example";
+                _e2casURL = "https://www.authority.example";
             }
             else if (sID == "E7396144-A0FF-4B5C-B0FE-89002C72DC74")
             {
