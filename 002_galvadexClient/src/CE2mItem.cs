@@ -1328,7 +1328,7 @@ namespace galvadex.Client
 
         public bool IsOlStoreAllowed(CPEN pen)
         {
-            if (pen == null) return false;
+            if (pen == null || pen.penProfile == null) return false;
             
             bool isOlStoreDisabled = pen.penProfile.disableOutlookStore;
             if (!isOlStoreDisabled) return true;
@@ -1491,7 +1491,9 @@ namespace galvadex.Client
                 _selretecExtraInfo.SetValue("dt-fyeoUnlockTimestamp", fyeoUnlockTimestamp.Value);
             }
             //Protect IM Info
+            DateTime? unlockTimestamp = fyeoUnlockTimestamp;
             RemoveMemoryCaches();
+            fyeoUnlockTimestamp = unlockTimestamp;
             CfsHelper.SaveEncoding(CfsHelper.GetStorageFolder(CConfig.messageCacheFolder, sPenGuid, sRefId), _selretecExtraInfo);
         }
 
