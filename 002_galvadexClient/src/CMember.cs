@@ -138,16 +138,16 @@ namespace galvadex.Client
 
         public void AddMemberInfo(CMember memberInfo) {
 
-            // Keys come from the email as given, without lower-casing, so a mixed-case address
-            // added here is not found by GetMemberInfo and a second entry gets created.
-            if (memberInfo == null || _members.ContainsKey(memberInfo.email)) {
+            // Keys are stored lower-cased, as in GetMemberInfo, so a mixed-case address
+            // added here is found there without a second entry being created.
+            if (memberInfo == null || _members.ContainsKey(memberInfo.email.ToLower())) {
                 return;
             }
 
-            _members.Add(memberInfo.email, memberInfo);
+            _members.Add(memberInfo.email.ToLower(), memberInfo);
            
-            if (memberInfo.isDummy && !_unknownEmails.Contains(memberInfo.email)) {
-                _unknownEmails.Add(memberInfo.email);
+            if (memberInfo.isDummy && !_unknownEmails.Contains(memberInfo.email.ToLower())) {
+                _unknownEmails.Add(memberInfo.email.ToLower());
             }
         }
 
@@ -180,7 +180,7 @@ namespace galvadex.Client
         }
 
         internal bool Exists(string sEmail) {
-            return _members.ContainsKey(sEmail);
+            return _members.ContainsKey(sEmail.ToLower());
         }
     }
 }
