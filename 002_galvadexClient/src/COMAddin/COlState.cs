@@ -235,6 +235,7 @@ namespace galvadex.Client.COMAddin
                     // held item, so an empty id never counts as a match.
                     return
                         olStateInstance._e1mSelectedItem != null &&
+                        olStateInstance._e1mSelectedItem.Value != null &&
                         olStateInstance._sSelectedItemId != null &&
                         olStateInstance._sSelectedItemId.Length > 0 &&
                         olStateInstance._sSelectedItemId == olStateInstance._e1mSelectedItem.Value.EntryID;
@@ -1447,6 +1448,7 @@ namespace galvadex.Client.COMAddin
 							// Each add-in is released inside the loop, as soon as its fields have
 							// been read.
 							Marshal.ReleaseComObject(cAddIn);
+							cAddIn = null;
 						}
 					}
 				}
@@ -2141,26 +2143,31 @@ namespace galvadex.Client.COMAddin
                 // same form as Outlook folder paths.
                 _sJunkEMailFullFolderName = "\\\\" + MapiHelper.GetFullFolderName(folItem).ToLower();
                 Marshal.ReleaseComObject(folItem);
+                folItem = null;
 
                 sCurrFolder = "Outbox";
                 folItem = mapiSession.GetDefaultFolder(OlDefaultFolders.olFolderOutbox);
                 _sOutboxFullFolderName = "\\\\" + MapiHelper.GetFullFolderName(folItem).ToLower();
                 Marshal.ReleaseComObject(folItem);
+                folItem = null;
 
                 sCurrFolder = "Drafts";
                 folItem = mapiSession.GetDefaultFolder(OlDefaultFolders.olFolderDrafts);
                 _sDraftsFullFolderName = "\\\\" + MapiHelper.GetFullFolderName(folItem).ToLower();
                 Marshal.ReleaseComObject(folItem);
+                folItem = null;
 
                 sCurrFolder = "DeletedItems";
                 folItem = mapiSession.GetDefaultFolder(OlDefaultFolders.olFolderDeletedItems);
                 _sDeletedItemsFullFolderName = "\\\\" + MapiHelper.GetFullFolderName(folItem).ToLower();
                 Marshal.ReleaseComObject(folItem);
+                folItem = null;
 
                 sCurrFolder = "SentItems";
                 folItem = mapiSession.GetDefaultFolder(OlDefaultFolders.olFolderSentMail);
                 _sSentItemsFullFolderName = "\\\\" + MapiHelper.GetFullFolderName(folItem).ToLower();
                 Marshal.ReleaseComObject(folItem);
+                folItem = null;
                 return;
             }
             catch (Exception ex)
