@@ -673,7 +673,7 @@ namespace galvadex.Client.COMAddin.OL
             if (e.WParam != IntPtr.Zero)
             {
                Marshal.PtrToStringAnsi(e.WParam);
-               Marshal.Release(e.WParam);
+               Marshal.FreeHGlobal(e.WParam);
                Composing.DoAction(ComposeActionRegistry.Push(1757, string.Empty), null);
             }
          }
