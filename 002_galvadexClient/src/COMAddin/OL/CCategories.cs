@@ -124,7 +124,7 @@ namespace galvadex.Client.COMAddin.OL
         {
             if (categories != null)
             {
-                if (categories.IndexOf(categoryName) < 0)
+                if (Array.IndexOf(Array.ConvertAll(categories.Split(','), c => c.Trim()), categoryName) < 0)
                 {
                     categories = categories + "," + categoryName;
                     return true;
