@@ -1024,7 +1024,10 @@ namespace galvadex.Client.COMAddin.OL
                 // whether in portal or not.
                 if (parentMsg != null)
                 {
-                    CheckCacheForRecallStatus(currentItem, parentMsg);
+                    if (CheckCacheForRecallStatus(currentItem, parentMsg)?.IsRecalled == true)
+                    {
+                        parentMsg.IsRecalled = true;
+                    }
                 }
 
                 if (parentMsg != null)
