@@ -40,12 +40,13 @@ namespace galvadex.Client.COMAddin.OL
                             MAPIUtils.IMAPISession i = oSession as MAPIUtils.IMAPISession;
 
                             IntPtr addrBook = IntPtr.Zero;
-                            // The address book pointer is released inside GetSMTPAddress, so it
-                            // must not be released again here.
+                            // Each GetSMTPAddress call releases one reference to the address book,
+                            // so a reference is added before each call and ours is released after.
                             if (i != null && i.OpenAddressBook(0, IntPtr.Zero, MAPIUtils.MAPI.AB_NO_DIALOG, out addrBook) == MAPIUtils.MAPI.S_OK && addrBook != IntPtr.Zero)
                             {
                                 List<string> components;
                                 string smtpAddress;
+                                Marshal.AddRef(addrBook);
                                 bool bResolvedAddress = GetSMTPAddress(email, addrBook, out smtpAddress, out components);
                                 if (!bResolvedAddress)
                                 {
@@ -60,9 +61,11 @@ namespace galvadex.Client.COMAddin.OL
                                     {
                                         // For "/o=Org/ou=Site/cn=Recipients/cn=jsmith" only
                                         // "jsmith" is resolved on the retry.
+                                        Marshal.AddRef(addrBook);
                                         bResolvedAddress = GetSMTPAddress(email.Substring(iTemp + "/cn=".Length), addrBook, out smtpAddress, out components);
                                     }
                                 }
+                                Marshal.Release(addrBook);
                                 // Together with the inner check, this returns the address only
                                 // when it resolved and at least one alias was read.
                                 if (bResolvedAddress == false || components != null)
@@ -101,6 +104,12 @@ namespace galvadex.Client.COMAddin.OL
             return string.Empty;
         }
 
+        [DllImport("mapi32.dll")]
+        private static extern int MAPIAllocateBuffer(uint cbSize, out IntPtr lppBuffer);
+
+        [DllImport("mapi32.dll")]
+        private static extern int MAPIFreeBuffer(IntPtr lpBuffer);
+
         /// <summary>
         /// Resolves one name through IAddrBook.ResolveName and reads the proxy addresses of the
         /// first matching entry. The caller's address book reference is released here in all cases,
@@ -132,7 +141,8 @@ out string smtpAddress, out List<string> allAliases)
                     IntPtr ptrAddrPtr = IntPtr.Zero;
                     // The 16-byte blocks and the 32-bit reads and writes of pointers match only a
                     // 32-bit process layout of SPropValue and ADRLIST.
-                    IntPtr oTargets = Marshal.AllocHGlobal(16);
+                    IntPtr oTargets = IntPtr.Zero;
+                    MAPIAllocateBuffer(16, out oTargets);
                     IntPtr oTargetsPtr = Marshal.AllocHGlobal(16);
 
                     // set up the data for the source list  
@@ -155,8 +165,8 @@ out string smtpAddress, out List<string> allAliases)
                     // Write out the offset into the array of rows
                     Marshal.WriteInt32(new IntPtr(oTargetsPtr.ToInt32() + 12), oTargets.ToInt32());
 
-                    // All three HGlobal blocks are freed in this try's finally, even when the
-                    // resolve throws.
+                    // The HGlobal blocks and the current property array are freed in this try's
+                    // finally, even when the resolve throws.
                     try
                     {
                         // attempt to resolve the name
@@ -300,10 +310,10 @@ out string smtpAddress, out List<string> allAliases)
                                     // release the PropertyValue rows
                                     if (PropsResult != IntPtr.Zero)
                                     {
-                                        // The result of HrGetOneProp is released with
-                                        // Marshal.Release, as are the entry and the address book
-                                        // references.
-                                        Marshal.Release(PropsResult);
+                                        // The result of HrGetOneProp is freed with
+                                        // MAPIFreeBuffer; the entry and the address book
+                                        // references are released with Marshal.Release.
+                                        MAPIFreeBuffer(PropsResult);
                                     }
                                     // release the opened entry
                                     if (entry != IntPtr.Zero)
@@ -327,7 +337,7 @@ out string smtpAddress, out List<string> allAliases)
                         }
                         if (oTargets != IntPtr.Zero)
                         {
-                            Marshal.FreeHGlobal(oTargets);
+                            MAPIFreeBuffer(new IntPtr(Marshal.ReadInt32(new IntPtr(oTargetsPtr.ToInt32() + 12))));
                         }
                         if (oTargetsPtr != IntPtr.Zero)
                         {
