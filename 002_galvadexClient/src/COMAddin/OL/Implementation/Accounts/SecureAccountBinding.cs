@@ -320,7 +320,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
                 lock (all)
                 {
                     // Unlike Available, this keeps blocked and unregistered bindings.
-                    var sorted = all.Where(b => b.IsActivated)
+                    var sorted = All.Where(b => b.IsActivated)
                         .OrderBy(b => b.PortalUser)
                         .ThenBy(b => b.PortalGuid);
                     return sorted;
