@@ -133,10 +133,10 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
         /// </summary>
         public static async Task<SecureAccountBinding> ConfirmRegistration(this RegistrationConfirmationInfo info)
         {
-            // FirstOrDefault can return null when no binding matches the portal and user. The next
-            // line then dereferences it.
+            // FirstOrDefault can return null when no binding matches the portal and user. Null is
+            // then returned.
             SecureAccountBinding binding = SecureAccountBinding.All.FirstOrDefault(b => b.PortalGuid == info.PortalGuid && b.PortalUser == info.PortalUser);
-            if (binding.IsActivated == false)
+            if (binding != null && binding.IsActivated == false)
             {
                 logger.Info("Binding isn't activated. User selected a registration confirmation email.");
                 // Registration hasn't been confirmed yet, so confirm it with the token from the email.
