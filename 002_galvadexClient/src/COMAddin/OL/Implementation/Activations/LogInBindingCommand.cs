@@ -89,7 +89,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
 						var selretecPane = MessageContentPaneForm.ActiveContentPane();
 
 						// Unique error code for registration pending. 804 - MELRARIA_E2_REGISTRATION_PENDING
-						if (Int32.Parse(ex.Response.ErrorCode) == 804)
+						int pendingCode;
+						if (Int32.TryParse(ex.Response?.ErrorCode, out pendingCode) && pendingCode == 804)
 						{
 							var viewModel = new torvelia.Client.ToolbarUi.ViewModels.SimpleHtmlPageViewModel();
 							viewModel.Html = String.Format(torvelia.Client.ToolbarUi.Resources.MelraRiaResources.Instance["Registration.RegistrationPending"], registrationView.PortalName, registrationView.EmailAddress);
@@ -97,7 +98,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
 							var page = new torvelia.Client.ToolbarUi.Views.ContentViews.Pages.SimpleHtmlMessagePage();
 							page.DataContext = viewModel;
 							selretecPane.Push(page);
-							taskSource.SetResult(false);
+							taskSource.TrySetResult(false);
 						}
 						logger.Error("Account is already pending.");
 						// TrySetResult is used because the pending branch above may already have
@@ -124,7 +125,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
 					}
 					else
 					{
-						taskSource.SetResult(false);
+						taskSource.TrySetResult(false);
 					}
 				}
 				else
@@ -155,14 +156,14 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
 							}
 							else
 							{
-								taskSource.SetResult(false);
+								taskSource.TrySetResult(false);
 							}
 						});
 					}
 					else
 					{
 						registrationView.ErrorMessage = String.Format(torvelia.Client.ToolbarUi.Resources.MelraRiaResources.Instance["Registration.ErrorMessageHtmlTemplate"], torvelia.Client.ToolbarUi.Resources.MelraRiaResources.Instance["Registration.Failed"]);
-						taskSource.SetResult(false);
+						taskSource.TrySetResult(false);
 					}
 				}
 			}
@@ -174,7 +175,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
 				int errorId = 0;
 				if (!Int32.TryParse(apiError, out errorId))
 				{
-					taskSource.SetResult(false);
+					taskSource.TrySetResult(false);
 					throw;
 				}
 				switch (errorId)
