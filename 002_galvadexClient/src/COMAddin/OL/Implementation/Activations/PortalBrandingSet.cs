@@ -239,7 +239,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
         }
 
         /// <summary>
-        /// With a previous check time, it first sends a conditional HEAD request. Not Modified
+        /// With a previous check time and a cached file, it first sends a conditional HEAD request. Not Modified
         /// keeps the current bytes. Any other answer means something changed, and with
         /// checkThenRetrieveAll every linked item is refetched with the flag off, which stops
         /// recursion.
@@ -252,11 +252,11 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
             RestClient client = new RestClient(uri.GetLeftPart(UriPartial.Authority));
             var request = new RestRequest(new Uri(uri.PathAndQuery, UriKind.Relative));
             IRestResponse response;
-            if (item.LastChecked != default(DateTime))
+            if (item.LastChecked != default(DateTime) && File.Exists(item.LocalPath))
             {
                 // The "R" format gives the RFC 1123 date form HTTP expects, such as "Mon, 01 Jan
                 // 2024 10:00:00 GMT". The value is local time, though the suffix says GMT.
-                request.AddHeader("If-Modified-Since", String.Format("{0:R}", item.LastChecked));
+                request.AddHeader("If-Modified-Since", String.Format("{0:R}", File.GetLastWriteTime(item.LocalPath)));
                 var headRet = await client.ExecuteAsync(request, Method.HEAD);
                 // No response leaves LastChecked unchanged, so the next call past the five-minute
                 // window tries again.
