@@ -25,10 +25,11 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Async
 
             // Reads the flag without a barrier, so a callback that starts just after this check is
             // not waited for.
+            var pending = Volatile.Read(ref callbackResult);
             if (mutex == 1)
             {
                 logger.Info($"#{id} waiting for result.");
-                var result = await callbackResult.Task;
+                var result = await pending.Task;
                 logger.Info($"#{id} done waiting. Result {result}.");
                 return result;
             }
@@ -40,6 +41,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Async
         {
             long id = Interlocked.Add(ref nextId, 1);
             bool result = false;
+            var pending = Volatile.Read(ref callbackResult);
 
             // Only the caller that flips the flag from 0 to 1 runs the callback.
             if (Interlocked.CompareExchange(ref mutex, 1, 0) == 0)
@@ -58,9 +60,9 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Async
                     logger.Error(e, $"#{id} error.");
                     // On failure, waiters receive the same exception and a fresh source is set up
                     // for the next entry.
-                    mutex = 0;
                     callbackResult.SetException(e);
                     callbackResult = new TaskCompletionSource<bool>();
+                    mutex = 0;
                     throw;
                 }
 
@@ -74,7 +76,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Async
                 logger.Info($"#{id} tried enter but another task got in first.");
                 // Late entrants share the running callback's result or exception without running
                 // their own.
-                result = await callbackResult.Task;
+                result = await pending.Task;
             }
 
             logger.Info($"#{id} mutex: {mutex}.");
