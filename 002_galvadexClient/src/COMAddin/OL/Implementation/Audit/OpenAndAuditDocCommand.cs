@@ -82,27 +82,34 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Audit
                     });
                 }
 
-                // Hashing runs outside the UI thread callback; a file that cannot be opened throws
-                // and ends the whole audit.
+                // Hashing runs outside the UI thread callback; a file that cannot be opened is
+                // logged and left without a hash, so it is reported as invalid.
                 foreach (var item in vm.Items)
                 {
                     var path = item.LocalPath;
-                    using (SHA256Managed sha256 = new SHA256Managed())
+                    try
                     {
-                        using (Stream fileStream = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read))
-                        using (Stream cryptoStream = new CryptoStream(fileStream, sha256, CryptoStreamMode.Read))
+                        using (SHA256Managed sha256 = new SHA256Managed())
                         {
-                            // Reading the crypto stream to its end feeds every byte through
-                            // SHA-256; the hash is only available once the stream is exhausted.
-                            while (cryptoStream.ReadByte() != -1)
+                            using (Stream fileStream = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+                            using (Stream cryptoStream = new CryptoStream(fileStream, sha256, CryptoStreamMode.Read))
                             {
-                                // just go through the whole thing, we didnt' write earlier
-                            }
+                                // Reading the crypto stream to its end feeds every byte through
+                                // SHA-256; the hash is only available once the stream is exhausted.
+                                while (cryptoStream.ReadByte() != -1)
+                                {
+                                    // just go through the whole thing, we didnt' write earlier
+                                }
 
-                            // Lowercase hex with no dashes, e.g. bytes 0xAB,0x01 become "ab01", 64
-                            // characters for SHA-256.
-                            item.HashCode = BitConverter.ToString(sha256.Hash).ToLower().Replace("-", "");
+                                // Lowercase hex with no dashes, e.g. bytes 0xAB,0x01 become "ab01", 64
+                                // characters for SHA-256.
+                                item.HashCode = BitConverter.ToString(sha256.Hash).ToLower().Replace("-", "");
+                            }
                         }
+                    }
+                    catch (Exception e)
+                    {
+                        logger.Error(e);
                     }
                 }
             }
@@ -171,6 +178,11 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Audit
             // account with a match wins.
             foreach (var item in vm.Items)
             {
+                if (item.HashCode == null)
+                {
+                    continue;
+                }
+
                 bool found = false;
 
                 foreach (var c in clients)
