@@ -113,6 +113,10 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Bindings
 
             await Task.Run(async () =>
             {
+                if (session == null)
+                {
+                    return;
+                }
                 var portalPrimarySession = await session.GetClient(true, false);
                 // Settings pushed later by the session update the view model on the add-in's
                 // runner, so bound controls change on the thread that owns them.
@@ -205,6 +209,10 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Bindings
             {
                 // Both icon sizes are read before switching to the runner, and their Changed
                 // events keep the icons current when branding images are replaced later.
+                if (binding.Branding == null)
+                {
+                    binding.Branding = new PortalBrandingSet(binding.PortalGuid);
+                }
                 var b48 = binding.Branding[PortalBrandingSize.Icon48];
                 var b24 = binding.Branding[PortalBrandingSize.Icon24];
 
