@@ -198,24 +198,25 @@ namespace galvadex.Client.COMAddin.OL.Implementation
             {
                 using (var c = new CComContainer()) {
                     var selection = c.Add(_explorer.Selection);
-                    // Never assigned here, so the null-conditional calls below do nothing and only
-                    // the two ignore flags take effect.
+                    // Stays null unless the first selected item is a MailItem; the two ignore flags
+                    // are set only when a resend happens.
                     MailItem mailItem = null;
 
                     if (selection != null && selection.Count >= 1)
                     {
+                        mailItem = selection[1] as MailItem;
                         if (mailItem != null)
                         {
                             logger.Info("Selected item is in Outbox. Reseting Submitted state by sending.");
                         }
                         try
                         {
-                            ignoreNextSelectionChange = true;
-                            // Suppresses the add-in's own send handling for the resend.
-                            COlUIHandler.IgnoreNextSend = true;
-                            if (string.IsNullOrEmpty(mailItem?.ReceivedByEntryID))
+                            if (mailItem != null && string.IsNullOrEmpty(mailItem.ReceivedByEntryID))
                             {
-                                mailItem?.Send();
+                                ignoreNextSelectionChange = true;
+                                // Suppresses the add-in's own send handling for the resend.
+                                COlUIHandler.IgnoreNextSend = true;
+                                mailItem.Send();
                             }
                         }
                         catch (Exception z)
@@ -339,7 +340,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation
             IsInlineResponse = true;
             using (var c = new CComContainer())
             {
-                var item = c.Add(mi);
+                var item = mi;
 
                 logger.Info("ExplorerInlineResponseOpenEx :: called.");
 
@@ -395,12 +396,13 @@ namespace galvadex.Client.COMAddin.OL.Implementation
 
         private void WaitAndContinueInlineResponse(_MailItem mailItem)
         {
-            // Unlike the draft path this loop has no retry limit and waits on each attempt before
-            // the next.
+            // Like the draft path this loop polls at most 50 times, 200 ms apart, and waits on
+            // each attempt before the next.
             AddinModule.CurrentInstance.Runner.RunBackgroundTask<_MailItem>((mi) =>
             {
                 bool TryAgain = true;
-                while (TryAgain)
+                var tries = 50;
+                while (TryAgain && tries > 0)
                 {
                     var wait = new ManualResetEventSlim();
                     AddinModule.CurrentInstance.Runner.Run<_MailItem>((m) =>
@@ -409,6 +411,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation
                         wait.Set();
                     }, mi);
                     wait.Wait();
+                    System.Threading.Thread.Sleep(TimeSpan.FromMilliseconds(200));
+                    tries = tries - 1;
                 }
             }, mailItem);
         }
