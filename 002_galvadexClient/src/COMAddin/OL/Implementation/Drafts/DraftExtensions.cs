@@ -76,14 +76,15 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Drafts
             var messageDetails = message.NewMessageDetails;
             var messageOptions = message.Options;
 
-            // The guid is read before the pre-create task is awaited, so a guid that task sets is
-            // not seen by the check below.
+            // The guid is read again after the pre-create task is awaited, so a guid that task sets
+            // is seen by the check below.
             var messageGuid = messageDetails.MessageGuid;
             // Pre-created exists and the message was not save on the portal or started to be saved.
             if (messageGuid == default(System.Guid) && messageDetails.PreCreateTask != null)
             {
                 // Just saved, no need to save again.
                 var preCreateMessageResponse = await messageDetails.PreCreateTask;
+                messageGuid = messageDetails.MessageGuid;
             }
 
             // Nothing can be saved without a portal guid; callers get null rather than an
