@@ -104,7 +104,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Drafts
             // falling back to the first. If no binding was found, binding is null at this point.
             if (m.UserActivations != null && m.UserActivations.Any())
             {
-                m.PenInfo = m.UserActivations.FirstOrDefault(p => p.AccountEmailAddress == binding.PortalUser && p.PenGuid == binding.PortalGuid.ToString("D")) ?? m.UserActivations.First();
+                m.PenInfo = m.UserActivations.FirstOrDefault(p => binding != null && p.AccountEmailAddress == binding.PortalUser && p.PenGuid == binding.PortalGuid.ToString("D")) ?? m.UserActivations.First();
                 m.CanUserChangeActivation = true;
             }
             else
