@@ -177,7 +177,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.ESignature
 			try
 			{
 				await handler.UploadAttachments(client,
-												message.Binding, message.NewMessageDetails.MessageGuid,
+												binding, message.NewMessageDetails.MessageGuid,
 												newAttachments, progressPage: null, forceAsync: false);
 			}
 			catch (Exception ex)
