@@ -189,6 +189,11 @@ namespace galvadex.Client.COMAddin.OL.Implementation.ESignature
                     uri = vm.GetPreviewUri(id);
 
                     COlUtils.OpenBrowser(uri, null);
+
+                    await AddinModule.CurrentInstance.Runner.Run(() =>
+                    {
+                        msg.State = initialState;
+                    });
                 }
             }
             catch (Exception ex)
