@@ -172,9 +172,9 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Extensions {
                 thisFolder = folder;
                 do {
                     prevFolder = thisFolder.Parent;
-                    // Above the top folder Parent is the Application object, so the walk stops
-                    // there and keeps the current folder.
-                    if (prevFolder is Application) {
+                    // Above the top folder Parent is the NameSpace or Application object, so the
+                    // walk stops there and keeps the current folder.
+                    if (prevFolder is Application || prevFolder is NameSpace) {
                         prevFolder = null;
                         break;
                     }

@@ -686,9 +686,9 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Extensions
 				do
 				{
 					parent = folder.Parent;
-					// The Application object sits above the top folder and has no FullFolderPath,
-					// so the climb must stop before reaching it.
-					if (parent is Application)
+					// The NameSpace or Application object sits above the top folder and has no
+					// FullFolderPath, so the climb must stop before reaching it.
+					if (parent is Application || parent is NameSpace)
 					{
 						parent = null;
 						break;
