@@ -684,18 +684,13 @@ namespace galvadex.Client
 
 			if (isImage16x)
 			{
-				using (Stream stream = localAssembly.GetManifestResourceStream("penIcon16x.bmp"))
-				{
-					_imgIcon16x = Image.FromStream(stream);
-				}
+				// The stream stays open because the image reads from it for its whole lifetime.
+				_imgIcon16x = Image.FromStream(localAssembly.GetManifestResourceStream("penIcon16x.bmp"));
 			}
 
 			if (isImage24x)
 			{
-				using (Stream stream = localAssembly.GetManifestResourceStream("penIcon24x.gif"))
-				{
-					_imgIcon24x = Image.FromStream(stream);
-				}
+				_imgIcon24x = Image.FromStream(localAssembly.GetManifestResourceStream("penIcon24x.gif"));
 			}
 
 			return true;

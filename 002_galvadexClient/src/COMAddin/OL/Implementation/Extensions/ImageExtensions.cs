@@ -14,10 +14,9 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Extensions {
             if (bytes == null) {
                 return null;
             }
-            // The stream is disposed when this method returns even though the image came from it.
-            using (MemoryStream ms = new MemoryStream(bytes)) {
-                return Image.FromStream(ms);
-            }
+            // The stream stays open because the image reads from it for its whole lifetime.
+            MemoryStream ms = new MemoryStream(bytes);
+            return Image.FromStream(ms);
         }
 
         /// <summary>
