@@ -60,7 +60,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Extensions
 			{
 				dynamic selected = AddinModule.CurrentInstance.outlookApp.ActiveExplorer();
 				var active = selected.ActiveInlineResponse as _MailItem;
-				if (active != null)
+				if (active == null)
 					return false;
 
 				// If the selected item is an inline response then mailItem is indeed composing because the inlineResponse
@@ -100,11 +100,11 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Extensions
 				return false;
 			
 			// Regex.Escape makes characters such as '.' match literally. The name is lower-cased
-			// before the pattern is built, and the match against HTMLBody is case-sensitive.
+			// before the pattern is built, and the match against HTMLBody ignores case.
 			var fileName = Regex.Escape(attachment.FileName.ToLower());
 			// A by-value attachment counts as embedded when the HTML refers to it either as
 			// "cid:name" or as src="name".
-			var matches = Regex.IsMatch(mailItem.HTMLBody, string.Format("cid:{0}|src=\"{0}\"", fileName));
+			var matches = Regex.IsMatch(mailItem.HTMLBody, string.Format("cid:{0}|src=\"{0}\"", fileName), RegexOptions.IgnoreCase);
 			return matches;
 		}
 
@@ -363,14 +363,16 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Extensions
 				foreach (var d in deletions)
 				{
 					var attachment = cc.Add(attachments[d]);
-					var path = Path.Combine(tmpDir, attachment.FileName);
 					try
 					{
-						// Two attachments with the same FileName map to the same path. The later
-						// save replaces the earlier file.
+						var path = Path.Combine(tmpDir, attachment.FileName);
+						// Two attachments with the same FileName would map to the same path, so
+						// the later one is saved in its own subdirectory.
 						if (File.Exists(path))
 						{
-							File.Delete(path);
+							var subDir = Path.Combine(tmpDir, Guid.NewGuid().ToString("N"));
+							Directory.CreateDirectory(subDir);
+							path = Path.Combine(subDir, attachment.FileName);
 						}
 						attachment.SaveAsFile(path);
 						named.Add(path);
