@@ -147,8 +147,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
 
         /// <summary>
         /// Hooks Outlook attachment adds and recipient changes for this message. It is called by
-        /// every setup path, including re-entries after AwaitReady or after login, so each call
-        /// adds another set of handlers.
+        /// every setup path, including re-entries after login, so each call adds another set of
+        /// handlers.
         /// </summary>
         private void SetupExtraEvents(SecureMessageViewModel message)
         {
@@ -251,8 +251,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
         /// <summary>
         /// Returns the cached client if it belongs to this message's binding, otherwise creates one
         /// under the gate (double-checked) and wires the interactive authentication UI to it. On
-        /// failure the error is logged and the previous client is returned, which may be null or
-        /// belong to another account.
+        /// failure the error is logged and null is returned.
         /// </summary>
         private async Task<ZendaVoClient> GetClient(SecureMessageViewModel message)
         {
@@ -287,6 +286,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
             catch (Exception ex)
             {
                 logger.Error(ex);
+                return null;
             }
 
             return _client;
@@ -625,8 +625,6 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
             // AwaitReady.
             using (message.LockSend())
             {
-                SetupExtraEvents(message);
-
                 if (!parent.IsRetrieved)
                 {
                     AwaitReady(parent, () =>
@@ -635,6 +633,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                     });
                     return;
                 }
+
+                SetupExtraEvents(message);
 
                 // Recipients are replaced before the parent's options are copied, and they use the
                 // parent's participants, so the parent must be retrieved first.
@@ -853,8 +853,6 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
         public void SetupForward(_MailItem mailItem, CE2mItem selretecItem, SecureMessageViewModel message,
             SecureMessageViewModel parent)
         {
-            SetupExtraEvents(message);
-
             if (!parent.IsRetrieved)
             {
                 AwaitReady(parent, () =>
@@ -863,6 +861,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                 });
                 return;
             }
+
+            SetupExtraEvents(message);
 
             // Checked only after the parent is retrieved, because its options decide the result.
             if (CloseIfFyeo(mailItem, parent))
@@ -1044,8 +1044,6 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
             SecureMessageViewModel message,
             Action<Exception> errorHandler)
         {
-            SetupExtraEvents(message);
-
             ((BasicCommand)(object) message.ToggleAllowForwardCommand).BeforeExecuteFunc = () =>
             {
                 // Toggling forward or reply first asks to make the message secure; if the user
@@ -1120,6 +1118,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                     return;
                 }
             }
+
+            SetupExtraEvents(message);
 
             message.OverviewState = SecureMessageModuleState.Activated;
             message.EsigDocumentsState = SecureMessageModuleState.Activated;
@@ -1357,9 +1357,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
 
         /// <summary>
         /// Pre-creates the message, logging in and retrying whenever the service returns error 811
-        /// (not logged in). Any other service error is rethrown. The loop ends only on success, on
-        /// another error, or when message.Token is cancelled: keepGoing is forced back to true
-        /// whatever the login returned, so a login that keeps failing retries until then.
+        /// (not logged in). Any other service error is rethrown. The loop ends on success, on
+        /// another error, when the login is cancelled or fails, or when message.Token is cancelled.
         /// </summary>
         public async Task StartPreCreateWithLogin(SecureMessageViewModel message, MessageActionEnum action,
             string password = null, Guid? parentMessageGuid = null)
@@ -1395,7 +1394,6 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                             "Tried PreCreate but user isn't logged in. Trying to log in now.");
                         keepGoing = await AccountAuthentication.AuthenticateUser(message, null, message.Token);
                         logger.Info($"Authenticate result {keepGoing}.");
-                        keepGoing = true;
                     }
                 }
             }
@@ -1485,6 +1483,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
             var discoveryTasks = new List<Task>();
             foreach (var bpi in bindingPenInfos.ToArray())
             {
+                var suspended = false;
                 var discoveryTask = Task.Run(async () =>
                     {
                         try
@@ -1500,6 +1499,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                                 .GetFirst<PortalSuspendedException>();
                             if (portalSuspendedException != null)
                             {
+                                suspended = true;
                                 var suspendedEx = ex.InnerException as PortalSuspendedException;
                                 logger.Error(
                                     $"Portal {bpi.Item1.PortalGuid} has status {suspendedEx.Status}. Removing from list.");
@@ -1526,10 +1526,14 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                     });
 
                 // The continuation runs even when discovery failed, so a pen is still added,
-                // suspended ones included; the removal above may therefore happen before this add
-                // and not take effect.
+                // unless its portal was found suspended.
                 discoveryTasks.Add(discoveryTask.ContinueInUI(t =>
                 {
+                    if (suspended)
+                    {
+                        return;
+                    }
+
                     message.UserActivations.Add(bpi.Item2);
                     if (bpi.Item1 == binding)
                     {
@@ -1566,8 +1570,6 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
         internal void SetupReplyAll(_MailItem mailItem, CE2mItem selretecItem, SecureMessageViewModel message,
             SecureMessageViewModel parent)
         {
-            SetupExtraEvents(message);
-
             if (!parent.IsRetrieved)
             {
                 AwaitReady(parent, () =>
@@ -1576,6 +1578,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                 });
                 return;
             }
+
+            SetupExtraEvents(message);
 
             using (message.LockSend())
             {
