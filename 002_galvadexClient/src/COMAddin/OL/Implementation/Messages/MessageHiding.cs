@@ -117,8 +117,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                     // no pen info found
                     // may indicate its a notification email
 
-                    var portalId = message.GetXHeader(mailItem, "X-Secure-Message-PortalId");
-                    var portalUser = message.GetXHeader(mailItem, "X-Secure-Message-PortalUser");
+                    var portalId = message.GetXHeader(currentItem, "X-Secure-Message-PortalId");
+                    var portalUser = message.GetXHeader(currentItem, "X-Secure-Message-PortalUser");
                     if (portalUser != null && portalId != null)
                     {
                         // Guid.Parse throws on a malformed header value. Nothing in this method
@@ -137,7 +137,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                         }
                     }
 
-                    var msgId = message.GetXHeader(mailItem, "X-Secure-Message-Id");
+                    var msgId = message.GetXHeader(currentItem, "X-Secure-Message-Id");
 
                     if (pb == null && msgId != null)
                     {
@@ -159,8 +159,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                 // Both conditions are required: the item is in the auto-retrieve cache, and the
                 // message allows saving its content.
                 var alreadyAutoRetrieved =
-                    AddinModule.CurrentInstance.AutoRetrieveCache.Contains(MailItemExtension.GetTorveliaItemId(mailItem)) &&
-                    (message.GetXHeader(mailItem, "X-Secure-Message-Allow-Content-Save") == "True");
+                    AddinModule.CurrentInstance.AutoRetrieveCache.Contains(MailItemExtension.GetTorveliaItemId(currentItem)) &&
+                    (message.GetXHeader(currentItem, "X-Secure-Message-Allow-Content-Save") == "True");
 
                 var isStoreInOlAllowed = message.IsStoreInOlAllowed;
                 if (pb != null && e1mItem != null)
@@ -284,12 +284,12 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                             }
                         }
 
-                        if (!foundE2)
+                        if (!foundE2 || i > 0)
                         {
                             // A positive offset splices the hidden-status E2K over the located
                             // span. For example, i=10 and len=5 keep characters 0–9 and everything
                             // from 15 onward.
-                            if (i > 0) // insert SELRETEC before or after existing notification text
+                            if (foundE2 && i > 0) // insert SELRETEC before or after existing notification text
                             {
                                 var replacement = 
                                     imBody.Substring(0, i) +
@@ -485,6 +485,12 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                         mailItem = message.GetMailItem(container);
 
                         mailItem = VerifyMessageMailGuidMatch(message, mailItem);
+                    }
+
+                    if (mailItem == null)
+                    {
+                        logger.Warn("No verified mail item found. Body not replaced.");
+                        return;
                     }
 
                     // Runs on the runner and blocks until the body has been replaced.
