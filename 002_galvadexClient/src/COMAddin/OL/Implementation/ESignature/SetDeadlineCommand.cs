@@ -38,7 +38,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.ESignature
             var session = AddinModule.CurrentInstance.Sessions.GetSessionFromBinding(this.message.PenInfo.Binding);
             // When the service has deadlines switched off, only an explanation is shown and
             // nothing changes.
-            if (!message.PenInfo.Binding.ServiceSettings.EnableESignatureDeadline.Enabled)
+            if (message.PenInfo.Binding.ServiceSettings.EnableESignatureDeadline?.Enabled != true)
             {
                 Dialogs.ToolbarMessage.ShowOk(MelraRiaResources.Instance[MelraRiaResourceKey.Pellemex.Tooltips.GUEST_COMPOSE_OPTIONS.ESIGNATURE_DEADLINE.OFF_BODY],
                     MelraRiaResources.Instance[MelraRiaResourceKey.Pellemex.Tooltips.GUEST_COMPOSE_OPTIONS.ESIGNATURE_DEADLINE.OFF_TITLE]);

@@ -23,7 +23,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
         public static long StoreAttachmentsMaxSize(SecureAccountBinding binding)
         {
             if (binding == null) return 0;
-            if (binding.ServiceSettings?.AutoRetrieveAttachments.Enabled ?? false)
+            if (binding.ServiceSettings?.AutoRetrieveAttachments?.Enabled ?? false)
             {
                 // Setting is in megabytes; e.g. 10 gives 10,485,760 bytes. Zero means no
                 // auto-retrieve.

@@ -87,10 +87,10 @@ namespace galvadex.Client.COMAddin.OL.Implementation.New
                 ItemVisibility = Visibility.Visible,
                 Colour = new SolidColorBrush(Color.FromRgb(246, 147, 33)),
                 Icon = torvelia.Client.ToolbarUi.Resources.ResourceHelper.Load<ImageSource>("/Toolbar.Ui;component/Resources/Icons.xaml", "ribbon-b"),
-                Command = defaultBinding?.ServiceSettings?.ESignatures.Enabled == true ? new SendDocumentForApprovalCommand(defaultBinding) : (ICommand) noAction,
+                Command = defaultBinding?.ServiceSettings?.ESignatures?.Enabled == true ? new SendDocumentForApprovalCommand(defaultBinding) : (ICommand) noAction,
                 TooltipHeader = group == UserGroupEnum.pro ? MelraRiaResources.Instance[MelraRiaResourceKey.WhatsNew.NewButtonTips.Document_For_Approval.headerText_pro] : MelraRiaResources.Instance[MelraRiaResourceKey.WhatsNew.NewButtonTips.Document_For_Approval.headerText_guest],
                 TooltipBody = group == UserGroupEnum.pro ? MelraRiaResources.Instance[MelraRiaResourceKey.WhatsNew.NewButtonTips.Document_For_Approval.desc_pro] : MelraRiaResources.Instance[MelraRiaResourceKey.WhatsNew.NewButtonTips.Document_For_Approval.desc_guest],
-                IsEnabled = defaultBinding?.ServiceSettings?.ESignatures.Enabled == true,
+                IsEnabled = defaultBinding?.ServiceSettings?.ESignatures?.Enabled == true,
             };
 
             var auditDocItem = new NewMenuItemViewModel
@@ -111,8 +111,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.New
                 ItemVisibility = Visibility.Visible,
                 Colour = new SolidColorBrush(Color.FromRgb(38, 74, 203)),
                 Icon = torvelia.Client.ToolbarUi.Resources.ResourceHelper.Load<ImageSource>("/Toolbar.Ui;component/Resources/Icons.xaml", "campaign"),
-                IsEnabled = defaultBinding?.ServiceSettings?.Campaigns.Enabled == true,
-                Command = defaultBinding?.ServiceSettings?.Campaigns.Enabled == true ? new SingleModeWebAppCommand {Path = "c/_/", Title = MelraRiaResources.Instance[MelraRiaResourceKey.Message.BULK_CAMPAIGN]} : (ICommand) noAction,
+                IsEnabled = defaultBinding?.ServiceSettings?.Campaigns?.Enabled == true,
+                Command = defaultBinding?.ServiceSettings?.Campaigns?.Enabled == true ? new SingleModeWebAppCommand {Path = "c/_/", Title = MelraRiaResources.Instance[MelraRiaResourceKey.Message.BULK_CAMPAIGN]} : (ICommand) noAction,
                 TooltipHeader = MelraRiaResources.Instance[MelraRiaResourceKey.WhatsNew.NewButtonTips.Bulk_Campaign.headerText],
                 TooltipBody = group == UserGroupEnum.pro ? MelraRiaResources.Instance[MelraRiaResourceKey.WhatsNew.NewButtonTips.Bulk_Campaign.desc_pro] : MelraRiaResources.Instance[MelraRiaResourceKey.WhatsNew.NewButtonTips.Bulk_Campaign.desc_guest],
             };
@@ -153,12 +153,12 @@ namespace galvadex.Client.COMAddin.OL.Implementation.New
                 }
 
                 shareFileItem.SubItems.Add(CreateSubItem(binding, new ShareSecureFileCommand(binding)));
-                if (binding.ServiceSettings?.ESignatures.Enabled == true)
+                if (binding.ServiceSettings?.ESignatures?.Enabled == true)
                 {
                     docForApprovalItem.SubItems.Add(CreateSubItem(binding, new SendDocumentForApprovalCommand(binding)));
                 }
 
-                if (binding.ServiceSettings?.Campaigns.Enabled == true)
+                if (binding.ServiceSettings?.Campaigns?.Enabled == true)
                 {
                     bulkSendItem.SubItems.Add(CreateSubItem(binding, new SingleModeWebAppCommand {Path = "c/_/", Title = MelraRiaResources.Instance[MelraRiaResourceKey.Message.BULK_CAMPAIGN], Binding = binding}));
                 }
