@@ -186,7 +186,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                     }
                     else
                     {
-                        messagesByEntryId[entryId] = new Tuple<SecureMessageViewModel, int>(mvm, tup.Item2 - 1);
+                        messagesByEntryId[entryId] = new Tuple<SecureMessageViewModel, int>(tup.Item1, tup.Item2 - 1);
                     }
                 }
             }
