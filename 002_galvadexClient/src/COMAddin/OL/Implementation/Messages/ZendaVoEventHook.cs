@@ -34,9 +34,9 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
         public static async Task<T> AddHook<T>(string key) where T : class
         {
             var resetEventSlim = new ManualResetEventSlim(false);
-            // When a waiter is already registered under this key, TryAdd fails and this call waits
-            // on an event that no trigger will set.
-            evts.TryAdd(key, resetEventSlim);
+            // When a waiter is already registered under this key, this call shares its event; only
+            // one of the waiters receives the stored result, the others get null.
+            resetEventSlim = evts.GetOrAdd(key, resetEventSlim);
             await resetEventSlim.WaitHandle.AsTask();
             if (results.TryRemove(key, out var result))
             {
