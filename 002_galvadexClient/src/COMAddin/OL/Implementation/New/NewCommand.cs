@@ -173,6 +173,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.New
 
             if (inviteItem.SubItems.Count == 1)
             {
+                inviteItem.Command = inviteItem.SubItems[0].Command;
+                inviteItem.IsEnabled = true;
                 inviteItem.SubItems.Clear();
             }
 
@@ -183,11 +185,15 @@ namespace galvadex.Client.COMAddin.OL.Implementation.New
 
             if (docForApprovalItem.SubItems.Count == 1)
             {
+                docForApprovalItem.Command = docForApprovalItem.SubItems[0].Command;
+                docForApprovalItem.IsEnabled = true;
                 docForApprovalItem.SubItems.Clear();
             }
 
             if (bulkSendItem.SubItems.Count == 1)
             {
+                bulkSendItem.Command = bulkSendItem.SubItems[0].Command;
+                bulkSendItem.IsEnabled = true;
                 bulkSendItem.SubItems.Clear();
             }
 
