@@ -10,8 +10,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.OutlookUtilities
 	{
 		public void SetLanguage()
 		{
-			// Walks down from the running version to 11, skipping 13. Each version found overrides
-			// the one before, so the lowest version that has LastUILanguage wins.
+			// Walks down from the running version to 11, skipping 13. The first version found
+			// with LastUILanguage wins.
 			for( int hostVersion = GetMajorVersion(); hostVersion > 10; hostVersion-- )
 			{
 				if( hostVersion == 13 )
@@ -37,6 +37,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.OutlookUtilities
 
 					// The value is cast to int as an LCID; any other registry type throws.
 					CultureManager.UICulture = new CultureInfo( ( int )value );
+					return;
 				}
 			}
 		}
