@@ -18,6 +18,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation {
                 foreach (var assemblyName in assembly.GetReferencedAssemblies().Concat(new[] { assembly.GetName() })) {
                     // Assemblies from the global assembly cache are skipped; only this assembly
                     // and its non-GAC references are prepared.
+                    try {
                     var refAssembly = Assembly.Load(assemblyName);
                     // We could pre-jit these assemblies but that would mean copying all dependent assemblies from the package anywyay
                     if (refAssembly.GlobalAssemblyCache)
@@ -42,6 +43,10 @@ namespace galvadex.Client.COMAddin.OL.Implementation {
                             {
                             }
                         }
+                    }
+                    }
+                    catch (Exception ex) {
+                        logger.Warn("Pre-jit skipped assembly " + assemblyName + ": " + ex);
                     }
                 }
             }) {Priority = ThreadPriority.Lowest}.Start();
