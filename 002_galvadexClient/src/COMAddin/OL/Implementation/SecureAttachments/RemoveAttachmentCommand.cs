@@ -83,6 +83,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SecureAttachments
                 }
                 catch (Exception e)
                 {
+                    System.Diagnostics.Trace.TraceError("Removing attachment {0} failed: {1}", attachment.AttachmentGuid, e);
+                    throw;
                 }
             }
         }
