@@ -98,7 +98,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SecureAttachments
                     return;
                 }
 
-                await DownloadAttachment(message, attachment, saveFilePath, downloadType, downloadType == AttachmentDownloadType.Attachment);
+                await DownloadAttachment(message, attachment, saveFilePath, downloadType, downloadType == AttachmentDownloadType.Attachment && attachment.Format == ".PDF");
             }
             catch (Exception e)
             {
