@@ -98,9 +98,9 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Sending
 								if (item.Position - 1 > att.BytesUploaded)
 								{
 									att.BytesUploaded = item.Position;
-									// Completion is only marked when the reported position equals
-									// the size exactly.
-									if (att.Size == item.Position)
+									// Completion is marked once the reported position reaches
+									// or passes the size.
+									if (item.Position >= att.Size)
 									{
 										att.BytesUploaded = item.Position;
 										att.IsUploaded = true;
