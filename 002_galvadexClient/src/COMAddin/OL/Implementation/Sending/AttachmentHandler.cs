@@ -93,8 +93,12 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Sending
                 return;
             }
             // UploadAsync can return early without queuing anything, for example when the client
-            // has no BaseUrl. The attachments are still moved to Pending below.
+            // has no BaseUrl. The attachments are then left as New so a later call can queue them.
             await UploadAsync(client, result);
+            if (client?.BaseUrl == null)
+            {
+                return;
+            }
 
             //UN-block everything
             viableAttachments.ForEach(a => a.AttachmentStatus = AttachmentStatusEnum.Pending);
