@@ -24,8 +24,10 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Sending {
 			COlUtils.CSmtpRecipients recipientsList = COlUtils.CSmtpRecipients.ResolveRecipients(mailItem, dontSave);
 			// Cleared first so a repeated extraction never appends duplicates to earlier lists.
 			ClearRecipients(message);
-			foreach (COlUtils.CSmtpRecipient recipient in recipientsList.Recipients) {
-				message.AddName(recipient.Address, recipient.Name);
+			if (recipientsList != null) {
+				foreach (COlUtils.CSmtpRecipient recipient in recipientsList.Recipients) {
+					message.AddName(recipient.Address, recipient.Name);
+				}
 			}
 			return PrepareRecipients(recipientsList, message.To, message.Cc, message.Bcc);
 		}
