@@ -470,9 +470,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                     catch (ZendaVoServicesException ex)
                     {
                         var slipErrorHandler = new WpfPelleMexControlErrorHandler();
-                        // int.Parse throws on a non-numeric error code, and that exception stays
-                        // in the unobserved task.
-                        slipErrorHandler.HandleError(int.Parse(ex.Response.ErrorCode),
+                        // A non-numeric error code is handled as the general error 0.
+                        slipErrorHandler.HandleError(int.TryParse(ex.Response.ErrorCode, out var serviceErrorCode) ? serviceErrorCode : 0,
                             new WpfPelleMexControlErrorHandler.ErrorData { Error = ex, Message = message });
                     }
                 });

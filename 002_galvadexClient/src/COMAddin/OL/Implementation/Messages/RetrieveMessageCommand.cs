@@ -48,9 +48,9 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                 CActivation activation = null;
                 if (activationGuid != null)
                     activation = CConfig.GetActivationByGUID(activationGuid);
-                // The service reports the error code as a string, and it must parse as an int
-                // here.
-                errorHandler.HandleError(int.Parse(smsEx.Response.ErrorCode),
+                // The service reports the error code as a string; a non-numeric code is handled
+                // as the general error 0.
+                errorHandler.HandleError(int.TryParse(smsEx.Response.ErrorCode, out var serviceErrorCode) ? serviceErrorCode : 0,
                     new WpfPelleMexControlErrorHandler.ErrorData { Error = smsEx, Message = message, Activation =activation});
             }
         }

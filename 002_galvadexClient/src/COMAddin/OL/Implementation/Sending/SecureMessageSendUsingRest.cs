@@ -224,6 +224,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Sending
                                         // Prepare Notification was part of the send. If its not successful then we cancel.
                                         if (!PrepareNotification(notificationItem, message, result.SendResponse))
                                         {
+                                            result.Cancel = true;
                                             progressVm.Cancel = true;
                                             logger.Error("Can't prepare notification. Not sending.");
                                         }
@@ -380,10 +381,12 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Sending
                         TimeoutException timeoutEx = innerExceptions.TakeFirst<TimeoutException>();
                         if (melraRiaEx != null)
                         {
-                            // The service error code arrives as text; int.Parse throws if it is
-                            // not numeric, and that exception escapes this catch.
+                            // The service error code arrives as text; a non-numeric code is
+                            // handled as the general error 0.
+                            int serviceErrorCode;
+                            int.TryParse(melraRiaEx.Response.ErrorCode, out serviceErrorCode);
                             errorHandler.HandleError(
-                                int.Parse(melraRiaEx.Response.ErrorCode),
+                                serviceErrorCode,
                                 new SendingErrorHandler.ErrorData()
                                 {
                                     dialog = progressForm,
