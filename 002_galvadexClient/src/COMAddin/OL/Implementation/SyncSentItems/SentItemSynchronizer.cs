@@ -163,6 +163,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SyncSentItems
                         {
                             var binding = GetBinding(s);
                             var currentGuid = new Guid();
+                            summaries.Clear();
+                            nextLastSync = new Guid();
                             // An account switches to Disabled after a Full-mode failure in
                             // SendItemEx and stays skipped until AddSession resets it to Full.
                             if ( Modes[ binding.GetKey() ] == SyncSentMode.Disabled )
@@ -232,8 +234,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SyncSentItems
                                     }
                                 }
 
-                                // Summaries is shared across sessions in this pass, so later
-                                // sessions also see the earlier sessions' entries.
+                                // Summaries is cleared for each session, so it holds only this
+                                // session's entries.
                                 var guidList = summaries.Select( ba => ba.Guid ).ToList();
 
                                 var mostRecent = summaries.FirstOrDefault();
@@ -525,11 +527,11 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SyncSentItems
                             var profileName = rdoSession.ProfileName;
 
                             rdoFolder = session.GetFolder( rdoSession, rdoDefaultFolders.olFolderSentMail );
-                            olFolder = olSession.GetFolderFromPath( rdoFolder.FolderPath );
+                            olFolder = rdoFolder == null ? null : olSession.GetFolderFromPath( rdoFolder.FolderPath );
                             // If Outlook cannot resolve the Redemption folder path, the account
                             // falls back to void mode for good, and this message is retried in
                             // that mode.
-                            if ( olFolder == null )
+                            if ( rdoFolder != null && olFolder == null )
                             {
                                 logger.Info( "Switching to void mode." );
                                 Modes[ binding.GetKey() ] = SyncSentMode.VoidMode;
@@ -541,6 +543,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SyncSentItems
                             {
                                 // Redemption may not be able to get folders in outlook 2013 with non-default accounts
                                 logger.Error( $"Cannot find Sent folder for {session.Email}. Returning default sent folder." );
+                                rdoFolder = rdoSession.GetDefaultFolder( rdoDefaultFolders.olFolderSentMail ) as RDOFolder2;
                             }
                             else
                             {
@@ -608,11 +611,10 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SyncSentItems
                             }
                             else
                             {
-                                // In void mode placeholders are added only when nothing may be
-                                // stored. Otherwise ProcessEx handles the attachments.
-                                if ( storeAttachmentsMaxSize == 0 )
+                                // In void mode placeholders are added for attachments that may not
+                                // be stored. ProcessEx downloads the rest.
                                 {
-                                    this.AddPlaceholderAttachments( summary.Attachments.Select( a => a.FileName ), tempFolder, mailItem.Attachments );
+                                    this.AddPlaceholderAttachments( summary.Attachments.Where( a => storeAttachmentsMaxSize == 0 || a.FileSize > storeAttachmentsMaxSize ).Select( a => a.FileName ), tempFolder, mailItem.Attachments );
                                 }
                             }
 
@@ -653,13 +655,12 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SyncSentItems
             catch ( Exception ex )
             {
                 logger.Error( ex, "Sync-Sent item failed due to an error." );
-                // After a Full-mode error the account is set to Disabled and the call is repeated
-                // once. The repeat no longer takes the Full branches, and its own errors end here
-                // with false.
+                // After a Full-mode error the account is set to Disabled and the call ends with
+                // false.
                 if ( mode == SyncSentMode.Full )
                 {
                     Modes[ binding.GetKey() ] = SyncSentMode.Disabled;
-                    return await SendItemEx( session, summary );
+                    return false;
                 }
                 return false;
             }
@@ -676,21 +677,24 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SyncSentItems
             }
 
             /// <summary>
-            /// Each new item in the watched folder consumes one queue entry. An item added by
-            /// anything other than the void send would take another message's entry, and an empty
-            /// queue makes Dequeue throw.
+            /// Each new void-mode item in the watched folder consumes one queue entry. Items
+            /// without the PreProcess sync header, or arriving with an empty queue, are ignored.
             /// </summary>
             public override void ProcessItemAdd( object item )
             {
-                var m = messageQueue.Dequeue();
-
                 using ( var cc = new CComContainer() )
                 {
                     var olMailItem = cc.Add( item as MailItem );
+                    if ( olMailItem == null )
+                        return;
                     var rSession = cc.Add( RedemptionLoader.NewRdoSession() );
                     var olSession = cc.Add( olMailItem.Session );
                     rSession.MAPIOBJECT = olSession.MAPIOBJECT;
-                    SentItemSynchronizer.ProcessEx( rSession.GetRDOObjectFromOutlookObject( olMailItem, Type.Missing ) as RDOMail, olSession, m.Item2, m.Item1, m.Item3, m.Item4 );
+                    var rdoMail = rSession.GetRDOObjectFromOutlookObject( olMailItem, Type.Missing ) as RDOMail;
+                    if ( rdoMail?.GetXHeader( "X-Secure-Message-SyncSent" ) != "PreProcess" || messageQueue.Count == 0 )
+                        return;
+                    var m = messageQueue.Dequeue();
+                    SentItemSynchronizer.ProcessEx( rdoMail, olSession, m.Item2, m.Item1, m.Item3, m.Item4 );
                 }
             }
         }
