@@ -699,9 +699,7 @@ namespace galvadex.Client.COMAddin.OL
 				return false;
 			}
 
-			// Every exit below must clear this flag, or later checks are refused. An exception
-			// from the manifest check or a dialog leaves it set, because the finally block only
-			// restores the cursor.
+			// Every exit below clears this flag, an exception too, through the finally block.
 			COlState.updateNotificationInProgress = true;
 
 			try
@@ -799,6 +797,7 @@ namespace galvadex.Client.COMAddin.OL
 			finally
 			{
 				Cursor.Current = Cursors.Default;
+				COlState.updateNotificationInProgress = false;
 			}
 		}
 

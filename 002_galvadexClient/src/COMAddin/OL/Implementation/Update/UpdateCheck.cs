@@ -27,7 +27,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Update
 
         public static bool PromptRequired(SecureAccountBinding binding)
         {
-            return DateTime.Today <= (binding.LastUpdatePrompt ?? DateTime.Today);
+            return DateTime.Today > (binding.LastUpdatePrompt ?? DateTime.MinValue);
         }
 
         /// <summary>
@@ -422,6 +422,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Update
                 // Restores the cursor on every exit path, including exceptions from the manifest
                 // check.
                 Cursor.Current = Cursors.Default;
+                COlState.updateNotificationInProgress = false;
             }
         }
 
