@@ -110,6 +110,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Utilities
                 {
                     while (true)
                     {
+                        try
+                        {
                         var msg = queues.Queue.ReadObject(source.Token);
 
                         logger.Info(string.Format("QHL ID: {0}.", (msg as BasicMessage)?.Id));
@@ -231,6 +233,13 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Utilities
                         // Every message that reaches this point is acknowledged, including unknown
                         // ones, so it is not handled again.
                         msg.Ack();
+                        }
+                        catch (Exception ex)
+                        {
+                            logger.Error(ex, "QHL: failed to handle a message from the queue monitor.");
+                            if (source.Token.IsCancellationRequested)
+                                break;
+                        }
                     }
                 });
 
