@@ -94,7 +94,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Utilities {
                 // The holder stores its own copy of the wrapper, and the caller's reference stays
                 // the caller's to release. Passing null also goes through CopyRCW.
                 value = newValue.CopyRCW();
-                HasValue = true;
+                HasValue = value != null;
 
                 if (subject != null)
                     logger.Info($"+{Source} RcwHolder-{Id}<{typeof(T).Name}> - Assigned MailItem with subject '{subject}'.");
@@ -105,7 +105,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Utilities {
                     logger.Info($"+{Source} RcwHolder-{Id}<{typeof(T).Name}> - Assigned MailItem with subject '{subject}'.");
                 else logger.Info($"+{Source} RcwHolder-{Id}<{typeof(T).Name}> - Assigned object.");
                 value = newValue.CopyRCW();
-                HasValue = true;
+                HasValue = value != null;
             }
         }
 
