@@ -151,7 +151,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Workflow
                 // re-add all ->
                 // add unlinked attachments first
 
-                foreach (var attach in message.Attachments.Where(a => !a.IsLinked))
+                foreach (var attach in localAttachments)
                 {
                     // A file counts as local only if it exists and is strictly smaller than the
                     // limit; a missing or equal-sized file gets a placeholder.
