@@ -78,9 +78,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Workflow
                         }
 
                         var destinationPath = Path.Combine(draftCacheFolder, Path.GetFileName(attachment.FullPath));
-                        // File.Copy without overwrite throws if a file of the same name was
-                        // already copied to this folder.
-                        File.Copy(attachment.FullPath,  destinationPath);
+                        // A file of the same name already copied to this folder is overwritten.
+                        File.Copy(attachment.FullPath,  destinationPath, true);
                     }
                 }
             }
