@@ -208,10 +208,9 @@ namespace galvadex.Client.COMAddin.OL.Legacy
 			for(int childCount=0; childCount<totalChildren; childCount++)
 			{
 				XmlNode tmpNode=GetNode(childCount);
-				// FirstChild is not null-checked, so an empty element here throws
-				// NullReferenceException; a duplicate element name makes Hashtable.Add throw
-				// ArgumentException.
-				if(tmpNode!=null && tmpNode.FirstChild.HasChildNodes==false)
+				// An empty element is added with an empty value; a duplicate element name makes
+				// Hashtable.Add throw ArgumentException.
+				if(tmpNode!=null && (tmpNode.FirstChild==null || tmpNode.FirstChild.HasChildNodes==false))
 					hashTable.Add(tmpNode.Name,tmpNode.InnerXml);
 
 			}
