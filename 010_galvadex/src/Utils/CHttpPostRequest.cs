@@ -51,7 +51,7 @@ namespace galvadex.Utils
 		public static Boolean useSystemProxy { get; set; }
 
 		/// <summary>
-		/// When useSystemProxy is set this returns null and the request goes without a proxy.
+		/// When useSystemProxy is not set this returns null and the request goes without a proxy.
 		/// Otherwise it uses the default proxy with the process credentials, and a failure to set
 		/// those credentials is ignored.
 		/// </summary>
@@ -59,7 +59,7 @@ namespace galvadex.Utils
 		{
 			get
 			{
-				if (useSystemProxy)
+				if (!useSystemProxy)
 					return null;
 
 				IWebProxy defaultProxy = WebRequest.DefaultWebProxy;

@@ -117,7 +117,7 @@ namespace galvadex.Client.COMAddin.OL.Legacy
 
         private static IWebProxy Proxy {
             get {
-                if (useSystemProxy) {
+                if (!useSystemProxy) {
                     return null;
                 }
 
@@ -246,7 +246,7 @@ namespace galvadex.Client.COMAddin.OL.Legacy
             }
 
 
-            _oPostWriter.Write(System.Text.Encoding.UTF8.GetBytes("-------------------------------7cf2a827f01ae\r\nContent-Disposition: form-data; name=\"" + sKey + "\" filename=\"" + sFileName + "\"\r\n\r\n"));
+            _oPostWriter.Write(System.Text.Encoding.UTF8.GetBytes("-------------------------------7cf2a827f01ae\r\nContent-Disposition: form-data; name=\"" + sKey + "\"; filename=\"" + sFileName + "\"\r\n\r\n"));
             _oPostWriter.Write(abFileData);
             _oPostWriter.Write(System.Text.Encoding.UTF8.GetBytes("\r\n"));
             return true;
@@ -711,10 +711,10 @@ namespace galvadex.Client.COMAddin.OL.Legacy
         /// Returns valid status of one certificate.
         /// </summary>
         public static void ValidateCertificate(X509Chain chain, SslPolicyErrors sslPolicyErrors, out bool validCA, out bool validExpiry, out bool validName) {
-            validCA = sslPolicyErrors == System.Net.Security.SslPolicyErrors.RemoteCertificateNotAvailable ||
-                sslPolicyErrors == System.Net.Security.SslPolicyErrors.RemoteCertificateChainErrors;
-            validExpiry = sslPolicyErrors == System.Net.Security.SslPolicyErrors.RemoteCertificateChainErrors && ChainErrInvalidDate(chain.ChainStatus);
-            validName = sslPolicyErrors == System.Net.Security.SslPolicyErrors.RemoteCertificateNameMismatch;
+            validCA = (sslPolicyErrors & (System.Net.Security.SslPolicyErrors.RemoteCertificateNotAvailable |
+                System.Net.Security.SslPolicyErrors.RemoteCertificateChainErrors)) == 0;
+            validExpiry = !((sslPolicyErrors & System.Net.Security.SslPolicyErrors.RemoteCertificateChainErrors) != 0 && ChainErrInvalidDate(chain.ChainStatus));
+            validName = (sslPolicyErrors & System.Net.Security.SslPolicyErrors.RemoteCertificateNameMismatch) == 0;
         }
 
         private static bool ChainErrInvalidDate(X509ChainStatus[] status) {
