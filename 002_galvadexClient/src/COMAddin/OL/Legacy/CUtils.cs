@@ -1363,10 +1363,17 @@ namespace galvadex.Client.COMAddin.OL.Legacy
 				// Always log output to a file in the target folder
 				Process oProcess = Process.Start(oProcessStartInfo);
 				logger.Info("ExecuteCommand 3");
-				// On timeout WaitForExit returns false. Reading ExitCode then throws because the
-				// process has not exited, so the catch returns -1. A child exiting with -1 gives
-				// the same value.
-				oProcess.WaitForExit(iTimeout);
+				var tOutput = oProcess.StandardOutput.ReadToEndAsync();
+				var tError = oProcess.StandardError.ReadToEndAsync();
+				// On timeout WaitForExit returns false. The process is then ended and -1 is
+				// returned. A child exiting with -1 gives the same value.
+				if (!oProcess.WaitForExit(iTimeout))
+				{
+					oProcess.Kill();
+					oProcess.WaitForExit();
+					oProcess.Close();
+					return -1;
+				}
 				logger.Info("ExecuteCommand 4");
 				int iExitCode = oProcess.ExitCode;
 				logger.Info("ExecuteCommand 5");
@@ -1374,7 +1381,7 @@ namespace galvadex.Client.COMAddin.OL.Legacy
 				sReader = oProcess.StandardOutput;
 				if (null != sReader)
 				{
-					string sOutput = sReader.ReadToEnd();
+					string sOutput = tOutput.Result;
 					// Standard output goes to sOutputFileName in the work folder, and standard
 					// error goes to the same name plus ".err".
 					CfsHelper.SaveFileContent(Path.Combine(sWorkFolder, sOutputFileName), sOutput);
@@ -1389,7 +1396,7 @@ namespace galvadex.Client.COMAddin.OL.Legacy
 				sErrorReader = oProcess.StandardError;
 				if (null != sErrorReader)
 				{
-					string sError = sErrorReader.ReadToEnd();
+					string sError = tError.Result;
 					CfsHelper.SaveFileContent(System.IO.Path.Combine(sWorkFolder, sOutputFileName + ".err"), sError);
 					sErrorReader.Close();
 				}
