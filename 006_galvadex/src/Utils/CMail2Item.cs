@@ -401,10 +401,9 @@ namespace galvadex.Utils
         {
             get
             {
-                // The ';' separators become ", ". Empty cc or bcc parts leave inner empty entries:
-                // to "a", with cc and bcc empty, gives "a, , ". Only trailing commas are trimmed,
-                // so the result is "a, , " trimmed to "a".
-                string allRec = (to + ";" + cc + ";" + bcc).Replace(';', ',').TrimEnd(',');
+                // The ';' separators become ", " and empty entries are dropped: to "a" and bcc
+                // "b", with cc empty, give "a, b".
+                string allRec = string.Join(",", (to + ";" + cc + ";" + bcc).Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries));
 
                 allRec = allRec.Replace(",", ", ");
 
@@ -417,7 +416,7 @@ namespace galvadex.Utils
             get
             {
                 // Split never returns an empty array, so the count is at least 1, even when there
-                // are no recipients. Empty inner entries are counted as well.
+                // are no recipients.
                 string[] recipients = allRecipients.Split(',');
 
                 if (recipients == null || recipients.Length < 1)

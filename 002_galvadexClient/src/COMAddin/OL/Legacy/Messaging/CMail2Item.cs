@@ -276,9 +276,9 @@ namespace galvadex.Client.COMAddin.OL.Legacy.Messaging {
 			set { _sPassword = value; }
 		}
 		public string allRecipients {
-			// Joins to, cc and bcc, turns every ';' into ", " and drops trailing separators. For
+			// Joins to, cc and bcc, turns every ';' into ", " and drops empty entries. For
 			// example, to "a@x" and cc "b@x" with an empty bcc give "a@x, b@x".
-			get { return (to + ';' + cc + ';' + bcc).Replace(';', ',').TrimEnd(',').Replace(",", ", "); }
+			get { return string.Join(", ", (to + ';' + cc + ';' + bcc).Replace(';', ',').Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries)); }
 		}
 		public int recipientCount {
 			get {
@@ -402,7 +402,7 @@ namespace galvadex.Client.COMAddin.OL.Legacy.Messaging {
 
 			// An HTML body breaks the payload with <BR> and may wrap it in other tags; all tags
 			// are stripped only when a <BR> is present.
-			if (sTemp.IndexOf("<BR>") > -1) {
+			if (sTemp.IndexOf("<BR>", StringComparison.OrdinalIgnoreCase) > -1) {
 				System.Text.RegularExpressions.Regex oRegex = new System.Text.RegularExpressions.Regex("<[^<>]*>");
 				if (oRegex.Match(sTemp).Success) {
 					sTemp = oRegex.Replace(sTemp, string.Empty);
