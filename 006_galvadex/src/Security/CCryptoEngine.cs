@@ -470,9 +470,9 @@ namespace galvadex.Security
             {
                 sData = DecryptBase(sData);
                 string[] arr = sData.Split('#');
-                if (arr == null || arr.Length != 4)
+                if (arr == null || arr.Length < 4)
                     return string.Empty;
-                return arr[1];
+                return string.Join("#", arr, 1, arr.Length - 3);
             }
             catch (Exception ex)
             {

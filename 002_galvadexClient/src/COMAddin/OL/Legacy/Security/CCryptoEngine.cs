@@ -393,10 +393,10 @@ namespace galvadex.Client.COMAddin.OL.Legacy.Security
             {
                 sData = DecryptBase(sData);
                 string[] oData = sData.Split('#');
-                if (oData == null || oData.Length != 4)
+                if (oData == null || oData.Length < 4)
                     return String.Empty;
 
-                return oData[1];
+                return String.Join("#", oData, 1, oData.Length - 3);
             }
             catch (Exception ex)
             {
