@@ -188,7 +188,7 @@ namespace galvadex.Client.COMAddin.OL.Legacy.Utils
 			try
 			{
                 //
-				destFile = new FileStream(sOutFullFileName, FileMode.OpenOrCreate, FileAccess.Write);
+				destFile = new FileStream(sOutFullFileName, FileMode.Create, FileAccess.Write);
                 //
 				int r1l1 = bStartIn0 ? 0 : 1;
 				for (int r1Len = bStartIn0 ? iFragments : iFragments + 1; r1l1 < r1Len; r1l1++)
