@@ -1869,10 +1869,10 @@ namespace galvadex.Client.COMAddin.OL.Legacy
             /// <value>The tracking event type.</value>
             public string type
             {
-                // This property has a getter only. Newtonsoft.Json writes it but skips it when
-                // reading, so after deserialisation typeCode keeps its default value rather than
-                // the server's text.
+                // The tracking event type is sent as text from typeCode, and reading it back sets
+                // typeCode from the server's text.
                 get { return CEnumHelper.GetEnumDescription(typeCode); }
+                set { typeCode = CEnumHelper.GetEnumValue<ETrackingType>(value); }
             }
         }
 

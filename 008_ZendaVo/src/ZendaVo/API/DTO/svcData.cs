@@ -655,10 +655,9 @@ namespace ZendaVo.API.DTO
             [JsonIgnore]
             public ETrackingType typeCode { get; set; }
             /// <summary>
-            /// Read-only: the type is sent out but cannot be set from incoming JSON, so typeCode
-            /// keeps its default there.
+            /// The type is sent as text from typeCode, and incoming JSON sets typeCode from it.
             /// </summary>
-            public string type { get { return EnumHelper.GetEnumDescription(typeCode); } }
+            public string type { get { return EnumHelper.GetEnumDescription(typeCode); } set { this.typeCode = EnumHelper.GetEnumValue<ETrackingType>(value); } }
         }
 
     }
