@@ -622,9 +622,8 @@ namespace galvadex.Client.COMAddin.OL.Panes
                                                                                                  using (var cc = new CComContainer())
                                                                                                  {
                                                                                                      item = mailItem.GetRealOrCopy(cc);
+                                                                                                     this.ContinueSelectionChange(item, token, true, contentPane);
                                                                                                  }
-
-                                                                                                 this.ContinueSelectionChange(item, token, true, contentPane);
                                                                                              });
                                                   }
                                                   else
@@ -644,11 +643,12 @@ namespace galvadex.Client.COMAddin.OL.Panes
 
                     // Portal information is fetched in the background and only tracked in
                     // PendingTasks. ConfigureDS below does not wait for it.
-                    this.CurrentViewModel.PendingTasks.Add(Task.Run(async () =>
+                    var viewModel = this.CurrentViewModel;
+                    viewModel.PendingTasks.Add(Task.Run(async () =>
                                                                     {
                                                                         var client = await session.GetClient();
                                                                         {
-                                                                            await PortalInformationRetriever.RetrievePortalInfo(CurrentViewModel.PenInfo, client, binding, session, token);
+                                                                            await PortalInformationRetriever.RetrievePortalInfo(viewModel.PenInfo, client, binding, session, token);
                                                                         }
                                                                     }));
 
@@ -716,7 +716,7 @@ namespace galvadex.Client.COMAddin.OL.Panes
 
                 // A parseable mailGUID from the local item overrides a MessageGuid taken from the
                 // headers.
-                if (Guid.TryParse(item.e2K.mailGUID, out var messageGuid))
+                if (Guid.TryParse(item.e2K?.mailGUID, out var messageGuid))
                 {
                     CurrentViewModel.MessageGuid = messageGuid;
                 }
@@ -918,7 +918,7 @@ namespace galvadex.Client.COMAddin.OL.Panes
                 // finally block of DoInline.
                 COlState.DisableSecWarning();
 
-                var currFolderId = GetMapiFolder().StoreID;
+                var currFolderId = GetMapiFolder()?.StoreID;
 
                 logger.Debug("Starting background thread to update the D/S.");
 
@@ -1358,7 +1358,7 @@ namespace galvadex.Client.COMAddin.OL.Panes
                                                                      {
                                                                          // The service's error code arrives as text and is
                                                                          // parsed into the handler's integer code.
-                                                                         this.errorHandler.HandleError(int.Parse(serviceException.Response.ErrorCode), new WpfPelleMexControlErrorHandler.ErrorData
+                                                                         this.errorHandler.HandleError(int.TryParse(serviceException.Response.ErrorCode, out var serviceErrorCode) ? serviceErrorCode : 0, new WpfPelleMexControlErrorHandler.ErrorData
                                                                                                                                                         {
                                                                                                                                                             Error = serviceException,
                                                                                                                                                             Message = this.CurrentViewModel,
@@ -1611,6 +1611,7 @@ namespace galvadex.Client.COMAddin.OL.Panes
             this.SetCurrentItem((MailItem)e1mItem);
             try
             {
+                this.PreSelectionChange();
                 var message = this.ResetViewModel(e1mItem);
                 CMailItemEventHandlerCollection.Instance.ActiveItem.CurrentViewModel = message;
                 this.CurrentViewModel.PenInfo = PenInformation.BasicNonSecure;
@@ -1627,8 +1628,6 @@ namespace galvadex.Client.COMAddin.OL.Panes
                     contentPane?.Hide();
                 }
 
-                // Here LeaveMessage sees the model just created by ResetViewModel above.
-                this.PreSelectionChange();
                 contentPane?.SetMessageViewModel(this.CurrentViewModel);
                 COlState.DisableSecWarning();
 
