@@ -532,7 +532,7 @@ namespace galvadex.Client.COMAddin.OL.Panes
                         }
 
                         var session = AddinModule.CurrentInstance.Sessions.GetSessionFromBinding(binding);
-                        RegistrationConfirmationInfo regInfo = bindingException.RegistraionConfirmationKey;
+                        RegistrationConfirmationInfo regInfo = bindingException?.RegistraionConfirmationKey;
                         SecureAccountRegistration.ShowRegistrationResend(contentPane, session, regInfo);
                     }
                 } else {

@@ -198,8 +198,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
                 _ = session.GetClientSync().ExecuteTaskAsync(
                     new ResendRegistrationConfirmation
                     {
-                        EmailAddress = regInfo.PortalUser,
-                        RegistrationConfirmationToken = regInfo.ConfirmationKey,
+                        EmailAddress = regInfo?.PortalUser ?? session.Email,
+                        RegistrationConfirmationToken = regInfo?.ConfirmationKey,
                     }, Method.POST, System.Threading.CancellationToken.None).Result;
 
                 msg.Body = MelraRiaResources.Instance["Registration.ConfirmationExpired.Body2"];
