@@ -135,7 +135,8 @@ namespace galvadex.Client.COMAddin.OL
             }
 
             // only handle moves into Deleted Items
-            if (((IRDOStore)this.store.Value).GetFolderFromID(NewParentEntryID).Name != "Deleted Items") return;
+            var deletedItems = GetFolder(rdoDefaultFolders.olFolderDeletedItems);
+            if (deletedItems == null || !string.Equals(deletedItems.EntryID, NewParentEntryID, StringComparison.OrdinalIgnoreCase)) return;
 
             if (!string.IsNullOrEmpty(OldEntryID))
             {
