@@ -147,7 +147,7 @@ namespace galvadex.Client.COMAddin.OL.ViewModels
             // A download is allowed when the message is not view-once, or when the service setting
             // AllowDownloadOnFYEO is enabled and the view-once status is OnClaimed. A null
             // binding, null settings or a null setting count as not allowed.
-            attachment.CanDownload = vm.Options.IsFYEO == false || (vm.Binding.ServiceSettings?.AllowDownloadOnFYEO?.Enabled == true && vm.Options.FYEOStatus == FyeoStatus.OnClaimed);
+            attachment.CanDownload = vm.Options.IsFYEO == false || (vm.Binding?.ServiceSettings?.AllowDownloadOnFYEO?.Enabled == true && vm.Options.FYEOStatus == FyeoStatus.OnClaimed);
 
             attachment.ShowPreviewCommand = new ShowPreview2Command(vm, attachment);
 
