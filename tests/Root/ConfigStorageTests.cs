@@ -56,6 +56,23 @@ namespace Tests.Root
         }
 
         [Fact]
+        public void CommittedPreferencesKeepQueueMonitorOffAndBrowserPath()
+        {
+            CConfig.settings.useQueueMonitor = false;
+            CConfig.settings.useDefaultBrowser = false;
+            CConfig.settings.specifiedBrowserEXELocation = "/opt/browser/run";
+            var preferences = new galvadex.Client.COMAddin.OL.ViewModels.Preferences();
+            preferences.Load();
+
+            preferences.CommitChanges();
+            var loaded = new CClientSettings();
+            loaded.Initialize(CCryptoEngine.Decrypt(CRegistry.GetCUValue("settings")));
+
+            Assert.False(loaded.useQueueMonitor);
+            Assert.Equal("/opt/browser/run", loaded.specifiedBrowserEXELocation);
+        }
+
+        [Fact]
         public void RegisteredActivationIsLoadedBackWithItsPen()
         {
             string penGuid = Guid.NewGuid().ToString();

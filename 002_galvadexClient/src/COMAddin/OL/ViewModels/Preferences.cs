@@ -75,8 +75,7 @@ namespace galvadex.Client.COMAddin.OL.ViewModels
         public bool EnableSendSecureButton { get { return Get(() => EnableSendSecureButton, false); } set { Set(value, () => EnableSendSecureButton); } }
         public bool AutomaticallyRemoveReadReceipt { get { return Get(() => AutomaticallyRemoveReadReceipt, false); } set { Set(value, () => AutomaticallyRemoveReadReceipt); } }
         /// <summary>
-        /// Not read back in Load, so it starts at true each time and the stored value is only ever
-        /// overwritten on save.
+        /// Read back in Load from the stored settings; true until then.
         /// </summary>
         public bool UseQueueMonitor { get { return Get(true); } set {Set(value); } }
         public bool HideDidYouKnowTooltips { get { return Get(() => HideDidYouKnowTooltips, false); } set { Set(value, () => HideDidYouKnowTooltips); } }
@@ -176,6 +175,7 @@ namespace galvadex.Client.COMAddin.OL.ViewModels
             AutomaticallyRemoveReadReceipt = e1mSettings.automaticallyRemoveReadRcptRequest;
             HideDidYouKnowTooltips = e1mSettings.disableFirstTimeActions;
             UserSystemProxySettings = e1mSettings.useSystemProxy;
+            UseQueueMonitor = e1mSettings.useQueueMonitor;
             PelleMexWidth = e1mSettings.PelleMexWidth;
             LoggingLevel = e1mSettings.LoggingLevel;
             ScanBasicDlpHeaders = e1mSettings.scanBasicDlpHeaders;
