@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using torvelia.Client.ToolbarUi;
@@ -27,6 +28,7 @@ namespace galvadex.Client.COMAddin.OL.Views
     {
         private readonly IContentViewPage host;
         private readonly CancellationToken token;
+        private readonly string accountId;
 
         private ProgressViewModel.ProgressMessage progMsg;
         private WebView webView;
@@ -35,6 +37,7 @@ namespace galvadex.Client.COMAddin.OL.Views
         private static Logger logger = LogManager.GetCurrentClassLogger();
         private static long nextEngineId = 1;
         private static int InstanceCount = 0;
+        private static readonly Dictionary<string, int> accountInstanceCounts = new Dictionary<string, int>();
 
         public AuthUiViewModel ViewModel { get; private set; }
 
@@ -46,6 +49,7 @@ namespace galvadex.Client.COMAddin.OL.Views
             {
                 this.token = token;
                 this.host = host;
+                this.accountId = accountId;
 
                 System.Windows.FrameworkElement progPage = ShowProgress(host);
 
@@ -62,6 +66,9 @@ namespace galvadex.Client.COMAddin.OL.Views
                 lock (logger)
                 {
                     Interlocked.Add(ref InstanceCount, 1);
+                    int accountCount;
+                    accountInstanceCounts.TryGetValue(accountId, out accountCount);
+                    accountInstanceCounts[accountId] = accountCount + 1;
 
                     // Engines are looked up by account id, so every page for one account shares a
                     // single engine and its cache and cookies.
@@ -335,10 +342,18 @@ sheet.insertRule(""#liteButton { display: none; }"", 0);
 
             lock (logger)
             {
-                // Only the last live page stops the shared engine and deletes its cookies file;
+                // Only the last live page for an account stops that account's engine and deletes its cookies file;
                 // pages still open keep their session. The count is changed under the same lock
                 // that guards engine creation, so a page being built cannot race this teardown.
-                if (Interlocked.Add(ref InstanceCount, -1) == 0)
+                Interlocked.Add(ref InstanceCount, -1);
+                int remaining;
+                accountInstanceCounts.TryGetValue(this.accountId, out remaining);
+                remaining--;
+                if (remaining > 0)
+                    accountInstanceCounts[this.accountId] = remaining;
+                else
+                    accountInstanceCounts.Remove(this.accountId);
+                if (remaining == 0)
                 {
                     // The cache path is read before Stop is called. The cookies file may still be
                     // locked by another engine user, so a failed delete is logged and ignored.
