@@ -329,10 +329,9 @@ namespace galvadex.Client.COMAddin.OL
                         if (string.IsNullOrEmpty(sRecipientSMTPEmailAddress))
                         {
                             logger.Info($"InspectorDS.ReplaceRecipients :: Cannot find SMTP email address for a given recipient. Source: {r.Address.ToLower()}");
-                            // One recipient without a resolvable SMTP address ends the whole
-                            // method. Nothing queued is removed, and no missing addresses are
-                            // added.
-                            return;
+                            // A recipient without a resolvable SMTP address is skipped, and the
+                            // scan goes on with the next one.
+                            continue;
                         }
                         else
                         {
@@ -432,7 +431,7 @@ namespace galvadex.Client.COMAddin.OL
             // handler attach or the implementation setup below.
             if (!COlState.email2Loaded) return;
 
-            // SuspendLayout has no matching ResumeLayout on any path in this method.
+            // SuspendLayout is matched by the ResumeLayout in the finally block below.
             this.SuspendLayout();
 
             logger.Info("olfrmExplorerDS_ADXBeforeFormShow :: Called");
@@ -473,6 +472,7 @@ namespace galvadex.Client.COMAddin.OL
             finally
             {
                 COlState.EnableSecWarning();
+                this.ResumeLayout();
             }
         }
 
@@ -889,11 +889,10 @@ namespace galvadex.Client.COMAddin.OL
                             vm.NewMessageDetails.DraftKey = k;
 
                         var session = AddinModule.CurrentInstance.Sessions.GetSessionFromBinding(vm.PenInfo.Binding);
-                        // Runs before the session null check, so NewMessageDetails must be
-                        // non-null here even though the line above checks it.
-                        var info = new SecureMessageDraftInfo(vm.NewMessageDetails.ParentMessageGuid);
-                        info.Extract(vm);
-                        if (session != null)
+                        // Without NewMessageDetails no draft info is built and nothing is stored.
+                        var info = vm.NewMessageDetails != null ? new SecureMessageDraftInfo(vm.NewMessageDetails.ParentMessageGuid) : null;
+                        info?.Extract(vm);
+                        if (session != null && info != null)
                         {
                             session.Store(k, info);
 
