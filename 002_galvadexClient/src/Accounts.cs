@@ -90,13 +90,8 @@ namespace galvadex.Client
                 sCode);
         }
 
-        /// <summary>
-        /// An authorized account passes without the hash being checked at all.
-        /// </summary>
         public bool ValidatePendingAccountHash(string sHash, string sCode)
         {
-            if (this.authorized == true) return true;
-
             return COMAddin.OL.Legacy.Security.CCryptoEngine.VerifyHash(
                 GeneratePendingAccountHashSource(),
                 sCode,

@@ -143,9 +143,8 @@ namespace galvadex.Client
                 var oc = cachedOlAcc.Key;
                 foreach (var olAcc in listOlAccs.Values)
                 {
-                    // Any authorized live account counts as a match for every cached key, so while
-                    // one exists no cached record is removed.
-                    if (olAcc.authorized || olAcc.ValidatePendingAccountHash(oc, sProdCode))
+                    // A cached key is kept only while some live account validates against it.
+                    if (olAcc.ValidatePendingAccountHash(oc, sProdCode))
                     {
                         bFound = true;
                         break;
