@@ -286,6 +286,7 @@ namespace galvadex.Client
             this.isDraftSent = info.isDraftSent;
             this.loadedFromDraft = info.loadedFromDraft;
             this.draftId = info.draftId;
+            this.forceSecureConversion = info.forceSecureConversion;
         }
 
         /// <summary>
