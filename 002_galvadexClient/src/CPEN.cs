@@ -588,11 +588,17 @@ namespace galvadex.Client
 
 					if (sIconId == "16x")
 					{
-						_imgIcon16x = Image.FromStream(fsReadImgFile, false, true);
+						using (Image img = Image.FromStream(fsReadImgFile, false, true))
+						{
+							_imgIcon16x = new Bitmap(img);
+						}
 					}
 					else if (sIconId == "24x")
 					{
-						_imgIcon24x = Image.FromStream(fsReadImgFile, false, true);
+						using (Image img = Image.FromStream(fsReadImgFile, false, true))
+						{
+							_imgIcon24x = new Bitmap(img);
+						}
 					}
 					else
 					{
@@ -755,7 +761,7 @@ namespace galvadex.Client
 		/// <param name="pen">The PEN profile to clone</param>
 		public void Clone(CPEN pen)
 		{
-			this.ImportData(pen.encProfile);
+			this.ImportData(pen.encSrvData);
 		}
 
 		#endregion
