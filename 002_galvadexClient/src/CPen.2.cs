@@ -45,7 +45,7 @@ namespace galvadex.Client
 
                 // Each stored value is the encrypted serialized form written by GetSerializedList,
                 // so it must be decrypted before it is deserialized.
-                CPEN pen = Serializer.Deserialize<CPEN>(CCryptoEngine.Decrypt(cEncEntry.Value));
+                CPEN pen = JsonConvert.DeserializeObject<CPEN>(CCryptoEngine.Decrypt(cEncEntry.Value), jsonSettings);
                 // Entries are added to the current list, not swapped in for it; a key already
                 // present after lower-casing makes Dictionary.Add throw.
                 this.penList.Add(cEncEntry.Key.ToLower(), pen);
@@ -183,7 +183,7 @@ namespace galvadex.Client
 
         public CIconList()
         {
-            _icons = null;
+            _icons = new Dictionary<EPenIconId, CIcon>();
         }
 
         public Dictionary<EPenIconId, CIcon> icons { get { return _icons; } }
@@ -192,7 +192,7 @@ namespace galvadex.Client
         //                           Remove W32 calls.
         public void Load(string sDLLFileName)
         {
-            icons[EPenIconId.pinPenIcon24x].name = "";
+            icons[EPenIconId.pinPenIcon24x] = new CIcon { name = "" };
         }
     }
 
