@@ -453,7 +453,7 @@ namespace galvadex.Client.Dialogs
             finally
             {
                 // cleanup
-                if (_entry != null) Marshal.FinalReleaseComObject(_entry);
+                if (_entry != null && !ReferenceEquals(_entry, addressEntry)) Marshal.FinalReleaseComObject(_entry);
             }
             return false;
         }
@@ -665,6 +665,11 @@ namespace galvadex.Client.Dialogs
                 {
                     this.DialogResult = DialogResult.Yes;
                     this.Close();
+                }
+                else
+                {
+                    ConfigurePaneInfo(ESmtpAddressState.AllowManual);
+                    ReconfigureTimer(ETimerAction.None);
                 }
 
             }
