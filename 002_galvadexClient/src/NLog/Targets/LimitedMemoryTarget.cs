@@ -14,7 +14,11 @@ namespace NLog.Targets {
     }
 
     public IEnumerable<String> GetLogs() {
-      foreach (var log in logs) {
+      LogEventInfo[] snapshot;
+      lock (logs) {
+        snapshot = logs.ToArray();
+      }
+      foreach (var log in snapshot) {
         yield return Layout.Render(log);
       }
     }
@@ -23,11 +27,13 @@ namespace NLog.Targets {
 
     protected override void Write(LogEventInfo logEvent) {
       var now = DateTime.Now;
-      logs.Enqueue(logEvent);
-      // Pruning runs only on Write, so GetLogs can still return entries older than MaxAge until
-      // the next message arrives.
-      while (logs.Count > 0 && now.Subtract(logs.Peek().TimeStamp) > MaxAge) {
-        logs.Dequeue();
+      lock (logs) {
+        logs.Enqueue(logEvent);
+        // Pruning runs only on Write, so GetLogs can still return entries older than MaxAge until
+        // the next message arrives.
+        while (logs.Count > 0 && now.Subtract(logs.Peek().TimeStamp) > MaxAge) {
+          logs.Dequeue();
+        }
       }
     }
   }
