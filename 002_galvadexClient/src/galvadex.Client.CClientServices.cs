@@ -1207,9 +1207,9 @@ namespace galvadex.Client
             CfsHelper.FileBaseName(sFileName);
             int iTotalChunks = CAttachments.GetChunksCount(iFileSize, iChunkSize);
             int iSendSize = 0;
-            // With a rounded-up chunk count this value is zero or negative. A zero means the file
-            // divides exactly, and the last chunk is then sent at full size.
-            long iLastChunkSize = iFileSize - (iTotalChunks * iChunkSize);
+            // This is the size left for the last chunk after all full chunks. A zero value is
+            // replaced by the full chunk size.
+            long iLastChunkSize = iFileSize - ((long)(iTotalChunks - 1) * iChunkSize);
 
             var smRequest = CreateRequest(EMail2Service.smUploadAttachment, oAct);
 

@@ -1,4 +1,9 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Threading.Tasks;
+using galvadex.Client;
 using galvadex.Client.COMAddin.OL.Legacy.Utils;
 using galvadex.Client.Utils;
 using Xunit;
@@ -29,6 +34,46 @@ namespace Tests.Libs
 
             Assert.Equal("new text", File.ReadAllText(output));
             Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void UploadSendsTheRestOfTheFileAsLastChunk()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllBytes(file, new byte[2500]);
+            string url = $"http://127.0.0.1:{Server.BackendServer.FreePort()}/attachments/";
+            var listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            var posts = new List<long>();
+            var serving = Task.Run(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        var context = listener.GetContext();
+                        lock (posts) posts.Add(context.Request.ContentLength64);
+                        context.Response.Close();
+                    }
+                }
+                catch (HttpListenerException) { }
+                catch (ObjectDisposedException) { }
+            });
+            var act = new CActivation("user@mail.example", Guid.NewGuid().ToString(), "https://pen.mail.example/services/services.aspx");
+            act.SetPEN(new CPEN("Portal", act.penGuid));
+
+            try
+            {
+                CClientServices.UploadAttachment(act, url, file, 1, 1000, "chunk");
+            }
+            finally
+            {
+                listener.Stop();
+                File.Delete(file);
+            }
+
+            Assert.Equal(3, posts.Count);
         }
     }
 }
