@@ -331,7 +331,7 @@ namespace galvadex.API
             /// Also accepts bare integers, because errCode is sent as a number.
             /// </summary>
             protected static Regex headerItemsRegEx = new Regex(
-                @"""(command|timestamp|errCode|errDesc)""[\s]*:[\s]*(""([^""]*)""|\d+|new\sdate\(\d+\))",
+                @"""(command|timestamp|errCode|errDesc)""[\s]*:[\s]*(""([^""]*)""|-?\d+|new\sdate\(\d+\))",
                 RegexOptions.CultureInvariant | RegexOptions.Compiled |
                 RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace | RegexOptions.Multiline
                 );

@@ -255,7 +255,7 @@ namespace galvadex.Services.PenDirectory
             /// is expected to hold one match per field.
             /// </summary>
             static protected Regex headerItemsRegEx = new Regex(
-                "\"(command|timestamp|errCode|errDesc)\"[\\s]*:[\\s]*(\"([^\"]*)\"|\\d+|new\\sdate\\(\\d+\\))",
+                "\"(command|timestamp|errCode|errDesc)\"[\\s]*:[\\s]*(\"([^\"]*)\"|-?\\d+|new\\sdate\\(\\d+\\))",
                 RegexOptions.IgnoreCase |
                 RegexOptions.Multiline |
                 RegexOptions.IgnorePatternWhitespace |
