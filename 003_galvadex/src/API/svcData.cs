@@ -397,8 +397,9 @@ namespace galvadex.API
         {
             public string email { get; set; }
             /// <summary>
-            /// Private, so Json.NET does not serialize it by default.
+            /// Private; JsonProperty lets Json.NET serialize it.
             /// </summary>
+            [JsonProperty]
             private List<MsgTrackingItem> trackingItem { get; set; }
         }
 
