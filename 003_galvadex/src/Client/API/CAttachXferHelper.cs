@@ -117,9 +117,9 @@ namespace galvadex.Client.API {
 
                 // encapsulate in data object
                 var encExtProps = new CEncoding();
-                // The display name comes from the path actually uploaded, which is the GUID copy
-                // name whenever a copy was made.
-                encExtProps.SetValue("str-displayName", Path.GetFileName(sCopyOfFileName));
+                // The display name comes from the original file path, even when a GUID-named
+                // copy is the one uploaded.
+                encExtProps.SetValue("str-displayName", Path.GetFileName(file.localFilePath));
 
                 // add in to attach list
                 var encThisAttach = new CEncoding();
