@@ -893,19 +893,18 @@ namespace galvadex.Utils
 		public static void ValidateCertificate(X509Chain chain, SslPolicyErrors sslPolicyErrors, out Boolean validCA, out Boolean validExpiry, out Boolean validName)
 		{
 
-			// Each flag is true only when that exact error is the sole one reported. Combined
-			// errors leave every flag false.
-			validCA = ((sslPolicyErrors == SslPolicyErrors.RemoteCertificateNotAvailable) ||
-				(sslPolicyErrors == SslPolicyErrors.RemoteCertificateChainErrors));
+			// Each flag is true only when none of its errors is reported.
+			validCA = (sslPolicyErrors & (SslPolicyErrors.RemoteCertificateNotAvailable |
+				SslPolicyErrors.RemoteCertificateChainErrors)) == 0;
 
 			//Example: verify chain errors; give specialized meaning to Chain Errors flag being set.
 			//Only time an error may not be considered a problem is :
 			//(sslPolicyErrors == SslPolicyErrors.RemoteCertificateChainErrors) && ChainErrInvalidDate(chain.ChainStatus)
 			//NOTE: Self-Hosted Wcf services should Usually always see the chain mismatch - keep this in mind
-			validExpiry = ((sslPolicyErrors == SslPolicyErrors.RemoteCertificateChainErrors) &&
+			validExpiry = !(((sslPolicyErrors & SslPolicyErrors.RemoteCertificateChainErrors) != 0) &&
 				(ChainErrInvalidDate(chain.ChainStatus)));
 
-			validName = (sslPolicyErrors == SslPolicyErrors.RemoteCertificateNameMismatch);
+			validName = (sslPolicyErrors & SslPolicyErrors.RemoteCertificateNameMismatch) == 0;
 		}
 
 		private static Boolean ChainErrInvalidDate(X509ChainStatus[] status)

@@ -84,9 +84,9 @@ namespace galvadex.Client.API
 
         public static void ValidateCertificate(X509Chain chain, SslPolicyErrors sslPolicyErrors, out bool validCA, out bool validExpiry, out bool validName)
         {
-            validCA = (sslPolicyErrors == SslPolicyErrors.RemoteCertificateNotAvailable) || (sslPolicyErrors == SslPolicyErrors.RemoteCertificateChainErrors);
-            validExpiry = (sslPolicyErrors == SslPolicyErrors.RemoteCertificateChainErrors) && ChainErrInvalidDate(chain.ChainStatus);
-            validName = (sslPolicyErrors == SslPolicyErrors.RemoteCertificateNameMismatch);
+            validCA = (sslPolicyErrors & (SslPolicyErrors.RemoteCertificateNotAvailable | SslPolicyErrors.RemoteCertificateChainErrors)) == 0;
+            validExpiry = !((sslPolicyErrors & SslPolicyErrors.RemoteCertificateChainErrors) != 0 && ChainErrInvalidDate(chain.ChainStatus));
+            validName = (sslPolicyErrors & SslPolicyErrors.RemoteCertificateNameMismatch) == 0;
         }
 
         private static bool ChainErrInvalidDate(X509ChainStatus[] status)
