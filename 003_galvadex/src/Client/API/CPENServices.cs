@@ -76,7 +76,7 @@ namespace galvadex.Client.API
 
             galvadex.API.apiSvc.Response.Header header;
 
-            if (!galvadex.API.apiSvc.Response.TryParseResponseHeader(sEmail2Request, out header))
+            if (!galvadex.API.apiSvc.Response.TryParseResponseHeader(sEmail2Response, out header))
             {
                 lastErrCode = COMERR_GeneralCommError;
                 lastErrDesc = String.Format(Resources.cPENServicesGeneralCommError, request.header.command, sEmail2Response);
