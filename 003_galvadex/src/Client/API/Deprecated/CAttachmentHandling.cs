@@ -381,10 +381,7 @@ namespace galvadex.Client.API.Deprecated
                 // ones.
                 File.Delete(uploadUserState.PartName);
                 // Releases the chunk loop waiting in UploadOneAttachmentHandler.
-                if (serializeUploads)
-                {
-                    UploadPartEvent.Set();
-                }
+                UploadPartEvent.Set();
             }
         }
         #endregion
@@ -574,15 +571,18 @@ namespace galvadex.Client.API.Deprecated
                     {
                         CancelUploads(Resources.cAttachmentHandlingUploadCancelledMessage);
                     }
+                    else if (e.Error != null)
+                    {
+                        CancelUploads(string.Format(Resources.cAttachmentHandlingUploadFileUnknownError, e.Error.Message));
+                    }
                     else
                     {
                         // The finished chunk is counted before moving on, so UploadNextPart reads
                         // from the right file offset.
                         currentAttachment.BytesUploaded += currentAttachment.CurrentChunk.Size;
-                        currentAttachment.CurrentChunkId++;
-
                         if (currentAttachment.HasPendignChunks)
                         {
+                            currentAttachment.CurrentChunkId++;
                             UploadNextPart();
                         }
                         else if (_iCurrentAttach < _iAttachCount)
@@ -681,6 +681,7 @@ namespace galvadex.Client.API.Deprecated
                     // Overrides the chunk index set up by the factory; "int-startChunk" is
                     // one-based, so 1 starts at chunk 0.
                     currentAttachment.CurrentChunkId = encAttach.Exists("int-startChunk") ? encAttach.GetValueAsInt("int-startChunk") - 1 : 0;
+                    currentAttachment.BytesUploaded = currentAttachment.GetAccumulatedChunksSize() - currentAttachment.CurrentChunk.Size;
 
                     UploadNextPart();
                 }
