@@ -120,7 +120,7 @@ namespace galvadex.Utils.Deprecated
             for (int iKey = 0; iKey < iKeyCount; iKey++  )
             {
                 XmlNode xeRoot = GetNode(iKey);
-                if ((xeRoot != null) && (xeRoot.FirstChild.HasChildNodes == false))
+                if ((xeRoot != null) && ((xeRoot.FirstChild == null) || (xeRoot.FirstChild.HasChildNodes == false)))
                     htData.Add(xeRoot.Name, xeRoot.InnerXml);
             }
             return htData;
@@ -470,7 +470,7 @@ namespace galvadex.Utils.Deprecated
                 return false;
             }
             _oPostWriter.Write(Encoding.UTF8.GetBytes("--" + BOUNDARY + "\r\n" +
-                                                      "Content-Disposition: form-data; name=\"" + sKey + "\" filename=\"" + sFileName + "\"\r\n\r\n"));
+                                                      "Content-Disposition: form-data; name=\"" + sKey + "\"; filename=\"" + sFileName + "\"\r\n\r\n"));
             _oPostWriter.Write(abFileData);
             _oPostWriter.Write(Encoding.UTF8.GetBytes("\r\n"));
             return true;
