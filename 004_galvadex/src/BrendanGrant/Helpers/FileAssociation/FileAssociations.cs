@@ -109,7 +109,7 @@ namespace BrendanGrant.Helpers.FileAssociation
                             else if (kind == RegistryValueKind.Binary)
                             {
                                 // Bytes go low to high, so 0x12345678 is stored as 78 56 34 12.
-                                uint tval = (uint)value;
+                                uint tval = Convert.ToUInt32(value);
                                 byte[] bval = new byte[4];
 
                                 bval[0] = (byte)(tval & 0x000000FF);
@@ -122,7 +122,7 @@ namespace BrendanGrant.Helpers.FileAssociation
                             {
                                 // Written as "x" plus eight upper-case hex digits, so 26 becomes
                                 // "x0000001A".
-                                reg.SetValue(valueName, "x" + ((uint)value).ToString("X8"));
+                                reg.SetValue(valueName, "x" + Convert.ToUInt32(value).ToString("X8"));
                             }
                         }
                     }
