@@ -181,6 +181,9 @@ namespace galvadex.Client.Utils
                         CancelUploads("OnUploadFileCompleted received e.Cancelled");
                         return;
                     }
+
+                    if (e.Error != null)
+                        throw e.Error;
                     
                     if (_iCurrentPart < _asCurrAttachPartFileNames.Count)
                     {
@@ -327,6 +330,11 @@ namespace galvadex.Client.Utils
                     {
                         CProgressBar.HideProgressBar("Start::ex");
                     }
+                    if (_OnCompleteNotifier != null)
+                    {
+                        _OnCompleteNotifier(this
+                           , new AttachUploadedEventArgs(true, null));
+                    }
                     return false;
                 }
             }
@@ -432,6 +440,7 @@ namespace galvadex.Client.Utils
                     {
                         CProgressBar.HideProgressBar("UploadNextAttach::ex");
                     }
+                    throw;
                 }
             }
 
@@ -722,6 +731,9 @@ namespace galvadex.Client.Utils
                         return;
                     }
 
+                    if (e.Error != null)
+                        throw e.Error;
+
                     if (_iCurrentPart < _iCurrentAttachPartsCount)
                     {
                         _iCurrAtchCurrDownloaded += _iCurrChunkSize;
@@ -773,6 +785,12 @@ namespace galvadex.Client.Utils
                 {
                     CProgressBar.HideProgressBar("OnDownloadFileCompleted::ex");
                     CLog.Log(ex);
+                    if (_notifier != null)
+                    {
+                        _notifier(this
+                           , new AttachDownloadedEventArgs(_sOlEntryID, _sOlStoreID
+                           , true, _attachList));
+                    }
                 }
             }
 
@@ -824,6 +842,13 @@ namespace galvadex.Client.Utils
                 catch (Exception ex)
                 {
                     CLog.Log(ex);
+                }
+
+                if (_notifier != null)
+                {
+                    _notifier(this
+                       , new AttachDownloadedEventArgs(_sOlEntryID, _sOlStoreID
+                       , true, _attachList));
                 }
             }
 
@@ -900,7 +925,18 @@ namespace galvadex.Client.Utils
                 RenameAndExtractFiles(System.Reflection.Assembly.Load(sPartialName, AppDomain.CurrentDomain.Evidence));
 
                 //delete copied assembly 
-                if (File.Exists(targetFileName)) File.Delete(targetFileName);
+                try
+                {
+                    if (File.Exists(targetFileName)) File.Delete(targetFileName);
+                }
+                catch (IOException exDelete)
+                {
+                    CLog.Log(exDelete, "ApplyPatch");
+                }
+                catch (UnauthorizedAccessException exDelete)
+                {
+                    CLog.Log(exDelete, "ApplyPatch");
+                }
             }
             catch (System.IO.FileLoadException fle)
             {
