@@ -170,9 +170,12 @@ namespace galvadex.Server.Context
                     return new Dictionary<string, object>();
                 }
 
-                return (_serviceValues != null && _serviceValues.ContainsKey(contextKey))
-                    ? _serviceValues[contextKey]
-                    : new Dictionary<string, object>();
+                lock (ServiceValuesLock)
+                {
+                    return (_serviceValues != null && _serviceValues.ContainsKey(contextKey))
+                        ? _serviceValues[contextKey]
+                        : new Dictionary<string, object>();
+                }
             }
             // The whole dictionary stored for the current key is replaced. This throws when no key
             // is set, for example in a thread scope without ThreadServiceKey.
@@ -205,7 +208,10 @@ namespace galvadex.Server.Context
         /// </summary>
         public static object GetValue(string key)
         {
-            return CurrentValues.ContainsKey(key) ? CurrentValues[key] : null;
+            lock (ServiceValuesLock)
+            {
+                return CurrentValues.ContainsKey(key) ? CurrentValues[key] : null;
+            }
         }
 
         public static string GetValueStr(string key)
@@ -240,15 +246,18 @@ namespace galvadex.Server.Context
         /// </summary>
         public static void SetValue(string key, object value)
         {
-            Dictionary<string, object> values = CurrentValues;
-
-            if (!values.ContainsKey(key))
+            lock (ServiceValuesLock)
             {
-                values.Add(key, value);
-            }
-            else values[key] = value;
+                Dictionary<string, object> values = CurrentValues;
 
-            CurrentValues = values;
+                if (!values.ContainsKey(key))
+                {
+                    values.Add(key, value);
+                }
+                else values[key] = value;
+
+                CurrentValues = values;
+            }
         }
 
         #endregion

@@ -171,9 +171,12 @@ namespace galvadex.Server.Context
                     return new Dictionary<string, object>();
                 }
 
-                return (_serviceValues != null && _serviceValues.ContainsKey(contextKey))
-                    ? _serviceValues[contextKey]
-                    : new Dictionary<string, object>();
+                lock (ServiceValuesLock)
+                {
+                    return (_serviceValues != null && _serviceValues.ContainsKey(contextKey))
+                        ? _serviceValues[contextKey]
+                        : new Dictionary<string, object>();
+                }
             }
             // The whole dictionary stored for the current key is replaced. This throws when no key
             // is set, for example in a thread scope without ThreadServiceKey.
@@ -203,7 +206,10 @@ namespace galvadex.Server.Context
 
         public static object GetValue(string key)
         {
-            return CurrentValues.ContainsKey(key) ? CurrentValues[key] : null;
+            lock (ServiceValuesLock)
+            {
+                return CurrentValues.ContainsKey(key) ? CurrentValues[key] : null;
+            }
         }
 
         public static string GetValueStr(string key)
