@@ -77,7 +77,7 @@ namespace galvadex.Server.Context
 
         /// <summary>
         /// The precedence is Thread, then Http, then Application. Setting Application changes
-        /// nothing, and the setter only ever sets a flag to true.
+        /// nothing, and setting Http also clears the thread flag.
         /// </summary>
         public static ContextType CurrentContextType
         {
@@ -103,6 +103,7 @@ namespace galvadex.Server.Context
                 }
                 else if (value == ContextType.Http)
                 {
+                    _threadContextType = false;
                     _httpContextType = true;
                 }
             }

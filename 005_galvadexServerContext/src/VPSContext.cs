@@ -78,7 +78,7 @@ namespace galvadex.Server.Context
 
         /// <summary>
         /// The precedence is Thread, then Http, then Application. Setting Application changes
-        /// nothing, and the setter only ever sets a flag to true.
+        /// nothing, and setting Http also clears the thread flag.
         /// </summary>
         public static ContextType CurrentContextType
         {
@@ -104,6 +104,7 @@ namespace galvadex.Server.Context
                 }
                 else if (value == ContextType.Http)
                 {
+                    _threadContextType = false;
                     _httpContextType = true;
                 }
             }
@@ -249,15 +250,18 @@ namespace galvadex.Server.Context
         /// </summary>
         public static void SetValue(string key, object value)
         {
-            Dictionary<string, object> values = CurrentValues;
-
-            if (!values.ContainsKey(key))
+            lock (ServiceValuesLock)
             {
-                values.Add(key, value);
-            }
-            else values[key] = value;
+                Dictionary<string, object> values = CurrentValues;
 
-            CurrentValues = values;
+                if (!values.ContainsKey(key))
+                {
+                    values.Add(key, value);
+                }
+                else values[key] = value;
+
+                CurrentValues = values;
+            }
         }
 
         #endregion
