@@ -254,7 +254,9 @@ namespace galvadex.Security
             CryptoStream cs = DecryptFileToStream(destbyte, size, _key, _vector);
 
             byte[] temp = new byte[size];
-            cs.Read(temp, 0, size);
+            int read, total = 0;
+            while (total < size && (read = cs.Read(temp, total, size - total)) > 0)
+                total += read;
 
             return temp;
         }
@@ -304,7 +306,9 @@ namespace galvadex.Security
                      decryptor, CryptoStreamMode.Read);
 
             destbyte = new byte[destbyte.Length];
-            cs.Read(destbyte, 0, destbyte.Length);
+            int read, total = 0;
+            while (total < destbyte.Length && (read = cs.Read(destbyte, total, destbyte.Length - total)) > 0)
+                total += read;
             string str = Encoding.GetEncoding(65001).GetString(destbyte);
             // 截取
             i = str.IndexOf('\0');

@@ -250,7 +250,9 @@ namespace galvadex.Client.COMAddin.OL.Legacy.Security
         {
             CryptoStream cs = DecryptFileToStream(destbyte, size, _key, _vector);
             byte[] byres = new byte[size];
-            cs.Read(byres, 0, size);
+            int read, total = 0;
+            while (total < size && (read = cs.Read(byres, total, size - total)) > 0)
+                total += read;
             return byres;
         }
 
@@ -287,7 +289,9 @@ namespace galvadex.Client.COMAddin.OL.Legacy.Security
             ICryptoTransform oTransform = GetDecryptor(_key, _IVDec);
             CryptoStream cs = new CryptoStream(new MemoryStream(dcBytes, 0, dcBytes.Length - ivSize), oTransform, CryptoStreamMode.Read);
             byte[] byres = new byte[dcBytes.Length];
-            cs.Read(byres, 0, byres.Length);
+            int read, total = 0;
+            while (total < byres.Length && (read = cs.Read(byres, total, byres.Length - total)) > 0)
+                total += read;
             strRes = Encoding.GetEncoding(65001).GetString(byres);
             i = strRes.IndexOf('\0');
             if (i >= 0)
