@@ -578,10 +578,10 @@ namespace galvadex.Utils
             string sE2KEnc = sSource.Substring(iMsgKeyStartIndex, iMsgKeyEndIndex - iMsgKeyStartIndex);
 
             //Remove HTML Tags inside key
-            if (sE2KEnc.IndexOf("<BR>") > -1)
+            if (sE2KEnc.IndexOf("<BR>", StringComparison.OrdinalIgnoreCase) > -1)
             {
                 // Strips any markup that a mail client inserted inside the block. This runs only
-                // when an upper-case <BR> is present.
+                // when a <BR> is present, in any letter case.
                 Regex oRegEx = new Regex("<[^<>]*>");
                 if (oRegEx.Match(sE2KEnc).Success == true)
                     sE2KEnc = oRegEx.Replace(sE2KEnc, string.Empty);
