@@ -251,9 +251,9 @@ namespace galvadex.Utils
 			for (int i = 0; i < iCount; i++)
 			{
 				XmlNode oNodeFromKey = GetNode(i);
-				// Only leaf entries are kept. An entry with no content has a null FirstChild and
-				// throws here, and a repeated name throws from Hashtable.Add.
-				if ((oNodeFromKey != null) && (!oNodeFromKey.FirstChild.HasChildNodes))
+				// Only leaf entries are kept. An entry with no content is kept with an empty value,
+				// and a repeated name throws from Hashtable.Add.
+				if ((oNodeFromKey != null) && (oNodeFromKey.FirstChild == null || !oNodeFromKey.FirstChild.HasChildNodes))
 				{
 					oTable.Add(oNodeFromKey.Name, oNodeFromKey.InnerXml);
 				}
