@@ -61,11 +61,18 @@ namespace galvadex.Utils
 
 			// find the first slash. If there are no slashes assume
 			// that we are looking at the root of the directory
+			sPath = sPath.Replace('/', '\\');
 			int iFirstSlash = sPath.IndexOf("\\");
 
-			// No first slash -> nothing to create
+			// No first slash -> a single folder with no parent to create
 			if (iFirstSlash < 0)
+			{
+				if (useWin32)
+					MkDir(sPath);
+				else
+					System.IO.Directory.CreateDirectory(sPath);
 				return;
+			}
 
 			// find the last slash
 			int iLastSlash = sPath.LastIndexOf("\\");
