@@ -578,7 +578,7 @@ namespace galvadex.Utils
         public static void Log(string sLogFile, Exception ex)
         {
             CLog.Log(sLogFile, ex,
-                    ex.TargetSite.ToString(),
+                    ex.TargetSite == null ? string.Empty : ex.TargetSite.ToString(),
                     string.Empty);
         }
 
@@ -1030,8 +1030,8 @@ namespace galvadex.Utils
                                 // The closing footer was written by WriteLine as "</log>\r\n",
                                 // which is 6 + 2 = 8 characters. The file is read back without
                                 // those 8 so new items can go before a new footer.
-                                char[] carLog = new char[srLog.BaseStream.Length - 8];
-                                srLog.Read(carLog, 0, (int)srLog.BaseStream.Length - 8);
+                                string sOldLog = srLog.ReadToEnd();
+                                char[] carLog = sOldLog.ToCharArray(0, sOldLog.Length - 8);
                                 srLog.Close();
 
                                 // The whole file is rewritten in place of the trimmed content.
