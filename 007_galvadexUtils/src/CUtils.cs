@@ -18,7 +18,7 @@ namespace galvadex.Utils
         /// "user@localhost" does not match. The a-z classes also match upper case only because
         /// CreateRegEx adds IgnoreCase.
         /// </summary>
-        private const string REGEX_PARSE_CONTAINS_EMAIL_ADDRESS = @"[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!.#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?"; //sets regexstrings
+        private const string REGEX_PARSE_CONTAINS_EMAIL_ADDRESS = @"[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?>(?:\.[a-z0-9!.#$%&'*+/=?^_`{|}~-]+)*)@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?"; //sets regexstrings
         private static string REGEX_PARSE_SINGLE_EMAIL_ADDRESS { get { return string.Format(@"^{0}$", REGEX_PARSE_CONTAINS_EMAIL_ADDRESS); } } //sets regexstrings
         private static string REGEX_PARSE_EMAIL_LIST { get { return string.Format(@"^({0};)+$", REGEX_PARSE_CONTAINS_EMAIL_ADDRESS); } } //sets regexstrings
         #endregion
@@ -544,7 +544,7 @@ namespace galvadex.Utils
             string sDate = dDate.ToString("MMM dd, yyyy");
 
             // Branches in order: an earlier year gives the full date, and an earlier month gives
-            // month and day. A different day number below today's day + 7 gives weekday and time,
+            // month and day. A different day number within six days of today's gives weekday and time,
             // and the same day number gives time only. Any other case keeps the full date set
             // above.
             if (DateTime.Now.Year > dDate.Year)
@@ -556,7 +556,8 @@ namespace galvadex.Utils
                 sDate = dDate.ToString("MMM dd");
             }
             else if (dDate.Day != DateTime.Now.Day
-                 && dDate.Day < DateTime.Now.Day + 7)
+                 && dDate.Day < DateTime.Now.Day + 7
+                 && dDate.Day > DateTime.Now.Day - 7)
             {
                 sDate = dDate.ToString("ddd h:mm tt");
             }
@@ -673,11 +674,11 @@ namespace galvadex.Utils
                     //remove script
                     sOriginalString = Regex.Replace(sOriginalString, @"<( )*script([^>])*>", "<script>", RegexOptions.IgnoreCase);
                     sOriginalString = Regex.Replace(sOriginalString, @"(<( )*(/)( )*script( )*>)", "</script>", RegexOptions.IgnoreCase);
-                    sOriginalString = Regex.Replace(sOriginalString, @"(<script>).*(</script>)", string.Empty, RegexOptions.IgnoreCase);
+                    sOriginalString = Regex.Replace(sOriginalString, @"(<script>).*?(</script>)", string.Empty, RegexOptions.IgnoreCase);
                     //remove style
                     sOriginalString = Regex.Replace(sOriginalString, @"<( )*style([^>])*>", "<style>", RegexOptions.IgnoreCase);
                     sOriginalString = Regex.Replace(sOriginalString, @"(<( )*(/)( )*style( )*>)", "</style>", RegexOptions.IgnoreCase);
-                    sOriginalString = Regex.Replace(sOriginalString, @"(<style>).*(</style>)", string.Empty, RegexOptions.IgnoreCase);
+                    sOriginalString = Regex.Replace(sOriginalString, @"(<style>).*?(</style>)", string.Empty, RegexOptions.IgnoreCase);
                     // remove the unwanted tags
                     // remove the new spaces and tabs here
                     sOriginalString = Regex.Replace(sOriginalString, @"<( )*td([^>])*>", "\t", RegexOptions.IgnoreCase);
@@ -1487,6 +1488,7 @@ namespace galvadex.Utils
         {
             StreamReader sr = null;
             StreamReader sr2 = null;
+            Process process = null;
             try
             {
                 #region Startup Info
@@ -1509,7 +1511,14 @@ namespace galvadex.Utils
 
                 #region Start Process and get Output
 
-                Process process = Process.Start(info);
+                process = Process.Start(info);
+
+                // Both streams are drained in the background while waiting, so a full pipe
+                // cannot stall the child.
+                Func<string> readOutput = process.StandardOutput.ReadToEnd;
+                Func<string> readError = process.StandardError.ReadToEnd;
+                IAsyncResult outputRead = readOutput.BeginInvoke(null, null);
+                IAsyncResult errorRead = readError.BeginInvoke(null, null);
 
                 // Wait for process to end
                 CLog.Log("ExecuteCommand 3");
@@ -1530,7 +1539,7 @@ namespace galvadex.Utils
                 {
                     // Standard output goes to the output file in the work folder, and standard
                     // error goes to the same name with ".err" appended.
-                    CfsHelper.SaveFileContent(Path.Combine(sWorkFolder, sOutputFileName), sr.ReadToEnd());
+                    CfsHelper.SaveFileContent(Path.Combine(sWorkFolder, sOutputFileName), readOutput.EndInvoke(outputRead));
                     sr.Close();
                 }
                 else
@@ -1544,7 +1553,7 @@ namespace galvadex.Utils
 
                 if (sr2 != null)
                 {
-                    CfsHelper.SaveFileContent(Path.Combine(sWorkFolder, sOutputFileName + ".err"), sr2.ReadToEnd());
+                    CfsHelper.SaveFileContent(Path.Combine(sWorkFolder, sOutputFileName + ".err"), readError.EndInvoke(errorRead));
                     sr2.Close();
                 }
 
@@ -1557,6 +1566,21 @@ namespace galvadex.Utils
             catch (Exception ex)
             {
                 CLog.Log(ex);
+                if (process != null)
+                {
+                    try
+                    {
+                        if (!process.HasExited)
+                        {
+                            process.Kill();
+                        }
+                    }
+                    catch (Exception exKill)
+                    {
+                        CLog.Log(exKill);
+                    }
+                    process.Close();
+                }
                 return -1;
             }
             finally

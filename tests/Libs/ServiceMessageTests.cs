@@ -47,5 +47,15 @@ namespace Tests.Libs
             Assert.ThrowsAny<Exception>(() => new CRequestServiceMessage(login));
             Assert.Equal(EMail2Service.e2sSvcActivate, new CRequestServiceMessage(activate).command);
         }
+
+        [Fact]
+        public void InviteTextBetweenTwoScriptBlocksIsKept()
+        {
+            string text = CUtils.StripHTML("<script>a();</script>Join us<script>b();</script> <style>p{}</style>today<style>i{}</style>", true);
+
+            Assert.Contains("Join us", text);
+            Assert.Contains("today", text);
+            Assert.DoesNotContain("a();", text);
+        }
     }
 }

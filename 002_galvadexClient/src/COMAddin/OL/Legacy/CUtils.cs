@@ -35,7 +35,7 @@ namespace galvadex.Client.COMAddin.OL.Legacy
         /// properties below wrap it to match whole strings. The character classes are lowercase
         /// only; uppercase input still matches because CreateRegEx adds IgnoreCase.
         /// </summary>
-        private const string REGEX_PARSE_CONTAINS_EMAIL_ADDRESS = @"[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!.#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?";//to be placed inside REGEX_PARSE_SINGLE_EMAIL_ADDRESS  or REGEX_PARSE_EMAIL_LIST (not a full string)
+        private const string REGEX_PARSE_CONTAINS_EMAIL_ADDRESS = @"[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?>(?:\.[a-z0-9!.#$%&'*+/=?^_`{|}~-]+)*)@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?";//to be placed inside REGEX_PARSE_SINGLE_EMAIL_ADDRESS  or REGEX_PARSE_EMAIL_LIST (not a full string)
 		private static string REGEX_PARSE_SINGLE_EMAIL_ADDRESS { get { return string.Format(@"^{0}$", REGEX_PARSE_CONTAINS_EMAIL_ADDRESS); } }//match entire email
 		private static string REGEX_PARSE_EMAIL_LIST { get { return string.Format(@"^({0};)+$", REGEX_PARSE_CONTAINS_EMAIL_ADDRESS); } }//match list and has to end with ;
 		/// <summary>
@@ -468,7 +468,7 @@ namespace galvadex.Client.COMAddin.OL.Legacy
                 //Feb 3
                 sDate = dDate.ToString("MMM dd");
             }
-            else if ((dDate.Day != DateTime.Now.Day) && (dDate.Day < (DateTime.Now.Day + 7)))
+            else if ((dDate.Day != DateTime.Now.Day) && (dDate.Day < (DateTime.Now.Day + 7)) && (dDate.Day > (DateTime.Now.Day - 7)))
             {
                 //Wed 4:04 PM
                 sDate = dDate.ToString("ddd h:mm tt");
@@ -579,14 +579,13 @@ namespace galvadex.Client.COMAddin.OL.Legacy
 				// remove all scripts
 				sSource = Regex.Replace(sSource, @"<( )*script([^>])*>", "<script>", RegexOptions.IgnoreCase);
 				sSource = Regex.Replace(sSource, @"(<( )*(/)( )*script( )*>)", "</script>", RegexOptions.IgnoreCase);
-				// This is greedy like the head step: with two script blocks, any text between them
-				// is removed as well.
-				sSource = Regex.Replace(sSource, "(<script>).*(</script>)", string.Empty, RegexOptions.IgnoreCase);
+				// Unlike the head step this is lazy: each script block is removed on its own.
+				sSource = Regex.Replace(sSource, "(<script>).*?(</script>)", string.Empty, RegexOptions.IgnoreCase);
 
 				// remove all styles
 				sSource = Regex.Replace(sSource, @"<( )*style([^>])*>", "<style>", RegexOptions.IgnoreCase);
 				sSource = Regex.Replace(sSource, @"(<( )*(/)( )*style( )*>)", "</style>", RegexOptions.IgnoreCase);
-				sSource = Regex.Replace(sSource, "(<style>).*(</style>)", string.Empty, RegexOptions.IgnoreCase);
+				sSource = Regex.Replace(sSource, "(<style>).*?(</style>)", string.Empty, RegexOptions.IgnoreCase);
 
 				// insert tabs in spaces of <td> tags
 				sSource = Regex.Replace(sSource, @"<( )*td([^>])*>", "\t", RegexOptions.IgnoreCase);
