@@ -59,7 +59,7 @@ namespace galvadex.Utils
                             // file name as the entry name. For example, with "C:\logs\a.txt" the
                             // parent "C:\logs" has length 7, so 8 characters are removed, leaving
                             // "a.txt".
-                            int iParentFolderLength = Directory.GetParent(sFileName).ToString().Length;
+                            int iParentFolderLength = sFileName.Length - Path.GetFileName(sFileName).Length - 1;
                             
                             iParentFolderLength++;       
                      

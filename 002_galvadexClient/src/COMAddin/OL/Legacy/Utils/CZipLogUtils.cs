@@ -38,7 +38,7 @@ namespace galvadex.Client.COMAddin.OL.Legacy.Utils
                 MemoryStream ms = new MemoryStream();
                 using(ZipOutputStream oZipStream = new ZipOutputStream(ms))
                 {
-                    int iPathLength = System.IO.Directory.GetParent(sFileName).ToString().Length;
+                    int iPathLength = sFileName.Length - System.IO.Path.GetFileName(sFileName).Length - 1;
                     iPathLength += 1; //to remove the slash from front
 
                     oZipStream.SetLevel(9); // 9 highest compression 1 lowest compression
