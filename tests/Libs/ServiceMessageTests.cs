@@ -57,5 +57,14 @@ namespace Tests.Libs
             Assert.Contains("today", text);
             Assert.DoesNotContain("a();", text);
         }
+
+        [Fact]
+        public void ApiErrorResponseHeaderWithNegativeCodeIsParsed()
+        {
+            const string raw = "{\"header\":{\"command\":\"missing\",\"timestamp\":\"2020-05-01T10:30:15Z\",\"errCode\":-1,\"errDesc\":\"no contact\",\"serverVersion\":\"5.0\"}}";
+
+            Assert.True(galvadex.API.apiSvc.Response.TryParseResponseHeader(raw, out var header));
+            Assert.Equal(-1, header.errCode);
+        }
     }
 }

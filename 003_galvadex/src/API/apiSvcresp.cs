@@ -96,8 +96,7 @@ namespace galvadex.API
             regExMatch.Groups[1] != null)
         {
           MatchCollection mc = null;
-          // Unlike the request parser, all five fields must match. The count includes duplicates,
-          // and a negative errCode is not matched by \d+, so that header is rejected.
+          // Unlike the request parser, all five fields must match. The count includes duplicates.
           if ((mc = headerItemsRegEx.Matches(regExMatch.Groups[1].Value)) != null &&
               mc.Count == 5)
           {
@@ -137,7 +136,7 @@ namespace galvadex.API
       /// Allows bare digits as a value so errCode can be counted. The key match ignores case, while
       /// Json.NET binds the keys by name.
       /// </summary>
-      protected static Regex headerItemsRegEx = new Regex(@"""(command|timestamp|errCode|errDesc|serverVersion)""[\s]*:[\s]*(""([^""]*)""|\d+|new\sdate\(\d+\))",
+      protected static Regex headerItemsRegEx = new Regex(@"""(command|timestamp|errCode|errDesc|serverVersion)""[\s]*:[\s]*(""([^""]*)""|-?\d+|new\sdate\(\d+\))",
                                           RegexOptions.Compiled |
                                           RegexOptions.CultureInvariant |
                                           RegexOptions.IgnorePatternWhitespace |

@@ -298,11 +298,11 @@ namespace galvadex.Services.PEN
 
             protected static readonly   Regex   headerRegEx               = new Regex("\"header\"[\\s]*:[\\s]*\\{([^}]+)[\\s]*\\}", RegexOptions.Multiline | RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.IgnorePatternWhitespace | RegexOptions.CultureInvariant);
             /// <summary>
-            /// Also accepts bare digits because errCode is written as a JSON number. A negative
-            /// errCode, such as the -1 used by ErrorResponse, has no digit pattern for its minus
-            /// sign and is not counted.
+            /// Also accepts bare digits because errCode is written as a JSON number. A leading
+            /// minus sign is allowed, so a negative errCode, such as the -1 used by ErrorResponse,
+            /// is counted.
             /// </summary>
-            protected static readonly   Regex   headerItemsRegEx          = new Regex("\"(command|timestamp|errCode|errDesc|serverVersion)\"[\\s]*:[\\s]*(\"([^\"]*)\"|\\d+|new\\sdate\\(\\d+\\))", RegexOptions.Multiline | RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.IgnorePatternWhitespace | RegexOptions.CultureInvariant);
+            protected static readonly   Regex   headerItemsRegEx          = new Regex("\"(command|timestamp|errCode|errDesc|serverVersion)\"[\\s]*:[\\s]*(\"([^\"]*)\"|-?\\d+|new\\sdate\\(\\d+\\))", RegexOptions.Multiline | RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.IgnorePatternWhitespace | RegexOptions.CultureInvariant);
             #endregion data
 
             /// <summary>
