@@ -59,6 +59,15 @@ namespace Tests.Libs
         }
 
         [Fact]
+        public void PenDirectoryResponseHeaderIsParsed()
+        {
+            string raw = global::ZendaVo.Common.Serialization.Serializer.Serialize(new galvadex.Services.PenDirectory.penDirApiSvc.ErrorResponse(404, "not found"));
+
+            Assert.True(galvadex.Services.PenDirectory.penDirApiSvc.Response.TryParseResponseHeader(raw, out var header));
+            Assert.Equal(404, header.errCode);
+        }
+
+        [Fact]
         public void ApiErrorResponseHeaderWithNegativeCodeIsParsed()
         {
             const string raw = "{\"header\":{\"command\":\"missing\",\"timestamp\":\"2020-05-01T10:30:15Z\",\"errCode\":-1,\"errDesc\":\"no contact\",\"serverVersion\":\"5.0\"}}";

@@ -425,7 +425,7 @@ namespace galvadex.Services.PenDirectory
 
             /// <summary>
             /// Reads only the header block of a raw response. Returns false, with header null, on
-            /// empty input, a failed deserialize, or if the header does not give exactly five field
+            /// empty input, a failed deserialize, or if the header does not give exactly four field
             /// matches.
             /// </summary>
             static public bool TryParseResponseHeader(string sResponseHeader, out Header header)
@@ -449,9 +449,9 @@ namespace galvadex.Services.PenDirectory
 
 
                 MatchCollection mMatches = null;
-                // The count is checked against five field matches, so a header whose fields do not
-                // produce exactly five matches is rejected before deserializing.
-                if ((mMatches = headerItemsRegEx.Matches(oMatch.Groups[1].Value)) == null || mMatches.Count != 5)
+                // The count is checked against four field matches, so a header whose fields do not
+                // produce exactly four matches is rejected before deserializing.
+                if ((mMatches = headerItemsRegEx.Matches(oMatch.Groups[1].Value)) == null || mMatches.Count != 4)
                 {
                     return false;
                 }
