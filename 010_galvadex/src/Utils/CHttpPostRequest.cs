@@ -390,6 +390,11 @@ namespace galvadex.Utils
 				CLog.Log(String.Format("OnUploadFileCompleted :: Action completed. Cancelled? {0}. Error(ex)? {1}", e.Cancelled, e.Error != null));
 			}
 
+			public virtual void OnUploadDataCompleted(Object sender, UploadDataCompletedEventArgs e)
+			{
+				CLog.Log(String.Format("OnUploadDataCompleted :: Action completed. Cancelled? {0}. Error(ex)? {1}", e.Cancelled, e.Error != null));
+			}
+
 			public virtual void OnUploadProgressChanged(object sender, UploadProgressChangedEventArgs e)
 			{
 				CLog.Log(String.Format("OnUploadProgressChanged :: {0}b / {1}%", e.BytesSent, e.ProgressPercentage));
@@ -539,8 +544,8 @@ namespace galvadex.Utils
 		}
 
 		/// <summary>
-		/// The buffer is sent with UploadDataAsync, yet UploadFileCompleted is the event hooked.
-		/// The completion handler is therefore not raised for this call.
+		/// The buffer is sent with UploadDataAsync, so UploadDataCompleted is the event hooked and
+		/// the monitor's OnUploadDataCompleted handler is raised for this call.
 		/// </summary>
 		public static Boolean UploadFileAsync(String sURL, CEncoding encRequest, byte[] buffer, CProgressMonitor monitor)
 		{
@@ -551,7 +556,7 @@ namespace galvadex.Utils
 				client.Headers.Add("encodedData", HtmlEncode(encRequest.Encode()));
 
 				client.UploadProgressChanged += new UploadProgressChangedEventHandler(monitor.OnUploadProgressChanged);
-				client.UploadFileCompleted += new UploadFileCompletedEventHandler(monitor.OnUploadFileCompleted);
+				client.UploadDataCompleted += new UploadDataCompletedEventHandler(monitor.OnUploadDataCompleted);
 				monitor.webClient = client;
 
 				client.UploadDataAsync(new Uri(sURL, UriKind.Absolute), "POST", buffer);
@@ -740,10 +745,13 @@ namespace galvadex.Utils
 				Encoding enc;
 				try
 				{
-					// Content-Encoding names the compression, such as gzip, not a charset. Names
-					// that are not valid charsets fall back to UTF-8 through the catch block.
-					if (!String.IsNullOrEmpty(response.ContentEncoding))
-						enc = System.Text.Encoding.GetEncoding(response.ContentEncoding);
+					// The charset comes from the Content-Type header. Names that are not valid
+					// charsets fall back to UTF-8 through the catch block.
+					String sCharSet = null;
+					if (!String.IsNullOrEmpty(response.ContentType))
+						sCharSet = new System.Net.Mime.ContentType(response.ContentType).CharSet;
+					if (!String.IsNullOrEmpty(sCharSet))
+						enc = System.Text.Encoding.GetEncoding(sCharSet.Trim('"'));
 					else
 						enc = System.Text.Encoding.UTF8;
 				}

@@ -217,8 +217,9 @@ namespace galvadex.Client.API
                     Encoding enc;
                     try
                     {
-                        if (hwrResponse.ContentEncoding.Length > 0)
-                            enc = Encoding.GetEncoding(hwrResponse.ContentEncoding);
+                        string sCharSet = string.IsNullOrEmpty(hwrResponse.ContentType) ? null : new System.Net.Mime.ContentType(hwrResponse.ContentType).CharSet;
+                        if (!string.IsNullOrEmpty(sCharSet))
+                            enc = Encoding.GetEncoding(sCharSet.Trim('"'));
                         else
                             enc = Encoding.GetEncoding("utf-8");
                     }

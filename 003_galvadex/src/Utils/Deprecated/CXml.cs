@@ -688,8 +688,9 @@ namespace galvadex.Utils.Deprecated
                 HttpWebResponse resp = req.GetResponse() as HttpWebResponse;
                 System.Text.Encoding dataEncoding;
                 try {
-                    if (!string.IsNullOrEmpty(resp.ContentEncoding))
-                        dataEncoding = Encoding.GetEncoding(resp.ContentEncoding);
+                    string sCharSet = string.IsNullOrEmpty(resp.ContentType) ? null : new System.Net.Mime.ContentType(resp.ContentType).CharSet;
+                    if (!string.IsNullOrEmpty(sCharSet))
+                        dataEncoding = Encoding.GetEncoding(sCharSet.Trim('"'));
                     else
                         dataEncoding = Encoding.UTF8;
                 } catch (Exception) {

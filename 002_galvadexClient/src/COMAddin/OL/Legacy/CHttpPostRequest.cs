@@ -584,8 +584,9 @@ namespace galvadex.Client.COMAddin.OL.Legacy
 
                 System.Text.Encoding enc;
                 try {
-                    if (!string.IsNullOrEmpty(res.ContentEncoding)) {
-                        enc = System.Text.Encoding.GetEncoding(res.ContentEncoding);
+                    string sCharSet = string.IsNullOrEmpty(res.ContentType) ? null : new System.Net.Mime.ContentType(res.ContentType).CharSet;
+                    if (!string.IsNullOrEmpty(sCharSet)) {
+                        enc = System.Text.Encoding.GetEncoding(sCharSet.Trim('"'));
                     } else {
                         enc = System.Text.Encoding.UTF8;
                     }
