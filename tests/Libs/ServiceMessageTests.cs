@@ -68,6 +68,14 @@ namespace Tests.Libs
         }
 
         [Fact]
+        public void ResponseDecodedFromRawTextKeepsItsOriginalErrorCode()
+        {
+            var reply = new CResponseServiceMessage(EMail2Service.smLogin, 20, "password protected", "5.1.0.0");
+
+            Assert.Equal(20, new CResponseServiceMessage(reply.Encode()).originalErrCode);
+        }
+
+        [Fact]
         public void ApiErrorResponseHeaderWithNegativeCodeIsParsed()
         {
             const string raw = "{\"header\":{\"command\":\"missing\",\"timestamp\":\"2020-05-01T10:30:15Z\",\"errCode\":-1,\"errDesc\":\"no contact\",\"serverVersion\":\"5.0\"}}";

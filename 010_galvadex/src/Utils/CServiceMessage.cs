@@ -626,7 +626,6 @@ namespace galvadex.Utils
         /// </summary>
         public CResponseServiceMessage(string sRawMessage) : base(sRawMessage)
         {
-            _iOriginalErrCode = 0;
             _currToolbarVersion = null;
         }
 

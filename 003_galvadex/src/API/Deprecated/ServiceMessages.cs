@@ -645,9 +645,6 @@ namespace galvadex.API.Deprecated
 
       public CResponseServiceMessage(String sRawMessage) : base(sRawMessage)
       {
-         // Set after base decoding runs, so this overwrites the original-err-code read from the
-         // header with 0.
-         _iOriginalErrCode = 0;
          _currToolbarVersion = null;
       }
       public CResponseServiceMessage(EMail2Service eCommand, string sRawData, int iErrCode, string sErrDesc, string sCurToolVer)
