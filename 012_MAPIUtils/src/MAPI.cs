@@ -229,7 +229,7 @@ namespace MAPIUtils
 			[FieldOffset(8)] public int x;
 			/// <summary>
 			/// For multi-valued types, the count occupies offset 8 and the array pointer offset 12.
-			/// Only Free reads this field, for the PT_MV_* tags.
+			/// Only Free reads this field, for the PT_MV_* tags and PT_BINARY.
 			/// </summary>
 			[FieldOffset(12)] public IntPtr ptrArray;
 			#endregion fields
@@ -274,9 +274,9 @@ namespace MAPIUtils
 					uint type = ((uint) this.ulPropTag) & 0x0000FFFF;
 					switch(type)
 					{
-						// Only these single-valued types own a separately allocated buffer. Other
-						// types keep their value inline in the union and need no freeing.
-						case PT_BINARY:
+						// These single-valued types own a separately allocated buffer at offset 8.
+						// Other single-valued types keep their value inline in the union and need
+						// no freeing.
 						case PT_UNICODE:
 						case PT_CLSID:
 							if(this.ptr != IntPtr.Zero)
@@ -285,6 +285,7 @@ namespace MAPIUtils
 								ptrDeleted = true;
 							}
 							break;
+						case PT_BINARY:
 						case PT_MV_I2:
 						case PT_MV_LONG:
 						case PT_MV_R4:
@@ -436,7 +437,8 @@ namespace MAPIUtils
 				{
 					if(this.fromMapi)
 					{
-						Mapi.MAPIFreeBuffer(this.lpsRowPtr);
+						Mapi.MAPIFreeBuffer(this.lpPropsPtr);
+						Marshal.WriteIntPtr(new IntPtr(((int)this.lpsRowPtr) + 8), IntPtr.Zero);
 					}
 					else
 					{
