@@ -135,7 +135,7 @@ namespace MAPIUtils
         [In] UInt32 ulMessageStatus,
         [In] UInt32 ulMessageFlags,
         [In] UInt32 ulAccess,
-        [In, MarshalAs(UnmanagedType.LPWStr)] string lpszMessageClass);
+        [In, MarshalAs(UnmanagedType.LPStr)] string lpszMessageClass);
 
       int PrepareForm(
         [In] ref Guid lpInterface,
@@ -518,7 +518,7 @@ namespace MAPIUtils
         [In] int cbInstanceKey,
         [In] ref byte lpbInstanceKey,
         [Out] out int lpcbCollapseState,
-        [Out] out byte lppbCollapseState);
+        [Out] out IntPtr lppbCollapseState);
 
       int SetCollapseState(
         [In] int ulFlags,
