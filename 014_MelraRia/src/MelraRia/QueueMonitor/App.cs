@@ -69,7 +69,7 @@ namespace MelraRia.QueueMonitor {
                                            FileAccess.ReadWrite, FileShare.ReadWrite))
                 using (var sw = new StreamWriter(fs)) {
                     sw.WriteLine("Test");
-                    fs.Close();
+                    sw.Close();
                 }
                 return true;
             } catch (Exception) {
