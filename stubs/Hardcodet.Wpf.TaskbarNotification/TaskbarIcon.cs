@@ -94,12 +94,7 @@ namespace Hardcodet.Wpf.TaskbarNotification
             }
         }
 
-        public void HideBalloonTip()
-        {
-            CloseBalloon();
-        }
-
-        private void CloseBalloon()
+        public void CloseBalloon()
         {
             balloonTimer?.Stop();
             balloonTimer = null;

@@ -17,12 +17,12 @@ namespace MelraRia.QueueMonitor.Commands
 
             if (!showing)
             {
-                // 500 ms is the fade-out timeout passed to ShowCustomBalloon.
-                App.CurrentApp.NotifyIcon.ShowCustomBalloon(popup, System.Windows.Controls.Primitives.PopupAnimation.Fade, 500);
+                // No timeout is passed to ShowCustomBalloon, so the popup stays open until closed.
+                App.CurrentApp.NotifyIcon.ShowCustomBalloon(popup, System.Windows.Controls.Primitives.PopupAnimation.Fade, null);
             }
             else
             {
-                App.CurrentApp.NotifyIcon.HideBalloonTip();
+                App.CurrentApp.NotifyIcon.CloseBalloon();
             }
 
             showing = !showing;
