@@ -138,7 +138,8 @@ namespace ZendaVo.Common.Serialization
 			Serializer serializer = null;
 			// A type whose first default read failed is mapped to the fallback serializer and goes
 			// straight to it afterwards.
-			var alreadyRegistered = typeToSerializer.TryGetValue(type, out serializer);
+			bool alreadyRegistered;
+			lock (typeToSerializer) alreadyRegistered = typeToSerializer.TryGetValue(type, out serializer);
 			serializer = serializer ?? instance;
 
 			try
@@ -155,14 +156,15 @@ namespace ZendaVo.Common.Serialization
 			T val = utcInstance.FromString<T>(jsonText);
 			// The type is recorded only after the fallback succeeds. If the fallback fails, the
 			// exception propagates and nothing is remembered.
-			typeToSerializer[type] = utcInstance;
+			lock (typeToSerializer) typeToSerializer[type] = utcInstance;
 			return val;
 		}
 
 		public static object Deserialize(Type t, string jsonText)
 		{
 			Serializer serializer = null;
-			var alreadyRegistered = typeToSerializer.TryGetValue(t, out serializer);
+			bool alreadyRegistered;
+			lock (typeToSerializer) alreadyRegistered = typeToSerializer.TryGetValue(t, out serializer);
 			serializer = serializer ?? instance;
 
 			try
@@ -178,7 +180,7 @@ namespace ZendaVo.Common.Serialization
 			}
 
 			var val = utcInstance.FromString(t, jsonText);
-			typeToSerializer[t] = utcInstance;
+			lock (typeToSerializer) typeToSerializer[t] = utcInstance;
 			return val;
 		}
 
