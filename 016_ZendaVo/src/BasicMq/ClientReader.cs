@@ -13,16 +13,15 @@ namespace BasicMq
     public class ClientReader : IDisposable
     {
         private PipeStream client;
+        private StreamReader reader;
         public ClientReader(string pipeHandle)
         {
             client = new AnonymousPipeClientStream(PipeDirection.In, pipeHandle);
+            reader = new StreamReader(client);
         }
         public string ReadLine()
         {
-            using (StreamReader reader = new StreamReader(client))
-            {
-                return reader.ReadLine();
-            }
+            return reader.ReadLine();
         }
 
         public T ReadObject<T>()
