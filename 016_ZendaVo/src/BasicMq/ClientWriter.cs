@@ -37,7 +37,6 @@ namespace BasicMq
                     t.Register(() =>
                     {
                         writer.Dispose();
-                        Thread.CurrentThread.Abort();
                     });
 
                     // The greeting always goes out first, ahead of any items queued before Start.
