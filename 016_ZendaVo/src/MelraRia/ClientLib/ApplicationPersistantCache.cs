@@ -82,10 +82,9 @@ namespace MelraRia.ClientLib
                 return false;
             }
 
-            // Values are always stored as serialized strings, so this branch only matches when T
-            // is string or an object type; in that case the raw stored text is returned without
-            // decryption.
-            if (result != null && result is T)
+            // Values are always stored as serialized strings, so stored strings skip this branch
+            // and are decrypted and deserialized below.
+            if (result != null && result is T && !(result is string))
             {
                 value = (T)result;
                 return true;
