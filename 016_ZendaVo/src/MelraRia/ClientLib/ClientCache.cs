@@ -254,8 +254,14 @@ namespace MelraRia.ClientLib
 
             // Determine expiration
             var settings = request.GetType().Attributes<CacheSettingsAttribute>().FirstOrDefault();
-            // Registered-only types get no settings here, which falls back to the 5 minute
-            // expiration below.
+            // Registered-only types use the settings given at registration.
+            if (settings == null)
+            {
+                lock (cacheSettings)
+                {
+                    cacheSettings.TryGetValue(request.GetType(), out settings);
+                }
+            }
             if (settings == null && IsGetRequest(request))
             {
                 settings = DefaultGetSettings;
