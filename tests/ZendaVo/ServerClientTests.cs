@@ -23,6 +23,7 @@ using ZendaVo.Messaging.API.ServiceModel.Entities;
 using ZendaVo.Messaging.API.ServiceModel.Enumerations;
 using ZendaVo.Messaging.API.ServiceModel.Services;
 using SearchAttachments = ZendaVo.Messaging.API.ServiceModel.Services.SearchAttachments;
+using GetServiceSettings = ZendaVo.Messaging.API.ServiceModel.Services.GetServiceSettings;
 
 namespace Tests.ZendaVo
 {
@@ -158,6 +159,15 @@ namespace Tests.ZendaVo
             Assert.Equal(fetched + 1, Served("/service/settings"));
             Assert.Equal(7, changed.NewServiceSettings.AsyncUploadThreshold);
             Assert.Equal(portal.SettingsVersion, client.Status.SettingsVersion);
+        }
+
+        [Fact]
+        public async Task AttachmentPlaceholderSwitchReachesTheClient()
+        {
+            await LogIn();
+            portal.UpdateSettings(s => s.EnableAttachmentPlaceholders = new BoolFeature { Enabled = false });
+            var settings = (await client.ExecuteTaskAsync(new GetServiceSettings(), Method.GET, CancellationToken.None, bypassCache: true)).Response;
+            Assert.False(settings.EnableAttachmentPlaceholders?.Enabled ?? true);
         }
 
         [Fact]

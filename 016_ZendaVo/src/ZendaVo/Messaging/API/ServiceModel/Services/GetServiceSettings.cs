@@ -340,9 +340,9 @@ namespace ZendaVo.Messaging.API.ServiceModel.Services
         public virtual BoolFeature AdvancedTracking { get; set; }         
 
         /// <summary>
-        /// This property has no DataMember attribute and is not virtual. DataContract serialization
-        /// therefore skips it, so it keeps its default value after deserialization.
+        /// This property is not virtual.
         /// </summary>
+        [DataMember]
         public BoolFeature EnableAttachmentPlaceholders { get; set; }  
 
         [DataMember]
