@@ -468,7 +468,6 @@ namespace ZendaVo.Messaging.API.ServiceModel.Services
     /// that type affects all three searches.
     /// </summary>
     [Route("/v1/tracking/message/search", Verbs="GET")]
-    [CacheSettings(ExpirationInDays=10)]
     [DataContract]
     [ComVisible(false)]
     public class SearchMessageTracking
