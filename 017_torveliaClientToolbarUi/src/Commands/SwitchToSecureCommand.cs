@@ -62,7 +62,7 @@ namespace torvelia.Client.ToolbarUi.Commands
             }
             else
             {
-                message.IsSecure = false; //Don't make secure
+                message.IsSecure = true; //Make secure
             }
 
             if (willBeSecure)
