@@ -23,7 +23,11 @@ namespace torvelia.Client.ToolbarUi.Dialogs.WPF
         public static Func<Action,bool> HideAndRunFunc;
         public static void SetAsOwner(Window otherForm)
         {
-            otherForm.Owner = form;
+            ProgressForm f = form;
+            if (f == null || f.IsFormOpened)
+            {
+                otherForm.Owner = f;
+            }
         }
 
         public bool IsCancelled { get; set; }
@@ -45,6 +49,7 @@ namespace torvelia.Client.ToolbarUi.Dialogs.WPF
         /// </summary>
         private void HideOrUnhide(bool hide = true)
         {
+            DispatcherOperation op = null;
             try
             {
                 if (closeOrHideMutex.WaitOne())
@@ -54,7 +59,7 @@ namespace torvelia.Client.ToolbarUi.Dialogs.WPF
                     // dispatcher may already be shut down.
                     if (IsFormOpened)
                     {
-                        this.Dispatcher.Invoke((Delegate) new Action(() =>
+                        op = this.Dispatcher.BeginInvoke((Delegate) new Action(() =>
                         {
                             if (hide)
                             {
@@ -66,7 +71,6 @@ namespace torvelia.Client.ToolbarUi.Dialogs.WPF
                             }
                             evt.Set();
                         }));
-                        evt.Wait();
                     }
                 }
             }
@@ -74,6 +78,8 @@ namespace torvelia.Client.ToolbarUi.Dialogs.WPF
             {
                 closeOrHideMutex.ReleaseMutex();
             }
+            // Waiting outside the mutex lets the form's thread take it while closing.
+            if (op != null) op.Wait();
         }
 
         public static void HideAndRun33(Action action)
@@ -203,7 +209,7 @@ namespace torvelia.Client.ToolbarUi.Dialogs.WPF
                     t.Start();
 
                     await ev.WaitHandle.AsTask();
-                    var result = await Task.Factory.StartNew(() => func(
+                    var task = Task.Factory.StartNew(() => func(
                         () => form.IsCancelled, (Action<ProgressViewModel> uiAction) =>
                         {
                             // Updates run synchronously: the worker waits until the UI thread has
@@ -212,9 +218,16 @@ namespace torvelia.Client.ToolbarUi.Dialogs.WPF
                                 uiAction, vm);
                         }
                     ));
-                    form.Dispatcher.Invoke((Action) (() => form.Close()));
+                    try
+                    {
+                        await task;
+                    }
+                    finally
+                    {
+                        form.Dispatcher.Invoke((Action) (() => form.Close()));
+                    }
 
-                    return result;
+                    return task.Result;
                 }
 
                 return default(T);
@@ -275,6 +288,8 @@ namespace torvelia.Client.ToolbarUi.Dialogs.WPF
                     t.SetApartmentState(ApartmentState.STA);
                     t.Start();
                     ev.Wait();
+                    try
+                    {
                     action(() => form.IsCancelled, uiAction =>
                     {
                         if (form != null)
@@ -295,7 +310,11 @@ namespace torvelia.Client.ToolbarUi.Dialogs.WPF
                             form.Dispatcher.Invoke(DispatcherPriority.Normal, action2, vm);
                         }
                     });
-                    form.Dispatcher.Invoke((Action) (() => form.Close()));
+                    }
+                    finally
+                    {
+                        form.Dispatcher.Invoke((Action) (() => form.Close()));
+                    }
                 }
             }
             finally
