@@ -155,8 +155,8 @@ namespace torvelia.Client.ToolbarUi
         public RegistrationState State
         {
             get { return Get(() => State, RegistrationState.ShowRegistration); }            
-            // Both computed properties depend on State, so both are raised here.
-            set { Set<object>(value, () => State); RaisePropertyChangedEvent(() => InfoMessage); RaisePropertyChangedEvent(() => ShowFooterMessage); }
+            // The computed properties that depend on State are all raised here.
+            set { Set<object>(value, () => State); RaisePropertyChangedEvent(() => InfoMessage); RaisePropertyChangedEvent(() => ShowFooterMessage); RaisePropertyChangedEvent(() => FooterMessage); }
         }
 
         public string RegisteredAliases
