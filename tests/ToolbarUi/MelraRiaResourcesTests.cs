@@ -16,6 +16,7 @@ namespace Tests.ToolbarUi
             // add-in keys come from the second table (toolbar_en.json)
             Assert.False(string.IsNullOrEmpty(res[MelraRiaAddinResourceKey.Ribbon.About]));
             Assert.Null(res["No.Such.Key"]);
+            Assert.Null(res["*No.Such.Key"]);
         }
 
         [Fact]

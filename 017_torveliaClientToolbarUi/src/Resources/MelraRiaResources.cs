@@ -131,7 +131,7 @@ namespace torvelia.Client.ToolbarUi.Resources
                 values.TryGetValue(key.ToLower(), out val);
             // Text already holding a body is returned unchanged; text without angle brackets is
             // wrapped in a paragraph first.
-            if (isHtml && !val.Contains("<body"))
+            if (isHtml && val != null && !val.Contains("<body"))
             {
                 if(!(val.Contains("<") && val.Contains(">")))
                     val = "<p>" + val + "</p>";
