@@ -40,8 +40,6 @@ public static class WindowTools {
               return IntPtr.Zero;
           }
           finally {
-            if (hwnd != IntPtr.Zero)
-              Marshal.Release(hwnd);
           }
         }
       }

@@ -261,10 +261,6 @@ namespace galvadex.Client.COMAddin.OL
                     }
                     finally
                     {
-                        if (wnd != IntPtr.Zero)
-                        {
-                            Marshal.Release(wnd);
-                        }
                     }
                 }
             }
