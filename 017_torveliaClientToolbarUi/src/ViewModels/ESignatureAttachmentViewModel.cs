@@ -291,15 +291,15 @@ namespace torvelia.Client.ToolbarUi.ViewModels {
         }
 
         /// <summary>
-        /// Uses DisplayName, which has its extension removed by the setter, so the extension is
-        /// usually empty and the result is usually true.
+        /// Uses FullName, which keeps its extension; a missing name gives no extension and the
+        /// result is true.
         /// </summary>
         public bool IsDesignable {
             get {
                 return Get(() => {
-                    var extension = Path.GetExtension(DisplayName).ToUpper();
+                    var extension = Path.GetExtension(FullName)?.ToUpper();
                     return !new[] { ".XLS", ".XLSX", ".PPT", ".PPTX", ".GIF", ".PNG", ".JPG" }.Contains(extension);
-                }, () => DisplayName);
+                }, () => FullName);
             }
         }
     }
