@@ -12,7 +12,7 @@ namespace torvelia.Client.ToolbarUi.Views.Converters
     public class FileDrawingConverter : DependencyObject, IValueConverter
     {
         public static readonly DependencyProperty IsSignedProperty =
-            DependencyProperty.Register("IsSigned", typeof(bool), typeof(FileDrawingConverter), new PropertyMetadata(null));
+            DependencyProperty.Register("IsSigned", typeof(bool), typeof(FileDrawingConverter), new PropertyMetadata(false));
 
         public bool IsSigned
         {
