@@ -43,7 +43,7 @@ namespace torvelia.Client.ToolbarUi.Views.PelleMexViews.Controls
         }
 
         public static readonly DependencyProperty IconAreaWidthProperty =
-            DependencyProperty.Register("IconAreaWidth", typeof(double), typeof(TrayPanel), new PropertyMetadata(null));
+            DependencyProperty.Register("IconAreaWidth", typeof(double), typeof(TrayPanel), new PropertyMetadata(0.0));
         public double IconAreaWidth
         {
             get { return (double)GetValue(IconAreaWidthProperty); }
@@ -51,7 +51,7 @@ namespace torvelia.Client.ToolbarUi.Views.PelleMexViews.Controls
         }
 
         public static readonly DependencyProperty ExtraWidthProperty =
-            DependencyProperty.Register("ExtraWidth", typeof(double), typeof(TrayPanel), new PropertyMetadata(null));
+            DependencyProperty.Register("ExtraWidth", typeof(double), typeof(TrayPanel), new PropertyMetadata(0.0));
         public double ExtraWidth
         {
             get { return (double)GetValue(ExtraWidthProperty); }
