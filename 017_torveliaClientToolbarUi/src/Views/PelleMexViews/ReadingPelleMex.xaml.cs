@@ -56,7 +56,17 @@ namespace torvelia.Client.ToolbarUi.Views.PelleMexViews
 
             if (slip == null) {
                 if (vm != null && vm != slip) {
-                    vm.Dispose();
+                    var pending = vm.PendingTaskBeforeDispose;
+                    if (pending != null) {
+                        pending.ContinueWith(t => {
+                            this.Dispatcher.Invoke(() => {
+                                vm.PendingTaskBeforeDispose = null;
+                                vm.Dispose();
+                            });
+                        });
+                    } else {
+                        vm.Dispose();
+                    }
                 }
                 DataContext = null;
                 return;
@@ -239,9 +249,21 @@ namespace torvelia.Client.ToolbarUi.Views.PelleMexViews
                     // from it are swallowed so teardown always completes.
                     var vm = DataContext as SecureMessageViewModel;
                     if (vm != null) {
-                        try {
-                            vm.Dispose();
-                        } catch { }
+                        var pending = vm.PendingTaskBeforeDispose;
+                        if (pending != null) {
+                            pending.ContinueWith(t => {
+                                this.Dispatcher.Invoke(() => {
+                                    vm.PendingTaskBeforeDispose = null;
+                                    try {
+                                        vm.Dispose();
+                                    } catch { }
+                                });
+                            });
+                        } else {
+                            try {
+                                vm.Dispose();
+                            } catch { }
+                        }
                     }
                     
                 }
