@@ -588,11 +588,17 @@ namespace galvadex.Client
 
 					if (sIconId == "16x")
 					{
-						_imgIcon16x = Image.FromStream(fsReadImgFile, false, true);
+						using (Image img = Image.FromStream(fsReadImgFile, false, true))
+						{
+							_imgIcon16x = new Bitmap(img);
+						}
 					}
 					else if (sIconId == "24x")
 					{
-						_imgIcon24x = Image.FromStream(fsReadImgFile, false, true);
+						using (Image img = Image.FromStream(fsReadImgFile, false, true))
+						{
+							_imgIcon24x = new Bitmap(img);
+						}
 					}
 					else
 					{
@@ -684,18 +690,13 @@ namespace galvadex.Client
 
 			if (isImage16x)
 			{
-				using (Stream stream = localAssembly.GetManifestResourceStream("penIcon16x.bmp"))
-				{
-					_imgIcon16x = Image.FromStream(stream);
-				}
+				// The stream stays open because the image reads from it for its whole lifetime.
+				_imgIcon16x = Image.FromStream(localAssembly.GetManifestResourceStream("penIcon16x.bmp"));
 			}
 
 			if (isImage24x)
 			{
-				using (Stream stream = localAssembly.GetManifestResourceStream("penIcon24x.gif"))
-				{
-					_imgIcon24x = Image.FromStream(stream);
-				}
+				_imgIcon24x = Image.FromStream(localAssembly.GetManifestResourceStream("penIcon24x.gif"));
 			}
 
 			return true;
@@ -760,7 +761,7 @@ namespace galvadex.Client
 		/// <param name="pen">The PEN profile to clone</param>
 		public void Clone(CPEN pen)
 		{
-			this.ImportData(pen.encProfile);
+			this.ImportData(pen.encSrvData);
 		}
 
 		#endregion

@@ -47,5 +47,41 @@ namespace Tests.Libs
             Assert.ThrowsAny<Exception>(() => new CRequestServiceMessage(login));
             Assert.Equal(EMail2Service.e2sSvcActivate, new CRequestServiceMessage(activate).command);
         }
+
+        [Fact]
+        public void InviteTextBetweenTwoScriptBlocksIsKept()
+        {
+            string text = CUtils.StripHTML("<script>a();</script>Join us<script>b();</script> <style>p{}</style>today<style>i{}</style>", true);
+
+            Assert.Contains("Join us", text);
+            Assert.Contains("today", text);
+            Assert.DoesNotContain("a();", text);
+        }
+
+        [Fact]
+        public void PenDirectoryResponseHeaderIsParsed()
+        {
+            string raw = global::ZendaVo.Common.Serialization.Serializer.Serialize(new galvadex.Services.PenDirectory.penDirApiSvc.ErrorResponse(404, "not found"));
+
+            Assert.True(galvadex.Services.PenDirectory.penDirApiSvc.Response.TryParseResponseHeader(raw, out var header));
+            Assert.Equal(404, header.errCode);
+        }
+
+        [Fact]
+        public void ResponseDecodedFromRawTextKeepsItsOriginalErrorCode()
+        {
+            var reply = new CResponseServiceMessage(EMail2Service.smLogin, 20, "password protected", "5.1.0.0");
+
+            Assert.Equal(20, new CResponseServiceMessage(reply.Encode()).originalErrCode);
+        }
+
+        [Fact]
+        public void ApiErrorResponseHeaderWithNegativeCodeIsParsed()
+        {
+            const string raw = "{\"header\":{\"command\":\"missing\",\"timestamp\":\"2020-05-01T10:30:15Z\",\"errCode\":-1,\"errDesc\":\"no contact\",\"serverVersion\":\"5.0\"}}";
+
+            Assert.True(galvadex.API.apiSvc.Response.TryParseResponseHeader(raw, out var header));
+            Assert.Equal(-1, header.errCode);
+        }
     }
 }

@@ -84,9 +84,9 @@ namespace galvadex.Client.API
 
         public static void ValidateCertificate(X509Chain chain, SslPolicyErrors sslPolicyErrors, out bool validCA, out bool validExpiry, out bool validName)
         {
-            validCA = (sslPolicyErrors == SslPolicyErrors.RemoteCertificateNotAvailable) || (sslPolicyErrors == SslPolicyErrors.RemoteCertificateChainErrors);
-            validExpiry = (sslPolicyErrors == SslPolicyErrors.RemoteCertificateChainErrors) && ChainErrInvalidDate(chain.ChainStatus);
-            validName = (sslPolicyErrors == SslPolicyErrors.RemoteCertificateNameMismatch);
+            validCA = (sslPolicyErrors & (SslPolicyErrors.RemoteCertificateNotAvailable | SslPolicyErrors.RemoteCertificateChainErrors)) == 0;
+            validExpiry = !((sslPolicyErrors & SslPolicyErrors.RemoteCertificateChainErrors) != 0 && ChainErrInvalidDate(chain.ChainStatus));
+            validName = (sslPolicyErrors & SslPolicyErrors.RemoteCertificateNameMismatch) == 0;
         }
 
         private static bool ChainErrInvalidDate(X509ChainStatus[] status)
@@ -217,8 +217,9 @@ namespace galvadex.Client.API
                     Encoding enc;
                     try
                     {
-                        if (hwrResponse.ContentEncoding.Length > 0)
-                            enc = Encoding.GetEncoding(hwrResponse.ContentEncoding);
+                        string sCharSet = string.IsNullOrEmpty(hwrResponse.ContentType) ? null : new System.Net.Mime.ContentType(hwrResponse.ContentType).CharSet;
+                        if (!string.IsNullOrEmpty(sCharSet))
+                            enc = Encoding.GetEncoding(sCharSet.Trim('"'));
                         else
                             enc = Encoding.GetEncoding("utf-8");
                     }

@@ -120,7 +120,7 @@ namespace galvadex.Utils.Deprecated
             for (int iKey = 0; iKey < iKeyCount; iKey++  )
             {
                 XmlNode xeRoot = GetNode(iKey);
-                if ((xeRoot != null) && (xeRoot.FirstChild.HasChildNodes == false))
+                if ((xeRoot != null) && ((xeRoot.FirstChild == null) || (xeRoot.FirstChild.HasChildNodes == false)))
                     htData.Add(xeRoot.Name, xeRoot.InnerXml);
             }
             return htData;
@@ -357,9 +357,9 @@ namespace galvadex.Utils.Deprecated
         
         public static void ValidateCertificate(X509Chain chain, SslPolicyErrors sslPolicyErrors, out bool validCA, out bool validExpiry, out bool validName)
         {
-            validCA     = (sslPolicyErrors == SslPolicyErrors.RemoteCertificateNotAvailable) || (sslPolicyErrors == SslPolicyErrors.RemoteCertificateChainErrors);
-            validExpiry = (sslPolicyErrors == SslPolicyErrors.RemoteCertificateChainErrors) && ChainErrInvalidDate(chain.ChainStatus);
-            validName   = (sslPolicyErrors == SslPolicyErrors.RemoteCertificateNameMismatch);
+            validCA     = (sslPolicyErrors & (SslPolicyErrors.RemoteCertificateNotAvailable | SslPolicyErrors.RemoteCertificateChainErrors)) == 0;
+            validExpiry = !((sslPolicyErrors & SslPolicyErrors.RemoteCertificateChainErrors) != 0 && ChainErrInvalidDate(chain.ChainStatus));
+            validName   = (sslPolicyErrors & SslPolicyErrors.RemoteCertificateNameMismatch) == 0;
         }
 
         private static bool ChainErrInvalidDate(X509ChainStatus[] status)
@@ -470,7 +470,7 @@ namespace galvadex.Utils.Deprecated
                 return false;
             }
             _oPostWriter.Write(Encoding.UTF8.GetBytes("--" + BOUNDARY + "\r\n" +
-                                                      "Content-Disposition: form-data; name=\"" + sKey + "\" filename=\"" + sFileName + "\"\r\n\r\n"));
+                                                      "Content-Disposition: form-data; name=\"" + sKey + "\"; filename=\"" + sFileName + "\"\r\n\r\n"));
             _oPostWriter.Write(abFileData);
             _oPostWriter.Write(Encoding.UTF8.GetBytes("\r\n"));
             return true;
@@ -688,8 +688,9 @@ namespace galvadex.Utils.Deprecated
                 HttpWebResponse resp = req.GetResponse() as HttpWebResponse;
                 System.Text.Encoding dataEncoding;
                 try {
-                    if (!string.IsNullOrEmpty(resp.ContentEncoding))
-                        dataEncoding = Encoding.GetEncoding(resp.ContentEncoding);
+                    string sCharSet = string.IsNullOrEmpty(resp.ContentType) ? null : new System.Net.Mime.ContentType(resp.ContentType).CharSet;
+                    if (!string.IsNullOrEmpty(sCharSet))
+                        dataEncoding = Encoding.GetEncoding(sCharSet.Trim('"'));
                     else
                         dataEncoding = Encoding.UTF8;
                 } catch (Exception) {
