@@ -418,7 +418,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
                     // Add reports whether the binding was added, but the count check below decides
                     // the prompt in both branches.
                     bool showMakeDefault =
-                        SecureAccountBinding.Add((SecureAccountBinding)binding);
+                        SecureAccountBinding.Add(binding);
 
                     // The first and only account becomes the default without asking; with two or
                     // more accounts the user is asked unless this one is already the default.

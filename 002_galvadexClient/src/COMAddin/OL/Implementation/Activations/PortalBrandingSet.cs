@@ -246,7 +246,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
         /// </summary>
         private async Task RetrieveImage(PortalBrandingItem item, bool checkThenRetrieveAll = true)
         {
-            Uri uri = new Uri((string)item.Link);
+            Uri uri = new Uri(item.Link);
             // RestClient gets scheme, host and port only. The path and query go on the request so
             // the Link can be any absolute URL.
             RestClient client = new RestClient(uri.GetLeftPart(UriPartial.Authority));

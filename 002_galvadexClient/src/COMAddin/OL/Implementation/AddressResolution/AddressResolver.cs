@@ -263,7 +263,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.AddressResolution {
                     ResolveInternal(new[] { addressEntry }.ToList(), results);
                     return results.First();
                 }
-            }) as ResolvedAddress;
+            });
         }
 
         /// <summary>

@@ -53,7 +53,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Extensions {
                     var pathItems = folderPath.Split(progFolderPath.ToCharArray());
                     // The first item names a top-level folder of the namespace; every later item
                     // is looked up among the children of the previous match.
-                    folder = ns.Folders[pathItems[0]] as MAPIFolder;
+                    folder = ns.Folders[pathItems[0]];
                     if (folder != null) {
                         for (int pathNumber = 1;
                             pathNumber <= pathItems.GetUpperBound(0);
@@ -64,7 +64,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Extensions {
                                 // only the folder that is returned stays out of it.
                                 container.Add(folder);
                             }
-                            folder = oFolders[pathItems[pathNumber]] as MAPIFolder;
+                            folder = oFolders[pathItems[pathNumber]];
                             if (folder == null) {
                                 return null;
                             }

@@ -661,7 +661,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                 message.TrackingInfo.DateCreated = DateTime.Now;
 
                 // The cast throws if the parent has no message guid.
-                message.NewMessageDetails.ParentMessageGuid = (Guid) parent.MessageGuid;
+                message.NewMessageDetails.ParentMessageGuid = parent.MessageGuid;
                 message.NewMessageDetails.Action = NewMessageDetailsViewModel.MessageAction.Reply;
 
                 // The assert comes after parent has already been dereferenced, so it cannot catch
@@ -889,7 +889,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                 message.TrackingInfo.StatusEnum = MessageStatusEnum.N;
                 message.TrackingInfo.DateCreated = DateTime.Now;
 
-                message.NewMessageDetails.ParentMessageGuid = (Guid) parent.MessageGuid;
+                message.NewMessageDetails.ParentMessageGuid = parent.MessageGuid;
                 message.NewMessageDetails.Action = NewMessageDetailsViewModel.MessageAction.Forward;
 
                 Debug.Assert(parent != null);
@@ -1445,7 +1445,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
             if (msg.PenInfo.IsBasic == false)
             {
                 IAccountBinding account = null;
-                account = ((IAccountBinding) msg.PenInfo.Binding) ?? msg.Binding;
+                account = msg.PenInfo.Binding ?? msg.Binding;
                 var session = AddinModule.CurrentInstance.Sessions.GetSessionFromBinding(account);
                 var info = new SecureMessageDraftInfo(msg.NewMessageDetails.ParentMessageGuid);
                 info.Extract(msg);
@@ -1595,7 +1595,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                 message.Binding = parent.Binding; // Used in generating the reply flags in the service
                 message.PenInfo.Binding = message.PenInfo.Binding ?? parent.Binding; // Used in generating the reply flags in the service
 
-                message.NewMessageDetails.ParentMessageGuid = (Guid) parent.MessageGuid;
+                message.NewMessageDetails.ParentMessageGuid = parent.MessageGuid;
                 message.NewMessageDetails.Action = NewMessageDetailsViewModel.MessageAction.ReplyAll;
 
                 Debug.Assert(parent != null);

@@ -140,7 +140,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Utilities
                             {
                                 var s = await AddinModule.CurrentInstance.Sessions.GetSessionFromBinding(binding).GetClient(true, false);
                                 await s.ReAuthenticate(AddinModule.CurrentInstance.ShutdownToken);
-                                session = (string)s.SessionToken;
+                                session = s.SessionToken;
                                 uri = ((RestClient)s).BaseUrl.AbsoluteUri;
 
                                 logger.Debug("QM requested new session. Giving it a new session token.");
