@@ -32,7 +32,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Extensions
 		private static System.Security.Cryptography.HashAlgorithm hash = new System.Security.Cryptography.SHA256CryptoServiceProvider();
 
 		private const string TransportMessageHeadersSchema = "http://schemas.microsoft.com/mapi/proptag/0x007D001E";
-        private const string SomeOtherThing = @"http://schemas.microsoft.com/mapi/string/{00020386-0000-0000-C000-000000000046}/";
+        private const string InternetHeadersSchema = @"http://schemas.microsoft.com/mapi/string/{00020386-0000-0000-C000-000000000046}/";
 
         public static bool IsSecureMessage(this _MailItem mailItem)
         {
@@ -492,7 +492,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Extensions
         {
 	        using (var cc = new CComContainer())
 	        {
-		        cc.Add(mailItem.PropertyAccessor).SetProperty(SomeOtherThing + name, value);
+		        cc.Add(mailItem.PropertyAccessor).SetProperty(InternetHeadersSchema + name, value);
 	        }
 		}
         
@@ -501,7 +501,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Extensions
 	        var safeMailItem = ((MailItem) mailItem).AsSafeMail();
 	        // GetIDsFromNames returns a named-property tag whose low 16 bits hold the type.
 	        // Setting them to 0x001E makes the tag a PT_STRING8 property, the same string form
-	        // that SomeOtherThing addresses through PropertyAccessor.
+	        // that InternetHeadersSchema addresses through PropertyAccessor.
 	        int id = safeMailItem.GetIDsFromNames("{00020386-0000-0000-C000-000000000046}", name);
             id |= 0x001E;
             // Assigning null through the tag clears the named property instead of writing an empty
@@ -548,7 +548,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Extensions
 					    {
 						    // A name that cannot be read is skipped, so the result holds only the
 						    // headers found.
-						    dynamic v = acc.GetProperty(SomeOtherThing + name);
+						    dynamic v = acc.GetProperty(InternetHeadersSchema + name);
 						    result[name] = v;
 					    }
 					    catch (Exception)
@@ -576,7 +576,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Extensions
 	        {
 		        try
 		        {
-			        object v = cc.Add(mailItem.PropertyAccessor).GetProperty(SomeOtherThing + name);
+			        object v = cc.Add(mailItem.PropertyAccessor).GetProperty(InternetHeadersSchema + name);
 			        // A missing property throws and is logged at Info level, since a missing
 			        // header is an expected case.
 			        result = (string) v;
