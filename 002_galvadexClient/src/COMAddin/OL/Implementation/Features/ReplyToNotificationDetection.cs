@@ -56,7 +56,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Features
                             // A failure here, including the reply-to-notification exception, is
                             // retried once below for Exchange, HTTP and IMAP accounts after the
                             // aliases are refreshed; every other account type rethrows.
-                            TestMessage2(olSender, gmr, message, binding);
+                            TestSender(olSender, gmr, message, binding);
                         }
                         catch (Exception)
                         {
@@ -72,7 +72,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Features
                                     // they are refreshed before the second and final attempt.
                                     COlState.RefreshExchangeAliases();
                                     logger.Debug("Testing message again.");
-                                    TestMessage2(olSender, gmr, message, binding);
+                                    TestSender(olSender, gmr, message, binding);
                                 }
                                 else
                                     throw;
@@ -103,7 +103,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Features
         /// Returns normally when the sender is accepted and throws MessageRetrieverException(33)
         /// when it is a reply-to-notification.
         /// </summary>
-        internal static void TestMessage2(ResolvedAddress olSender, GetMessageResponse gmr, SecureMessageViewModel message, SecureAccountBinding binding)
+        internal static void TestSender(ResolvedAddress olSender, GetMessageResponse gmr, SecureMessageViewModel message, SecureAccountBinding binding)
         {
             // Determine if the Message has either c.Sender or any of their email aliases in the OlSenderEmail header.
             string senderEmail = null;
