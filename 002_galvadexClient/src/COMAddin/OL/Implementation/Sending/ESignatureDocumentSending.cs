@@ -73,7 +73,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Sending
         /// <summary>
         /// Message-box variant of ConfirmSend that builds the confirmation text by hand.
         /// </summary>
-        private static bool ConfirmSend2(SecureMessageViewModel message, COlUtils.CSmtpRecipients recipientsList)
+        private static bool ConfirmSendWithMessageBox(SecureMessageViewModel message, COlUtils.CSmtpRecipients recipientsList)
         {
             var docsToSign = message.ESignatureDocuments.Where(e => e.IsIncluded && !e.IsLinked).ToList();
             if (!docsToSign.Any())
