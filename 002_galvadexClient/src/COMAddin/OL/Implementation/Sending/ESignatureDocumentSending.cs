@@ -91,7 +91,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Sending
             }
 
             // Applies the same filter as docsToSign, so it yields the same documents.
-            var validRecipientsToSign = docsToSign.Where(e => !e.IsLinked && e.IsIncluded).ToList();
+            var validDocsToSign = docsToSign.Where(e => !e.IsLinked && e.IsIncluded).ToList();
 
             var textBeingSent = MelraRiaResources.Instance[MelraRiaResourceKey.ESIGNATURE.ESIGN_CONFIRM_1];
             foreach (var r in recipientsList.Recipients.Where(r => r.RecipientType == OlMailRecipientType.olTo))
@@ -104,7 +104,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Sending
 
             textBeingSent += string.Format("\n{0}", MelraRiaResources.Instance[MelraRiaResourceKey.ESIGNATURE.ESIGN_CONFIRM_2]);
 
-            foreach (ESignatureAttachmentViewModel e in validRecipientsToSign)
+            foreach (ESignatureAttachmentViewModel e in validDocsToSign)
                 textBeingSent += string.Format("\n- {0}", Path.GetFileName(e.FullPath));
             var title = MelraRiaResources.Instance[MelraRiaResourceKey.Notification.ARE_YOU_SURE];
             var result = COlUtils.Show(textBeingSent, title, EMail2MsgBoxType.selretecYesNo);
