@@ -65,8 +65,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
         {
             get
             {
-                var binding = All.FirstOrDefault(b => b.IsDefault);
-                return binding;
+                return All.FirstOrDefault(b => b.IsDefault);
             }
         }
 

@@ -154,8 +154,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Extensions {
         {
             using (CComContainer container = new CComContainer()) {
                 // A null related folder gives a null path rather than an exception.
-                var thisPath = container.Add(GetRelatedFolder(folder, folderType))?.FolderPath;
-                return thisPath;
+                return container.Add(GetRelatedFolder(folder, folderType))?.FolderPath;
             }
         }
 

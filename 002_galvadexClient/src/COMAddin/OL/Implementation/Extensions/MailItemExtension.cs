@@ -104,8 +104,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Extensions
 			var fileName = Regex.Escape(attachment.FileName.ToLower());
 			// A by-value attachment counts as embedded when the HTML refers to it either as
 			// "cid:name" or as src="name".
-			var matches = Regex.IsMatch(mailItem.HTMLBody, string.Format("cid:{0}|src=\"{0}\"", fileName), RegexOptions.IgnoreCase);
-			return matches;
+			return Regex.IsMatch(mailItem.HTMLBody, string.Format("cid:{0}|src=\"{0}\"", fileName), RegexOptions.IgnoreCase);
 		}
 
 		public static string GetSearchKey(this MailItem mailItem)
@@ -459,8 +458,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Extensions
 			{
 				// ToLookup keeps every occurrence of a repeated header, such as several Received
 				// lines, under one key.
-				var lookup = HeaderRegex.Matches(hs).Cast<Match>().ToLookup(h => h.Groups["header_key"].Value, h => h.Groups["header_value"].Value);
-				return lookup;
+				return HeaderRegex.Matches(hs).Cast<Match>().ToLookup(h => h.Groups["header_key"].Value, h => h.Groups["header_value"].Value);
 			}
 			catch (Exception e)
 			{
@@ -625,8 +623,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Extensions
 			{
 				var session = RedemptionLoader.NewRdoSession();
 				session.MAPIOBJECT = cc.Add(mailItem.Session).MAPIOBJECT;
-				var rdoMail = (RDOMail) ((IRDOSession) session).GetRDOObjectFromOutlookObject(mailItem);
-				return rdoMail;
+				return (RDOMail) ((IRDOSession) session).GetRDOObjectFromOutlookObject(mailItem);
 			}
 		}
 

@@ -25,8 +25,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.HideEmailAddresses
 
     public async Task<string> SendItem(_MailItem mailItem, SecureMessageViewModel message)
     {
-        var id = await SendItemEx(mailItem, message);
-        return id;
+        return await SendItemEx(mailItem, message);
     }
 
     /// <summary>

@@ -23,8 +23,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Models
 
             try
             {
-                var result = JsonConvert.DeserializeObject<PelleMexInformation>(serializedInformation);
-                return result;
+                return JsonConvert.DeserializeObject<PelleMexInformation>(serializedInformation);
             }
             catch(System.Exception)
             {

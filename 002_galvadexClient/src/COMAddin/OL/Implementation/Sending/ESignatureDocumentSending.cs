@@ -58,7 +58,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Sending
                 return false;
             }
 
-            var r = await dialog.Show<bool>(source =>
+            return await dialog.Show<bool>(source =>
             {
                 var p = new EsignatureConfirmPage();
                 var vm = new ConfirmEsignatureViewModel {Participants = participants, Documents = docsToSign};
@@ -67,7 +67,6 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Sending
                 vm.CancelCommand = new SimpleCommand(() => source.SetResult(false));
                 return p;
             }, true, CancellationToken.None);
-            return r;
         }
         
         /// <summary>

@@ -66,8 +66,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Sending
 
         private static bool ignoreMessage(int nCode, IntPtr wParam, IntPtr lParam)
         {
-            bool returnValue = true;
-            return returnValue;
+            return true;
         }
 
         public static async System.Threading.Tasks.Task<SendResult> Send( this SecureMessageViewModel message, Microsoft.Office.Interop.Outlook._MailItem mailItem)
@@ -1477,8 +1476,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Sending
 
         private static IEnumerable<MailAttachment> PrepareNewESigDocuments(SecureMessageViewModel message)
         {
-            var sdocuments = message.ESignatureDocuments.Where(e => e.IsLinked == false && e.IsIncluded);
-            return sdocuments;
+            return message.ESignatureDocuments.Where(e => e.IsLinked == false && e.IsIncluded);
         }
 
         // Add Linked attachments on a MessageGuid

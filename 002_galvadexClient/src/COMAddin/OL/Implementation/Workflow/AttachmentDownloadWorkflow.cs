@@ -133,8 +133,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Workflow
                 smRequest.SetValue("int-attachId" + i, attachList[i].id);
             }
 
-            CResponseServiceMessage sResponseMessage = await client.CallService(activation, smRequest);
-            return sResponseMessage;
+            return await client.CallService(activation, smRequest);
         }
 
         /// <summary>
