@@ -60,7 +60,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
                 {
                     // Only these two error codes start a renewal; any other error is never retried
                     // by this handler.
-                    if (args.ErrorCode == 811 ||
+                    if (args.ErrorCode == ToolbarErrorCodes.SessionExpired ||
                         args.ErrorCode == 800)
                     {
                         // A failed request whose session token differs from the account's current
@@ -168,7 +168,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
                 {
                     // The blocked-account code joins the two session errors so that a blocked
                     // account also reaches the interactive login below.
-                    if (args.ErrorCode == 811 ||
+                    if (args.ErrorCode == ToolbarErrorCodes.SessionExpired ||
                         args.ErrorCode == 800 ||
                         args.ErrorCode == ToolbarErrorCodes.BindingBlocked)
                     {
