@@ -15,7 +15,7 @@ using galvadex.Client.COMAddin.OL.Implementation.Extensions;
 namespace galvadex.Client.COMAddin.OL.Implementation.Features
 {
     /// <summary>
-    /// Ticket #26098 - Reply to Notification Detection Pre-feature implementation.
+    /// Reply to notification detection.
     /// Checks the message sender and the X-Secure-Message-Id header for End to End messages to see if they are
     /// reply-to-notifications. If yes, we should NOT open that message in an End-To-End fashion.
     /// </summary>
