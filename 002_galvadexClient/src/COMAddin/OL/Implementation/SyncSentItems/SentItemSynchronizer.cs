@@ -625,7 +625,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SyncSentItems
 
                         if ( mode == SyncSentMode.Full )
                         {
-                            var crap = rdoMailItem.Session.CurrentUser;
+                            var currentUser = rdoMailItem.Session.CurrentUser;
                             rdoMailItem.Save();
                             logger.Info( $"Syncing {summary.Guid} to Sent folder." );
                             // ProcessEx runs without being awaited. Its exceptions are observed by
