@@ -18,8 +18,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
             var foundOne = false;
             // Group 1 captures the opening quote and the backreference requires the same closing
             // quote; group 2 is the src value.
-            var matchstr2 = new Regex(@"<\s*img [^\>]*src\s*=\s*([""\'])(.*?)\1");
-            foreach (Match m in matchstr2.Matches(sBody))
+            var imgSrcRegex = new Regex(@"<\s*img [^\>]*src\s*=\s*([""\'])(.*?)\1");
+            foreach (Match m in imgSrcRegex.Matches(sBody))
             {
                 var src = m.Groups[2].Value;
                 if (src.StartsWith("cid:"))
