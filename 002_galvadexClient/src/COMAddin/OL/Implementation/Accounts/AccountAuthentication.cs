@@ -304,18 +304,18 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
                 auth_ui_url += string.Format("&serviceGuid={0}", portalId);
 
 
-            var d2 = new DiscoveryAuthUiWindow();
+            var authWindow = new DiscoveryAuthUiWindow();
 
             // The page is started only after the window is loaded, so the browser control exists
             // when the URL is set.
-            d2.Loaded += (sender, args) =>
+            authWindow.Loaded += (sender, args) =>
             {
-                d2.AuthPage.Start(auth_ui_url, false);
+                authWindow.AuthPage.Start(auth_ui_url, false);
 
                 // This handler is added after the one below, so it runs after the binding has been
                 // built and its await has started; the result is null, and the method returns the
                 // binding variable instead.
-                d2.AuthPage.LogInComplete += delegate (
+                authWindow.AuthPage.LogInComplete += delegate (
                     object o,
                     LogInCompleteEventArgs eventArgs)
                 {
@@ -327,7 +327,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
 
             // Builds and saves a binding from what the login page returned; every login marks the
             // account registered, activated and not blocked.
-            d2.AuthPage.LogInComplete +=
+            authWindow.AuthPage.LogInComplete +=
                 async (sender,
                     args) =>
                 {
@@ -438,7 +438,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
                     if (showMakeDefault && !binding.IsDefault)
                     {
                         await
-                            d2.AuthPage.ShowDialog(delegate (DialogViewModel dvm,
+                            authWindow.AuthPage.ShowDialog(delegate (DialogViewModel dvm,
                                 Action close)
                             {
                                 string text =
@@ -481,7 +481,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
                     {
                         try
                         {
-                            d2.Close();
+                            authWindow.Close();
                         }
                         catch
                         {
@@ -491,7 +491,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
 
             // Blocks until the window closes; tcs is normally already set by then. Closed without
             // a login, the result is null.
-            d2.ShowDialog();
+            authWindow.ShowDialog();
             tcs.TrySetResult(null);
 
             await tcs.Task;
