@@ -929,8 +929,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
                                                     contentPane.Pop(ref dpage);
                                                 });
                                                 vm.UserHeaderVisibility = Visibility.Visible;
-                                                DialogViewModel vm2 = vm;
-                                                dpage.DataContext = vm2;
+                                                dpage.DataContext = vm;
                                                 contentPane.Push(dpage, false);
                                             }
                                             else
