@@ -60,10 +60,10 @@ namespace galvadex.Client.COMAddin.OL.Implementation.ESignature
             {
                 // The container releases the COM references to the mail item when the block ends,
                 // after Display has shown it.
-                using (var newItem = new CComContainer())
+                using (var container = new CComContainer())
                 {
                     dynamic item = AddinModule.CurrentInstance.outlookApp.CreateItem(Microsoft.Office.Interop.Outlook.OlItemType.olMailItem);
-                    MailItem item2 = newItem.Add(item) as MailItem;
+                    MailItem item2 = container.Add(item) as MailItem;
                     item2.SetXHeader("X-Secure-Message-Action", "New");
                     item2.SetXHeader("X-Secure-Message-PreCreateTaskId", key);
                     item2.SetXHeader("X-Secure-Message-PortalId", binding.PortalGuid.ToString("D"));
