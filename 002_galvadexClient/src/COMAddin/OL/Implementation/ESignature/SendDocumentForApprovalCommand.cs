@@ -63,16 +63,16 @@ namespace galvadex.Client.COMAddin.OL.Implementation.ESignature
                 using (var container = new CComContainer())
                 {
                     dynamic item = AddinModule.CurrentInstance.outlookApp.CreateItem(Microsoft.Office.Interop.Outlook.OlItemType.olMailItem);
-                    MailItem item2 = container.Add(item) as MailItem;
-                    item2.SetXHeader("X-Secure-Message-Action", "New");
-                    item2.SetXHeader("X-Secure-Message-PreCreateTaskId", key);
-                    item2.SetXHeader("X-Secure-Message-PortalId", binding.PortalGuid.ToString("D"));
-                    item2.SetXHeader("X-Secure-Message-PortalUser", binding.PortalUser);
+                    MailItem mailItem = container.Add(item) as MailItem;
+                    mailItem.SetXHeader("X-Secure-Message-Action", "New");
+                    mailItem.SetXHeader("X-Secure-Message-PreCreateTaskId", key);
+                    mailItem.SetXHeader("X-Secure-Message-PortalId", binding.PortalGuid.ToString("D"));
+                    mailItem.SetXHeader("X-Secure-Message-PortalUser", binding.PortalUser);
                     // Pushed before Display so the compose handler can read the pending action for
                     // this account when the window opens.
                     ComposeActionRegistry.Push(ComposeAction.NewSecure, binding.GetKey());
-                    item2.ChangeSender(binding.PortalUser);
-                    item2.Display();
+                    mailItem.ChangeSender(binding.PortalUser);
+                    mailItem.Display();
                 }
             });
             // Waits until the compose window has produced its view model; the files cannot be
