@@ -1293,7 +1293,7 @@ namespace galvadex.Client.COMAddin
             COMAddIns addIns = null;
             COMAddIn cAddIn = null;
             AddressLists ALists = null;
-            AddressList ALiot = null;
+            AddressList AList = null;
 
             // A handler is added on every Init call. It accepts a certificate (0) only when the
             // address, the validity period and the chain all pass validation; otherwise it rejects
@@ -1510,7 +1510,7 @@ namespace galvadex.Client.COMAddin
 
 				if (aEntries!=null) {Marshal.ReleaseComObject(aEntries);}
 				if (aEntry!=null) {Marshal.ReleaseComObject(aEntry);}
-				if (ALiot != null) { Marshal.ReleaseComObject(ALiot); }
+				if (AList != null) { Marshal.ReleaseComObject(AList); }
 				if (ALists != null) { Marshal.ReleaseComObject(ALists); }
 				if (cAddIn!=null) {Marshal.ReleaseComObject(cAddIn);}
 				if (addIns!=null) {Marshal.ReleaseComObject(addIns);}
