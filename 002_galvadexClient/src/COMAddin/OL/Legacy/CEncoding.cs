@@ -371,7 +371,7 @@ namespace galvadex.Client.COMAddin.OL.Legacy
 			if(tmpNode==null || tmpNode.FirstChild==null || (!(tmpNode.FirstChild is XmlText) && tmpNode.FirstChild.NodeType!=XmlNodeType.CDATA))
 				return "";
 
-			return (string)tmpNode.FirstChild.Value;
+			return tmpNode.FirstChild.Value;
 		}
 		protected static int GetValueAsInt(XmlNode oRootNode, string sKey)
 		{
