@@ -541,8 +541,7 @@ namespace galvadex.Client.COMAddin.OL
       {
          get
          {
-            var itemEvents = _itemEvents;
-            return itemEvents;
+            return _itemEvents;
          }
       }
 

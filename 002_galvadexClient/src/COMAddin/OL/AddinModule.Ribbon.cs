@@ -223,8 +223,7 @@ namespace galvadex.Client.COMAddin.OL
                         Explorer explorer = ucc.Add(outlookApp.ActiveExplorer());
                         if (explorer != null)
                         {
-                            int nHandle = GetWindowHandle(explorer);
-                            return nHandle;
+                            return GetWindowHandle(explorer);
                         }
                     }
                 }
@@ -255,8 +254,7 @@ namespace galvadex.Client.COMAddin.OL
                         {
                             // ToInt32 narrows the handle to 32 bits, which is the width
                             // GetActiveExplorerHandle hands back to its callers.
-                            int nWnd = wnd.ToInt32();                          
-                            return nWnd;
+                            return wnd.ToInt32();
                         }
                     }
                     finally

@@ -916,8 +916,7 @@ namespace galvadex.Client.COMAddin.OL
                                 {
                                     // Looking at client code, this internally stores the message any time it's saved without any other code needed afaict
                                     var client = await session.GetClient();
-                                    var response = await DraftExtensions.SaveMessage(client, vm);
-                                    return response;
+                                    return await DraftExtensions.SaveMessage(client, vm);
                                 });
                             }
                             
@@ -977,8 +976,7 @@ namespace galvadex.Client.COMAddin.OL
                                         {
                                             // Looking at client code, this internally stores the message any time it's saved without any other code needed afaict
                                             var client = await session.GetClient();
-                                            var response = await DraftExtensions.SaveMessage(client, vm);
-                                            return response;
+                                            return await DraftExtensions.SaveMessage(client, vm);
                                         });
                                     }
                                     else

@@ -77,8 +77,7 @@ namespace galvadex.Client.COMAddin.OL.Legacy.Utils
             {
                 throw new ApplicationException("Error calling [msvcrt.dll]:_mkdir(" + sPath + "), error code: " + iCode.ToString());
             }
-            DirectoryInfo result = new DirectoryInfo(sPath);
-            return result;
+            return new DirectoryInfo(sPath);
         }
         //
         public static List<string> GenerateFileList(string Dir)
