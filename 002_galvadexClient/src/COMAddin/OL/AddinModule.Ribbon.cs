@@ -758,7 +758,7 @@ namespace galvadex.Client.COMAddin.OL
         /// </summary>
         private void AddinModule_OnRibbonLoaded(object sender, IRibbonUI ribbon)
         {
-            if (COlState.majorOlVersion == 15)
+            if (COlState.majorOlVersion == COlInspector.Win32VersionNumberForOutlook2013)
                 rtabEmail2ExplorerTab.Caption = rtabEmail2ExplorerTab.Caption.ToUpper();
 
             // Before everything else, we disable all activation buttons until we load their info

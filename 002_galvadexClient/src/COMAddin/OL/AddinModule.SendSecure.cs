@@ -279,7 +279,7 @@ namespace galvadex.Client.COMAddin.OL
                 //Allow our ribbon to be displayed on calendar invitations
                 e.Xml = e.Xml.Replace(@"<tab getVisible=""getVisible_Callback""", @"<tab");
             }
-            if (e.RibbonId == "Microsoft.Outlook.Explorer" && HostMajorVersion >= 15)
+            if (e.RibbonId == "Microsoft.Outlook.Explorer" && HostMajorVersion >= COlInspector.Win32VersionNumberForOutlook2013)
             {
                 var xml = e.Xml;
                 AddContextMenu2013EventHandler(ref xml);
@@ -287,7 +287,7 @@ namespace galvadex.Client.COMAddin.OL
             }
 
             //Fix labels on buttons etc
-            if (COlState.majorOlVersion == 15)
+            if (COlState.majorOlVersion == COlInspector.Win32VersionNumberForOutlook2013)
             {
                 // On version 15 the existing caption is upper-cased instead of replaced with the
                 // localized one.
