@@ -202,12 +202,12 @@ namespace galvadex.Client.COMAddin.OL
                         vm.ForceSecureConversion = true;
                     }
 
-                    bool requiresReLoadInfo1 = true;
+                    bool keepOpen = true;
                     // - User can select multiple recipients
                     // - User can select a combination of secure and unsecure recipients
                     // - We may need to ask the user if they are ok with this but must do this *after* we have extracted the Recipients from the 
                     // MailItem which is what the ForceSendSecure class does
-                    if (!ForceSendSecure.CheckForceSendSecure(vm, ref requiresReLoadInfo1))
+                    if (!ForceSendSecure.CheckForceSendSecure(vm, ref keepOpen))
                     {
                         e.Cancel = true;
                     }
