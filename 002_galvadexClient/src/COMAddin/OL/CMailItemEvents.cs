@@ -368,7 +368,7 @@ namespace galvadex.Client.COMAddin.OL
                 }
             }
 
-            private void RetrieveAndRestartAction2(Outlook.MailItem parent, EMail2MsgType action)
+            private void RetrieveAndRestartAction(Outlook.MailItem parent, EMail2MsgType action)
             {
                 var message = new SecureMessageViewModel();
 
@@ -824,7 +824,7 @@ namespace galvadex.Client.COMAddin.OL
                         // TestMessage returns true to allow the action and false to block it (the
                         // user has already been told why). Null means a secure message that is not
                         // loaded yet. That case is retrieved and the forward is reissued by
-                        // RetrieveAndRestartAction2.
+                        // RetrieveAndRestartAction.
                         var testResult = TestMessage(currentItem, vm => vm.Options.AllowForward && !vm.IsRecalled && !vm.IsExpired && !vm.IsHidden(),
                                                      MelraRiaResourceKey.ViewCompose.FORWARD_DISABLED.TITLE, MelraRiaResourceKey.ViewCompose.FORWARD_DISABLED.TEXT);
 
@@ -837,7 +837,7 @@ namespace galvadex.Client.COMAddin.OL
                         {
                             try
                             {
-                                RetrieveAndRestartAction2((Outlook.MailItem)currentItem, EMail2MsgType.forward);
+                                RetrieveAndRestartAction((Outlook.MailItem)currentItem, EMail2MsgType.forward);
                             }
                             catch (BindingException be)
                             {
@@ -925,7 +925,7 @@ namespace galvadex.Client.COMAddin.OL
                         {
                             try
                             {
-                                RetrieveAndRestartAction2((Outlook.MailItem)currentItem, EMail2MsgType.replyAll);
+                                RetrieveAndRestartAction((Outlook.MailItem)currentItem, EMail2MsgType.replyAll);
                             }
                             catch (BindingException be)
                             {
@@ -1191,7 +1191,7 @@ namespace galvadex.Client.COMAddin.OL
                         {
                             try
                             {
-                                RetrieveAndRestartAction2((Outlook.MailItem)currentItem, EMail2MsgType.reply);
+                                RetrieveAndRestartAction((Outlook.MailItem)currentItem, EMail2MsgType.reply);
                             }
                             catch (BindingException be)
                             {
