@@ -155,7 +155,7 @@ namespace galvadex.API.Deprecated
       // Now get the rest (the "body")
       _xmlData.DocumentElement.RemoveAll();
       XmlNode     oNode;
-      XmlElement  xmlEle   = (XmlElement) _xmlData.DocumentElement;
+      XmlElement  xmlEle   = _xmlData.DocumentElement;
       // If the header has no sibling, body is null and the loop below throws.
       XmlNode     body     = xmlHeader.NextSibling;
       // Simply copy to the rest of node structure (body) as is.

@@ -352,7 +352,7 @@ namespace galvadex.Client.Utils
                 {
                     _iCurrentAttach++;
                     CEncoding encAttach = _encAttachs.GetValueAsChild("enc-attach" + _iCurrentAttach.ToString());
-                    _iCurrAttachID      = (int)encAttach.GetValueAsInt("int-attachId");
+                    _iCurrAttachID      = encAttach.GetValueAsInt("int-attachId");
                     _sCurrAttachUrl     = encAttach.GetValue("str-uploadurl");
 
                     long iSize      = encAttach.GetValueAsLong("int-fileSize");
