@@ -1830,9 +1830,9 @@ namespace galvadex.Client
                         int hResult = msg.GetIDsFromNames(1, ref MapiId_Ptr, 2, out iDispidArrayPtr);
                         if (hResult == 0)
                         {
-                            int cnfiag = Marshal.ReadInt32(iDispidArrayPtr);
+                            int iCount = Marshal.ReadInt32(iDispidArrayPtr);
 
-                            if (cnfiag == 1)
+                            if (iCount == 1)
                             {
                                 uint pcValues = 0;
                                 hResult = msg.GetProps(iDispidArrayPtr, 0x80000000, out pcValues, out propsPtr);
@@ -1915,9 +1915,9 @@ namespace galvadex.Client
                         int hResult = msg.GetIDsFromNames(1, ref MapiId_Ptr, 2, out iDispidArrayPtr);
                         if (hResult == 0)
                         {
-                            int cnfiag = Marshal.ReadInt32(iDispidArrayPtr);
+                            int iCount = Marshal.ReadInt32(iDispidArrayPtr);
 
-                            if (cnfiag == 1)
+                            if (iCount == 1)
                             {
                                 uint uiTag = (uint)Marshal.ReadInt32(new IntPtr(iDispidArrayPtr.ToInt32() + 4));
                                 // The upper 16 bits are kept as the named-property id and the type
@@ -2085,9 +2085,9 @@ namespace galvadex.Client
                         int hResult = msg.GetIDsFromNames(1, ref MapiId_Ptr, 2, out iDispidArrayPtr);
                         if (hResult == 0)
                         {
-                            int cnfiag = Marshal.ReadInt32(iDispidArrayPtr);
+                            int iCount = Marshal.ReadInt32(iDispidArrayPtr);
 
-                            if (cnfiag == 1)
+                            if (iCount == 1)
                             {
                                 uint uiTag = (uint)Marshal.ReadInt32(new IntPtr(iDispidArrayPtr.ToInt32() + 4));
                                 uiTag = (uiTag & 0xFFFF0000) | ((uint)MAPIENUMS.MAPIPROPTYPE.PT_STRING8);
