@@ -377,7 +377,7 @@ namespace galvadex.Client
             IntPtr iMagicPtr = IntPtr.Zero, iMagicPtr2 = IntPtr.Zero;
             IMAPIProp msg = null;
             IntPtr iMapiIdPtr = IntPtr.Zero, iReferenceArrayPtr = IntPtr.Zero;
-            IntPtr iPropsPtr = IntPtr.Zero, iDatePtr = IntPtr.Zero;
+            IntPtr iPropsPtr = IntPtr.Zero, iValuePtr = IntPtr.Zero;
             IntPtr iNamedPropsPtr = IntPtr.Zero;
 
             Boolean bReturnValue = false;
@@ -435,8 +435,8 @@ namespace galvadex.Client
                 SPropValue MapiId = new SPropValue();
                 MapiId.ulPropTag = uiTag;
                 MapiId.dwAlignPad = 0;
-                iDatePtr = Marshal.StringToHGlobalAnsi(sValue);
-                MapiId.Value = iDatePtr.ToInt64();
+                iValuePtr = Marshal.StringToHGlobalAnsi(sValue);
+                MapiId.Value = iValuePtr.ToInt64();
                 Marshal.StructureToPtr(MapiId, iPropsPtr, false);
 
                 hResult = msg.SetProps(1, iPropsPtr, out iReferenceArrayPtr);
@@ -459,7 +459,7 @@ namespace galvadex.Client
             finally
             {
                 if (msg != null) Marshal.ReleaseComObject(msg);
-                if (iDatePtr != IntPtr.Zero) Marshal.FreeHGlobal(iDatePtr);
+                if (iValuePtr != IntPtr.Zero) Marshal.FreeHGlobal(iValuePtr);
                 if (iPropsPtr != IntPtr.Zero) Marshal.DestroyStructure(iPropsPtr, typeof(SPropValue));
                 if (iMapiIdPtr != IntPtr.Zero) MAPI.MAPIFreeBuffer(iMapiIdPtr);
                 if (iMagicPtr != IntPtr.Zero) Marshal.DestroyStructure(iMagicPtr, typeof(Guid));
@@ -1890,7 +1890,7 @@ namespace galvadex.Client
                     IntPtr MagicPtr = IntPtr.Zero, MagicPtr2 = IntPtr.Zero;
                     IntPtr iDispidArrayPtr = IntPtr.Zero;
 
-                    IntPtr propsPtr = IntPtr.Zero, datePtr = IntPtr.Zero;
+                    IntPtr propsPtr = IntPtr.Zero, valuePtr = IntPtr.Zero;
                     IntPtr iReferenceArrayPtr = IntPtr.Zero;
 
                     IntPtr MapiId_Ptr = IntPtr.Zero;
@@ -1928,8 +1928,8 @@ namespace galvadex.Client
                                 propsPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(SPropValue)));
                                 magic.ulPropTag = uiTag;
                                 magic.dwAlignPad = 0;
-                                datePtr = Marshal.StringToHGlobalAnsi(_value);
-                                magic.Value = datePtr.ToInt64();
+                                valuePtr = Marshal.StringToHGlobalAnsi(_value);
+                                magic.Value = valuePtr.ToInt64();
                                 Marshal.StructureToPtr(magic, propsPtr, false);
 
                                 hResult = msg.SetProps(1, propsPtr, out iReferenceArrayPtr);
@@ -1947,7 +1947,7 @@ namespace galvadex.Client
                     }
                     finally
                     {
-                        if (datePtr != IntPtr.Zero) Marshal.FreeHGlobal(datePtr);
+                        if (valuePtr != IntPtr.Zero) Marshal.FreeHGlobal(valuePtr);
                         if (propsPtr != IntPtr.Zero) Marshal.DestroyStructure(propsPtr, typeof(SPropValue));
                         if (iDispidArrayPtr != IntPtr.Zero) MAPI.MAPIFreeBuffer(iDispidArrayPtr);
                         if (MagicPtr != IntPtr.Zero) Marshal.DestroyStructure(MagicPtr, typeof(Guid));
@@ -2060,7 +2060,7 @@ namespace galvadex.Client
                     IntPtr MagicPtr = IntPtr.Zero, MagicPtr2 = IntPtr.Zero;
                     IntPtr iDispidArrayPtr = IntPtr.Zero;
 
-                    IntPtr propsPtr = IntPtr.Zero, datePtr = IntPtr.Zero;
+                    IntPtr propsPtr = IntPtr.Zero, valuePtr = IntPtr.Zero;
                     IntPtr iReferenceArrayPtr = IntPtr.Zero;
 
                     IntPtr MapiId_Ptr = IntPtr.Zero;
@@ -2095,8 +2095,8 @@ namespace galvadex.Client
                                 propsPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(SPropValue)));
                                 magic.ulPropTag = uiTag;
                                 magic.dwAlignPad = 0;
-                                datePtr = Marshal.StringToHGlobalAnsi(_value);
-                                magic.Value = datePtr.ToInt64();
+                                valuePtr = Marshal.StringToHGlobalAnsi(_value);
+                                magic.Value = valuePtr.ToInt64();
                                 Marshal.StructureToPtr(magic, propsPtr, false);
 
                                 hResult = msg.SetProps(1, propsPtr, out iReferenceArrayPtr);
@@ -2114,7 +2114,7 @@ namespace galvadex.Client
                     }
                     finally
                     {
-                        if (datePtr != IntPtr.Zero) Marshal.FreeHGlobal(datePtr);
+                        if (valuePtr != IntPtr.Zero) Marshal.FreeHGlobal(valuePtr);
                         if (propsPtr != IntPtr.Zero) Marshal.DestroyStructure(propsPtr, typeof(SPropValue));
                         if (iDispidArrayPtr != IntPtr.Zero) MAPI.MAPIFreeBuffer(iDispidArrayPtr);
                         if (MagicPtr != IntPtr.Zero) Marshal.DestroyStructure(MagicPtr, typeof(Guid));
