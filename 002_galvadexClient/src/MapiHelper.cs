@@ -402,14 +402,14 @@ namespace galvadex.Client
                 nameid.lpguid = iMagicPtr;
                 // ulKind 1 is MNID_STRING: the name is a wide string and not a numeric id, which
                 // is why StringToHGlobalUni is used.
-                nameid.ulKind = 1;
+                nameid.ulKind = MAPI.MNID_STRING;
                 iMagicPtr2 = Marshal.StringToHGlobalUni(sPropertyName);
                 nameid.lpwstrName = iMagicPtr2;
                 Marshal.StructureToPtr(nameid, iNamedPropsPtr, false);
 
                 // Flag 2 is MAPI_CREATE, so the name is registered when the store does not know it
                 // yet.
-                int hResult = msg.GetIDsFromNames(1, ref iNamedPropsPtr, 2, out iMapiIdPtr);
+                int hResult = msg.GetIDsFromNames(1, ref iNamedPropsPtr, MAPI.MAPI_CREATE, out iMapiIdPtr);
                 if (hResult != 0)
                 {
                     return false;
@@ -503,7 +503,7 @@ namespace galvadex.Client
                 Marshal.StructureToPtr(magic, iMagicPtr, false);
 
                 nameid.lpguid = iMagicPtr; // guid
-                nameid.ulKind = 1; // MNID_STRING
+                nameid.ulKind = MAPI.MNID_STRING;
 
                 iMagicPtr2 = Marshal.StringToHGlobalUni(sPropertyName);
                 nameid.lpwstrName = iMagicPtr2;
@@ -512,7 +512,7 @@ namespace galvadex.Client
 
                 // Flag 2 (MAPI_CREATE) can create the name mapping even on a read. When the
                 // property is unset, GetProps then yields an error-typed value and not a failure.
-                int hResult = msg.GetIDsFromNames(1, ref MapiId_Ptr, 2, out iReferenceArrayPtr);
+                int hResult = msg.GetIDsFromNames(1, ref MapiId_Ptr, MAPI.MAPI_CREATE, out iReferenceArrayPtr);
                 if (hResult != 0)
                 {
                     return string.Empty;
@@ -529,7 +529,7 @@ namespace galvadex.Client
                 uint uiCount = 0;
                 // 0x80000000 is MAPI_UNICODE, so string values come back as wide text, matching
                 // the Auto conversion below.
-                hResult = msg.GetProps(iReferenceArrayPtr, 0x80000000, out uiCount, out iValuePtr);
+                hResult = msg.GetProps(iReferenceArrayPtr, MAPI.MAPI_UNICODE, out uiCount, out iValuePtr);
                 if (hResult != 0 || uiCount != 1)
                 {
                     return string.Empty;
@@ -1820,14 +1820,14 @@ namespace galvadex.Client
                         Marshal.StructureToPtr(PS_INTERNET_HEADERS, MagicPtr, false);
 
                         nameid.lpguid = MagicPtr;
-                        nameid.ulKind = 1;
+                        nameid.ulKind = MAPI.MNID_STRING;
                         MagicPtr2 = Marshal.StringToHGlobalUni(headerName);
                         nameid.lpwstrName = MagicPtr2;
                         Marshal.StructureToPtr(nameid, MapiId_Ptr, false);
 
                         // MAPI_CREATE (2) can register the header name as a side effect of reading
                         // it.
-                        int hResult = msg.GetIDsFromNames(1, ref MapiId_Ptr, 2, out iDispidArrayPtr);
+                        int hResult = msg.GetIDsFromNames(1, ref MapiId_Ptr, MAPI.MAPI_CREATE, out iDispidArrayPtr);
                         if (hResult == 0)
                         {
                             int iCount = Marshal.ReadInt32(iDispidArrayPtr);
@@ -1835,7 +1835,7 @@ namespace galvadex.Client
                             if (iCount == 1)
                             {
                                 uint pcValues = 0;
-                                hResult = msg.GetProps(iDispidArrayPtr, 0x80000000, out pcValues, out propsPtr);
+                                hResult = msg.GetProps(iDispidArrayPtr, MAPI.MAPI_UNICODE, out pcValues, out propsPtr);
 
                                 if ((hResult == 0) && (pcValues == 1))
                                 {
@@ -1907,12 +1907,12 @@ namespace galvadex.Client
                         Marshal.StructureToPtr(PS_INTERNET_HEADERS, MagicPtr, false);
 
                         nameid.lpguid = MagicPtr;
-                        nameid.ulKind = 1;
+                        nameid.ulKind = MAPI.MNID_STRING;
                         MagicPtr2 = Marshal.StringToHGlobalUni(headerName);
                         nameid.lpwstrName = MagicPtr2;
                         Marshal.StructureToPtr(nameid, MapiId_Ptr, false);
 
-                        int hResult = msg.GetIDsFromNames(1, ref MapiId_Ptr, 2, out iDispidArrayPtr);
+                        int hResult = msg.GetIDsFromNames(1, ref MapiId_Ptr, MAPI.MAPI_CREATE, out iDispidArrayPtr);
                         if (hResult == 0)
                         {
                             int iCount = Marshal.ReadInt32(iDispidArrayPtr);
@@ -2077,12 +2077,12 @@ namespace galvadex.Client
                         Marshal.StructureToPtr(PS_INTERNET_HEADERS, MagicPtr, false);
 
                         nameid.lpguid = MagicPtr;
-                        nameid.ulKind = 1;
+                        nameid.ulKind = MAPI.MNID_STRING;
                         MagicPtr2 = Marshal.StringToHGlobalUni(headerName);
                         nameid.lpwstrName = MagicPtr2;
                         Marshal.StructureToPtr(nameid, MapiId_Ptr, false);
 
-                        int hResult = msg.GetIDsFromNames(1, ref MapiId_Ptr, 2, out iDispidArrayPtr);
+                        int hResult = msg.GetIDsFromNames(1, ref MapiId_Ptr, MAPI.MAPI_CREATE, out iDispidArrayPtr);
                         if (hResult == 0)
                         {
                             int iCount = Marshal.ReadInt32(iDispidArrayPtr);
