@@ -247,7 +247,7 @@ namespace galvadex.Client.API
 
         public static void ResetLastError()
         {
-            lastErrCode = 0;
+            lastErrCode = COMERR_OK;
             lastErrDesc = string.Empty;
         }
 

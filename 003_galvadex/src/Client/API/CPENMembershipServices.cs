@@ -27,12 +27,12 @@ namespace galvadex.Client.API {
 
                 // A non-null response is still treated as failure when CallService recorded a
                 // nonzero error code, so the error code is checked as well as the response.
-                if ((response == null) || (CPENComm.lastErrCode != 0)) return null;
+                if ((response == null) || (CPENComm.lastErrCode != CPENComm.COMERR_OK)) return null;
                 else return (response as apiSvc.GetMember.Response).data;
             } catch (Exception ex) {
                 // Any exception, including a failed cast or a missing data field, is reported as
                 // code -7 with the exception text.
-                CPENComm.lastErrCode = -7;
+                CPENComm.lastErrCode = CPENComm.COMERR_UnknownCommError;
                 CPENComm.lastErrDesc = String.Format(Resources.cPENMembershipServicesUnknownCommError, ex.Message);
                 return null;
             }
@@ -62,12 +62,12 @@ namespace galvadex.Client.API {
                 if (eStatus != null) request.data.statusCode = eStatus.Value;
                 Response response = CallService(credentials, request);
 
-                if ((response == null) || (CPENComm.lastErrCode != 0)) return null;
+                if ((response == null) || (CPENComm.lastErrCode != CPENComm.COMERR_OK)) return null;
                 else return (response as apiSvc.UpdateMember.Response).data;
             } catch (Exception ex) {
                 // Exceptions are folded into the shared error state as -7 instead of being
                 // rethrown.
-                CPENComm.lastErrCode = -7;
+                CPENComm.lastErrCode = CPENComm.COMERR_UnknownCommError;
                 CPENComm.lastErrDesc = String.Format(Resources.cPENMembershipServicesUnknownCommError, ex.Message);
                 return null;
             }
@@ -98,11 +98,11 @@ namespace galvadex.Client.API {
                 if (bSkipRegConfirmation != null) request.data.skipRegConfirmation = bSkipRegConfirmation.Value;
                 Response response = CallService(credentials, request);
 
-                if ((response == null) || (CPENComm.lastErrCode != 0)) return null;
+                if ((response == null) || (CPENComm.lastErrCode != CPENComm.COMERR_OK)) return null;
                 else return (response as apiSvc.AddMember.Response).data;
             } catch (Exception ex) {
                 // Same -7 error convention as the other membership calls.
-                CPENComm.lastErrCode = -7;
+                CPENComm.lastErrCode = CPENComm.COMERR_UnknownCommError;
                 CPENComm.lastErrDesc = String.Format(Resources.cPENMembershipServicesUnknownCommError, ex.Message);
                 return null;
             }

@@ -44,12 +44,12 @@ namespace galvadex.Client.API {
                 Response response = CallService(credentials, request);
 
                 // A response is only trusted when no error code was recorded during the call.
-                if ((response == null) || (CPENComm.lastErrCode != 0)) return null;
+                if ((response == null) || (CPENComm.lastErrCode != CPENComm.COMERR_OK)) return null;
                 else return (response as apiSvc.PreCreateMessage.Response).data;
             } catch (Exception ex) {
                 // Any exception, a failed cast included, is reported as -7 with the messaging
                 // error text.
-                CPENComm.lastErrCode = -7;
+                CPENComm.lastErrCode = CPENComm.COMERR_UnknownCommError;
                 CPENComm.lastErrDesc = String.Format(Resources.cPENMessagingServicesUnknownCommError, ex.Message);
                 return null;
             }
@@ -101,12 +101,12 @@ namespace galvadex.Client.API {
                 request.data.validateDraft = bValidateDraft;
                 Response response = CallService(credentials, request);
 
-                if ((response == null) || (CPENComm.lastErrCode != 0)) return null;
+                if ((response == null) || (CPENComm.lastErrCode != CPENComm.COMERR_OK)) return null;
                 else return (response as apiSvc.SaveMessage.Response).data;
             } catch (Exception ex) {
                 // The -7 code marks a client-side exception, set apart from errors the service
                 // reports.
-                CPENComm.lastErrCode = -7;
+                CPENComm.lastErrCode = CPENComm.COMERR_UnknownCommError;
                 CPENComm.lastErrDesc = String.Format(Resources.cPENMessagingServicesUnknownCommError, ex.Message);
                 return null;
             }
@@ -131,10 +131,10 @@ namespace galvadex.Client.API {
                 Response response = CallService(credentials, request);
 
                 // A null result makes PublishAndUploadAttachments report a publishing error.
-                if ((response == null) || (CPENComm.lastErrCode != 0)) return null;
+                if ((response == null) || (CPENComm.lastErrCode != CPENComm.COMERR_OK)) return null;
                 else return (response as apiSvc.AddAttachments.Response).data;
             } catch (Exception ex) {
-                CPENComm.lastErrCode = -7;
+                CPENComm.lastErrCode = CPENComm.COMERR_UnknownCommError;
                 CPENComm.lastErrDesc = String.Format(Resources.cPENMessagingServicesUnknownCommError, ex.Message);
                 return null;
             }
@@ -169,12 +169,12 @@ namespace galvadex.Client.API {
                 request.data.createNewMembers = bCreateNewMembers;
                 Response response = CallService(credentials, request);
 
-                if ((response == null) || (CPENComm.lastErrCode != 0)) return null;
+                if ((response == null) || (CPENComm.lastErrCode != CPENComm.COMERR_OK)) return null;
                 else return (response as apiSvc.SendMessage.Response).data;
             } catch (Exception ex) {
                 // On failure the caller cannot tell from the return value alone whether the
                 // message was sent.
-                CPENComm.lastErrCode = -7;
+                CPENComm.lastErrCode = CPENComm.COMERR_UnknownCommError;
                 CPENComm.lastErrDesc = String.Format(Resources.cPENMessagingServicesUnknownCommError, ex.Message);
                 return null;
             }
@@ -207,10 +207,10 @@ namespace galvadex.Client.API {
                 Response response = CallService(credentials, request);
 
                 // An empty list and a failure differ: only a failure returns null.
-                if ((response == null) || (CPENComm.lastErrCode != 0)) return null;
+                if ((response == null) || (CPENComm.lastErrCode != CPENComm.COMERR_OK)) return null;
                 else return (response as apiSvc.GetMessageList.Response).data;
             } catch (Exception ex) {
-                CPENComm.lastErrCode = -7;
+                CPENComm.lastErrCode = CPENComm.COMERR_UnknownCommError;
                 CPENComm.lastErrDesc = String.Format(Resources.cPENMessagingServicesUnknownCommError, ex.Message);
                 return null;
             }
@@ -238,10 +238,10 @@ namespace galvadex.Client.API {
 
                 // The result is null on any error, including a wrong message password reported by
                 // the service.
-                if ((response == null) || (CPENComm.lastErrCode != 0)) return null;
+                if ((response == null) || (CPENComm.lastErrCode != CPENComm.COMERR_OK)) return null;
                 else return (response as apiSvc.GetMessageDetails.Response).data;
             } catch (Exception ex) {
-                CPENComm.lastErrCode = -7;
+                CPENComm.lastErrCode = CPENComm.COMERR_UnknownCommError;
                 CPENComm.lastErrDesc = String.Format(Resources.cPENMessagingServicesUnknownCommError, ex.Message);
                 return null;
             }
@@ -266,10 +266,10 @@ namespace galvadex.Client.API {
                 Response response = CallService(credentials, request);
 
                 // Null means the recall failed; check lastErrCode for the reason.
-                if ((response == null) || (CPENComm.lastErrCode != 0)) return null;
+                if ((response == null) || (CPENComm.lastErrCode != CPENComm.COMERR_OK)) return null;
                 else return (response as apiSvc.RecallMessage.Response).data;
             } catch (Exception ex) {
-                CPENComm.lastErrCode = -7;
+                CPENComm.lastErrCode = CPENComm.COMERR_UnknownCommError;
                 CPENComm.lastErrDesc = String.Format(Resources.cPENMessagingServicesUnknownCommError, ex.Message);
                 return null;
             }
@@ -291,11 +291,11 @@ namespace galvadex.Client.API {
                 request.data.guid = guid;
                 Response response = CallService(credentials, request);
 
-                if ((response == null) || (CPENComm.lastErrCode != 0)) return null;
+                if ((response == null) || (CPENComm.lastErrCode != CPENComm.COMERR_OK)) return null;
                 else return (response as apiSvc.DeleteMessage.Response).data;
             } catch (Exception ex) {
                 // Exceptions are recorded as -7 rather than passed to the caller.
-                CPENComm.lastErrCode = -7;
+                CPENComm.lastErrCode = CPENComm.COMERR_UnknownCommError;
                 CPENComm.lastErrDesc = String.Format(Resources.cPENMessagingServicesUnknownCommError, ex.Message);
                 return null;
             }
@@ -316,11 +316,11 @@ namespace galvadex.Client.API {
                 request.data.guid = guid;
                 Response response = CallService(credentials, request);
 
-                if ((response == null) || (CPENComm.lastErrCode != 0)) return null;
+                if ((response == null) || (CPENComm.lastErrCode != CPENComm.COMERR_OK)) return null;
                 else return (response as apiSvc.ArchiveMessage.Response).data;
             } catch (Exception ex) {
                 // Same -7 convention as the other messaging calls.
-                CPENComm.lastErrCode = -7;
+                CPENComm.lastErrCode = CPENComm.COMERR_UnknownCommError;
                 CPENComm.lastErrDesc = String.Format(Resources.cPENMessagingServicesUnknownCommError, ex.Message);
                 return null;
             }

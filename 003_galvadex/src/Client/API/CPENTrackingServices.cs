@@ -23,11 +23,11 @@ namespace galvadex.Client.API {
                 Response response = CallService(credentials, request);
 
                 // Null means failure; read CPENComm.lastErrCode for the reason.
-                if ((response == null) || (CPENComm.lastErrCode != 0)) return null;
+                if ((response == null) || (CPENComm.lastErrCode != CPENComm.COMERR_OK)) return null;
                 else return (response as apiSvc.GetUnreadCount.Response).data;
             } catch (Exception ex) {
                 // Exceptions become error code -7 using the tracking services message.
-                CPENComm.lastErrCode = -7;
+                CPENComm.lastErrCode = CPENComm.COMERR_UnknownCommError;
                 CPENComm.lastErrDesc = String.Format(Resources.cPENTrackingServicesUnknownCommError, ex.Message);
                 return null;
             }
