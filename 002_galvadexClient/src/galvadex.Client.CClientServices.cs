@@ -166,7 +166,7 @@ namespace galvadex.Client
                 // Code 810 triggers one retry with refreshed Exchange aliases, only for
                 // Exchange-like or unknown accounts. autoRefreshExAliases is set before the
                 // refresh, which stops further retries across calls for the rest of the session.
-                if (olAcc != null && iErr == 810 && !COlState.autoRefreshExAliases)
+                if (olAcc != null && iErr == (int)CErrors.eError.errorUnknownMemberIdentities && !COlState.autoRefreshExAliases)
                 {
                     if (olAcc.accType == EOlAccountType.EX ||
                         olAcc.accType == EOlAccountType.Unknown)
@@ -216,8 +216,8 @@ namespace galvadex.Client
                 switch (iErr)
                 {
                     case 918:
-                    case 810:
-                    case 19:
+                    case (int)CErrors.eError.errorUnknownMemberIdentities:
+                    case (int)CErrors.eError.errorAccessDeniedEncError:
                         activation.status = EMail2ActStatus.e2asPreActivated;
                         break;
                     default:
@@ -453,7 +453,7 @@ namespace galvadex.Client
                                                       string sEMailAddress, string sPENGuid, string sPENUrl, string sPENName)
         {
             bool bError = false;
-            if (smResponse == null || iErrorCode == -2)
+            if (smResponse == null || iErrorCode == (int)CErrors.eError.errorCommuncationError)
             {
                 if (COlUtils.Show(Toolbar.servicesMsgPenNotResponding, Toolbar.servicesMsgPenNotRespondingTitle,
                                   EMail2MsgBoxType.selretecYesNo) == DialogResult.Yes)
