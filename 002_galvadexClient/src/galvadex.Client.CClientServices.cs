@@ -224,7 +224,7 @@ namespace galvadex.Client
                         if (iErr == 0) {
                             activation.status = EMail2ActStatus.e2asPreActivated;
 
-                            //live-5634: Retrieve the first alternative alias
+                            //Retrieve the first alternative alias
                             if (response.Exists("str-alternativeAlias")) {
                                 logger.Info(
                                     "Server returns with new alternativeAlias '{0}'. Updating activation email address.");
@@ -320,7 +320,7 @@ namespace galvadex.Client
                 lastErrCode = iErr;
                 lastErrDesc = sErr;
 
-                //live-9129: If we don't have an error message, pick it from the response. This might happen for action which don't happen under
+                //If we don't have an error message, pick it from the response. This might happen for action which don't happen under
                 //a current activation, and they need to return some specific info only, and to display whatever is in the response errDesc
                 if (String.IsNullOrEmpty(sErr) && response != null && !String.IsNullOrEmpty(response.errDesc)) {
                     lastErrDesc = response.errDesc;
@@ -1552,7 +1552,7 @@ namespace galvadex.Client
                         return smResponse;
                     } else if (iErrCode == (int) CErrors.eError.newError && smResponse != null &&
                                smResponse.originalErrCode == (int)CErrors.eError.errorPasswordProtected ) {
-                        // LIVE-2707: retrieve Password Protected messages which also had NEVERANSWER policy
+                        // retrieve Password Protected messages which also had NEVERANSWER policy
                         return smResponse;
                     }
                 }
@@ -2116,7 +2116,7 @@ namespace galvadex.Client
                 {
                     smRequest.SetValue("bool-syncAll", true);
                 }
-                // LIVE-9960: Sometimes the temporary lastSyncSentItems is left dirty and can't be processed 
+                // Sometimes the temporary lastSyncSentItems is left dirty and can't be processed 
                 CConfig.settings.rtOps.syncSentItemsList = new List<string>();
 
                 int iErr;

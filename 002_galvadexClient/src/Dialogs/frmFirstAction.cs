@@ -14,7 +14,7 @@ namespace galvadex.Client.Dialogs
     {
 		private Logger logger = LogManager.GetCurrentClassLogger();
 
-		// 14.5.8 - IMP-004 - Avoids displaying the same form multiple times.
+		// Avoids displaying the same form multiple times.
 		private static readonly Mutex formLock = new Mutex();
 
 		public frmFirstAction()
