@@ -32,7 +32,7 @@ namespace galvadex.Client
         {
             // Load and decrypt "PENs" key from persistent storage
 
-            // 14.5.2 - Fix missing member passing tags in secured storages
+            // Members that CPEN lacks, and members that fail to deserialize, are skipped and logged.
             foreach (KeyValuePair<string, string> cEncEntry in pensData)
             {
                 var jsonSettings = new JsonSerializerSettings { MissingMemberHandling = MissingMemberHandling.Ignore };
@@ -146,8 +146,7 @@ namespace galvadex.Client
             }
         }
 
-        // 14.7.44.3023 (2015-10-22) Code review "PEN details changes don't save properly"
-        //                           Change generic PEN details save with specific one.
+        // Replaces the details of one PEN, saves the PEN list and clears the sessions of its activations.
         public void SavePENDetails(string sPENGuid, CPEN pen)
         {
             // Remove comes before Add because Add refuses a GUID that already exists. The lock
@@ -188,8 +187,7 @@ namespace galvadex.Client
 
         public Dictionary<EPenIconId, CIcon> icons { get { return _icons; } }
 
-        // 14.5.38.2964 (2015-06-12) Code review remarks
-        //                           Remove W32 calls.
+        // The DLL is not read (no Win32 calls): only an empty 24px pin icon is set.
         public void Load(string sDLLFileName)
         {
             icons[EPenIconId.pinPenIcon24x] = new CIcon { name = "" };
