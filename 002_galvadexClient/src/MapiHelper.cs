@@ -128,7 +128,7 @@ namespace galvadex.Client
                                 eExMode = COMAddin.COlState.exchangeModeLive;
                             }
 
-                            // 18654 - skip InTune temporary mail addresses
+                            // skip InTune temporary mail addresses
                             if (eExMode == OlExchangeConnectionMode.olCachedConnectedFull
                             || eExMode == OlExchangeConnectionMode.olCachedConnectedHeaders
                             || eExMode == OlExchangeConnectionMode.olCachedConnectedDrizzle

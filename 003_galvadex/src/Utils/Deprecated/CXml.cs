@@ -305,7 +305,7 @@ namespace galvadex.Utils.Deprecated
             lock (typeof(CHttpPostRequest)) {
                 if (!_bEventConfigured) {
                     _bEventConfigured = true;
-                    ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;  // 6726 - Support TLS v1.1 and v1.2 Transport Layer Security.
+                    ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;  // Support TLS v1.1 and v1.2 Transport Layer Security.
                     ServicePointManager.ServerCertificateValidationCallback += delegate(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors) {
                         // 0000025: Possibility to ignore SSL Errors using SSL Certificate Cache
                         HttpWebRequest req = sender as HttpWebRequest;
