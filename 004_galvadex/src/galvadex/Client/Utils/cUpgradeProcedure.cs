@@ -28,7 +28,7 @@ namespace galvadex.Client.Utils
 
             if (sUM == "registry-encrypt")
             {
-                if (!EncryptRegistry_2559(out sErr))
+                if (!TryEncryptRegistry(out sErr))
                     return false;
 
                 if (sUMFile.Length > 0 && File.Exists(sUMFile))
@@ -47,7 +47,7 @@ namespace galvadex.Client.Utils
         /// Logs any failure and turns it into false plus a message, so the caller never sees the
         /// exception.
         /// </summary>
-        private static bool EncryptRegistry_2559(out string sErr) 
+        private static bool TryEncryptRegistry(out string sErr) 
         {
             sErr = "";
             try
