@@ -73,7 +73,7 @@ namespace galvadex.Client
 
             try
             {
-                String sPrimary = GetMapiProp(e1mtem, 0x0E28001E);
+                String sPrimary = GetMapiProp(e1mtem, MAPI.PR_PRIMARY_SEND_ACCT);
 
                 logger.Info("MAPIHelper.GetSentAccountName :: primary '" + sPrimary + "'");
 
@@ -666,17 +666,17 @@ namespace galvadex.Client
         /// </summary>
         public static string GetRealRecipientEmailAddress(Microsoft.Office.Interop.Outlook._MailItem oItem)
         {
-            return GetMagikRecipientProperty(0x0076001E, oItem, "GetRealRecipientEmailAddress");
+            return GetMagikRecipientProperty(MAPI.PR_RECEIVED_BY_EMAIL_ADDRESS, oItem, "GetRealRecipientEmailAddress");
         }
 
         public static string GetRealRecipientName(Microsoft.Office.Interop.Outlook._MailItem oItem)
         {
-            return GetMagikRecipientProperty(0x0040001E, oItem, "GetRealRecipientName");
+            return GetMagikRecipientProperty(MAPI.PR_RECEIVED_BY_NAME, oItem, "GetRealRecipientName");
         }
 
         public static string GetRealRecipientAccountName(Microsoft.Office.Interop.Outlook._MailItem oItem)
         {
-            return GetMagikRecipientProperty(0x3A00001E, oItem, "GetRealRecipientAccountName");
+            return GetMagikRecipientProperty(MAPI.PR_ACCOUNT, oItem, "GetRealRecipientAccountName");
         }
 
 
@@ -713,7 +713,7 @@ namespace galvadex.Client
                 intPtr = IntPtr.Zero;
                 try
                 {
-                    MAPI.HrGetOneProp(iFolder, 0x8033001E, out intPtr);
+                    MAPI.HrGetOneProp(iFolder, MAPI.PR_NEWMESSAGE_SENDER_EMAIL_ADDRESS, out intPtr);
                     if (intPtr == IntPtr.Zero)
                     {
                         logger.Info("GetFromEmailAddress :: Cannot obtain magic property PR_NEWMESSAGE_SENDER_EMAIL_ADDRESS");
@@ -787,7 +787,7 @@ namespace galvadex.Client
                 intPtr = IntPtr.Zero;
                 try
                 {
-                    MAPI.HrGetOneProp(iFolder, 0x39FE001E, out intPtr);
+                    MAPI.HrGetOneProp(iFolder, MAPI.PR_SMTP_ADDRESS, out intPtr);
                     if (intPtr == IntPtr.Zero)
                     {
                         logger.Info("GetFromEmailAddress2 :: Cannot obtain magic property PR_SMTP_ADDRESS");
@@ -859,7 +859,7 @@ namespace galvadex.Client
 
                         try
                         {
-                            MAPI.HrGetOneProp(iFolder, 0x0C1E001E, out magicPtr);
+                            MAPI.HrGetOneProp(iFolder, MAPI.PR_SENDER_ADDRTYPE, out magicPtr);
                             if (magicPtr == IntPtr.Zero)
                             {
                                 logger.Info("GetSenderEmailAddress :: Cannot obtain magic property PR_SENDER_ADDRTYPE");
@@ -887,7 +887,7 @@ namespace galvadex.Client
 
                             try
                             {
-                                MAPI.HrGetOneProp(iFolder, 0x0C1F001E, out magicPtr);
+                                MAPI.HrGetOneProp(iFolder, MAPI.PR_SENDER_EMAIL_ADDRESS, out magicPtr);
                                 if (magicPtr == IntPtr.Zero)
                                 {
                                     logger.Info("GetSenderEmailAddress :: Cannot obtain magic property PR_SENDER_EMAIL_ADDRESS");
@@ -911,7 +911,7 @@ namespace galvadex.Client
 
                             try
                             {
-                                MAPI.HrGetOneProp(iFolder, 0x0C1A001E, out magicPtr);
+                                MAPI.HrGetOneProp(iFolder, MAPI.PR_SENDER_NAME, out magicPtr);
                                 if (magicPtr == IntPtr.Zero)
                                 {
                                     logger.Info("GetSenderEmailAddress :: Cannot obtain magic property PR_SENDER_NAME");
@@ -1189,7 +1189,7 @@ namespace galvadex.Client
                 logger.Info("Calling GetMapiProp(PR_SMTP_ADDRESS)");
                 // This uses the object overload, which rethrows read errors; those are caught here
                 // and logged at error level.
-                return GetMapiProp(mapiObject, 0x39FE001E);
+                return GetMapiProp(mapiObject, MAPI.PR_SMTP_ADDRESS);
             }
             catch (Exception e)
             {
@@ -1973,7 +1973,7 @@ namespace galvadex.Client
                 iPM = Marshal.GetIUnknownForObject(itemObj);
                 // Only a zero HRESULT leads to a read. On failure the result stays empty, but a
                 // buffer that was returned is still freed.
-                if (MAPI.HrGetOneProp(iPM, 0x007D001E, out intPtr) == 0)
+                if (MAPI.HrGetOneProp(iPM, MAPI.PR_TRANSPORT_MESSAGE_HEADERS, out intPtr) == 0)
                 {
                     result = Marshal.PtrToStringAnsi(new IntPtr(((SPropValue)Marshal.PtrToStructure(intPtr, typeof(SPropValue))).Value));
                 }
