@@ -97,15 +97,15 @@ namespace galvadex.Utils
         /// <summary>
         /// Converts string to double
         /// </summary>
-        /// <param name="dValue"></param>
+        /// <param name="sValue"></param>
         /// <returns></returns>
-        public static double ConvertToDouble(string dValue)
+        public static double ConvertToDouble(string sValue)
         {
             double retval = 0;
             // Parsing uses the current culture, so the decimal separator depends on the thread
             // culture. Unparsable input gives NaN rather than 0, and ConvertFromDouble turns NaN
             // back into an empty string.
-            if (double.TryParse(dValue, out retval))
+            if (double.TryParse(sValue, out retval))
             {
                 return retval;
             }
@@ -1992,9 +1992,9 @@ namespace galvadex.Utils
             return ConvertToDate(GetDictValue(oDict, sKey));
         }
 
-        public static void SetDictValue(Dictionary<string, string> oDict, string sKey, DateTime bValue)
+        public static void SetDictValue(Dictionary<string, string> oDict, string sKey, DateTime dValue)
         {
-            SetDictValue(oDict, sKey, ConvertFromDate(bValue));
+            SetDictValue(oDict, sKey, ConvertFromDate(dValue));
         }
         #endregion
         #endregion

@@ -131,9 +131,9 @@ namespace galvadex.Utils
         /// <summary>
         /// Converts a string option into a boolean.
         /// </summary>
-        public static bool StringToOption(string bOption)
+        public static bool StringToOption(string sOption)
         {
-            return CUtils.ConvertToBool(bOption);
+            return CUtils.ConvertToBool(sOption);
         }
         #endregion
     }
