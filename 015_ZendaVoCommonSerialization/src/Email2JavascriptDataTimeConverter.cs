@@ -28,14 +28,12 @@ namespace ZendaVo.Common.Serialization
 			// Ticks are 100 ns, so dividing by 10000 gives milliseconds: 1970-01-01 00:00:01
 			// yields 10000000 / 10000 = 1000. Division truncates toward zero, which drops any part
 			// below a millisecond.
-			long javaScriptTicks = (ticks - InitialJavaScriptDateTicks)/10000;
-			return javaScriptTicks;
+			return (ticks - InitialJavaScriptDateTicks)/10000;
 		}
 
 		internal static DateTime ConvertJavaScriptTicksToDateTime(long javaScriptTicks)
 		{
-			DateTime dateTime = new DateTime(javaScriptTicks*10000 + InitialJavaScriptDateTicks);
-			return dateTime;
+			return new DateTime(javaScriptTicks*10000 + InitialJavaScriptDateTicks);
 		}
 
 		public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
