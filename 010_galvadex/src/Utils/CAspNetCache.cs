@@ -128,7 +128,7 @@ namespace galvadex.Utils
 			String sNormalized = NormalizeUri(sUrl);
 			if (sessions.ContainsKey(sNormalized))
 			{
-				CSessionItem oItem = (CSessionItem)sessions[sNormalized];
+				CSessionItem oItem = sessions[sNormalized];
 				// The session is treated as valid for 1080 s after its last use. Each lookup
 				// within that window renews it.
 				TimeSpan delta = DateTime.Now - oItem.lastAccessed;	//ASP.NET Session timeout =  20' and we cache it as valid for 18'
