@@ -103,12 +103,12 @@ namespace galvadex.Utils
 					return;
 				}
 
-				CSessionItem msg = sessions[sNormalized];
-				if (msg.sessionId == sSessionId)
-					msg.issued = DateTime.Now;
+				CSessionItem oItem = sessions[sNormalized];
+				if (oItem.sessionId == sSessionId)
+					oItem.issued = DateTime.Now;
 				
-				msg.sessionId = sSessionId;
-				msg.lastAccessed = DateTime.Now;
+				oItem.sessionId = sSessionId;
+				oItem.lastAccessed = DateTime.Now;
 
 				return;
 			}
