@@ -8,10 +8,10 @@ namespace galvadex.Utils {
         public EMail2Track trackType;
         public EMail2TrackSubType trackSubType;
 
-        public CTracking(string sEmail, System.DateTime drRetrievedDate, EMail2Track eTrackStype, EMail2TrackSubType eTrackSubType) {
+        public CTracking(string sEmail, System.DateTime drRetrievedDate, EMail2Track eTrackType, EMail2TrackSubType eTrackSubType) {
             email = sEmail;
             retievedDate = drRetrievedDate;
-            trackType = eTrackStype;
+            trackType = eTrackType;
             trackSubType = eTrackSubType;
         }
 
@@ -35,7 +35,7 @@ namespace galvadex.Utils {
     public class CReplyTracking : CTracking {
         public string recipients;
 
-        public CReplyTracking(string sEmail, System.DateTime drRetrievedDate, EMail2Track eTrackStype, EMail2TrackSubType eTrackSubType, string sRecipients) : base(sEmail, drRetrievedDate, eTrackStype, eTrackSubType) {
+        public CReplyTracking(string sEmail, System.DateTime drRetrievedDate, EMail2Track eTrackType, EMail2TrackSubType eTrackSubType, string sRecipients) : base(sEmail, drRetrievedDate, eTrackType, eTrackSubType) {
             recipients = sRecipients;
         }
 
