@@ -49,18 +49,18 @@ namespace BasicMq
             // messages are sent again.
             Init(path);
 
-            var r1 = reader as ServerReader;
-            var w1 = writer as ServerWriter;
+            var serverReader = reader as ServerReader;
+            var serverWriter = writer as ServerWriter;
             
-            if (r1 == null || w1 == null)
+            if (serverReader == null || serverWriter == null)
             {
-                r1 = new ServerReader();
-                r1.PipeClosed += (sender, args) => PipeClosed?.Invoke(this, new EventArgs());
-                w1 = new ServerWriter();
-                this.reader = r1;
-                this.writer = w1;
-                writeHandle = w1.Run(token);
-                readHandle = r1.Run(token);
+                serverReader = new ServerReader();
+                serverReader.PipeClosed += (sender, args) => PipeClosed?.Invoke(this, new EventArgs());
+                serverWriter = new ServerWriter();
+                this.reader = serverReader;
+                this.writer = serverWriter;
+                writeHandle = serverWriter.Run(token);
+                readHandle = serverReader.Run(token);
             }
             else
             {
