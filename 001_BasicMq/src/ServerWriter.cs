@@ -53,8 +53,8 @@ namespace BasicMq
                             {
                                 try
                                 {
-                                    var a = queue.Take(token);
-                                    sw.WriteLine(a);
+                                    var line = queue.Take(token);
+                                    sw.WriteLine(line);
                                     // Where the platform can, waits until the child has read each
                                     // line before taking the next one.
                                     server.WaitForDrain();
