@@ -277,17 +277,17 @@ namespace MelraRia.ClientLib
                 );
 
             // Insert into Secondary (need to serialize first)
-            var erializedResponse = JsonConvert.SerializeObject(response);
+            var serializedResponse = JsonConvert.SerializeObject(response);
             if (EncryptionMethod != null)
             {
-                erializedResponse = EncryptionMethod(erializedResponse);
+                serializedResponse = EncryptionMethod(serializedResponse);
             }
             if (secondary != null)
             {
                 secondary.Remove(key);
                 // Disk entries get no expiration policy, so they can outlive the memory copy until
                 // removed or cleaned.
-                secondary.Add(key, erializedResponse, new CacheItemPolicy());
+                secondary.Add(key, serializedResponse, new CacheItemPolicy());
             }
         }
 
