@@ -21,8 +21,8 @@ namespace MelraRia.ClientLib
         /// </summary>
         public string GetHeader(string name)
         {
-            var flat = headers.Where(h => h.Name == name).FirstOrDefault();
-            return flat?.Value?.ToString();
+            var header = headers.Where(h => h.Name == name).FirstOrDefault();
+            return header?.Value?.ToString();
         }
 
         /// <summary>
