@@ -116,8 +116,8 @@ namespace MelraRia.ClientLib
                     return s;
                 }
 
-                var a = string.Format("{0}-{1}", binding.PortalGuid, binding.PortalUser);
-                var path = System.IO.Path.Combine(ZendaVoClient.LocalCacheRootPath, a);
+                var cacheFolderName = string.Format("{0}-{1}", binding.PortalGuid, binding.PortalUser);
+                var path = System.IO.Path.Combine(ZendaVoClient.LocalCacheRootPath, cacheFolderName);
                 var cache = new ClientCache(path);
 
 
