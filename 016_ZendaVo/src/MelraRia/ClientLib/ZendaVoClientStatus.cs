@@ -49,19 +49,19 @@ namespace MelraRia.ClientLib
             if (vers == null || vers.Length != 4)
                 return false;
 
-            int m1, m2, m3;
-            if (int.TryParse(vers[0], out m1) &&
-                int.TryParse(vers[1], out m2) &&
-                int.TryParse(vers[2], out m3))
+            int serverMajor, serverMinor, serverPatch;
+            if (int.TryParse(vers[0], out serverMajor) &&
+                int.TryParse(vers[1], out serverMinor) &&
+                int.TryParse(vers[2], out serverPatch))
             {
-                if (m1 > major)
+                if (serverMajor > major)
                     return true;
 
-                if (m1 == major && m2 > minor)
+                if (serverMajor == major && serverMinor > minor)
                     return true;
 
                 // Patch only matters when major and minor are equal.
-                if (m1 == major && m2 == minor && m3 >= patch)
+                if (serverMajor == major && serverMinor == minor && serverPatch >= patch)
                     return true;
             }
 
