@@ -48,8 +48,7 @@ namespace BasicMq
 
         public string GetPath(string id)
         {
-            var filePath = Path.Combine(path, $"{id}.txt");
-            return filePath;
+            return Path.Combine(path, $"{id}.txt");
         }
 
         public void Write(string id, string line)
