@@ -169,8 +169,7 @@ namespace MelraRia.ClientLib
             // null, so the next call pings again.
             if (PortalBuild == null)
             {
-                var pingTask = PingAsync();
-                var ping = await pingTask;
+                var ping = await PingAsync();
                 logger.Info($" - PING: {ping?.Build}");
                 PortalBuild = ping?.Build;
             }
@@ -787,8 +786,7 @@ namespace MelraRia.ClientLib
             // an error. Unparsable content gives null, which counts as success.
             try
             {
-                var errResp = JsonConvert.DeserializeObject<GenericResponse>(response.Content);
-                return errResp;
+                return JsonConvert.DeserializeObject<GenericResponse>(response.Content);
             }
             catch (Exception)
             {
@@ -834,10 +832,8 @@ namespace MelraRia.ClientLib
 
         public async Task ExecuteTaskStream<T>(IReturn<T> request, Stream outputStream, CancellationToken token)
         {
-            var client = this;
-
             var reqMethod = GetMethod(request);
-            var restRq = client.ToRequest(request, reqMethod);
+            var restRq = ToRequest(request, reqMethod);
             // The body is copied straight into outputStream in 8 KB blocks and is not buffered or
             // cached. The caller keeps ownership of the stream.
             restRq.ResponseWriter = (inputStream) =>
