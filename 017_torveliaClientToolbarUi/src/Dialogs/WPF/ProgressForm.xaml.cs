@@ -82,7 +82,7 @@ namespace torvelia.Client.ToolbarUi.Dialogs.WPF
             if (op != null) op.Wait();
         }
 
-        public static void HideAndRun33(Action action)
+        public static void HideAndRunOnFormThread(Action action)
         {
             ProgressForm f = form;
             if (f != null)
