@@ -294,7 +294,7 @@ namespace torvelia.Client.ToolbarUi.Dialogs.WPF
                     {
                         if (form != null)
                         {
-                            Action<ProgressViewModel> action2 = (model) =>
+                            Action<ProgressViewModel> showAndUpdate = (model) =>
                             {
                                 // HasReceivedUpdate is only touched on the form's thread, so the
                                 // first update shows the window exactly once.
@@ -307,7 +307,7 @@ namespace torvelia.Client.ToolbarUi.Dialogs.WPF
                                 uiAction(model);
                             };
 
-                            form.Dispatcher.Invoke(DispatcherPriority.Normal, action2, vm);
+                            form.Dispatcher.Invoke(DispatcherPriority.Normal, showAndUpdate, vm);
                         }
                     });
                     }
