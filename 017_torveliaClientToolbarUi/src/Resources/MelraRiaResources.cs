@@ -158,24 +158,24 @@ namespace torvelia.Client.ToolbarUi.Resources
             {
                 if (key.StartsWith("*"))
                 {
-                    string tmp = MelraRiaResources.Instance[key.Substring(1)];
-                    if (string.IsNullOrEmpty(tmp))
+                    string html = MelraRiaResources.Instance[key.Substring(1)];
+                    if (string.IsNullOrEmpty(html))
                     {
                         // A missing HTML string renders a visible marker in the UI and is logged.
-                        tmp = "<h1 style=\"color: #FF69B4\">!Removed!</h1>";
+                        html = "<h1 style=\"color: #FF69B4\">!Removed!</h1>";
                         logger.Error("Can't find {0} in json files.", key);
-                        return tmp;
+                        return html;
                     }
-                    if (!tmp.Contains("<body"))
+                    if (!html.Contains("<body"))
                     {
                         // Each "<br/>" is turned into a paragraph break unless the text already
                         // starts with <p>.
-                        if(!tmp.Trim().StartsWith("<p>", StringComparison.InvariantCultureIgnoreCase))
-                            tmp = "<p>" + tmp.Replace("<br/>", "</p><p>").Replace("<BR/>", "<p></p>") + "</p>";
-                        return string.Format("<html><body>{0}</body></html>", tmp);
+                        if(!html.Trim().StartsWith("<p>", StringComparison.InvariantCultureIgnoreCase))
+                            html = "<p>" + html.Replace("<br/>", "</p><p>").Replace("<BR/>", "<p></p>") + "</p>";
+                        return string.Format("<html><body>{0}</body></html>", html);
                     }
                     else
-                        return tmp;
+                        return html;
                 }
                 else if (key.StartsWith("^^")) // capitalize
                     return MelraRiaResources.Instance[key.Substring(2)].ToUpper();
