@@ -15,8 +15,7 @@ namespace torvelia.Client.ToolbarUi
     public class ProgressViewModel : ViewModelBase
     {
         /// <summary>
-        /// Declared but unused: the list methods below compare against a literal 3, so changing
-        /// this alone changes nothing.
+        /// The most entries each message list keeps.
         /// </summary>
         private const int maxMessages = 3;
 
@@ -76,7 +75,7 @@ namespace torvelia.Client.ToolbarUi
         {
             // Checks for exactly three, so this caps the list only while every add goes through
             // here; if more were added elsewhere the list would keep growing.
-            if (this.ProgressMessages.Count == 3)
+            if (this.ProgressMessages.Count == maxMessages)
             {
                 this.ProgressMessages.RemoveAt(0);
             }
@@ -111,7 +110,7 @@ namespace torvelia.Client.ToolbarUi
 
         public void PushMessage(string msg)
         {
-            if (Messages.Count == 3)
+            if (Messages.Count == maxMessages)
                 Messages.RemoveAt(0);
             Messages.Add(msg);
         }
@@ -127,7 +126,7 @@ namespace torvelia.Client.ToolbarUi
 
         public void PushSecondaryMessage(string msg)
         {
-            if (SecondaryMessages.Count == 3)
+            if (SecondaryMessages.Count == maxMessages)
                 SecondaryMessages.RemoveAt(0);
             SecondaryMessages.Add(msg);
         }
