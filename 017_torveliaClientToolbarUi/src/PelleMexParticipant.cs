@@ -161,8 +161,7 @@ namespace torvelia.Client.ToolbarUi {
         /// </summary>
         public DateTime DeletedAt {
             get {
-                var retval = this.Get(() => this.DeletedAt);
-                return retval;
+                return this.Get(() => this.DeletedAt);
             }
             set { this.Set(() => this.DeletedAt, value); }
         }
@@ -366,9 +365,7 @@ namespace torvelia.Client.ToolbarUi {
         /// </summary>
         public bool IsRetrieved {
             get {
-                var retval = this.Get(() => this.IsRetrieved);
-
-                return retval;
+                return this.Get(() => this.IsRetrieved);
             }
             set {
                 this.Set(() => this.IsRetrieved, value);
@@ -377,9 +374,7 @@ namespace torvelia.Client.ToolbarUi {
 
         public bool IsOpened {
             get {
-                var retval = this.Get(() => this.IsOpened);
-
-                return retval;
+                return this.Get(() => this.IsOpened);
             }
             set {
                 this.Set(() => this.IsOpened, value);
@@ -388,9 +383,7 @@ namespace torvelia.Client.ToolbarUi {
 
         public bool IsReplied {
             get {
-                var retval = this.Get(() => this.IsReplied);
-
-                return retval;
+                return this.Get(() => this.IsReplied);
             }
             set {
                 this.Set(() => this.IsReplied, value);
@@ -399,9 +392,7 @@ namespace torvelia.Client.ToolbarUi {
 
         public bool IsForwarded {
             get {
-                var retval = this.Get(() => this.IsForwarded);
-
-                return retval;
+                return this.Get(() => this.IsForwarded);
             }
             set {
                 this.Set(() => this.IsForwarded, value);
@@ -410,9 +401,7 @@ namespace torvelia.Client.ToolbarUi {
 
         public bool IsPrinted {
             get {
-                var retval = this.Get(() => this.IsPrinted);
-
-                return retval;
+                return this.Get(() => this.IsPrinted);
             }
             set {
                 this.Set(() => this.IsPrinted, value);
@@ -421,9 +410,7 @@ namespace torvelia.Client.ToolbarUi {
 
         public bool IsDeleted {
             get {
-                var retval = this.Get(() => this.IsDeleted);
-
-                return retval;
+                return this.Get(() => this.IsDeleted);
             }
             set {
                 this.Set(() => this.IsDeleted, value);
@@ -435,9 +422,7 @@ namespace torvelia.Client.ToolbarUi {
         /// </summary>
         public bool IsTracked {
             get {
-                var retval = this.Get(() => this.IsTracked);
-
-                return retval;
+                return this.Get(() => this.IsTracked);
             }
             set {
                 this.Set(() => this.IsTracked, value);

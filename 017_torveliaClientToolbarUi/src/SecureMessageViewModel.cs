@@ -650,8 +650,7 @@ namespace torvelia.Client.ToolbarUi
         {
             // Visible only for a default portal with FYEO enabled, while not reading, not secure,
             // and with the ESO panel expanded.
-            var v = DefaultPortalInfo != null ? DefaultPortalInfo.IsFyeoEnabled ? !IsReading ? !IsSecure ? IsESOExpanded ? Visibility.Visible : Visibility.Collapsed : Visibility.Collapsed : Visibility.Collapsed : Visibility.Collapsed : Visibility.Collapsed;
-            return v;
+            return DefaultPortalInfo != null ? DefaultPortalInfo.IsFyeoEnabled ? !IsReading ? !IsSecure ? IsESOExpanded ? Visibility.Visible : Visibility.Collapsed : Visibility.Collapsed : Visibility.Collapsed : Visibility.Collapsed : Visibility.Collapsed;
 
         }, () => IsESOExpanded, () => IsSecure, () => CanUserModifyOptions, () => DefaultPortalInfo, () => DefaultPortalInfo.IsFyeoEnabled, () => IsReading);
 
@@ -662,8 +661,7 @@ namespace torvelia.Client.ToolbarUi
             // The separator shows only when a FYEO or confidential row is visible. It stays shown
             // while details are expanded, and once collapsed it shows only if FYEO or confidential
             // is actually set.
-            var v = this.ConfidentialInfoVisibility != Visibility.Collapsed || this.FyeoInfoVisibility != Visibility.Collapsed ? !IsDetailsExpanded ? !Options.IsFYEO && !Options.IsConfidential ? Visibility.Collapsed : Visibility.Visible : Visibility.Visible : Visibility.Collapsed;
-            return v;
+            return this.ConfidentialInfoVisibility != Visibility.Collapsed || this.FyeoInfoVisibility != Visibility.Collapsed ? !IsDetailsExpanded ? !Options.IsFYEO && !Options.IsConfidential ? Visibility.Collapsed : Visibility.Visible : Visibility.Visible : Visibility.Collapsed;
         }, () => ConfidentialInfoVisibility, () => FyeoInfoVisibility, () => IsDetailsExpanded, () => Options.IsFYEO, () => Options.IsConfidential);
 
         private Visibility previousFyeoVisibility = Visibility.Collapsed;
@@ -702,8 +700,7 @@ namespace torvelia.Client.ToolbarUi
         {
             // Same rule as the basic FYEO row, but it also needs a non-null PenInfo and uses the
             // default portal's confidential flag.
-            var v = PenInfo != null ? DefaultPortalInfo != null ? DefaultPortalInfo.IsConfidentialEnabled ? !IsReading ? !IsSecure ? IsESOExpanded ? Visibility.Visible : Visibility.Collapsed : Visibility.Collapsed : Visibility.Collapsed : Visibility.Collapsed : Visibility.Collapsed : Visibility.Collapsed;
-            return v;
+            return PenInfo != null ? DefaultPortalInfo != null ? DefaultPortalInfo.IsConfidentialEnabled ? !IsReading ? !IsSecure ? IsESOExpanded ? Visibility.Visible : Visibility.Collapsed : Visibility.Collapsed : Visibility.Collapsed : Visibility.Collapsed : Visibility.Collapsed : Visibility.Collapsed;
         }, () => IsESOExpanded, () => IsSecure, () => CanUserModifyOptions, () => DefaultPortalInfo, () => DefaultPortalInfo.IsConfidentialEnabled);
 
         /// <summary>
