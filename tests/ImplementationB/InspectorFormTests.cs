@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests.ImplementationB
 {
     /// <summary>
-    /// A14: "send secure" in a compose window acts on the window's inspector form, which the module finds
+    /// "Send secure" in a compose window acts on the window's inspector form, which the module finds
     /// among the forms of its designer's inspector-pane items (GetActiveInspectorForm).
     /// </summary>
     [Collection("CConfig")]

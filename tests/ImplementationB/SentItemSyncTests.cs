@@ -13,7 +13,7 @@ using ZendaVo.Messaging.API.ServiceModel.Services;
 namespace Tests.ImplementationB
 {
     /// <summary>
-    /// A22: the sent-items sync takes a session only when its Outlook account is an Exchange (or
+    /// The sent-items sync takes a session only when its Outlook account is an Exchange (or
     /// EAS) one; the profile's account is that of its Exchange mailbox. The token is cancelled, so
     /// the sync loop that AddSession starts makes one pass and stops.
     /// </summary>
