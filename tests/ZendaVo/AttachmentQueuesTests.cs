@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using galvadex.Client.COMAddin.OL.Implementation.Utilities;
 using MelraRia.ClientLib.Attachments.Queue;
 using Microsoft.Office.Interop.Outlook;
-using Tests.ImplementationB;
+using Tests.Implementation;
 using Xunit;
 
 namespace Tests.ZendaVo

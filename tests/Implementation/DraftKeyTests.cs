@@ -4,7 +4,7 @@ using Microsoft.Office.Interop.Outlook;
 using Tests.Libs;
 using Xunit;
 
-namespace Tests.ImplementationB
+namespace Tests.Implementation
 {
     /// <summary>
     /// The draft key as ToMailItem writes it on a stand-in mail. Reading it back (FromMessage) takes

@@ -10,7 +10,7 @@ using Xunit;
 using ZendaVo.Messaging.API.ServiceModel.Entities;
 using ZendaVo.Messaging.API.ServiceModel.Services;
 
-namespace Tests.ImplementationB
+namespace Tests.Implementation
 {
     /// <summary>
     /// The sent-items sync takes a session only when its Outlook account is an Exchange (or

@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 using AddinExpress.MSO;
 using galvadex.Client.COMAddin.OL;
 
-namespace Tests.ImplementationB
+namespace Tests.Implementation
 {
     /// <summary>
     /// The add-in module as AddinModule.CurrentInstance, with only its Add-in Express base part run:

@@ -5,7 +5,7 @@ using Microsoft.Office.Interop.Outlook;
 using Tests.Libs;
 using Xunit;
 
-namespace Tests.ImplementationB
+namespace Tests.Implementation
 {
     /// <summary>
     /// "Send secure" in a compose window acts on the window's inspector form, which the module finds

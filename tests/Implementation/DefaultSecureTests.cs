@@ -9,7 +9,7 @@ using ZendaVo.Messaging.API.ServiceModel.Entities;
 using ZendaVo.Messaging.API.ServiceModel.Services;
 using static galvadex.Client.COMAddin.OL.Implementation.Features.DefaultSecure;
 
-namespace Tests.ImplementationB
+namespace Tests.Implementation
 {
     /// <summary>
     /// The default-secure checks CheckDefaultSecure runs before a send, on a stand-in mail. Only the

@@ -10,7 +10,7 @@ using Microsoft.Win32;
 using Tests.Libs;
 using Xunit;
 
-namespace Tests.ImplementationB
+namespace Tests.Implementation
 {
     /// <summary>
     /// The resolver chain the add-in builds (AddressResolver.CreateInstance) over the Outlook and
@@ -28,7 +28,7 @@ namespace Tests.ImplementationB
         public AddressResolverTests()
         {
             LibsLog.UseTempFolder();
-            CRegistry.productName = "Tests.ImplementationB " + Guid.NewGuid().ToString("N");
+            CRegistry.productName = "Tests.Implementation " + Guid.NewGuid().ToString("N");
             CRegistry.CreateCUKey();
             AddinModuleWithoutWpf.Create(outlook);
             chain = AddressResolver.CreateInstance(outlook.Version.Split('.').Select(int.Parse).First());

@@ -13,7 +13,7 @@ using ZendaVo.Messaging.API.ServiceModel.Entities;
 using ZendaVo.Messaging.API.ServiceModel.Services;
 using Binding = Tests.ZendaVo.ServerClientTests.Binding;
 
-namespace Tests.ImplementationB
+namespace Tests.Implementation
 {
     /// <summary>
     /// The portal's branding icons as the add-in loads them at start: the Branding of the service settings, then
