@@ -32,15 +32,11 @@ public static class WindowTools {
         if (explorerOrInspector is IOleWindow) {
           IntPtr hwnd = IntPtr.Zero;
           IOleWindow oleWindow = explorerOrInspector as IOleWindow;
-          try {
-            oleWindow.GetWindow(out hwnd);
-            if (hwnd != IntPtr.Zero)
-              return hwnd;
-            else
-              return IntPtr.Zero;
-          }
-          finally {
-          }
+          oleWindow.GetWindow(out hwnd);
+          if (hwnd != IntPtr.Zero)
+            return hwnd;
+          else
+            return IntPtr.Zero;
         }
       }
       catch (System.Exception) {

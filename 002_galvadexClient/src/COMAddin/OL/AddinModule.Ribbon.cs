@@ -247,18 +247,12 @@ namespace galvadex.Client.COMAddin.OL
                 {
                     IntPtr wnd = IntPtr.Zero;
                     var oleWin = explorerOrInspector as IOleWindow;
-                    try
+                    oleWin.GetWindow(out wnd);
+                    if (wnd != IntPtr.Zero)
                     {
-                        oleWin.GetWindow(out wnd);
-                        if (wnd != IntPtr.Zero)
-                        {
-                            // ToInt32 narrows the handle to 32 bits, which is the width
-                            // GetActiveExplorerHandle hands back to its callers.
-                            return wnd.ToInt32();
-                        }
-                    }
-                    finally
-                    {
+                        // ToInt32 narrows the handle to 32 bits, which is the width
+                        // GetActiveExplorerHandle hands back to its callers.
+                        return wnd.ToInt32();
                     }
                 }
             }
