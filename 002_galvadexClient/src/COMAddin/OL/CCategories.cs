@@ -69,9 +69,9 @@ namespace galvadex.Client.COMAddin.OL
 
                     return false;
                 }
-                catch (System.Exception huh)
+                catch (System.Exception ex)
                 {
-                    logger.Info(huh, nameof(AddCategoryIfMissing_Late), "Cannot add category due to exception. Ignoring error.");
+                    logger.Info(ex, nameof(AddCategoryIfMissing_Late), "Cannot add category due to exception. Ignoring error.");
                     return false;
                 }
             }

@@ -356,9 +356,9 @@ sheet.insertRule(""#liteButton { display: none; }"", 0);
                             ViewModel.SessionToken = null;
                         }
                     }
-                    catch (Exception tje)
+                    catch (Exception ex)
                     {
-                        logger.Error(tje, "Not able to parse response.");
+                        logger.Error(ex, "Not able to parse response.");
                     }
                 }
             }
