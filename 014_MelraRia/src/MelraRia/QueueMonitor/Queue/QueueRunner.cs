@@ -100,7 +100,7 @@ namespace MelraRia.QueueMonitor.Queue
                     {
                         if (clientCommand.UploadFile != null)
                         {
-                            var ufBytes = clientCommand.UploadFile.UploadFile?.Data;
+                            var uploadFileData = clientCommand.UploadFile.UploadFile?.Data;
 
                             MelraRiaAttachment sma = null;
 
@@ -110,7 +110,7 @@ namespace MelraRia.QueueMonitor.Queue
                                 {
                                     case AttachmentQueueCommand.Upload:
                                         {
-                                            sma = ufBytes.Deserialize<MelraRiaAttachment>();
+                                            sma = uploadFileData.Deserialize<MelraRiaAttachment>();
 
                                             logger.Info(string.Format("Received upload file request for file {0}", sma.FileName));
                                             // Marked in progress before the duplicate and
@@ -262,7 +262,7 @@ namespace MelraRia.QueueMonitor.Queue
 
                                     case AttachmentQueueCommand.Cancel:
                                         {
-                                            sma = ufBytes.Deserialize<MelraRiaAttachment>();
+                                            sma = uploadFileData.Deserialize<MelraRiaAttachment>();
 
                                             // Recorded before cancelling, so any later Upload
                                             // command for this GUID is refused even if it is
