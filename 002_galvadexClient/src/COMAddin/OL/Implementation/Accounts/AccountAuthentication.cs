@@ -1168,10 +1168,10 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
 
             if (unblockEvent.Task.IsCompleted)
             {
-                // The window login runs off the calling context; success means a binding was saved
-                // and returned.
+                // The window login runs on the Outlook UI thread, where its window can be created;
+                // success means a binding was saved and returned.
                 var unblocked =
-                    await Task.Run(async delegate
+                    await await AddinModule.CurrentInstance.Runner.RunInUIThread(async delegate
                     {
                         logger.Debug("User chose to unblock account. Loading auth-ui.");
 
