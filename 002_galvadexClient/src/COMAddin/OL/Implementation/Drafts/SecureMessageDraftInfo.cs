@@ -110,14 +110,15 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Drafts
             else
             {
                 // PenInfo is set on the UI thread. RetrievePortalInfo reads m.PenInfo, so the
-                // await must finish before that call.
+                // await must finish before that call. Without a binding the pen info stays empty,
+                // and RetrievePortalInfo returns at once.
                 await AddinModule.CurrentInstance.Runner.RunInUIThreadAsync(() =>
                 {
 
                     m.PenInfo = new PenInformation
                     {
-                        AccountEmailAddress = binding.PortalUser,
-                        PenGuid = binding.PortalGuid.ToString("D"),
+                        AccountEmailAddress = binding?.PortalUser,
+                        PenGuid = binding?.PortalGuid.ToString("D"),
                         Binding = binding
                     };
                 });
