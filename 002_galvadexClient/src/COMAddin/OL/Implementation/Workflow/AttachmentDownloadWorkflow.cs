@@ -215,6 +215,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Workflow
                     CLog.FlushLog();
 
                     var monitor = new DownloadMonitor();
+                    AsyncCompletedEventArgs partResult = null;
                     monitor.Progress += (sender, e) =>
                     {
                         // totalChunkBytes is zero only before the first progress event of a part,
@@ -246,12 +247,19 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Workflow
                         // part starts a new offset.
                         allItems.currentBytes = allItems.startChunkBytes + allItems.totalChunkBytes;
                         allItems.totalChunkBytes = 0;
+                        partResult = args;
                         CLog.Log("Did something...");
                     };
                     CHttpPostRequest.DownloadFileAsync(sDownloadUrl, sPartFileName, monitor);
                     // Blocks until the part finishes, so parts and files download one after
                     // another.
                     monitor.Run().Wait();
+                    // A failed or cancelled part ends the download, so its missing or partial
+                    // file is never returned as a downloaded part.
+                    if (partResult.Cancelled)
+                        throw new OperationCanceledException();
+                    if (partResult.Error != null)
+                        throw partResult.Error;
                 }
                 retVal.Add(partFiles.ToArray());
             }
