@@ -118,6 +118,13 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Workflow
                 }
                 throw;
             }
+            finally
+            {
+                // Raised once the download has ended, whether it succeeded or failed, before the
+                // result or the error reaches the caller.
+                if (Completed != null)
+                    Completed(this, new EventArgs());
+            }
         }
 
         private async Task<CResponseServiceMessage> GetSessionKey()
@@ -263,10 +270,6 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Workflow
                 }
                 retVal.Add(partFiles.ToArray());
             }
-            // Raised on the downloading thread, after all files but before the result reaches the
-            // caller.
-            if (Completed != null)
-                Completed(this, new EventArgs());
             return retVal;
         }
         /// <summary>
