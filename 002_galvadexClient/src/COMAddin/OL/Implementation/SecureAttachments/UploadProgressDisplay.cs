@@ -52,12 +52,12 @@ namespace galvadex.Client.COMAddin.OL.Implementation.SecureAttachments
 			{
 				foreach( MailAttachment attachment in attachments )
 				{
-						attachment.AttachmentStatus = AttachmentStatusEnum.Processing;
-						attachment.IsUploading = true;
 					// Only forward progress is applied, so late or out-of-order reports cannot
-					// move the counter back.
+					// move the counter or the status back.
 					if( bytesUploaded > attachment.BytesUploaded )
 					{
+						attachment.AttachmentStatus = AttachmentStatusEnum.Processing;
+						attachment.IsUploading = true;
 						attachment.BytesUploaded = bytesUploaded;
 
 						// Reaching or passing Size completes the upload and sets the status to

@@ -92,11 +92,11 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Sending
 						{
 							foreach (MailAttachment att in attachments)
 							{
-								att.IsUploading = true;
 								//the file has uploaded more than one byte, which is more than where we calculated
 								//because of message encryption
 								if (item.Position - 1 > att.BytesUploaded)
 								{
+									att.IsUploading = true;
 									att.BytesUploaded = item.Position;
 									// Completion is marked once the reported position reaches
 									// or passes the size.

@@ -188,13 +188,13 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Utilities
                                 var foundAttachment = false;
                                 foreach (var a in attachments)
                                 {
-                                    a.AttachmentStatus = ZendaVo.Messaging.API.ServiceModel.Enumerations.AttachmentStatusEnum.Uploading;
-                                    a.IsUploading = true;
                                     logger.Info(string.Format("MSG {0} - Uploading.", msg.Id));
                                     // Progress only moves forward; older or repeated reports that
                                     // are not larger are logged and ignored.
                                     if (cmd.ShowProgress.BytesUploaded > a.BytesUploaded)
                                     {
+                                        a.AttachmentStatus = ZendaVo.Messaging.API.ServiceModel.Enumerations.AttachmentStatusEnum.Uploading;
+                                        a.IsUploading = true;
                                         a.BytesUploaded = cmd.ShowProgress.BytesUploaded;
                                         logger.Info(string.Format("MSG {0} - Bytes Uploaded: {1}.", msg.Id, a.BytesUploaded));
                                         // Reaching or passing the known size marks the upload
