@@ -1,6 +1,8 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using galvadex.Utils;
 using Server;
 using Xunit;
@@ -71,6 +73,25 @@ namespace Tests.Libs
             Assert.Equal(Description, Received().Fields["desc"]);
             Assert.Equal("tx-2", Received().Fields["txid"]);
             Assert.Equal(new byte[] { (byte)'P', (byte)'K' }, Received().File.Take(2));
+        }
+
+        [Fact]
+        public void LegacyBufferUploadTellsTheMonitorItEnded()
+        {
+            var request = new Legacy.CEncoding();
+            request.SetValue("str-fileName", "part.001");
+            var monitor = new EndMonitor();
+
+            Assert.True(Legacy.CHttpPostRequest.UploadFileAsync(server.SupportUrl, request, new byte[] { 1, 2, 3 }, monitor));
+
+            Assert.True(monitor.Ended.Wait(TimeSpan.FromSeconds(10)));
+        }
+
+        private class EndMonitor : Legacy.CHttpPostRequest.CProgressMonitor
+        {
+            public readonly ManualResetEventSlim Ended = new ManualResetEventSlim();
+
+            public override void OnUploadFileCompleted(object sender, AsyncCompletedEventArgs e) => Ended.Set();
         }
     }
 }

@@ -194,7 +194,7 @@ namespace galvadex.Client.COMAddin.OL.Legacy
             public virtual void OnDownloadFileCompleted(object sender, AsyncCompletedEventArgs e) {
                 logger.Info(String.Format("OnDownloadFileCompleted :: Action completed. Cancelled? {0}. Error(ex)? {1}", e.Cancelled, (e.Error != null)));
             }
-            public virtual void OnUploadFileCompleted(object sender, UploadFileCompletedEventArgs e) {
+            public virtual void OnUploadFileCompleted(object sender, AsyncCompletedEventArgs e) {
                 logger.Info(String.Format("OnUploadFileCompleted :: Action completed. Cancelled? {0}. Error(ex)? {1}", e.Cancelled, (e.Error != null)));
             }
             public virtual void OnUploadProgressChanged(object sender, UploadProgressChangedEventArgs e) {
@@ -418,7 +418,7 @@ namespace galvadex.Client.COMAddin.OL.Legacy
                 wc = new WebClient();
                 wc.Headers.Add("encodedData", CHttpPostRequest.HtmlEncode(encRequest.Encode()));
                 wc.UploadProgressChanged += new System.Net.UploadProgressChangedEventHandler(monitor.OnUploadProgressChanged);
-                wc.UploadFileCompleted += new System.Net.UploadFileCompletedEventHandler(monitor.OnUploadFileCompleted);
+                wc.UploadDataCompleted += new System.Net.UploadDataCompletedEventHandler(monitor.OnUploadFileCompleted);
 
                 monitor.webClient = wc;
                 wc.UploadDataAsync(
