@@ -422,7 +422,7 @@ namespace galvadex.Utils.Deprecated
             {
             }
 
-            public virtual void OnUploadFileCompleted(object sender, UploadFileCompletedEventArgs e)
+            public virtual void OnUploadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
             {
             }
 
@@ -616,7 +616,7 @@ namespace galvadex.Utils.Deprecated
                 wc.Headers.Add("encodedData", HtmlEncode(encRequest.Encode()));
 
                 wc.UploadProgressChanged += new UploadProgressChangedEventHandler(monitor.OnUploadProgressChanged);
-                wc.UploadFileCompleted += new UploadFileCompletedEventHandler(monitor.OnUploadFileCompleted);
+                wc.UploadDataCompleted += new UploadDataCompletedEventHandler(monitor.OnUploadFileCompleted);
                 monitor.webClient = wc;
                 wc.UploadDataAsync(new Uri(sURL, UriKind.Absolute), "POST", buffer);
                 return true;

@@ -561,7 +561,7 @@ namespace galvadex.Client.API.Deprecated
             /// The base handler runs first; cancellation and any exception both end in
             /// CancelUploads.
             /// </summary>
-            public override void OnUploadFileCompleted(object sender, UploadFileCompletedEventArgs e)
+            public override void OnUploadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
             {
                 base.OnUploadFileCompleted(sender, e);
 
