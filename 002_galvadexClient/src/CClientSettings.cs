@@ -575,10 +575,6 @@ namespace galvadex.Client
             if (sSettingsData == null || sSettingsData.Length == 0)
                 return;
 
-            // _encData is replaced before the input is parsed, so if parsing fails the catch below
-            // returns with an empty store. Every default set by the constructor is lost and only
-            // keys read later are present.
-            _encData = new COMAddin.OL.Legacy.CEncoding();
             COMAddin.OL.Legacy.CEncoding encTemp = null;
             try
             {
@@ -586,10 +582,14 @@ namespace galvadex.Client
             }
             catch (Exception)
             {
-                // A parse failure is swallowed and never reported. The object is left holding the
-                // empty store created above, not the previous settings.
+                // A parse failure is swallowed and never reported. The object keeps its current
+                // store: the constructor defaults or the previous settings.
                 return;
             }
+
+            // _encData is replaced only once the input has parsed, and then holds only the keys
+            // read below.
+            _encData = new COMAddin.OL.Legacy.CEncoding();
 
             // get all data that exist
 
@@ -744,8 +744,8 @@ namespace galvadex.Client
         }
 
         /// <summary>
-        /// Initialize goes through ImportData, so it keeps only the known keys and can leave an
-        /// empty store on bad input. It does not use Load.
+        /// Initialize goes through ImportData, so it keeps only the known keys and keeps the current
+        /// store on bad input. It does not use Load.
         /// </summary>
         public void Initialize(String sData)
         {

@@ -18,5 +18,17 @@ namespace Tests.Root
             Assert.Equal(EFirstActionTutorial.fatSelSelretec | EFirstActionTutorial.fatOpenSelretec, copy.firstActionsFlags);
             Assert.Equal(EFirstActionTutorial.fatSelSelretec, source.firstActionsFlags);
         }
+
+        [Fact]
+        public void CutSettingsTextKeepsTheDefaults()
+        {
+            var settings = new CClientSettings();
+            string text = settings.ReturnData();
+
+            settings.Initialize(text.Substring(0, text.Length / 2));
+
+            Assert.True(settings.autoConvertE2IM);
+            Assert.True(settings.useQueueMonitor);
+        }
     }
 }
