@@ -41,6 +41,19 @@ namespace Tests.Libs
         }
 
         [Fact]
+        public void MergeFailsOnAPartItCannotRead()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "doc.00001"), "new ");
+            File.WriteAllText(Path.Combine(folder, "doc.00002"), "text");
+
+            using (new FileStream(Path.Combine(folder, "doc.00002"), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                Assert.ThrowsAny<IOException>(() => CfsHelper.MergeFiles(2, folder, "doc", Path.Combine(folder, "doc.txt"), 5, false));
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
         public void UploadSendsTheRestOfTheFileAsLastChunk()
         {
             string file = Path.GetTempFileName();

@@ -213,6 +213,7 @@ namespace galvadex.Client.COMAddin.OL.Legacy.Utils
 					catch (Exception ex)
 					{
                         logger.Info(ex);
+                        throw;
 					}
 					finally
 					{
@@ -223,6 +224,7 @@ namespace galvadex.Client.COMAddin.OL.Legacy.Utils
 			catch (Exception ex)
 			{
                 logger.Info(ex);
+                throw;
 			}
 			finally
 			{
