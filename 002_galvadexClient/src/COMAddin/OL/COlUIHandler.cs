@@ -210,6 +210,7 @@ namespace galvadex.Client.COMAddin.OL
                     if (!ForceSendSecure.CheckForceSendSecure(vm, ref keepOpen))
                     {
                         e.Cancel = true;
+                        return;
                     }
 
                     // The ForceSendSecure stuff may enforce a message to be secure
