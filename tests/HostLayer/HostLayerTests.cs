@@ -2,10 +2,13 @@ using System.IO;
 using System.Linq;
 using AddinExpress.MSO;
 using Microsoft.Office.Interop.Outlook;
+using galvadex.Client;
 using galvadex.Client.COMAddin;
 using galvadex.Client.COMAddin.OL;
 using galvadex.Client.COMAddin.OL.Implementation;
 using galvadex.Client.COMAddin.OL.Implementation.Sending;
+using galvadex.Client.COMAddin.OL.Legacy;
+using galvadex.Client.COMAddin.OL.Legacy.Messaging;
 using Xunit;
 
 namespace Tests.HostLayer
@@ -68,6 +71,18 @@ namespace Tests.HostLayer
             {
                 COlState.email2Loaded = false;
             }
+        }
+
+        [Fact]
+        public void UpdateMailItemContent_writes_the_IM_body_of_a_message_that_cannot_be_embedded()
+        {
+            var mail = NewMail(StartOutlook());
+            var key = new CMessageKey("https://pen.mail.example", System.Guid.NewGuid().ToString(), System.Guid.NewGuid().ToString(), 7, 0, "sender@mail.example");
+            var selretecItem = new CE2mItem(key, "", Ee2mRetrievalStatus.rsHidden) { imBody = "<html><body>notice</body></html>", imBodyFormat = EMail2Format.mfHtml };
+
+            COlUIHandler.UpdateMailItemContent(mail, selretecItem, COlUIHandler.EContentType.RetrievalStatus);
+
+            Assert.StartsWith("<html><body>notice\r\n<!--\r\n" + CE2mItem.MESSAGE_KEY_START, mail.HTMLBody);
         }
 
         [Fact]

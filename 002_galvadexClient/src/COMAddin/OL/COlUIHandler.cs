@@ -1239,6 +1239,7 @@ namespace galvadex.Client.COMAddin.OL
 					else if (!selretecItem.isFYEO && selretecItem.containsIMBody)
 					{
 						// If it can't be stored in the original message that Outlook stores, then get the IM version
+						eFormat = COlUtils.Email2ToOutlookFormat(selretecItem.imBodyFormat);
 						sContent = selretecItem.UpdateContentSignature(selretecItem.imBody, eFormat);
 					}
 					else
