@@ -1,6 +1,7 @@
 using System;
 using galvadex.Utils;
 using Xunit;
+using ErrorCodes = MelraRia.Common.ErrorCodes.ErrorCodes;
 using EMail2Service = galvadex.Client.COMAddin.OL.Legacy.EMail2Service;
 
 namespace Tests.Libs
@@ -73,6 +74,13 @@ namespace Tests.Libs
             var reply = new CResponseServiceMessage(EMail2Service.smLogin, 20, "password protected", "5.1.0.0");
 
             Assert.Equal(20, new CResponseServiceMessage(reply.Encode()).originalErrCode);
+        }
+
+        [Fact]
+        public void AliasAddAndRemoveFailuresLookUpTheirOwnDescriptions()
+        {
+            Assert.Equal("Email Alias add failed", ErrorCodes.GetErrorDescription(ErrorCodes.EmailAliasAddFailed));
+            Assert.Equal("Email Alias remove failed", ErrorCodes.GetErrorDescription(ErrorCodes.EmailAliasRemoveFailed));
         }
 
         [Fact]

@@ -60,12 +60,8 @@ namespace MelraRia.Common.ErrorCodes
         public const int EmailAliasAddDenied = 1043;
         [Description("Email Alias add failed")]
         public const int EmailAliasAddFailed = 1044;
-        /// <summary>
-        /// This field has the same number as EmailAliasAddFailed. Looking up 1044 gives the
-        /// description of whichever of the two fields reflection lists first.
-        /// </summary>
         [Description("Email Alias remove failed")]
-        public const int EmailAliasRemoveFailed = 1044;
+        public const int EmailAliasRemoveFailed = 1048;
         [Description("Email Alias already exists")]
         public const int EmailAliasAlreadyExists = 1045;
         [Description("Email Alias does not exist")]
