@@ -55,6 +55,12 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Activations
 						// X-Headers, not from the binding.
 						await Messages.MessageRetriever.RetrieveAll(message.XHeaders["X-Secure-Message-PortalUser"], message.XHeaders["X-Secure-Message-PortalId"]);
 					}
+					else if(await Accounts.AccountAuthentication.AuthenticateUser(message, binding, message.Token))
+					{
+						// The user has logged in manually on the login page; the messages are
+						// retrieved again as after the refresh above.
+						await Messages.MessageRetriever.RetrieveAll(message.XHeaders["X-Secure-Message-PortalUser"], message.XHeaders["X-Secure-Message-PortalId"]);
+					}
 				}
 			}
 		}
