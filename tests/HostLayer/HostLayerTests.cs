@@ -86,6 +86,19 @@ namespace Tests.HostLayer
         }
 
         [Fact]
+        public void UpdateMailItemContent_writes_retrieved_HTML_content_as_HTML()
+        {
+            var mail = NewMail(StartOutlook());
+            var key = new CMessageKey("https://pen.mail.example", System.Guid.NewGuid().ToString(), System.Guid.NewGuid().ToString(), 7, 0, "sender@mail.example");
+            var selretecItem = new CE2mItem(key, "", Ee2mRetrievalStatus.rsRetrieved) { msgBody = "<html><body>secret</body></html>" };
+
+            COlUIHandler.UpdateMailItemContent(mail, selretecItem, COlUIHandler.EContentType.ForceSecureContent);
+
+            Assert.Equal(OlBodyFormat.olFormatHTML, mail.BodyFormat);
+            Assert.StartsWith("<html><body>secret\r\n<!--\r\n", mail.HTMLBody);
+        }
+
+        [Fact]
         public void Collection_creates_and_activates_a_handler_for_a_newly_opened_inspector()
         {
             var app = StartOutlook();

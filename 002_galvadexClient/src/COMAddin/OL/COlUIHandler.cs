@@ -1270,7 +1270,7 @@ namespace galvadex.Client.COMAddin.OL
 			if (eFormat == 0) return;
 
 			// IT-1939
-			if (selretecItem.imBodyFormat == Legacy.Messaging.EMail2Format.mfHtml)
+			if (eFormat == OlBodyFormat.olFormatHTML)
 			{
 				COlUtils.SetMailFormat(e1mItem, OlBodyFormat.olFormatHTML);
 				e1mItem.HTMLBody = sContent;
