@@ -210,6 +210,7 @@ namespace galvadex.Client.COMAddin.OL
                     if (!ForceSendSecure.CheckForceSendSecure(vm, ref keepOpen))
                     {
                         e.Cancel = true;
+                        return;
                     }
 
                     // The ForceSendSecure stuff may enforce a message to be secure
@@ -1238,6 +1239,7 @@ namespace galvadex.Client.COMAddin.OL
 					else if (!selretecItem.isFYEO && selretecItem.containsIMBody)
 					{
 						// If it can't be stored in the original message that Outlook stores, then get the IM version
+						eFormat = COlUtils.Email2ToOutlookFormat(selretecItem.imBodyFormat);
 						sContent = selretecItem.UpdateContentSignature(selretecItem.imBody, eFormat);
 					}
 					else
@@ -1268,7 +1270,7 @@ namespace galvadex.Client.COMAddin.OL
 			if (eFormat == 0) return;
 
 			// IT-1939
-			if (selretecItem.imBodyFormat == Legacy.Messaging.EMail2Format.mfHtml)
+			if (eFormat == OlBodyFormat.olFormatHTML)
 			{
 				COlUtils.SetMailFormat(e1mItem, OlBodyFormat.olFormatHTML);
 				e1mItem.HTMLBody = sContent;
