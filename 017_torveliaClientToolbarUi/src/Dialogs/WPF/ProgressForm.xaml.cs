@@ -32,7 +32,7 @@ namespace torvelia.Client.ToolbarUi.Dialogs.WPF
 
         public bool IsCancelled { get; set; }
 
-        static Mutex formMutex = new Mutex(); // allow only one progress form to be opened at a time
+        static SemaphoreSlim formMutex = new SemaphoreSlim(1, 1); // allow only one progress form to be opened at a time; StartAsync may release it on another thread
         Mutex closeOrHideMutex = new Mutex(); // protects showing and closing of forms
         private bool HasReceivedUpdate;
         ManualResetEventSlim formOpen = new ManualResetEventSlim();
@@ -170,7 +170,7 @@ namespace torvelia.Client.ToolbarUi.Dialogs.WPF
         {
             try
             {
-                if (formMutex.WaitOne())
+                if (formMutex.Wait(Timeout.Infinite))
                 {
                     var ev = new ManualResetEventSlim(false);
                     ProgressViewModel vm = new ProgressViewModel();
@@ -234,7 +234,7 @@ namespace torvelia.Client.ToolbarUi.Dialogs.WPF
             }
             finally
             {
-                formMutex.ReleaseMutex();
+                formMutex.Release();
             }
         }
 
@@ -252,7 +252,7 @@ namespace torvelia.Client.ToolbarUi.Dialogs.WPF
         {
             try
             {
-                if (formMutex.WaitOne())
+                if (formMutex.Wait(Timeout.Infinite))
                 {
                     var ev = new ManualResetEventSlim(false);
                     ProgressViewModel vm = new ProgressViewModel();
@@ -319,7 +319,7 @@ namespace torvelia.Client.ToolbarUi.Dialogs.WPF
             }
             finally
             {
-                formMutex.ReleaseMutex();
+                formMutex.Release();
             }
         }
 
