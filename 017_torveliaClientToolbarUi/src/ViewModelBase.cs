@@ -146,7 +146,11 @@ namespace torvelia.Client.ToolbarUi {
         public void EchoTo(ViewModelBase other) {
             this.PropertyChanged += (sender, args) => {
                 object value = null;
-                if (values.TryGetValue(args.PropertyName, out value)) {
+                bool stored;
+                lock (values) {
+                    stored = values.TryGetValue(args.PropertyName, out value);
+                }
+                if (stored) {
                     other.Set(value, args.PropertyName);
                 }
             };
@@ -245,10 +249,12 @@ namespace torvelia.Client.ToolbarUi {
         protected T Get<T>(T defaultValue = default(T), [CallerMemberName] string memberName = null) {
             object value;
             T val;
-            if (this.values.TryGetValue(memberName, out value)) {
-                val = (T) value;
-            } else {
-                val = defaultValue;
+            lock (values) {
+                if (this.values.TryGetValue(memberName, out value)) {
+                    val = (T) value;
+                } else {
+                    val = defaultValue;
+                }
             }
 
             return val;
@@ -319,7 +325,10 @@ namespace torvelia.Client.ToolbarUi {
                         () => {
                             var newValue = calculation();
                             object oldVal = default(T);
-                            bool addRemove = values.TryGetValue(memberName, out oldVal) == false;
+                            bool addRemove;
+                            lock (values) {
+                                addRemove = values.TryGetValue(memberName, out oldVal) == false;
+                            }
                             T oldValue = default(T);
                             try {
                                 // If the stored value cannot be cast to T, the comparison falls
@@ -335,7 +344,9 @@ namespace torvelia.Client.ToolbarUi {
                             }
                             // The result is stored after the notice, so a same-thread handler that
                             // reads values directly, as EchoTo does, sees the previous result.
-                            values[memberName] = newValue;
+                            lock (values) {
+                                values[memberName] = newValue;
+                            }
                         }); 
                 }
 
@@ -375,10 +386,12 @@ namespace torvelia.Client.ToolbarUi {
                 }
 
                 object existingValue = null;
-                this.values.TryGetValue(memberName, out existingValue);
+                lock (values) {
+                    this.values.TryGetValue(memberName, out existingValue);
+                    this.values[memberName] = value;
+                }
                 var existingViewModel = existingValue as ViewModelBase;
 
-                this.values[memberName] = value;
                 if (existingViewModel != null) {
                     // Only this name is removed, so a model also held under another name stays
                     // attached.
@@ -433,7 +446,9 @@ namespace torvelia.Client.ToolbarUi {
                 }
             }
 
-            this.values[memberName] = value;
+            lock (values) {
+                this.values[memberName] = value;
+            }
 
             this.RaisePropertyChangedEvent(memberName);
             if (value != null && value is ViewModelBase) {
@@ -540,7 +555,9 @@ namespace torvelia.Client.ToolbarUi {
         /// True once any value is stored, even null.
         /// </summary>
         protected bool Has([CallerMemberName] string memberName = null) {
-            return this.values.ContainsKey(memberName);
+            lock (values) {
+                return this.values.ContainsKey(memberName);
+            }
         }
 
         public T Get<T>(Expression<Func<T>> expr, T defaultValue = default(T)) {
@@ -548,10 +565,12 @@ namespace torvelia.Client.ToolbarUi {
 
             object value;
             T val;
-            if (this.values.TryGetValue(keyName, out value)) {
-                val = (T) value;
-            } else {
-                val = defaultValue;
+            lock (values) {
+                if (this.values.TryGetValue(keyName, out value)) {
+                    val = (T) value;
+                } else {
+                    val = defaultValue;
+                }
             }
 
             return val;
@@ -664,7 +683,11 @@ namespace torvelia.Client.ToolbarUi {
         /// previews and read-only check apply.
         /// </summary>
         private static object CopyTo(ViewModelBase obj, ViewModelBase copy, bool onlyIfMissing = false) {
-            foreach (var origKV in obj.values.ToList()) {
+            List<KeyValuePair<string, object>> pairs;
+            lock (obj.values) {
+                pairs = obj.values.ToList();
+            }
+            foreach (var origKV in pairs) {
                 var value = origKV.Value;
                 if (value != null) {
                     var valueType = value.GetType();
@@ -672,7 +695,10 @@ namespace torvelia.Client.ToolbarUi {
                     var vmBaseValue = value as ViewModelBase;
 
                     if (listValue != null) {
-                        var copiedList = copy.values[origKV.Key] as System.Collections.IList;
+                        System.Collections.IList copiedList;
+                        lock (copy.values) {
+                            copiedList = copy.values[origKV.Key] as System.Collections.IList;
+                        }
                         copiedList.Clear();
                         foreach (var item in listValue) {
                             if (item is ViewModelBase) {

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using torvelia.Client.ToolbarUi;
 using torvelia.Client.ToolbarUi.Resources;
 using torvelia.Client.ToolbarUi.ViewModels;
@@ -34,6 +36,28 @@ namespace Tests.ToolbarUi
             vm.B = 3;
             Assert.Equal(5, vm.Sum);
             Assert.Equal(new[] { "A", "Sum", "B", "Sum" }, raised);
+        }
+
+        private class Bag : ViewModelBase
+        {
+            public void Put(string name, object value) => Set(value, name);
+            public object Read(string name) => Get((object)null, name);
+        }
+
+        [Fact]
+        public async Task WorkerThreadSets_WhileAnotherThreadReads_LoseNoValue()
+        {
+            var misses = 0;
+            for (var round = 0; round < 200; round++)
+            {
+                var vm = new Bag();
+                vm.Put("Title", "kept");
+                var worker = Task.Run(() => { for (var i = 0; i < 1000; i++) vm.Put("P" + i, i); });
+                while (!worker.IsCompleted) if (!"kept".Equals(vm.Read("Title"))) misses++;
+                await worker;
+                misses += Enumerable.Range(0, 1000).Count(i => !i.Equals(vm.Read("P" + i)));
+            }
+            Assert.Equal(0, misses);
         }
 
         [Fact]
