@@ -313,8 +313,8 @@ namespace torvelia.Client.ToolbarUi {
 
         /// <summary>
         /// On the first call per member name, this registers one reaction per dependency. Each
-        /// reaction recomputes, raises this member when the result differs from the stored one or
-        /// none was stored yet, then stores it. Every call returns a fresh calculation, not the
+        /// reaction recomputes, stores the result, then raises this member when it differs from the
+        /// one stored before or none was stored yet. Every call returns a fresh calculation, not the
         /// stored value.
         /// </summary>
         protected T Get<T>(Func<T> calculation, Expression<Func<object>>[] dependentProperties, [CallerMemberName] string memberName = null) {
@@ -326,8 +326,11 @@ namespace torvelia.Client.ToolbarUi {
                             var newValue = calculation();
                             object oldVal = default(T);
                             bool addRemove;
+                            // The result is stored before the notice, so a handler that reads
+                            // values directly, as EchoTo does, sees the new result.
                             lock (values) {
                                 addRemove = values.TryGetValue(memberName, out oldVal) == false;
+                                values[memberName] = newValue;
                             }
                             T oldValue = default(T);
                             try {
@@ -341,11 +344,6 @@ namespace torvelia.Client.ToolbarUi {
 
                             if (!EqualityComparer<T>.Default.Equals(newValue, oldValue) || addRemove) {
                                 RaisePropertyChangedEvent(memberName, false);
-                            }
-                            // The result is stored after the notice, so a same-thread handler that
-                            // reads values directly, as EchoTo does, sees the previous result.
-                            lock (values) {
-                                values[memberName] = newValue;
                             }
                         }); 
                 }

@@ -38,6 +38,19 @@ namespace Tests.ToolbarUi
             Assert.Equal(new[] { "A", "Sum", "B", "Sum" }, raised);
         }
 
+        [Fact]
+        public void CalculatedProperty_EchoesItsNewResult()
+        {
+            var vm = new Sample();
+            var echo = new Bag();
+            vm.EchoTo(echo);
+            Assert.Equal(0, vm.Sum);
+            vm.A = 2;
+            Assert.Equal(2, echo.Read("Sum"));
+            vm.B = 3;
+            Assert.Equal(5, echo.Read("Sum"));
+        }
+
         private class Bag : ViewModelBase
         {
             public void Put(string name, object value) => Set(value, name);
