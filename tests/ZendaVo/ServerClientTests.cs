@@ -162,6 +162,16 @@ namespace Tests.ZendaVo
         }
 
         [Fact]
+        public async Task VersionCheckRanksTheServersBuildPartByPart()
+        {
+            Assert.True(await client.IsVersionSupported(6, 4, 0, 0)); // the server reports 6.5.0.0
+            Assert.False(await client.IsVersionSupported(7, 0, 0, 0));
+            // a build of two or three parts
+            Assert.True(ZendaVoClient.CompareVersion("6.5", new Version(6, 4, 0, 0)) > 0);
+            Assert.True(ZendaVoClient.CompareVersion("7.1.2", new Version(7, 0, 0, 0)) > 0);
+        }
+
+        [Fact]
         public async Task AttachmentPlaceholderSwitchReachesTheClient()
         {
             await LogIn();

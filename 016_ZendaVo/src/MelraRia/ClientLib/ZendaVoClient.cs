@@ -109,11 +109,10 @@ namespace MelraRia.ClientLib
         public static int CompareVersion(string build, Version baseVersion)
         {
             var buildVersion = new Version(build);
-            // MajorRevision and MinorRevision are the high and low 16 bits of Revision. A build
-            // string with fewer than four parts has -1 in its missing parts, so "2.5" ranks below
-            // a base of 2.5.0.0.
-            var baseInts = new[] { baseVersion.Major, baseVersion.MajorRevision, baseVersion.Minor, baseVersion.MinorRevision, baseVersion.Build, baseVersion.Revision };
-            var buildInts = new[] { buildVersion.Major, buildVersion.MajorRevision, buildVersion.Minor, buildVersion.MinorRevision, buildVersion.Build, buildVersion.Revision };
+            // A build string with fewer than four parts has -1 in its missing parts, so "2.5" ranks
+            // below a base of 2.5.0.0 but above 2.4.0.0.
+            var baseInts = new[] { baseVersion.Major, baseVersion.Minor, baseVersion.Build, baseVersion.Revision };
+            var buildInts = new[] { buildVersion.Major, buildVersion.Minor, buildVersion.Build, buildVersion.Revision };
             for (var i = 0; i < buildInts.Length; i++)
             {
                 if (buildInts[i] > baseInts[i])
