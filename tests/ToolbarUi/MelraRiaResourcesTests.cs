@@ -48,6 +48,15 @@ namespace Tests.ToolbarUi
         }
 
         [Fact]
+        public void ResXCustomProvider_MissingKeyInUpperCase_GivesNullAsOtherPlainKeys()
+        {
+            var provider = new ResXCustomProvider();
+            Assert.Null(provider.Get("No.Such.Key"));
+            Assert.Null(provider.Get("^No.Such.Key"));
+            Assert.Null(provider.Get("^^No.Such.Key"));
+        }
+
+        [Fact]
         public void ResXCustomProvider_Load_RegistersOnce()
         {
             ResXCustomProvider.Load();

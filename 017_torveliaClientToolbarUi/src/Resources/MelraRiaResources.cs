@@ -178,7 +178,7 @@ namespace torvelia.Client.ToolbarUi.Resources
                         return html;
                 }
                 else if (key.StartsWith("^^")) // capitalize
-                    return MelraRiaResources.Instance[key.Substring(2)].ToUpper();
+                    return MelraRiaResources.Instance[key.Substring(2)]?.ToUpper();
                 else if (key.StartsWith("^")) // capitalize
                     return MelraRiaResources.Instance[key.Substring(1)].Capitalize();
                 else return MelraRiaResources.Instance.GetString(key);
