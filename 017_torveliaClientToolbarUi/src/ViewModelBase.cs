@@ -146,7 +146,11 @@ namespace torvelia.Client.ToolbarUi {
         public void EchoTo(ViewModelBase other) {
             this.PropertyChanged += (sender, args) => {
                 object value = null;
-                if (values.TryGetValue(args.PropertyName, out value)) {
+                bool stored;
+                lock (values) {
+                    stored = values.TryGetValue(args.PropertyName, out value);
+                }
+                if (stored) {
                     other.Set(value, args.PropertyName);
                 }
             };
@@ -245,10 +249,12 @@ namespace torvelia.Client.ToolbarUi {
         protected T Get<T>(T defaultValue = default(T), [CallerMemberName] string memberName = null) {
             object value;
             T val;
-            if (this.values.TryGetValue(memberName, out value)) {
-                val = (T) value;
-            } else {
-                val = defaultValue;
+            lock (values) {
+                if (this.values.TryGetValue(memberName, out value)) {
+                    val = (T) value;
+                } else {
+                    val = defaultValue;
+                }
             }
 
             return val;
@@ -307,8 +313,8 @@ namespace torvelia.Client.ToolbarUi {
 
         /// <summary>
         /// On the first call per member name, this registers one reaction per dependency. Each
-        /// reaction recomputes, raises this member when the result differs from the stored one or
-        /// none was stored yet, then stores it. Every call returns a fresh calculation, not the
+        /// reaction recomputes, stores the result, then raises this member when it differs from the
+        /// one stored before or none was stored yet. Every call returns a fresh calculation, not the
         /// stored value.
         /// </summary>
         protected T Get<T>(Func<T> calculation, Expression<Func<object>>[] dependentProperties, [CallerMemberName] string memberName = null) {
@@ -319,7 +325,13 @@ namespace torvelia.Client.ToolbarUi {
                         () => {
                             var newValue = calculation();
                             object oldVal = default(T);
-                            bool addRemove = values.TryGetValue(memberName, out oldVal) == false;
+                            bool addRemove;
+                            // The result is stored before the notice, so a handler that reads
+                            // values directly, as EchoTo does, sees the new result.
+                            lock (values) {
+                                addRemove = values.TryGetValue(memberName, out oldVal) == false;
+                                values[memberName] = newValue;
+                            }
                             T oldValue = default(T);
                             try {
                                 // If the stored value cannot be cast to T, the comparison falls
@@ -333,9 +345,6 @@ namespace torvelia.Client.ToolbarUi {
                             if (!EqualityComparer<T>.Default.Equals(newValue, oldValue) || addRemove) {
                                 RaisePropertyChangedEvent(memberName, false);
                             }
-                            // The result is stored after the notice, so a same-thread handler that
-                            // reads values directly, as EchoTo does, sees the previous result.
-                            values[memberName] = newValue;
                         }); 
                 }
 
@@ -375,10 +384,12 @@ namespace torvelia.Client.ToolbarUi {
                 }
 
                 object existingValue = null;
-                this.values.TryGetValue(memberName, out existingValue);
+                lock (values) {
+                    this.values.TryGetValue(memberName, out existingValue);
+                    this.values[memberName] = value;
+                }
                 var existingViewModel = existingValue as ViewModelBase;
 
-                this.values[memberName] = value;
                 if (existingViewModel != null) {
                     // Only this name is removed, so a model also held under another name stays
                     // attached.
@@ -433,7 +444,9 @@ namespace torvelia.Client.ToolbarUi {
                 }
             }
 
-            this.values[memberName] = value;
+            lock (values) {
+                this.values[memberName] = value;
+            }
 
             this.RaisePropertyChangedEvent(memberName);
             if (value != null && value is ViewModelBase) {
@@ -540,7 +553,9 @@ namespace torvelia.Client.ToolbarUi {
         /// True once any value is stored, even null.
         /// </summary>
         protected bool Has([CallerMemberName] string memberName = null) {
-            return this.values.ContainsKey(memberName);
+            lock (values) {
+                return this.values.ContainsKey(memberName);
+            }
         }
 
         public T Get<T>(Expression<Func<T>> expr, T defaultValue = default(T)) {
@@ -548,10 +563,12 @@ namespace torvelia.Client.ToolbarUi {
 
             object value;
             T val;
-            if (this.values.TryGetValue(keyName, out value)) {
-                val = (T) value;
-            } else {
-                val = defaultValue;
+            lock (values) {
+                if (this.values.TryGetValue(keyName, out value)) {
+                    val = (T) value;
+                } else {
+                    val = defaultValue;
+                }
             }
 
             return val;
@@ -664,7 +681,11 @@ namespace torvelia.Client.ToolbarUi {
         /// previews and read-only check apply.
         /// </summary>
         private static object CopyTo(ViewModelBase obj, ViewModelBase copy, bool onlyIfMissing = false) {
-            foreach (var origKV in obj.values.ToList()) {
+            List<KeyValuePair<string, object>> pairs;
+            lock (obj.values) {
+                pairs = obj.values.ToList();
+            }
+            foreach (var origKV in pairs) {
                 var value = origKV.Value;
                 if (value != null) {
                     var valueType = value.GetType();
@@ -672,7 +693,10 @@ namespace torvelia.Client.ToolbarUi {
                     var vmBaseValue = value as ViewModelBase;
 
                     if (listValue != null) {
-                        var copiedList = copy.values[origKV.Key] as System.Collections.IList;
+                        System.Collections.IList copiedList;
+                        lock (copy.values) {
+                            copiedList = copy.values[origKV.Key] as System.Collections.IList;
+                        }
                         copiedList.Clear();
                         foreach (var item in listValue) {
                             if (item is ViewModelBase) {

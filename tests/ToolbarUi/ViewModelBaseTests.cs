@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using torvelia.Client.ToolbarUi;
 using torvelia.Client.ToolbarUi.Resources;
 using torvelia.Client.ToolbarUi.ViewModels;
@@ -34,6 +36,41 @@ namespace Tests.ToolbarUi
             vm.B = 3;
             Assert.Equal(5, vm.Sum);
             Assert.Equal(new[] { "A", "Sum", "B", "Sum" }, raised);
+        }
+
+        [Fact]
+        public void CalculatedProperty_EchoesItsNewResult()
+        {
+            var vm = new Sample();
+            var echo = new Bag();
+            vm.EchoTo(echo);
+            Assert.Equal(0, vm.Sum);
+            vm.A = 2;
+            Assert.Equal(2, echo.Read("Sum"));
+            vm.B = 3;
+            Assert.Equal(5, echo.Read("Sum"));
+        }
+
+        private class Bag : ViewModelBase
+        {
+            public void Put(string name, object value) => Set(value, name);
+            public object Read(string name) => Get((object)null, name);
+        }
+
+        [Fact]
+        public async Task WorkerThreadSets_WhileAnotherThreadReads_LoseNoValue()
+        {
+            var misses = 0;
+            for (var round = 0; round < 200; round++)
+            {
+                var vm = new Bag();
+                vm.Put("Title", "kept");
+                var worker = Task.Run(() => { for (var i = 0; i < 1000; i++) vm.Put("P" + i, i); });
+                while (!worker.IsCompleted) if (!"kept".Equals(vm.Read("Title"))) misses++;
+                await worker;
+                misses += Enumerable.Range(0, 1000).Count(i => !i.Equals(vm.Read("P" + i)));
+            }
+            Assert.Equal(0, misses);
         }
 
         [Fact]
