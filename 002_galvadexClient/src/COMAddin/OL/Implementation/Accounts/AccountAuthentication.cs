@@ -24,6 +24,7 @@ using ZendaVo.Messaging.API.ServiceModel.Services;
 using ServiceStack;
 using System;
 using System.Linq;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
@@ -1201,6 +1202,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
             CancellationToken token)
         {
             var isAuthenticated = false;
+            Exception loginError = null;
 
             PageDialog dialog = null;
 
@@ -1247,11 +1249,19 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
                     dialog.Loaded += (s, a) =>
                     {
                         // The login runs in the background once the window is loaded, since
-                        // ShowDialog blocks the runner; the window is closed when it finishes.
+                        // ShowDialog blocks the runner; the window is closed when it finishes,
+                        // and a failure is kept for the caller.
                         Task.Run(async () =>
                         {
-                            isAuthenticated = await
-                                AccountAuthentication.AuthenticateUser(null, binding, token, dialog);
+                            try
+                            {
+                                isAuthenticated = await
+                                    AccountAuthentication.AuthenticateUser(null, binding, token, dialog);
+                            }
+                            catch (Exception e)
+                            {
+                                loginError = e;
+                            }
 
                             await
                                 AddinModule.CurrentInstance.Runner.Run(delegate
@@ -1262,9 +1272,12 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
                     };
 
                     // Returns only after the window closes, by which time isAuthenticated holds
-                    // the login result.
+                    // the login result, or loginError its failure.
                     dialog.ShowDialog();
                 });
+
+            if (loginError != null)
+                ExceptionDispatchInfo.Capture(loginError).Throw();
 
             return isAuthenticated;
         }
