@@ -1218,8 +1218,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
 
             if (binding != null)
             {
-                // The portal's web-service URL fills a missing base URL on the binding before
-                // login.
+                // The portal's web-service URL, when the portal gives one, fills a missing base
+                // URL on the binding before login.
                 Guid portalId = AddinModule.CurrentInstance.Sessions.GetSessionFromBinding(binding).PortalGuid;
 
                 var portalInfoTask =
@@ -1228,7 +1228,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
 
                 PublicGetServiceResponse portalInfo = (await portalInfoTask).Item2;
 
-                if (binding.BaseUrl == null)
+                if (binding.BaseUrl == null &&
+                    portalInfo?.Urls?.ContainsKey(ServiceUrlType.MessagingApi) == true)
                 {
                     binding.BaseUrl =
                         portalInfo.Urls[ServiceUrlType.MessagingApi];
