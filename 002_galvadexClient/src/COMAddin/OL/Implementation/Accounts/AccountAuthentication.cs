@@ -1101,7 +1101,7 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
         {
             // Shows an unblock prompt in the message's pane and, when accepted, runs the login in
             // a separate window.
-            DialogPage dpage = null;
+            FrameworkElement dpage = null;
             PelleMexState initialState = default(PelleMexState);
 
             await
@@ -1156,6 +1156,13 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
 
             // Waits for Accept or cancellation of the token.
             await Task.WhenAny(unblockEvent.Task, token.AsTask());
+
+            // The prompt leaves the pane either way.
+            await
+                AddinModule.CurrentInstance.Runner.Run(delegate
+                {
+                    contentPane.Pop(ref dpage);
+                });
 
             //Reset state
             if (message != null)
