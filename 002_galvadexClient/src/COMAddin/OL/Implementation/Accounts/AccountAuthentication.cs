@@ -1017,6 +1017,15 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Accounts
                     if (contentPane != null)
                     {
                         logger.Error("Attempt {0} of 5 found the content pane.", attempt);
+                        // The state is put back first, so the recursive call captures and later
+                        // restores the original state, not Authn.
+                        await
+                            AddinModule.CurrentInstance.Runner.Run(delegate
+                            {
+                                if (message != null)
+                                    message.State = initialState;
+                            });
+
                         // Recursion with the pane found now takes the in-pane path above.
                         return await AuthenticateUser(message, binding, token, contentPane);
                     }
