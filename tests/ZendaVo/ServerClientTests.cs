@@ -117,6 +117,18 @@ namespace Tests.ZendaVo
         }
 
         [Fact]
+        public async Task SynchronousCallThrowsAnApiErrorAndSendsOnce()
+        {
+            await LogIn();
+            var guid = Guid.NewGuid();
+
+            var error = Assert.Throws<ZendaVoServicesException>(() => client.ExecuteTask(new SaveMessage { MessageGuid = guid, Subject = "Q3" }, Method.PUT, true));
+
+            Assert.Equal("929", error.Response.ErrorCode);
+            Assert.Equal(1, Served($"/messages/{guid:D}/save"));
+        }
+
+        [Fact]
         public async Task CachedGetIsServedFromTheCache()
         {
             await LogIn();

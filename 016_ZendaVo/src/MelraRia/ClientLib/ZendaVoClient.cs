@@ -653,12 +653,13 @@ namespace MelraRia.ClientLib
                 var cts = new CancellationTokenSource(TimeSpan.FromSeconds(60));
                 try
                 {
-                    // HandleResponse returns true when no further attempt is needed. Exceptions it
-                    // throws are logged here, and the loop moves on to the cacheable-error check.
-                    if (HandleResponse<T>(response, i < 1, cts.Token, ignoreApiErrors).Result)
+                    // HandleResponse returns true when no further attempt is needed. The API errors it
+                    // throws go to the caller; other exceptions are logged here, and the loop moves on
+                    // to the cacheable-error check.
+                    if (HandleResponse<T>(response, i < 1, cts.Token, ignoreApiErrors).GetAwaiter().GetResult())
                         break;
                 }
-                catch (Exception ex)
+                catch (Exception ex) when (!(ex is ZendaVoServicesException))
                 {
                     logger.Error(ex);
                 }
