@@ -117,6 +117,25 @@ namespace Tests.ZendaVo
         }
 
         [Fact]
+        public async Task RawRequestRetriesWithTheNewSessionAfterReauthentication()
+        {
+            server.Store.ChunkSize = 10;
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllBytes(path, Enumerable.Range(0, 25).Select(i => (byte)('a' + i)).ToArray());
+            await LogIn();
+            var messageGuid = (await Call(client, new PreCreateMessage())).MessageGuid;
+            var attachment = new MelraRiaAttachment(path);
+            await new ChunkedAttachmentUploader().Upload(client, messageGuid, new List<MelraRiaAttachment> { attachment }, CancellationToken.None);
+            Assert.True(await client.GetAuthToken(CancellationToken.None));
+            binding.SessionToken = Guid.NewGuid().ToString();
+
+            var bytes = await client.ExecuteTaskAsyncRaw(new DownloadAttachmentChunk { AttachmentGuid = attachment.AttachmentGuid, ChunkNumber = 1 });
+
+            Assert.Equal(Enumerable.Range(0, 10).Select(i => (byte)('a' + i)).ToArray(), bytes);
+            Assert.Equal(1, Served("/authenticate"));
+        }
+
+        [Fact]
         public async Task SynchronousCallThrowsAnApiErrorAndSendsOnce()
         {
             await LogIn();
