@@ -113,10 +113,6 @@ namespace MelraRia.QueueMonitor.Queue
                                             sma = uploadFileData.Deserialize<MelraRiaAttachment>();
 
                                             logger.Info(string.Format("Received upload file request for file {0}", sma.FileName));
-                                            // Marked in progress before the duplicate and
-                                            // missing-file checks, so those two paths leave the
-                                            // GUID in the set and hold off shutdown.
-                                            inprogAttachmentGuids[sma.AttachmentGuid] = true;
 
                                             var tokSrc = new CancellationTokenSource();
 
@@ -132,9 +128,15 @@ namespace MelraRia.QueueMonitor.Queue
                                             {
                                                 logger.Warn(string.Format("File {0} does not currently exist. Can't upload. Skipping.", sma.SourceFileFullPath));
                                                 m.Ack();
+                                                // A retry's earlier attempt marked it in progress.
+                                                RemoveInProgAttachment(sma.AttachmentGuid);
                                             }
                                             else
                                             {
+                                                // Marked in progress only here, past the duplicate
+                                                // and missing-file checks: a duplicate's GUID is
+                                                // already marked by the upload that is running.
+                                                inprogAttachmentGuids[sma.AttachmentGuid] = true;
                                                 // Registered before the cancelled and done checks,
                                                 // so those paths keep an entry that later blocks the
                                                 // GUID as "already processing".
