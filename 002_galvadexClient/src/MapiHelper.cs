@@ -424,8 +424,8 @@ namespace galvadex.Client
                 }
 
                 // The tag array has a 4-byte count followed by 4-byte tags, so the first tag sits
-                // at +4. ToInt32 on the base pointer is as stated by the existing comment.
-                uint uiTag = (uint)Marshal.ReadInt32(new IntPtr(iMapiIdPtr.ToInt32() + 4)); // Offset for 32 bit
+                // at +4 in both 32- and 64-bit processes.
+                uint uiTag = (uint)Marshal.ReadInt32(new IntPtr(iMapiIdPtr.ToInt64() + 4));
                 // The type bits are OR-ed into the tag and not masked first. The returned tag is
                 // expected to have zero type bits, as it comes from GetIDsFromNames when no type
                 // is given.
