@@ -152,12 +152,16 @@ namespace galvadex.Client.COMAddin.OL
                     }
                     // A null view model here can only come from CheckDefaultSecure returning null
                     // with handled set, since a null from the lookup already returned above. The
-                    // item then goes out as a plain message; the blacklist result in cancelSend is
-                    // not used.
+                    // item then goes out as a plain message, unless the blacklist check stops it.
                     if (vm == null)
                     {
-                        bool cancelSend = true;
-                        DefaultSecure.CheckBlacklistContent(item.Subject, item.HTMLBody, item.Body, vm, out cancelSend);
+                        bool continueSending = true;
+                        DefaultSecure.CheckBlacklistContent(item.Subject, item.HTMLBody, item.Body, vm, out continueSending);
+                        if (!continueSending)
+                        {
+                            e.Cancel = true;
+                            return;
+                        }
                         logger.Info("Looks like a basic message. Let it through.");
                         e.Cancel = false; // let it go
                         return;
