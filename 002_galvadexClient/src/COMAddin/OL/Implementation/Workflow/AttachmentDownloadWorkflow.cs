@@ -57,8 +57,9 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Workflow
         readonly MessagingServiceClient client = new MessagingServiceClient();
         public AttachmentDownloadWorkflow(CActivation activation, string messageGuid, IEnumerable<CEncoding> encAttachs, _MailItem mailItem, string downloadPath)
         {
-            // Part files always go to the user temp folder, whatever downloadPath is.
-            _sTempFolderName = Path.GetTempPath();
+            // Part files always go to a new folder of the user temp folder, whatever downloadPath
+            // is, so downloads that run at the same time keep their parts apart.
+            _sTempFolderName = Utilities.FolderUtils.CreateTempFolder();
             _encAttachs = encAttachs.ToList();
             // The order of attachList sets the attachment index used both in the request and when
             // reading "attachmentInfo" + index from the response, so it must not be reordered.
@@ -213,9 +214,10 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Workflow
                     if (encPart == null)
                         break;
 
-                    // The five-digit suffix keeps parts sortable by name, for example part 3 of
-                    // "report" becomes "report.00003".
-                    string sPartFileName = Path.Combine(_sTempFolderName, Path.GetFileName(attach.baseName) + "." + i.ToString().PadLeft(5, '0'));
+                    // The attachment index keeps apart attachments with the same base name, and the
+                    // five-digit suffix keeps parts sortable by name, for example part 3 of the
+                    // first attachment "report" becomes "report.0.00003".
+                    string sPartFileName = Path.Combine(_sTempFolderName, Path.GetFileName(attach.baseName) + "." + attachIndex + "." + i.ToString().PadLeft(5, '0'));
                     string sDownloadUrl = encPart.GetValue("str-downloadUrl");
                     partFiles.Add(sPartFileName);
                     CLog.Log("Ready to download file from: " + sDownloadUrl);
