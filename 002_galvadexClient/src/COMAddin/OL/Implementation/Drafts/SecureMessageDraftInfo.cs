@@ -269,10 +269,12 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Drafts
             }));
 
             // Without a binding, PortalGuid becomes an empty GUID and PortalUser becomes null.
-            // Insert then looks the binding up by ActivationGuid instead.
+            // Insert then looks the binding up by the pen's ActivationGuid instead.
             PortalGuid = m.Binding?.PortalGuid ?? default(Guid);
 
             PortalUser = m.Binding?.PortalUser;
+
+            ActivationGuid = m.PenInfo?.ActivationGuid;
 
             ParentMessageGuid = m.NewMessageDetails.ParentMessageGuid;
             MessageGuid = m.NewMessageDetails.MessageGuid;
