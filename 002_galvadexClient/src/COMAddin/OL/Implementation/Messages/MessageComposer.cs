@@ -333,7 +333,8 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
         /// <summary>
         /// Reopens an existing draft. It first looks in the draft cache by the item id; otherwise
         /// it falls back to the draft key stored on the mail item. It returns false when no draft
-        /// info is found or when the update check fails before the test below. When the owning
+        /// info is found or when the update check fails before the test below; a check that fails
+        /// later stops the draft's load from the service. When the owning
         /// account is unknown it logs in and re-runs itself on the Outlook thread, returning true
         /// at once.
         /// </summary>
@@ -454,8 +455,11 @@ namespace galvadex.Client.COMAddin.OL.Implementation.Messages
                             {
                                 // cancelAction is set from a background task, but the test below
                                 // usually runs before the task gets this far, so the method
-                                // normally returns true regardless.
+                                // normally returns true regardless. The task stops here, so the
+                                // draft is not loaded from the service and this task sets up no
+                                // auto-save.
                                 cancelAction = true;
+                                return;
                             }
 
                             var response = await client.LoadDraft(message);
