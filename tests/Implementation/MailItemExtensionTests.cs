@@ -72,7 +72,7 @@ namespace Tests.Implementation
 
             Assert.True(item.IsEmbeddedAttachment(logo));
         }
-    
+
         /// <summary>
         /// A mail item whose MAPI object answers as MAPI does: GetIDsFromNames hands back a tag array
         /// in a buffer of its own, wherever the process's heap puts it.
@@ -128,5 +128,5 @@ namespace Tests.Implementation
             Assert.Equal("k-42", mail.WrittenValue);
             Assert.True(mail.SavedChanges);
         }
-}
+    }
 }
