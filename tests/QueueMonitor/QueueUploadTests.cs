@@ -122,7 +122,8 @@ namespace Tests.QueueMonitor
             AttachmentUploader.Progress += hold;
             try
             {
-                var task = Upload(m, upload.Token);
+                // Off the test's context, which the waits below hold.
+                var task = Task.Run(() => Upload(m, upload.Token));
 
                 reached.Wait(cts.Token);
                 addin.Queue.WriteObject(new ClientServiceCommand
